@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class BoostPad : MonoBehaviour
+{
+    public float m_ForceMagnitude;
+    public GameObject m_FxBoostPrefab;
+
+    void OnTriggerEnter(Collider c)
+    {
+        if (m_FxBoostPrefab != null)
+        {
+            GameObject fx = (GameObject)Instantiate(m_FxBoostPrefab);
+        }
+    }
+
+    void OnTriggerStay(Collider c)
+    {
+        // Applied every physics step while the collider stays inside. ForceMode.Force scales by
+        // mass, and every collider entering needs a Rigidbody.
+        Vector3 force = (transform.forward * m_ForceMagnitude);
+        c.GetComponent<Rigidbody>().AddForce(force, ForceMode.Force);
+    }
+}

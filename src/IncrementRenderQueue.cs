@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class IncrementRenderQueue : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}

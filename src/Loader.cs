@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+
+public class Loader : MonoBehaviour
+{
+    
+    [SerializeField]
+    string m_SceneAssetBundle;
+
+    /// <summary>
+    /// The scene name to load after the initial one is loaded
+    /// </summary>
+    [SerializeField]
+    string m_SceneName;
+
+    [SerializeField]
+    string m_Variant = "default";
+
+    string[] activeVariants;
+
+    void Awake()
+    {
+        // The single variant is wrapped in an array during Awake, before Start runs.
+        activeVariants = new string[]{m_Variant};
+    }
+
+    /// <summary>
+    /// Returning IEnumerator makes Unity run Start as a coroutine.
+    /// </summary>
+    IEnumerator Start()
+    {
+        yield return null;
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class Pong_AI : MonoBehaviour
+{
+	public Transform farEnd;
+
+	/// <summary>
+	/// A full there-and-back trip takes twice this, 4 s.
+	/// </summary>
+	private float secondsForOneLength = 2f;
+
+	private Vector3 frometh;
+
+	private Vector3 untoeth;
+
+	private void Start()
+	{
+		frometh = base.transform.position;
+		untoeth = farEnd.position;
+	}
+
+	private void Update()
+	{
+		// PingPong goes 0 to 1 and back, and SmoothStep eases each end; start and end are fixed in
+		// Start.
+		base.transform.position = Vector3.Lerp(frometh, untoeth, Mathf.SmoothStep(0f, 1f, Mathf.PingPong(Time.time / secondsForOneLength, 1f)));
+	}
+}

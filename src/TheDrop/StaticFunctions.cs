@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/**
+ * static funcs and vars
+ */
+
+namespace TheDrop
+{
+    /// <summary>
+    /// Sound helpers that play a named event with an optional delay.
+    /// </summary>
+    public class StaticFunctions : MonoBehaviour
+    {
+        /// <summary>
+        /// static function to trigger event sound if chance is not greater than 0
+        /// </summary>
+        /// <param name="eventString"></param>
+        /// <param name="chance"></param>
+        /// <param name="delay"></param>
+        public static void EventCall(string eventString, float chance, float delay)
+        {
+            // Any positive chance plays nothing; only zero or negative chance plays the sound.
+            if (chance > 0)
+            {
+                float randomNum = Random.Range(0.0f, 1.0f);
+            }
+            else
+            {
+                Uno.AudioManager.Instance.PlaySound(eventString, 1.0f, null, delay);                
+            }
+        }
+        
+        /// <summary>
+        /// gives 50% chance to choose between two events
+        /// </summary>
+        /// <param name="eventStringA"></param>
+        /// <param name="eventStringB"></param>
+        /// <param name="chance"></param>
+        /// <param name="delay"></param>
+        public static void EventCall(string eventStringA, string eventStringB, float chance, float delay)
+        {
+            // Picks A when the roll is 0.5 or less, otherwise B, then applies the same chance
+            // rule.
+            if (Random.Range(0.0f, 1.0f) <= 0.5f)
+            {
+                EventCall(eventStringA, chance, delay);
+            }
+            else
+            {
+                EventCall(eventStringB, chance, delay);
+            }
+        }
+    }
+    
+}

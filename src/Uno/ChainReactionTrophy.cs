@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace Uno
+{
+	public class ChainReactionTrophy : GameRewardObject
+	{
+        [SerializeField] private int m_ZombiesToExplode;
+        [SerializeField] private ItemReward[] m_earnedLaunchReward;
+
+        public int m_HighestExplosion { get; set; }
+
+        /// <summary>
+        /// At game over, adds every listed reward if the highest chain reached the threshold. A
+        /// threshold of 0 always grants.
+        /// </summary>
+        public override void OnGameOver()
+        {
+            if (m_HighestExplosion >= m_ZombiesToExplode)
+            {
+                foreach (var launchReward in m_earnedLaunchReward)
+                {
+                    Uno.Master.EarnedRewards.Add(launchReward);
+                }
+            }
+        }
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace Uno {
+    [RequireComponent(typeof(Munition))]
+    [RequireComponent(typeof(Rigidbody))]
+    public class DeflectReaction : DamageReaction {
+        [SerializeField] float m_speed;
+
+        Rigidbody m_rigidbody;
+        Munition m_munition;
+
+        void Awake() {
+            m_rigidbody = GetComponent<Rigidbody>();
+            m_munition = GetComponent<Munition>();
+        }
+
+        public override void React(GameObject caller) {
+            Munition demunition = caller.GetComponent<Munition>();
+
+            if (!demunition) {
+                return;
+            }
+
+            Vector3 direction = m_munition.attacker.transform.position - transform.position;
+            // Converts the pitch needed to reach the attacker into degrees.
+            float yaw = -Mathf.Asin(direction.y / direction.magnitude) * 57.29578f;
+            // The y value here is a quaternion component, not an angle in degrees.
+            float pitch = demunition.transform.rotation.y;
+
+            ChargeLauncher lancho;
+
+            // The munition changes owner only when hit by a charge launcher's shot.
+            if (demunition.attacker.TryGetComponent(out lancho)) {
+                m_munition.attacker = demunition.attacker;
+            }
+
+            transform.rotation = Quaternion.Euler(yaw, pitch, 0);
+            // The velocity is cleared first so the new speed is exact, whatever its speed was
+            // before.
+            m_rigidbody.velocity = Vector3.zero;
+            m_rigidbody.AddForce(m_speed * transform.forward, ForceMode.VelocityChange);
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Uno
+{
+    /// <summary>
+    /// Tracks, per cell index, the bundle and image name each cell last asked for. Initialize must
+    /// run before any other call, and indexes must be below its size.
+    /// </summary>
+    public class UICellImageLoader : MonoBehaviour
+    {
+        private string[] m_LoadedAssetBundles;
+        private string[] m_CellImageName;
+
+        public void Initialize(int size)
+        {
+            m_LoadedAssetBundles = new string[size];
+            m_CellImageName = new string[size];
+        }
+
+        /// <summary>
+        /// Drops every bundle record. The image names are left as they are.
+        /// </summary>
+        public void OnClose()
+        {
+            for (int index = 0; index < m_LoadedAssetBundles.Length; index++)
+            {
+                if (!string.IsNullOrEmpty(m_LoadedAssetBundles[index]))
+                {
+                    m_LoadedAssetBundles[index] = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Coroutine. A missing image or bundle name finishes at once. In both paths onComplete
+        /// runs exactly once.
+        /// </summary>
+        public IEnumerator SetRendererWithGameImage(Renderer renderer, string imageName, string bundleName, int cellIndex, Action<object> onComplete = null, object onCompleteData = null, int materialIndex = 0)
+        {
+            // The old bundle record for the cell is dropped before the new request.
+            if (!string.IsNullOrEmpty(m_LoadedAssetBundles[cellIndex]))
+            {
+                m_LoadedAssetBundles[cellIndex] = null;
+            }
+            // Either name empty means there is nothing to load, so the cell keeps no image name.
+            if (string.IsNullOrEmpty(imageName) || string.IsNullOrEmpty(bundleName))
+            {
+                if (onComplete != null)
+                {
+                    onComplete(onCompleteData);
+                }
+                yield break;
+            }
+            m_CellImageName[cellIndex] = imageName;
+            Debug.LogError("Could not create game image asset Request: " + bundleName + ", " + imageName);
+            if (onComplete != null)
+            {
+                onComplete(onCompleteData);
+            }
+        }
+
+        /// <summary>
+        /// Same flow as SetRendererWithGameImage, but for a UI Image target.
+        /// </summary>
+        public IEnumerator SetImageWithGameImage(Image image, string imageName, string bundleName, int cellIndex, Action<object> onComplete = null, object onCompleteData = null)
+        {
+            if (!string.IsNullOrEmpty(m_LoadedAssetBundles[cellIndex]))
+            {
+                m_LoadedAssetBundles[cellIndex] = null;
+            }
+            if (string.IsNullOrEmpty(imageName) || string.IsNullOrEmpty(bundleName))
+            {
+                if (onComplete != null)
+                {
+                    onComplete(onCompleteData);
+                }
+                yield break;
+            }
+            m_CellImageName[cellIndex] = imageName;
+            Debug.LogError("Could not create game image asset Request: " + bundleName + ", " + imageName);
+            if (onComplete != null)
+            {
+                onComplete(onCompleteData);
+            }
+        }
+
+        /// <summary>
+        /// Drops only the bundle record. The image name stays.
+        /// </summary>
+        public void ClearImage(int cellIndex)
+        {
+            if (!string.IsNullOrEmpty(m_LoadedAssetBundles[cellIndex]))
+            {
+                m_LoadedAssetBundles[cellIndex] = null;
+            }
+        }
+    }
+}
