@@ -1,4 +1,5 @@
 using UnityEngine;
+using Uno;
 
 /// <summary>
 /// Shows one reward slot, switching between its earned and locked cells so only one is visible.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Uno;
 
 public class DebugMenuOpener : MonoBehaviour
 {

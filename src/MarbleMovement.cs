@@ -5,6 +5,8 @@ using InControl;
 using TiltFive;
 using UnityEngine;
 using Uno;
+using InputDevice = InControl.InputDevice;
+using InputManager = InControl.InputManager;
 
 public class MarbleMovement : MonoBehaviour
 {

@@ -49,7 +49,7 @@ public class MultiglassesMonitor : MonoBehaviour
                 if (playerConnectionStatus.TryGetValue(player, out wasConnected) && wasConnected)
                 {
                     playerConnectionStatus[player] = false;
-                    Uno.SignalManager.Instance.EmitSignal<Uno.T5_DisconnectionEvent>("T5PlayerDisconnected", new Uno.T5_DisconnectionEvent(player));
+                    Uno.SignalManager.Instance.EmitSignal<T5_DisconnectionEvent>("T5PlayerDisconnected", new T5_DisconnectionEvent(player));
                 }
             }
         }

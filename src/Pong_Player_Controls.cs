@@ -6,6 +6,7 @@ using TiltFive.Logging;
 using TiltFive;
 using Uno;
 using UnityEngine.SocialPlatforms;
+using CharacterController = UnityEngine.CharacterController;
 
 /// <summary>
 /// Moves the paddle from joystick input and drives the ball launcher, which plays compress,

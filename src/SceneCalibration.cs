@@ -1,4 +1,5 @@
 using UnityEngine;
+using Uno;
 using System.Collections;
 using TiltFive;
 
@@ -77,7 +78,7 @@ public class SceneCalibration : MonoBehaviour
 
     void OnInputEvent(InputEvent inputEvent)
     {
-        if (inputEvent.id == TiltFive.ControllerButton.BUTTON_1)
+        if (inputEvent.id == InputEvent.eID.BUTTON_1)
         {
             // Acts on the press state only, not on hold or release.
             if (InputControl.cast<Button>(inputEvent.control).state == Button.eState.PRESSED)

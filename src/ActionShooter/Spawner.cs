@@ -151,7 +151,7 @@ namespace ActionShooter
                         {
                             // Only targets with Points >= 0 were subscribed, so the same filter is
                             // used here.
-                            target.GetComponent<Uno.Health>().OnDestroyed -= OnTargetDestroy;
+                            target.GetComponent<global::Health>().OnDestroyed -= OnTargetDestroy;
                         }
                     }
                 }
@@ -192,7 +192,7 @@ namespace ActionShooter
 				{
 					m_posTargetCount++;
 
-					Uno.Health health = target.GetComponent<Uno.Health>();
+					global::Health health = target.GetComponent<global::Health>();
 					if (health)
 					{
                         health.OnDestroyed += OnTargetDestroy;

@@ -26,7 +26,7 @@ namespace CopterCapture
 
         public bool m_SpawnBombs = true;
         protected TileController m_TileController;
-        public Uno.Timer m_GameTimer;
+        public global::Timer m_GameTimer;
 
         [HideInInspector]
         public int m_SpawnCounter = 0;

@@ -34,7 +34,7 @@ namespace TheDrop
 
         protected bool m_TriggerPressed;
 
-        protected Uno.Timer m_GameTimer;
+        protected global::Timer m_GameTimer;
 
         [HideInInspector]
         public bool m_GameTime = false;
@@ -162,7 +162,7 @@ namespace TheDrop
         private void StartFlow()
         {
           // The timer is found only when play starts, so MidTimer stays silent until then.
-          m_GameTimer = GameObject.FindObjectOfType<Uno.Timer>();
+          m_GameTimer = GameObject.FindObjectOfType<global::Timer>();
           
           m_Spawner.SpawnInit();
           GameInit();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Uno;
 
 namespace TheDrop
 {

@@ -17,7 +17,7 @@ namespace TheDrop
         /// <param name="eventString"></param>
         /// <param name="chance"></param>
         /// <param name="delay"></param>
-        public static void EventCall(string eventString, float chance, float delay)
+        public static void EventCall(string eventString, float chance = 0f, float delay = 0f)
         {
             // Any positive chance plays nothing; only zero or negative chance plays the sound.
             if (chance > 0)
@@ -37,7 +37,7 @@ namespace TheDrop
         /// <param name="eventStringB"></param>
         /// <param name="chance"></param>
         /// <param name="delay"></param>
-        public static void EventCall(string eventStringA, string eventStringB, float chance, float delay)
+        public static void EventCall(string eventStringA, string eventStringB, float chance = 0f, float delay = 0f)
         {
             // Picks A when the roll is 0.5 or less, otherwise B, then applies the same chance
             // rule.

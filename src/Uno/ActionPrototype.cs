@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using TiltFive;
+using Input = UnityEngine.Input;
 
 namespace Uno
 {
@@ -77,16 +78,16 @@ namespace Uno
 	
 			// Keys 4 and 5 start and stop rumble on the input manager's current device.
 			if (Input.GetKeyDown(KeyCode.Alpha4))
-				InputManager.Instance.inputDevice.StartRumble();
+				InputManager.Instance.inputDevice.StartRumble(1.0f);
 
 			if (Input.GetKeyDown(KeyCode.Alpha5))
 				InputManager.Instance.inputDevice.StopRumble();
 				 
 			if (Input.GetKeyDown(KeyCode.Alpha6))
-                AudioManager.Instance.PlaySoundChannel("VO_TimesUp");
+                AudioManager.Instance.PlaySoundChannel("VO_TimesUp", AudioManager.eChannel.VO);
                 
 			if (Input.GetKeyDown(KeyCode.Alpha7))
-                AudioManager.Instance.PlaySoundChannel("MiniGames_GameOver");
+                AudioManager.Instance.PlaySoundChannel("MiniGames_GameOver", AudioManager.eChannel.VO);
 
 			// Keys 8 and 9 need an AudioSourceManager on this same GameObject; GetComponent
 			// returns null otherwise.

@@ -114,7 +114,7 @@ namespace Uno
             public ePriority priority;
             public PlaySoundResult playSoundResult;
             /// <summary>
-            /// Time the last sound on the channel finished; it is used for the minTime cooldown.
+            /// Time the last sound on the channel finished; it is used for the minWaitTime cooldown.
             /// </summary>
             public float time;
 
@@ -271,7 +271,7 @@ namespace Uno
         /// passes, and the cooldown since the last finish has passed. A higher priority skips the
         /// cooldown, and FORCE skips every check.
         /// </summary>
-        public bool PlaySoundChannel(string name, eChannel channel, ePriority priority = ePriority.LOW, float probability = PROBABILITY_MAX, float minTime = 0.0f, Action action = null)
+        public bool PlaySoundChannel(string name, eChannel channel, ePriority priority = ePriority.LOW, float probability = PROBABILITY_MAX, float minWaitTime = 0.0f, Action action = null)
         {
             if (MasterAudio.SoundGroupExists(name) == false)
             {
@@ -290,7 +290,7 @@ namespace Uno
                 && (UnityEngine.Random.value * PROBABILITY_MAX <= probability || priority == ePriority.FORCE)
                 &&  // Check cooldown
                 (
-                    Time.time - m_channelInfo[(int)channel].time >= minTime ||  // Check min time
+                    Time.time - m_channelInfo[(int)channel].time >= minWaitTime ||  // Check min time
 					priority > m_channelInfo[(int)channel].priority || // Check priority
                     priority == ePriority.FORCE
                 )

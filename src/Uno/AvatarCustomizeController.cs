@@ -216,7 +216,7 @@ namespace Uno
 		/// </summary>
 		private void SetFaceStyle(CustomizeUtils.eFaceStyle _faceStyle)
 		{
-			if (_faceStyle == CustomizeUtils.eFaceStyle.kMale)
+			if (_faceStyle == CustomizeUtils.eFaceStyle.kMan)
 				m_shaderCtrl.SetFaceTexture(m_manFace);
 			else
 				m_shaderCtrl.SetFaceTexture(m_womanFace);
@@ -367,7 +367,7 @@ namespace Uno
 		/// </summary>
 		public bool HasAccessory(AccessoryEntry accessory)
 		{
-			for (int index = 0; index < (int)CustomizeUtils.eAccessoryType.MaxSlots; ++index)
+			for (int index = 0; index < (int)CustomizeUtils.eAccessoryType.kLast; ++index)
 			{
 				if (m_accessoryCopies[index] != null)
 				{
@@ -385,7 +385,7 @@ namespace Uno
 			int index = (int)accessoryType;
 
 			// Indices at or past MaxSlots report false instead of indexing the arrays.
-			return (index < (int)CustomizeUtils.eAccessoryType.MaxSlots) && (m_accessoryCopies[index] != null);
+			return (index < (int)CustomizeUtils.eAccessoryType.kLast) && (m_accessoryCopies[index] != null);
 		}
 
 		public void RemoveAllAccesories()

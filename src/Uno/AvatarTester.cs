@@ -139,8 +139,8 @@ namespace Uno
 
 		private void RandomizeExpressionDoIt(AvatarCustomizeController _avatar)
 		{
-			int eyeExpresison = Random.Range(0, (int)CustomizeUtils.eEyeExpressions.kMax);
-			int mouthExpresison = Random.Range(0, (int)CustomizeUtils.eMouthExpressions.kMax);
+			int eyeExpresison = Random.Range(0, (int)CustomizeUtils.eEyeExpressions.kLast);
+			int mouthExpresison = Random.Range(0, (int)CustomizeUtils.eMouthExpressions.kLast);
 
 			// Both eyes take the same value so the avatar never squints unevenly.
 			_avatar.LeftEyeExpression = (CustomizeUtils.eEyeExpressions)eyeExpresison;
@@ -165,7 +165,7 @@ namespace Uno
 
 		private void RandomizeArmsDoIt(AvatarCustomizeController _avatar)
 		{
-			int random = Random.Range(0, (int)CustomizeUtils.eArms.kMax);
+			int random = Random.Range(0, (int)CustomizeUtils.eArms.kLast);
 			_avatar.ArmStyle = ((CustomizeUtils.eArms)random);
 			_avatar.UpdateCharacterCustomization();
 		}

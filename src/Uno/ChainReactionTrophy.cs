@@ -19,7 +19,7 @@ namespace Uno
             {
                 foreach (var launchReward in m_earnedLaunchReward)
                 {
-                    Uno.Master.EarnedRewards.Add(launchReward);
+                    Master.EarnedRewards.Add(launchReward);
                 }
             }
         }

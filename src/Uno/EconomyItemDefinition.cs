@@ -9,12 +9,12 @@ namespace Uno
         [SerializeField] private EconomyReward m_EconomyReward = null;
 
         /// <summary>
-        /// A reward is given only when an owned item becomes NOT_OWNED, and before the base state
+        /// A reward is given only when an item becomes Owned, and before the base state
         /// is changed, so GetStateForPlayer still returns the old state when it is checked.
         /// </summary>
         public override void SetStateForPlayer(GamePlayer i_Player, eState i_State)
         {
-            if (GetStateForPlayer(i_Player) != eState.NOT_OWNED && i_State == eState.NOT_OWNED)
+            if (GetStateForPlayer(i_Player) != eState.Owned && i_State == eState.Owned)
             {
                 m_EconomyReward.GiveToPlayer(i_Player, true);
             }

@@ -484,7 +484,7 @@ namespace Uno
                 // Leaderboard
                 cell.m_InstructionSpawnPoint.gameObject.SetActive(false);
 
-                Leaderboard leaderboard = cell.m_Leaderboard;
+                GameLeaderboard leaderboard = cell.m_Leaderboard;
                 leaderboard.gameObject.SetActive(true);
                 leaderboard.GoToOffline();
  
@@ -494,7 +494,7 @@ namespace Uno
                 cell.m_InstructionSpawnPoint.gameObject.SetActive(false);
 
                 // Leaderboard Online
-                Leaderboard leaderboard = cell.m_Leaderboard;
+                GameLeaderboard leaderboard = cell.m_Leaderboard;
                 leaderboard.gameObject.SetActive(true);
                 leaderboard.GoToOnline();
             }

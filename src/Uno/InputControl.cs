@@ -54,6 +54,10 @@ namespace Uno {
         /// <summary>
         /// Function to cast input to particular form.
         /// </summary>
+        public T cast<T>() where T : InputControl {
+            return cast<T>(this);
+        }
+
         public static T cast<T>(InputControl inputControl) where T : InputControl {
             // Returns the control as T; any other type throws instead of returning null.
             if (inputControl is T) {

@@ -21,7 +21,9 @@ namespace Uno {
             BUTTON_LEFT_THUMB,
             BUTTON_TRIGGER,
             TRIGGER,
-            JOYSTICK
+            JOYSTICK,
+            BUTTON_LOCATE_TABLE,
+            BUTTON_PRIMARY
         }
 
         public eID id;

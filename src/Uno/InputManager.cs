@@ -126,7 +126,7 @@ namespace Uno
                                 InputControl.cast<Button>(inputEvent.control).state = InputControl.cast<Button>(m_inputDevice.controls[controlID]).state;
                                 // Buttons emit only while they are not RELEASED, so listeners see
                                 // no signal for an idle button.
-                                if (InputControl.cast<Button>(inputEvent.control).state != InputControl.eState.RELEASED)
+                                if (InputControl.cast<Button>(inputEvent.control).state != Button.eState.RELEASED)
                                 {
                                     SignalManager.Instance.EmitSignal<InputEvent>(inputEvent.signalName, inputEvent);
                                 }

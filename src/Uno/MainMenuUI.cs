@@ -218,7 +218,7 @@ namespace Uno
 				{
 					s = "New Mini-Game Event available until " + data.DateTime.ToShortDateString() + "!";
 				}
-				else if (data.EventState == GameEventUI.eEventState.Pending)
+				else if (data.EventState == GameEventUI.eEventState.ComingSoon)
 				{
 					s = "New Mini-Game Event Coming " + data.DateTime.ToShortDateString()  + "!";
 				}

@@ -29,7 +29,7 @@ namespace Uno
         Material m_material = null;
         ParticleSystem m_particleSystem = null;
 
-        public NewData data;
+        public Data data;
 
         public eState state { get; set; }
         public bool marked { get; private set; }

@@ -10,7 +10,7 @@ namespace Uno
             if (collision.gameObject.tag == "Player")
             {
                 // Assumes every object tagged Player has a PlayerController.
-                collision.gameObject.GetComponent<PlayerController>().stateMachine.HandleEvent("Crash");
+                collision.gameObject.GetComponent<Snow.PlayerController>().stateMachine.HandleEvent("Crash");
             }
         }
     }

@@ -11,7 +11,7 @@ namespace Uno
             {
                 // The flag is cleared on exit, so it is true only while the player is inside the
                 // trigger.
-                other.gameObject.GetComponent<PlayerController>().onRampBoost = true;
+                other.gameObject.GetComponent<Snow.PlayerController>().onRampBoost = true;
             }
         }
 
@@ -19,7 +19,7 @@ namespace Uno
         {
             if (other.gameObject.tag == "Player")
             {
-                other.gameObject.GetComponent<PlayerController>().onRampBoost = false;
+                other.gameObject.GetComponent<Snow.PlayerController>().onRampBoost = false;
             }
         }
     }

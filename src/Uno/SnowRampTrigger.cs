@@ -11,7 +11,7 @@ namespace Uno
             if (other.gameObject.tag == "Player")
             {
                 // Set while inside the ramp trigger and cleared on exit.
-                other.gameObject.GetComponent<PlayerController>().onRamp = true;
+                other.gameObject.GetComponent<Snow.PlayerController>().onRamp = true;
             }
         }
 
@@ -19,7 +19,7 @@ namespace Uno
         {
             if (other.gameObject.tag == "Player")
             {
-                other.gameObject.GetComponent<PlayerController>().onRamp = false;
+                other.gameObject.GetComponent<Snow.PlayerController>().onRamp = false;
             }
         }
     }

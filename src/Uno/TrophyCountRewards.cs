@@ -20,7 +20,7 @@ namespace Uno {
             // Non-trophy items are ignored, as are no-op and non-purchase transitions.
             if ((i_OwnableItem as TrophyDefinition) == null) return;
             if (i_OldState == i_NewState) return;
-            if (i_NewState != OwnableItem.eState.PURCHASED) return;
+            if (i_NewState != OwnableItem.eState.Owned) return;
             // get the trophy count for the player
             OwnableItemManager manager = null;
             // The manager is never assigned here, so this returns before any counting or granting.
@@ -28,7 +28,7 @@ namespace Uno {
             int trophyCount = 0;
             // Counts all purchased trophies, including the one that just changed.
             foreach (var trophy in manager.SortedTrophies) {
-                if (trophy.GetStateForPlayer(i_Player) == OwnableItem.eState.PURCHASED) {
+                if (trophy.GetStateForPlayer(i_Player) == OwnableItem.eState.Owned) {
                     ++trophyCount;
                 }
             }

@@ -110,7 +110,7 @@ namespace Uno.Chopper
             for (int i = 0; i < colliders.Length; ++i)
             {
                 Entity entity = colliders[i].gameObject.GetComponent<Entity>();
-                if (entity != null && entity.state == Entity.eState.ALIVE)
+                if (entity != null && entity.state == Entity.eState.ACTIVE)
                 {
                 }
             }

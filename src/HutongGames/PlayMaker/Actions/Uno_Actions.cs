@@ -1,8 +1,8 @@
+using UnityEngine;
 namespace HutongGames.PlayMaker.Actions
 {
     using System;
     using Framework.FileSystem;
-    using UnityEngine;
     using Uno;
     using DarkTonic.MasterAudio;
     using UnityEngine.Audio;
@@ -202,7 +202,7 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					EpisodeDefinition e = episodes[i];
 					
-					if(e.GetStateForPlayer(gd.player) == OwnableItem.eState.Unlocked)
+					if(e.GetStateForPlayer(gd.player) == OwnableItem.eState.Owned)
 					{
 						defaultEpisode = e;
 						

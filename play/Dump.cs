@@ -1,0 +1,33 @@
+// The `dump` input command: prints the live objects (or one object's subtree) with their active state,
+// world position and components.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Play
+{
+    public static class Dump
+    {
+        public static IEnumerable<GameObject> LiveObjects()
+        {
+            return Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject);
+        }
+
+        public static void Print(string objectName)
+        {
+            var roots = objectName == null
+                ? LiveObjects().Where(g => g.transform.parent == null).ToList()
+                : LiveObjects().Where(g => g.name == objectName).Take(1).ToList();
+            if (roots.Count == 0) { EngineLoop.Print("dump: no object named '" + objectName + "'"); return; }
+            foreach (var r in roots) Write(r.transform, 0);
+        }
+
+        private static void Write(Transform t, int depth)
+        {
+            var go = t.gameObject;
+            var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? "(off)" : "")));
+            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + (comps.Length > 0 ? " {" + comps + "}" : ""));
+            foreach (Transform child in t) Write(child, depth + 1);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace SpaceFling
+{
+    /// <summary>
+    /// Pop is either resting on a planet or flying between planets.
+    /// </summary>
+    public enum PopState
+    {
+        Idle,
+        Fly
+    }
+}

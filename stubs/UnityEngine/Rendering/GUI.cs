@@ -1,0 +1,217 @@
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) and the legacy GUITexture/
+// GUIText components (Unity engine): plain value holders. OnGUI is never called here, so nothing is shown or clicked;
+// GUIStyle.CalcHeight/CalcSize estimate text size from the font size.
+using System;
+
+namespace UnityEngine
+{
+    public class GUIContent
+    {
+        public static readonly GUIContent none = new GUIContent("");
+        public string text { get; set; } = "";
+        public Texture image { get; set; }
+        public string tooltip { get; set; } = "";
+
+        public GUIContent() { }
+        public GUIContent(string text) { this.text = text ?? ""; }
+        public GUIContent(Texture image) { this.image = image; }
+        public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
+        public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
+        public GUIContent(string text, Texture image, string tooltip) { this.text = text ?? ""; this.image = image; this.tooltip = tooltip ?? ""; }
+        public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor { get; set; } = Color.black;
+        public Texture2D background { get; set; }
+    }
+
+    public enum ImagePosition { ImageLeft = 0, ImageAbove = 1, ImageOnly = 2, TextOnly = 3 }
+
+    public class GUIStyle
+    {
+        public static GUIStyle none { get { return new GUIStyle(); } }
+        public string name { get; set; } = "";
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyleState hover { get; set; } = new GUIStyleState();
+        public GUIStyleState active { get; set; } = new GUIStyleState();
+        public GUIStyleState focused { get; set; } = new GUIStyleState();
+        public int fontSize { get; set; }
+        public bool wordWrap { get; set; }
+        public bool richText { get; set; } = true;
+        public bool stretchWidth { get; set; } = true;
+        public bool stretchHeight { get; set; }
+        public float fixedWidth { get; set; }
+        public float fixedHeight { get; set; }
+        public ImagePosition imagePosition { get; set; }
+        public Vector2 contentOffset { get; set; }
+        public bool clipping { get; set; }
+
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other)
+        {
+            name = other.name; fontSize = other.fontSize; wordWrap = other.wordWrap; richText = other.richText;
+            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+            fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
+        }
+
+        // Default GUI font: 13 px, about 7 px per character, 16 px per line.
+        float Size { get { return fontSize > 0 ? fontSize : 13f; } }
+        float CharWidth { get { return Size * 0.55f; } }
+        public float lineHeight { get { return Mathf.Round(Size * 1.23f); } }
+
+        public Vector2 CalcSize(GUIContent content)
+        {
+            var lines = (content?.text ?? "").Split('\n');
+            int longest = 0;
+            foreach (var l in lines) longest = Math.Max(longest, l.Length);
+            return new Vector2(fixedWidth > 0 ? fixedWidth : longest * CharWidth, fixedHeight > 0 ? fixedHeight : lines.Length * lineHeight);
+        }
+
+        /// <summary>Height of the content's lines, wrapped to width when wordWrap is on.</summary>
+        public float CalcHeight(GUIContent content, float width)
+        {
+            if (fixedHeight > 0) return fixedHeight;
+            int perLine = Math.Max(1, (int)(width / CharWidth));
+            int count = 0;
+            foreach (var l in (content?.text ?? "").Split('\n'))
+                count += wordWrap ? Math.Max(1, (l.Length + perLine - 1) / perLine) : 1;
+            return count * lineHeight;
+        }
+
+        public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth) { minWidth = maxWidth = CalcSize(content).x; }
+    }
+
+    public sealed class GUISkin : ScriptableObject
+    {
+        public GUIStyle box { get; set; } = new GUIStyle { name = "box" };
+        public GUIStyle label { get; set; } = new GUIStyle { name = "label", wordWrap = true, normal = new GUIStyleState { textColor = new Color(0.9f, 0.9f, 0.9f, 1f) } };
+        public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
+        public GUIStyle textArea { get; set; } = new GUIStyle { name = "textarea", wordWrap = true };
+        public GUIStyle button { get; set; } = new GUIStyle { name = "button" };
+        public GUIStyle toggle { get; set; } = new GUIStyle { name = "toggle" };
+        public GUIStyle window { get; set; } = new GUIStyle { name = "window" };
+        public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
+        public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
+        public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
+        public GUIStyle GetStyle(string styleName)
+        {
+            switch (styleName?.ToLowerInvariant())
+            {
+                case "box": return box;
+                case "label": return label;
+                case "textfield": return textField;
+                case "textarea": return textArea;
+                case "button": return button;
+                case "toggle": return toggle;
+                case "window": return window;
+                default: return new GUIStyle { name = styleName };
+            }
+        }
+    }
+
+    /// <summary>Immediate-mode GUI: nothing is drawn and nothing is ever pressed (OnGUI is never run here).</summary>
+    public class GUI
+    {
+        static GUISkin s_Skin;
+        public static GUISkin skin { get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_Skin = value; } }
+        public static Color color { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
+        public static bool enabled { get; set; } = true;
+        public static bool changed { get; set; }
+        public static int depth { get; set; }
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static string tooltip { get; set; } = "";
+
+        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, GUIContent content) { }
+        public static void Label(Rect position, Texture image) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+        public static void Box(Rect position, string text) { }
+        public static void Box(Rect position, GUIContent content) { }
+        public static void Box(Rect position, string text, GUIStyle style) { }
+        public static bool Button(Rect position, string text) { return false; }
+        public static bool Button(Rect position, GUIContent content) { return false; }
+        public static bool Button(Rect position, Texture image) { return false; }
+        public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+        public static bool RepeatButton(Rect position, string text) { return false; }
+        public static bool Toggle(Rect position, bool value, string text) { return value; }
+        public static string TextField(Rect position, string text) { return text; }
+        public static string TextField(Rect position, string text, int maxLength) { return text; }
+        public static string TextArea(Rect position, string text) { return text; }
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return value; }
+        public static int Toolbar(Rect position, int selected, string[] texts) { return selected; }
+        public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
+        public static void DrawTexture(Rect position, Texture image) { }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
+        public static void BeginGroup(Rect position) { }
+        public static void EndGroup() { }
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
+        public static void EndScrollView() { }
+        public static void FocusControl(string name) { }
+        public static void SetNextControlName(string name) { }
+        public static string GetNameOfFocusedControl() { return ""; }
+        public static void DragWindow() { }
+        public static void DragWindow(Rect position) { }
+    }
+
+    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+
+    public sealed class GUILayoutOption
+    {
+        internal readonly string kind;
+        internal readonly float value;
+        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
+    }
+
+    public class GUILayout
+    {
+        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(GUIContent content, params GUILayoutOption[] options) { }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Box(string text, params GUILayoutOption[] options) { }
+        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
+        public static void Space(float pixels) { }
+        public static void FlexibleSpace() { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void EndHorizontal() { }
+        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void EndVertical() { }
+        public static void BeginArea(Rect screenRect) { }
+        public static void EndArea() { }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+        public static void EndScrollView() { }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
+        public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption("MinWidth", w); }
+        public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption("MaxWidth", w); }
+        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("ExpandWidth", expand ? 1 : 0); }
+        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("ExpandHeight", expand ? 1 : 0); }
+    }
+
+    public sealed class GUITexture : Behaviour
+    {
+        public Texture texture { get; set; }
+        public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+        public Rect pixelInset { get; set; }
+        public bool HitTest(Vector3 screenPosition) { return HitTest(screenPosition, null); }
+        public bool HitTest(Vector3 screenPosition, Camera camera)
+        {
+            if (!isActiveAndEnabled) return false;
+            var p = transform.position;
+            var r = pixelInset;
+            float x = p.x * Screen.width + r.x, y = p.y * Screen.height + r.y;
+            return screenPosition.x >= x && screenPosition.x < x + r.width && screenPosition.y >= y && screenPosition.y < y + r.height;
+        }
+    }
+}
