@@ -20,14 +20,34 @@ public class SceneCore : MonoBehaviour
         SignalManager.Instance.UnsubscribeToSignal("InitializeCore", InitializeCore);
     }
 
+    /// <summary>
+    /// The first scene to start sets up the globals: the Globals prefab (the ServiceLocator and the
+    /// managers) is instantiated and kept across scenes, each manager that has not announced itself
+    /// is initialized and announced, and GlobalsInitialized is sent.
+    /// </summary>
     public static IEnumerator CheckGlobalStartup()
     {
+        if (ServiceLocator.Inst == null)
+        {
+            GameObject globals = Instantiate(Resources.Load<GameObject>("Globals"));
+            // One frame lets the managers start; some announce themselves there.
+            yield return null;
+            foreach (ManagerBase manager in globals.GetComponentsInChildren<ManagerBase>())
+            {
+                if (ServiceLocator.Inst.GetManager(manager.GetType()) == null)
+                {
+                    yield return manager.StartCoroutine(manager.Initialize());
+                    SignalManager.Instance.EmitSignal<ManagerBase>("ManagerInitialized", manager);
+                }
+            }
+            SignalManager.Instance.EmitSignal("GlobalsInitialized");
+        }
         yield return null;
     }
 
     /// <summary>
-    /// Runs after the global start-up check and resets the score multiplier to 1 on every scene
-    /// load.
+    /// Runs after the global start-up check, resets the score multiplier to 1 on every scene
+    /// load and tells the game to initialize.
     /// </summary>
     public IEnumerator Initialize()
     {
@@ -35,6 +55,7 @@ public class SceneCore : MonoBehaviour
 
 		m_development = false;
         ScoreTarget.multiplier = 1;
+        SignalManager.Instance.EmitSignal("InitializeGame");
     }
 
     private void InitializeCore()

@@ -10,7 +10,9 @@ namespace Play
     {
         public static void RegisterAll()
         {
+            Round.RegisterGlobals();
             SceneManager.RegisterBuilder("MainMenu", MainMenuPlaceholder);
+            SceneManager.RegisterBuilder("TargetShooting", TargetShooting);
         }
 
         /// <summary>Until the front end is built: a plain main menu scene.</summary>

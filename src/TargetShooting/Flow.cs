@@ -167,7 +167,7 @@ namespace TargetShooting
         {
             yield return new WaitForSeconds(2.5f);
 
-            AudioManager.Instance.PlaySoundWaitCoroutine("PostGame");
+            yield return AudioManager.Instance.PlaySoundWaitCoroutine("PostGame");
             yield return new WaitForSeconds(1.0f);
 
             SignalManager.Instance.EmitSignal("ExitGame");

@@ -72,9 +72,9 @@ namespace TargetShooting
 		{
 			if (inputEvent.id == InputEvent.eID.BUTTON_TRIGGER)
 			{
-				// A release sets m_Fire to false, so only a trigger still held when the cooldown
-				// ends will fire.
-				m_Fire = InputControl.cast<Button>(inputEvent.control).state == Button.eState.PRESSED;
+				// Pressed or held keeps firing, once per cooldown; any other state stops it.
+				Button.eState state = InputControl.cast<Button>(inputEvent.control).state;
+				m_Fire = state == Button.eState.PRESSED || state == Button.eState.HELD;
 			}
 		}
 	}

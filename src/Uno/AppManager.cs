@@ -76,6 +76,15 @@ namespace Uno
             
         }
 
+        /// <summary>
+        /// Loads the app data, so the debug keys follow it.
+        /// </summary>
+        public override System.Collections.IEnumerator Initialize()
+        {
+            LoadData();
+            yield break;
+        }
+
         #region Load / Save
         /// <summary>
         /// Reads from Resources but writes to StreamingAssets, so a saved change may not show up on

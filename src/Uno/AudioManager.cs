@@ -192,6 +192,9 @@ namespace Uno
             parameters[eID.MUSIC] = new AudioParameter<eID>(eID.MUSIC, "MusicVolume", 1.0f);
             parameters[eID.VOICEOVER] = new AudioParameter<eID>(eID.VOICEOVER, "VOVolume", 1.0f);
             parameters[eID.AUDIENCE] = new AudioParameter<eID>(eID.AUDIENCE, "AudienceVolume", 1.0f);
+
+            // Saved volumes replace the defaults once the parameters exist.
+            LoadData();
         }
 
         public void OnDestroy()

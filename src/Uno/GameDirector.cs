@@ -24,8 +24,7 @@ namespace Uno
 
         public static GameDirector Instance
         {
-            // Always returns null, so callers that dereference it throw.
-            get { return null; }
+            get { return ServiceLocator.Inst != null ? ServiceLocator.Inst.GetManager<GameDirector>() : null; }
         }
 
         public SessionBase session { get; set; }

@@ -7,7 +7,7 @@ namespace Uno
     /// Keeps a per-game high-score table sorted from high to low, capped at m_MaxScoreCount, and
     /// saved to PlayerPrefs.
     /// </summary>
-    public class GameScoreManager : MonoBehaviour
+    public class GameScoreManager : ManagerBase
     {
         [SerializeField]
         private bool m_forceDefault = true;
@@ -26,7 +26,7 @@ namespace Uno
 
         public static GameScoreManager Instance
         {
-            get { return null; }
+            get { return ServiceLocator.Inst != null ? ServiceLocator.Inst.GetManager<GameScoreManager>() : null; }
         }
 
         public Dictionary<string, GameScoreData> scores { get; set; }

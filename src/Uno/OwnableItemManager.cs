@@ -4,9 +4,9 @@ namespace Uno
     using System.Linq;
     using UnityEngine;
 
-    public class OwnableItemManager : MonoBehaviour
+    public class OwnableItemManager : ManagerBase
     {
-        public static OwnableItemManager Instance { get { return null; } }
+        public static OwnableItemManager Instance { get { return ServiceLocator.Inst != null ? ServiceLocator.Inst.GetManager<OwnableItemManager>() : null; } }
 
         [SerializeField] bool m_CheckForDuplicates;
 

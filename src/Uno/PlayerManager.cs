@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Uno
 {
-    public class PlayerManager : MonoBehaviour
+    public class PlayerManager : ManagerBase
     {
         /// <summary>
         /// The save file lives under Unity's persistent data path, which is separate for each
@@ -13,7 +13,7 @@ namespace Uno
         /// </summary>
         public static string FullSaveFilePath { get { return Application.persistentDataPath + "/UnoGamePlayer.json"; } }
         
-        public static PlayerManager Instance { get { return null; } }
+        public static PlayerManager Instance { get { return ServiceLocator.Inst != null ? ServiceLocator.Inst.GetManager<PlayerManager>() : null; } }
 
         [SerializeField] bool m_TestDailyReward;
         [SerializeField] double m_TestLastLoginDayOffset;

@@ -185,7 +185,7 @@ namespace Uno
             m_animator.Play("Pulse");
 
             // Rebroadcasts the per-player total as T5SetScore, which this meter also handles.
-            SignalManager.Instance.EmitSignal("T5SetScore", (int)GetScoreTarget(playerIndex));
+            SignalManager.Instance.EmitSignal("T5SetScore", new T5_ScoreEvent(playerIndex, t5_ScoreEvent.controllerIndex, (int)GetScoreTarget(playerIndex)));
 
             UnityEngine.Debug.Log($"Player {playerIndex} scored {points} points!");
         }

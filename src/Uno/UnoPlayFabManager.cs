@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Uno
 {
-    public class UnoPlayFabManager
+    public class UnoPlayFabManager : ManagerBase
     {
         public const string kUnoTitleId = "<PLAYFAB_TITLE_ID>";   // Uno game title ID.
         /// <summary>
@@ -19,7 +19,7 @@ namespace Uno
         {
             get
             {
-                return null;
+                return ServiceLocator.Inst != null ? ServiceLocator.Inst.GetManager<UnoPlayFabManager>() : null;
             }
         }
         

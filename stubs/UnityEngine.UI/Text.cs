@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     internal static class UITextOutput
     {
         public static void Print(Component c, string text)
-            => EngineLoop.Print("text " + c.gameObject.name + ": " + (text ?? "").Replace("\r", "").Replace("\n", "\\n"));
+            => EngineLoop.PrintText(c, text);
 
         /// <summary>Rough layout size: ~0.55 em per character on the longest line, 1.2 em per line.</summary>
         public static Vector2 Estimate(string text, float fontSize, float lineSpacing)

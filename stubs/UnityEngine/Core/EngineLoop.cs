@@ -34,6 +34,14 @@ namespace UnityEngine
             Output.WriteLine("[" + Time.unscaledTime.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(7) + "] " + line);
         }
 
+        /// <summary>Prints a text component's new text, if a player can see it: not while a scene is being
+        /// built, and only on an active object (a hidden text shows when its object is switched on).</summary>
+        public static void PrintText(Component c, string text)
+        {
+            if (s_Building > 0 || c == null || c.gameObject == null || !c.gameObject.activeInHierarchy) return;
+            Print("text " + c.gameObject.name + ": " + (text ?? "").Replace("\r", "").Replace("\n", "\\n"));
+        }
+
         /// <summary>Clears every object, queue, scene and clock: a fresh start (used between tests).</summary>
         public static void Reset()
         {
@@ -175,10 +183,23 @@ namespace UnityEngine
             if (s_Building > 0) return;
             bool now = go.activeInHierarchy;
             if (now == wasActive) return;
-            if (now) Activate(go);
+            if (now) { Activate(go); PrintShownTexts(go); }
             else
                 foreach (var g in Subtree(go).ToArray())
                     foreach (var c in g.m_Components.ToArray()) Sleep(c);
+        }
+
+        /// <summary>Text that comes into view when its object is switched on is printed, as a player sees it.</summary>
+        private static void PrintShownTexts(GameObject go)
+        {
+            foreach (var g in go.Descendants(false).ToArray())
+                foreach (var c in g.m_Components.ToArray())
+                {
+                    if (!(c is Behaviour b) || !b.enabled || c.GetType().Assembly != typeof(Object).Assembly) continue;
+                    var p = c.GetType().GetProperty("text", typeof(string));
+                    var text = p?.GetValue(c) as string;
+                    if (!string.IsNullOrEmpty(text)) PrintText(c, text);
+                }
         }
 
         private static IEnumerable<GameObject> Subtree(GameObject go)

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.LayerMask (Unity engine): a 32-bit layer mask with int conversions, and the project's
 // layer-name table (Unity's built-in layers plus what the host adds with LayerMask.Define).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

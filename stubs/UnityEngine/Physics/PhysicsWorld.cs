@@ -91,14 +91,14 @@ namespace UnityEngine
         public static bool GetIgnore(Collider a, Collider b) { return s_IgnorePairs.Contains(PairKey(a, b)); }
 
         /// <summary>Whether two colliders may touch at all (layer matrix, IgnoreCollision, same body, detectCollisions).</summary>
-        public static bool CanCollide(Collider a, Collider b)
+        public static bool CanCollide(Collider a, Collider b) { return CanCollide(a, a.attachedRigidbody, b, b.attachedRigidbody); }
+
+        static bool CanCollide(Collider a, Rigidbody ra, Collider b, Rigidbody rb)
         {
             if (ReferenceEquals(a, b)) return false;
             int la = a.gameObject.layer & 31, lb = b.gameObject.layer & 31;
             if (s_IgnoreLayers[la * 32 + lb]) return false;
             if (s_IgnorePairs.Count > 0 && s_IgnorePairs.Contains(PairKey(a, b))) return false;
-            var ra = a.attachedRigidbody;
-            var rb = b.attachedRigidbody;
             if (ra != null && ReferenceEquals(ra, rb)) return false;
             if (ra != null && !ra.detectCollisions) return false;
             if (rb != null && !rb.detectCollisions) return false;
@@ -158,21 +158,50 @@ namespace UnityEngine
         {
             public Collider c;
             public PShape s;
-            public Bounds b;
+            public Aabb b;
             public Rigidbody rb;          // attached body (may be kinematic)
             public bool hasBody;          // a rigidbody or a CharacterController
         }
 
+        /// <summary>Plain min/max box, cheap to compare.</summary>
+        struct Aabb
+        {
+            public float x0, y0, z0, x1, y1, z1;
+
+            public Aabb(Bounds b)
+            {
+                var mn = b.min; var mx = b.max;
+                x0 = mn.x; y0 = mn.y; z0 = mn.z; x1 = mx.x; y1 = mx.y; z1 = mx.z;
+            }
+
+            public Aabb Swept(Vector3 d)
+            {
+                var r = this;
+                if (d.x < 0) r.x0 += d.x; else r.x1 += d.x;
+                if (d.y < 0) r.y0 += d.y; else r.y1 += d.y;
+                if (d.z < 0) r.z0 += d.z; else r.z1 += d.z;
+                return r;
+            }
+
+            public bool Near(in Aabb o, float m)
+            {
+                return x0 <= o.x1 + m && x1 + m >= o.x0 && y0 <= o.y1 + m && y1 + m >= o.y0 && z0 <= o.z1 + m && z1 + m >= o.z0;
+            }
+        }
+
         static Entry[] s_Entries = new Entry[64];
+        static float s_Dt = 0.02f;
         static int s_EntryCount;
 
         public static void Step(float dt)
         {
             if (dt <= 0f) return;
+            s_Dt = dt;
             Purge();
+            BuildEntries();
             Integrate(dt);
             SolveJoints(dt);
-            BuildEntries();
+            RefreshBodies();
             var current = FindContacts();
             Dispatch(current);
         }
@@ -228,31 +257,31 @@ namespace UnityEngine
         }
 
         /// <summary>Simple continuous detection: a body moving more than half its size in one step stops just
-        /// inside the first solid collider on its way, so the contact pass sees (and answers) the hit.</summary>
+        /// inside the first solid, still collider on its way, so the contact pass sees (and answers) the hit.
+        /// Uses the shapes from the start of the step.</summary>
         static Vector3 LimitBySweep(Rigidbody rb, Vector3 move)
         {
-            Collider own = null;
-            PShape shape = default(PShape);
-            foreach (var c in rb.GetComponentsInChildren<Collider>())
-            {
-                if (c.IsLive && !c.isTrigger && ReferenceEquals(c.attachedRigidbody, rb) && c.TryGetShape(out shape)) { own = c; break; }
-            }
-            if (own == null) return move;
+            int own = -1;
+            for (int i = 0; i < s_EntryCount; i++)
+                if (ReferenceEquals(s_Entries[i].rb, rb) && !s_Entries[i].c.isTrigger) { own = i; break; }
+            if (own < 0) return move;
+            var shape = s_Entries[own].s;
             float size = shape.IsRound ? shape.radius : Mathf.Min(shape.half.x, Mathf.Min(shape.half.y, shape.half.z));
             float len = move.magnitude;
             if (len <= Mathf.Max(size * 0.5f, 0.01f)) return move;
             var dir = move / len;
+            var swept = s_Entries[own].b.Swept(move);
             float best = len;
-            foreach (var other in LiveColliders())
+            for (int i = 0; i < s_EntryCount; i++)
             {
-                if (other.isTrigger || !CanCollide(own, other)) continue;
-                var orb = other.attachedRigidbody;
-                if (orb != null && orb.isKinematic == false && !orb.m_Sleeping) continue; // moving bodies meet in the contact pass
-                if (!other.TryGetShape(out var os)) continue;
+                ref Entry e = ref s_Entries[i];
+                if (!swept.Near(e.b, 0f) || e.c.isTrigger) continue;
+                if (e.rb != null && e.rb.IsDynamic && !e.rb.m_Sleeping) continue; // moving bodies meet in the contact pass
+                if (!CanCollide(s_Entries[own].c, rb, e.c, e.rb)) continue;
                 bool hit;
                 float tHit;
-                if (shape.kind == ShapeKind.Sphere) hit = Geometry.SphereCast(os, shape.p0, shape.radius, dir, best, out tHit, out _, out _);
-                else hit = Geometry.ShapeCast(shape, os, dir, best, out tHit, out _, out _);
+                if (shape.kind == ShapeKind.Sphere) hit = Geometry.SphereCast(e.s, shape.p0, shape.radius, dir, best, out tHit, out _, out _);
+                else hit = Geometry.ShapeCast(shape, e.s, dir, best, out tHit, out _, out _);
                 if (hit && tHit < best) best = tHit;
             }
             if (best >= len) return move;
@@ -336,7 +365,17 @@ namespace UnityEngine
                 if (!c.IsLive || !c.TryGetShape(out var s)) continue;
                 if (s_EntryCount == s_Entries.Length) Array.Resize(ref s_Entries, s_Entries.Length * 2);
                 var rb = c.attachedRigidbody;
-                s_Entries[s_EntryCount++] = new Entry { c = c, s = s, b = s.Bounds(), rb = rb, hasBody = rb != null || c is CharacterController };
+                s_Entries[s_EntryCount++] = new Entry { c = c, s = s, b = new Aabb(s.Bounds()), rb = rb, hasBody = rb != null || c is CharacterController };
+            }
+        }
+
+        /// <summary>Shapes of everything on a rigidbody, after integration and joints moved them.</summary>
+        static void RefreshBodies()
+        {
+            for (int i = 0; i < s_EntryCount; i++)
+            {
+                if (s_Entries[i].rb == null) continue;
+                if (s_Entries[i].c.TryGetShape(out var s)) { s_Entries[i].s = s; s_Entries[i].b = new Aabb(s.Bounds()); }
             }
         }
 
@@ -345,7 +384,7 @@ namespace UnityEngine
             for (int i = 0; i < s_EntryCount; i++)
             {
                 if (!ReferenceEquals(s_Entries[i].rb, rb)) continue;
-                if (s_Entries[i].c.TryGetShape(out var s)) { s_Entries[i].s = s; s_Entries[i].b = s.Bounds(); }
+                if (s_Entries[i].c.TryGetShape(out var s)) { s_Entries[i].s = s; s_Entries[i].b = new Aabb(s.Bounds()); }
             }
         }
 
@@ -357,17 +396,17 @@ namespace UnityEngine
             const float margin = 0.01f;
             s_Order.Clear();
             for (int i = 0; i < s_EntryCount; i++) s_Order.Add(i);
-            s_Order.Sort((x, y) => s_Entries[x].b.min.x.CompareTo(s_Entries[y].b.min.x));
+            s_Order.Sort((x, y) => s_Entries[x].b.x0.CompareTo(s_Entries[y].b.x0));
             for (int oi = 0; oi < s_Order.Count; oi++)
             {
                 int i = s_Order[oi];
                 for (int oj = oi + 1; oj < s_Order.Count; oj++)
                 {
                     int j = s_Order[oj];
-                    if (s_Entries[j].b.min.x > s_Entries[i].b.max.x + margin) break;
+                    if (s_Entries[j].b.x0 > s_Entries[i].b.x1 + margin) break;
                     ref Entry ea = ref s_Entries[i];
                     ref Entry eb = ref s_Entries[j];
-                    if (!AabbNear(ea.b, eb.b, margin)) continue;
+                    if (!ea.b.Near(eb.b, margin)) continue;
                     bool trigger = ea.c.isTrigger || eb.c.isTrigger;
                     if (trigger)
                     {
@@ -378,7 +417,7 @@ namespace UnityEngine
                         bool dynA = ea.rb != null && ea.rb.IsDynamic, dynB = eb.rb != null && eb.rb.IsDynamic;
                         if (!dynA && !dynB) continue;
                     }
-                    if (!CanCollide(ea.c, eb.c)) continue;
+                    if (!CanCollide(ea.c, ea.rb, eb.c, eb.rb)) continue;
                     // order the pair by id so a pair keeps its key and orientation from step to step
                     bool swap = ea.c.m_Id > eb.c.m_Id;
                     ref Entry first = ref (swap ? ref eb : ref ea);
@@ -397,12 +436,6 @@ namespace UnityEngine
                 }
             }
             return current;
-        }
-
-        static bool AabbNear(Bounds a, Bounds b, float m)
-        {
-            Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
-            return amin.x <= bmax.x + m && amax.x + m >= bmin.x && amin.y <= bmax.y + m && amax.y + m >= bmin.y && amin.z <= bmax.z + m && amax.z + m >= bmin.z;
         }
 
         static Vector3 VelocityOf(in Entry e)
@@ -458,12 +491,15 @@ namespace UnityEngine
             ct.impulse = n * jn;
         }
 
-        /// <summary>Spins a ball resting on a surface (normal toward the ball) to match its rolling speed.</summary>
+        /// <summary>A ball on a surface (normal toward the ball) rolls: it spins to match its speed, and its angular
+        /// drag slows the roll (a solid ball keeps 5/7 of its energy in motion, so 2/7 of the drag acts on it).</summary>
         static void Roll(Rigidbody rb, Vector3 normal, float radius)
         {
             if (radius <= 1e-4f) return;
-            var v = rb.m_Velocity - normal * Vector3.Dot(rb.m_Velocity, normal);
-            rb.m_AngularVelocity = FreezeAngular(rb, Vector3.Cross(normal, v) / radius);
+            var vn = normal * Vector3.Dot(rb.m_Velocity, normal);
+            var vt = (rb.m_Velocity - vn) * Mathf.Max(0f, 1f - rb.angularDrag * s_Dt * (2f / 7f));
+            rb.m_Velocity = FreezeLinear(rb, vn + vt);
+            rb.m_AngularVelocity = FreezeAngular(rb, Vector3.Cross(normal, vt) / radius);
         }
 
         // ---------------- messages ----------------

@@ -29,7 +29,7 @@ namespace UnityEngine
                 string v = value ?? "";
                 if (v == m_Text) return;
                 m_Text = v;
-                EngineLoop.Print("text " + gameObject.name + ": " + v.Replace("\r", "").Replace("\n", "\\n"));
+                EngineLoop.PrintText(this, v);
             }
         }
 
