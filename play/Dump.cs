@@ -25,9 +25,16 @@ namespace Play
         private static void Write(Transform t, int depth)
         {
             var go = t.gameObject;
-            var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? "(off)" : "")));
+            var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? "(off)" : "") + Picture(c)));
             EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + (comps.Length > 0 ? " {" + comps + "}" : ""));
             foreach (Transform child in t) Write(child, depth + 1);
+        }
+
+        /// <summary>The named picture a renderer shows, as "(name)"; empty when it shows none.</summary>
+        private static string Picture(Component c)
+        {
+            var texture = c is Renderer r && r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;
+            return texture != null && !string.IsNullOrEmpty(texture.name) ? "(" + texture.name + ")" : "";
         }
     }
 }

@@ -17,6 +17,7 @@ namespace Play
             "TumblyTowers_Commentary_GameCloseToEnding", "AU_Sigh", "SE_Shoot",
         };
 
+        [Scene("TargetShooting")]
         public static void TargetShooting()
         {
             var round = Round.Add("TargetShooting", 60f, 1, TargetShootingSounds);

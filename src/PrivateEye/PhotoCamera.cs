@@ -485,8 +485,6 @@ namespace PrivateEye
                         {
                             result.ScreenPos = minResult.ScreenPos;
                         }
-
-                        target.PlayStartReaction();
                     }
                 }
             }
@@ -534,8 +532,8 @@ namespace PrivateEye
                 // between; with no hit the point counts as seen.
                 if(Physics.Linecast(screenPos, pos, out hit))
                 {
-                    // Compares a GameObject with a PhotoTarget reference.
-                    if(hit.collider.gameObject != m_TargetManager.currentTarget)
+                    // Seen when the first collider on the line belongs to the current target.
+                    if(hit.collider.transform.IsChildOf(m_TargetManager.currentTarget.transform))
                     {
                         result.Valid = true;
                     }

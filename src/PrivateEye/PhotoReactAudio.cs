@@ -8,12 +8,11 @@ namespace PrivateEye
     {
         [SerializeField] private string[] m_reactSounds;
         /// <summary>
-        /// Picks an index in the range from zero up to the sound count, but the result is
-        /// discarded.
+        /// Plays one of the react sounds, picked at random.
         /// </summary>
         protected override void EndReaction()
         {
-            UnityEngine.Random.Range(0, m_reactSounds.Length);
+            Uno.AudioManager.Instance.PlaySound(m_reactSounds[UnityEngine.Random.Range(0, m_reactSounds.Length)]);
         }
     }
 }

@@ -120,7 +120,7 @@ namespace PrivateEye {
             {
                 PlayerData player = m_players[i];
                 player.m_Turntable.enabled = true;
-                player.m_state = eState.Game;
+                player.m_state = eState.TutorialA;
                 player.m_phoneHolder.gameObject.SetActive(true);
                 player.m_displayRoot.gameObject.SetActive(true);
                 player.pointer.SetActive(true);
@@ -227,6 +227,7 @@ namespace PrivateEye {
                     }
                     else if (player.m_state == eState.Game)
                     {
+                        MidTimer();
                         // The timer is frozen while the target is in the camera's view, so a
                         // player lining up a shot does not lose time.
                         if(!player.m_camera.targetFound) player.m_timer -= Time.deltaTime;

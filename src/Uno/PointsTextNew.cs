@@ -104,6 +104,8 @@ namespace Uno
 
         private void Start()
         {
+            m_audioManager = AudioManager.Instance;
+
             // A negative popup clears the combo before its type is chosen. That way it never
             // counts as a combo step.
             if (points < 0)
@@ -323,6 +325,7 @@ namespace Uno
 
             if (m_bonusType != eBonusType.NONE)
             {
+                m_finalCombo = m_totalCombo;
                 if (m_finalCombo >= m_smallComboNumber)
                 {
                     if (!string.IsNullOrEmpty(m_comboVO))
@@ -331,12 +334,12 @@ namespace Uno
                             (m_comboVO, AudioManager.eChannel.VO, AudioManager.ePriority.LOW, 100f, 0.5f);
                     }
 
-                    if (!string.IsNullOrEmpty(m_bigComboSFX) && m_finalCombo < m_bigComboNumber)
+                    if (!string.IsNullOrEmpty(m_smallComboSFX) && m_finalCombo < m_bigComboNumber)
                     {
                         AudioManager.Instance.PlaySoundChannel
                             (m_smallComboSFX, AudioManager.eChannel.AUDIENCE, AudioManager.ePriority.LOW, 100f, 0f);
                     }
-                    else if (!string.IsNullOrEmpty(m_smallComboSFX))
+                    else if (!string.IsNullOrEmpty(m_bigComboSFX))
                     {
                         AudioManager.Instance.PlaySoundChannel
                             (m_bigComboSFX, AudioManager.eChannel.AUDIENCE, AudioManager.ePriority.LOW, 100f, 0f);

@@ -24,6 +24,7 @@ namespace Uno.Chopper
 
 		protected override void Start()
 		{
+			base.Start();
 			if (m_prisonerController == null)
 			{
                 m_prisonerController = FindObjectOfType<PrisonerController>();
@@ -32,10 +33,12 @@ namespace Uno.Chopper
 
 		protected override void Update()
 		{
-			// Prisoners are freed once the bunker is ACTIVE with no owners left.
+			// Prisoners are freed once the bunker is ACTIVE with no owners left; then the bunker
+			// stops updating, so they are freed only once.
 			if (m_owners.Count == 0 && state == eState.ACTIVE)
 			{
 				FreePrisoners();
+				enabled = false;
 			}
 		}
 
@@ -50,6 +53,7 @@ namespace Uno.Chopper
 			}
 
 			m_flag.Switch(Flag.eType.FREE, false);
+			AudioManager.Instance.PlaySound3DOneShot(m_rescueSFX, transform);
 		}
 	}
 }

@@ -18,13 +18,14 @@ namespace Uno.Chopper
 
         protected override void Start()
         {
-            base.Start();
             // find the WeaponSystem if not set reference manually
             if (m_target == null)
             {
-                // Falls back to the first WeaponSystem in the scene.
+                // Falls back to the first WeaponSystem in the scene, before Entity would take
+                // the gunner itself.
                 m_target = FindObjectOfType<WeaponSystem>().transform;
             }
+            base.Start();
         }
 
         protected override void Update()

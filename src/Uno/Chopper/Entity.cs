@@ -31,7 +31,8 @@ namespace Uno.Chopper
             // half a second.
             InvokeRepeating("UpdateState", 0.0f, 0.5f);
 
-            if (m_target != null)
+            // Without a target the entity measures from itself, so it stays ACTIVE.
+            if (m_target == null)
             {
                 m_target = transform;
             }

@@ -36,6 +36,7 @@ namespace Uno.Chopper
         private void Start()
         {
             m_particleSystem.Play();
+            AudioManager.Instance.PlaySound3DOneShot(m_sfx, transform);
         }
 
         private void Update()

@@ -32,6 +32,8 @@ namespace Uno.Chopper
         private void OnStartGame()
         {
             m_cameraFocus.transform.position = m_chopper.transform.position;
+            // The round's timer runs from the start of play; its GameOver ends the game.
+            SignalManager.Instance.EmitSignal("StartTimer");
         }
 
         private void OnEndGame()

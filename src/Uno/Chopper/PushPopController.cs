@@ -15,6 +15,7 @@ namespace Uno.Chopper
         [SerializeField] protected AudioSource m_AudioSecondary;
         [SerializeField] protected AudioClip m_FootstepsClip;
         [SerializeField] protected AudioClip m_ScreamClip;
+        [SerializeField] protected int m_Points = 100;
         [HideInInspector] public enum eState
         {
             NotReady,
@@ -147,6 +148,7 @@ namespace Uno.Chopper
 
         void Points()
         {
+            PointsTextController.Instance.Create(m_Points, transform.position);
         }
 
     }

@@ -112,6 +112,14 @@ namespace Uno.Chopper
                 Entity entity = colliders[i].gameObject.GetComponent<Entity>();
                 if (entity != null && entity.state == Entity.eState.ACTIVE)
                 {
+                    // Candidates within m_assistAngleMax of the aim line, by angle and distance
+                    // from the aim point.
+                    Vector3 position = entity.transform.position;
+                    float angle = Vector3.Angle(m_destination.position - m_source.position, position - m_source.position);
+                    if (angle <= m_assistAngleMax)
+                    {
+                        targets.Add(new Target { position = position, distance = Vector3.Distance(position, m_destination.position), angle = angle });
+                    }
                 }
             }
             if (targets.Count > 0)

@@ -102,8 +102,15 @@ namespace Uno.Chopper
                         if (m_Pickup)
                             m_Pickup = false;
 
+                        // The stick's angle from straight ahead (degrees, right positive) turns the
+                        // chopper by m_RotateRate of it each frame, e.g. 0.9 degrees at full right.
+                        m_rotation = Mathf.Atan2(axis.x, axis.y) * Mathf.Rad2Deg;
+                        m_transform.Rotate(0f, m_rotation * m_RotateRate, 0f);
                         BodyRotation();
 
+                        // The rotor sound starts on the first flying frame and follows the chopper.
+                        if (m_sfxHandle == null)
+                            m_sfxHandle = AudioManager.Instance.PlaySound3DFollow(m_sfx, transform);
                         //Set the pitch for the SFX
                         float newPitch = Mathf.Lerp(0.8f, 1.0f, m_magnitude);
                         // Pitch rises from 0.8 at rest to 1.0 at full tilt, e.g. 0.9 at half tilt.

@@ -1,0 +1,112 @@
+// The Chopper game built by play/'s scene builder: the rescue run, shells that bring down the gun tower and free
+// the bunker's prisoners, the enemy gunner's range, and the ballistic solve the guns rest on.
+using Play;
+using TiltFive;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Uno;
+using Uno.Chopper;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class ChopperTests : EngineTest
+    {
+        private void Load()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("Chopper");
+            Host.Connect(PlayerIndex.One);
+            EngineLoop.RunFor(1f);
+            Trigger(0.2f);
+            EngineLoop.RunFor(5f);
+        }
+
+        private static void Trigger(float hold) { Host.SetTrigger(PlayerIndex.One, 1f); EngineLoop.RunFor(hold); Host.SetTrigger(PlayerIndex.One, 0f); }
+
+        private static void Stick(float x, float y, float seconds) { Host.SetStick(PlayerIndex.One, new Vector2(x, y)); EngineLoop.RunFor(seconds); Host.SetStick(PlayerIndex.One, Vector2.zero); }
+
+        private static void Ladder()
+        {
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, true);
+            EngineLoop.RunFor(0.2f);
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, false);
+            EngineLoop.RunFor(5f);
+        }
+
+        private static GameObject Chopper { get { return GameObject.Find("Chopper"); } }
+
+        [Fact]
+        public void PrisonersPickedUpAndDroppedInTheRescueZoneRaiseTheScore()
+        {
+            Load();
+            Stick(0, 1, 3.5f);
+            Ladder();
+            var ladder = Chopper.GetComponentInChildren<LadderController>();
+            Assert.Equal(2, ladder.ConnectedPops.Count);
+            Assert.Contains("text Positive Points: 100", Output.ToString());
+            EngineLoop.RunFor(1f);
+            Assert.Equal(205f, ScoreMeter.Instance.score);
+
+            Stick(1, 0, 3.33f);
+            Assert.True(Chopper.transform.forward.z < -0.9f);
+            Stick(0, 1, 8f);
+            EngineLoop.RunFor(2f);
+            Assert.Empty(ladder.ConnectedPops);
+            Assert.Null(GameObject.Find("Prisoner 1"));
+            Assert.Equal(205f, ScoreMeter.Instance.score);
+        }
+
+        [Fact]
+        public void ShellsBringDownTheTowerItsGunnerDiesAndTheBunkerFreesItsPrisonersOnce()
+        {
+            Load();
+            Chopper.transform.position = new Vector3(0, 15f, 18f);
+            Trigger(2.5f);
+            EngineLoop.RunFor(1.5f);
+            Assert.Equal(Uno.Chopper.Object.eState.DESTROYED, GameObject.Find("Tower").GetComponent<Structure>().state);
+            Assert.Equal(Uno.Chopper.Object.eState.DESTROYED, GameObject.Find("Gunner").GetComponent<EnemyGunner>().state);
+            Assert.False(GameObject.Find("Tower").GetComponent<MeshRenderer>().enabled);
+            Assert.True(GameObject.Find("Rubble").GetComponent<Collider>().enabled);
+            Assert.Equal(new Vector3(0, 0.5f, 40f), GameObject.Find("Held Prisoner 2").transform.position);
+            EngineLoop.RunFor(1f);
+            var output = Output.ToString();
+            Assert.Contains("text Positive Points: 250", output);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "sound: SE_PrisonersFreed"));
+            Assert.DoesNotContain("exception", output);
+        }
+
+        [Fact]
+        public void TheEnemyGunnerFiresOnlyWhileTheChopperIsInRange()
+        {
+            Load();
+            Chopper.transform.position = new Vector3(0, 15f, 12f); // 34 away: active, out of firing range
+            EngineLoop.RunFor(3f);
+            Assert.DoesNotContain("SE_EnemyGunFire", Output.ToString());
+
+            Chopper.transform.position = new Vector3(0, 15f, 22f); // 25 away
+            EngineLoop.RunFor(2f);
+            Assert.Contains("sound: SE_EnemyGunFire", Output.ToString());
+        }
+
+        [Fact]
+        public void TheBallisticSolveReachesItsTargetOnBothArcsAndThrowsFurthestOutOfRange()
+        {
+            Vector3 origin = new Vector3(0, 15f, 18f), target = new Vector3(1f, 3f, 43f), g = Physics.gravity;
+            var arcs = Uno.Projectile.HitTargetBySpeed(origin, target, g, 40f);
+            Assert.Equal(2, arcs.Length);
+            foreach (var v in arcs)
+            {
+                Assert.Equal(40f, v.magnitude, 3);
+                var flat = new Vector3(v.x, 0, v.z);
+                float t = Vector3.Distance(new Vector3(origin.x, 0, origin.z), new Vector3(target.x, 0, target.z)) / flat.magnitude;
+                Assert.True(Vector3.Distance(origin + v * t + 0.5f * g * t * t, target) < 0.01f);
+            }
+            Assert.True(arcs[0].y < arcs[1].y);
+
+            var far = Uno.Projectile.HitTargetBySpeed(origin, new Vector3(0, 0, 1000f), g, 40f);
+            Assert.Single(far);
+            Assert.Equal(45f, Vector3.Angle(far[0], Vector3.forward), 2);
+        }
+    }
+}
