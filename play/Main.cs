@@ -32,6 +32,14 @@ namespace Play
             return 0;
         }
 
+        /// <summary>As the program's first scene does: a scene core sets up the globals (the managers) before any
+        /// game scene starts, so a game scene started directly finds them as it does after the front end.</summary>
+        public static void Boot()
+        {
+            SceneManager.LoadNow("Boot");
+            for (int i = 0; i < 10 && !(Uno.ServiceLocator.Inst != null && Uno.AudioManager.Instance != null); i++) EngineLoop.Step();
+        }
+
         /// <summary>Builds the scene and runs frames, applying each input command before the frame at its time.</summary>
         public static void Run(string scene, InputScript script, TextWriter output)
         {
@@ -39,6 +47,7 @@ namespace Play
             TiltFive.Host.Reset();
             Scenes.RegisterAll();
             EngineLoop.Output = output;
+            Boot();
             SceneManager.LoadNow(scene);
             float end = script.EndTime;
             int next = 0;

@@ -21,6 +21,12 @@ namespace Program.Tests
             TiltFive.Host.Reset();
             // The signal bus is a process-wide singleton: each test starts with a new one.
             typeof(Uno.SignalManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            // PointsText keeps its combo and last spawn time in statics, which outlive a scene.
+            foreach (var f in new[] { "m_TotalCombo", "m_TimeOfLastSpawn" })
+            {
+                var field = typeof(Uno.PointsText).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                field.SetValue(null, System.Convert.ChangeType(0, field.FieldType));
+            }
             EngineLoop.Output = Output;
         }
 

@@ -42,7 +42,8 @@ namespace Play
             globals.AddComponent<AppManager>();
             var mixer = new AudioMixer("Master");
             foreach (var p in new[] { "MasterVolume", "SFXVolume", "MusicVolume", "VOVolume", "AudienceVolume" }) mixer.ExposeParameter(p, 0f);
-            Add<AudioManager>(globals, ("m_audioMixer", mixer));
+            var snapshots = new[] { mixer.AddSnapshot("Inactive"), mixer.AddSnapshot("Active"), mixer.AddSnapshot("Pause") };
+            Add<AudioManager>(globals, ("m_audioMixer", mixer), ("m_audioSnapShots", snapshots));
             Resources.Register("Globals", globals);
         }
 
@@ -84,6 +85,7 @@ namespace Play
             parts.PausePanel = BuildPause(root.transform);
             Obj("ExitGamePrematurely", root.transform).AddComponent<ExitGamePrematurely>();
             parts.EndPanel = BuildEndPanel(root.transform, parts.ScoreMeter);
+            Scenes.AddMultiglasses(parts);
             return parts;
         }
 

@@ -23,5 +23,12 @@ namespace Play
                 foreach (SceneAttribute a in m.GetCustomAttributes(typeof(SceneAttribute), false))
                     SceneManager.RegisterBuilder(a.Name, (Action)Delegate.CreateDelegate(typeof(Action), m));
         }
+
+        /// <summary>The program's first scene: its scene core sets up the globals.</summary>
+        [Scene("Boot")]
+        public static void Boot()
+        {
+            new UnityEngine.GameObject("SceneCore").AddComponent<SceneCore>();
+        }
     }
 }

@@ -103,7 +103,6 @@ namespace CopterCapture
         {
 
             m_ExplosionAudio = GetComponent<AudioSourceManager>();
-            m_Claw = FindObjectOfType<CopterClaw>();
             if (GetComponent<BombMover>() != null)
             {
                 m_Mover = GetComponent<BombMover>();
@@ -200,6 +199,8 @@ namespace CopterCapture
 
         public void EnableLaserOnPickup()
         {
+            // Called by the claw that has just picked this bomb up, with the bomb under it.
+            m_Claw = GetComponentInParent<CopterClaw>();
             if (m_BombType == BombType.LaserBomb)
             {
                 StartCoroutine(cLaserStart());
@@ -401,8 +402,8 @@ namespace CopterCapture
 
             if (m_Captured == true)
             {
-                // A held bomb must be released from the claw before it is destroyed; laser bombs
-                // use a separate release call.
+                // A held bomb must be released from the claw that picked it up before it is
+                // destroyed; laser bombs use a separate release call.
                 if (m_BombType == BombType.LaserBomb)
                 {
                     m_Claw.ReleaseBombOnExplode();

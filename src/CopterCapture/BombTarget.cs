@@ -110,7 +110,7 @@ namespace CopterCapture
         /// every effect to each hit; m_NozzleFired is set first so a chain that reaches back here
         /// stops.
         /// </summary>
-        void NozzleFire(int i_ExplosionID)
+        void NozzleFire(int i_ExplosionID, TiltFive.PlayerIndex i_Player)
         {
             m_NozzleFired = true;
 
@@ -155,7 +155,7 @@ namespace CopterCapture
                         // characters scatter in varied directions.
                         rb.AddExplosionForce(150.0f, explosionPos, 3.0f, m_ExplosionUpForce);
                         rb.AddForce(new Vector3(0f, 0f, -1f), ForceMode.Impulse);
-                        rb.transform.GetComponent<PushPopController>().Explodered(false, TiltFive.PlayerIndex.One);
+                        rb.transform.GetComponent<PushPopController>().Explodered(false, i_Player);
                         // Each knocked character is counted under the explosion ID carried by the
                         // bomb, so chained targets add to the same tally.
                         BombExplosionTracker.s_Instance.AddExplosion(i_ExplosionID);
@@ -164,27 +164,27 @@ namespace CopterCapture
 
                     //chain reaction
                     if (i.transform.gameObject.GetComponent<BombTarget>() != null && !i.transform.gameObject.GetComponent<BombTarget>().IsNozzleFired)
-                        i.transform.gameObject.GetComponent<BombTarget>().ChainNozzleFire(i_ExplosionID);
+                        i.transform.gameObject.GetComponent<BombTarget>().ChainNozzleFire(i_ExplosionID, i_Player);
                 }
             }
         }
 
-        public void ChainNozzleFire(int i_ExplosionID)
+        public void ChainNozzleFire(int i_ExplosionID, TiltFive.PlayerIndex i_Player)
         {
-            StartCoroutine(cDelayedBomb(i_ExplosionID));
+            StartCoroutine(cDelayedBomb(i_ExplosionID, i_Player));
         }
 
         /// <summary>
         /// Chained firing: animation first, nozzles after 0.1 s, tile cleared 1.5 s later; the
         /// shell-close and bomb steps of a direct hit are skipped.
         /// </summary>
-        IEnumerator cDelayedBomb(int i_ExplosionID)
+        IEnumerator cDelayedBomb(int i_ExplosionID, TiltFive.PlayerIndex i_Player)
         {
             GetComponent<Animator>().Play("BombTargetFire");
 
             yield return new WaitForSeconds(0.1f);
 
-            NozzleFire(i_ExplosionID);
+            NozzleFire(i_ExplosionID, i_Player);
 
             yield return new WaitForSeconds(1.5f);
 
@@ -227,9 +227,9 @@ namespace CopterCapture
 
             //wait until cooldown is over
             yield return new WaitForSeconds(0.5f);
-            // bomb here is the destroyed component, so m_ExplosionID is read from the object after
-            // Destroy.
-            NozzleFire(bomb.m_ExplosionID);
+            // bomb here is the destroyed component, so m_ExplosionID and the dropping player are
+            // read from the object after Destroy.
+            NozzleFire(bomb.m_ExplosionID, bomb.playerNumber);
             Uno.AudioManager.Instance.PlaySound("SE_TargetNozzleFire");
 
             //trigger end trigger cooldown

@@ -40,7 +40,8 @@ namespace CopterCapture
         }
 
         /// <summary>
-        /// Time pickups are ignored; only one bomb can be held while m_Occupied is set.
+        /// Time pickups are ignored; only one bomb (or, unless m_OnlyBombs, one pop) can be held
+        /// while m_Occupied is set.
         /// </summary>
         void OnTriggerEnter(Collider col)
         {
@@ -50,7 +51,7 @@ namespace CopterCapture
                 //do nothing
             }
            
-            else if (col.gameObject.GetComponent<Bomb>() != null && !m_Occupied)
+            else if ((col.gameObject.GetComponent<Bomb>() != null || !m_OnlyBombs && col.gameObject.GetComponent<PushPopController>() != null) && !m_Occupied)
             {
                 m_Copter.m_ClawPickupHelpDisplay = false;
                 Uno.SignalManager.Instance.EmitSignal("HelpStop02");
@@ -58,6 +59,9 @@ namespace CopterCapture
 
                 if (col.gameObject.GetComponent<BombMover>() != null)
                     col.gameObject.GetComponent<BombMover>().m_IsMoving = false;
+
+                if (col.gameObject.GetComponent<PushPopController>() != null)
+                    col.gameObject.GetComponent<PushPopController>().Captured();
 
                 m_Occupied = true;
                 var tf = col.transform;
@@ -67,7 +71,7 @@ namespace CopterCapture
                 Uno.AudioManager.Instance.PlaySound3D("SE_ClawCapture");
 
                 //ensure the player must wait for the laserbomb's disabled period to end before loading another bomb
-                if (col.gameObject.GetComponent<Bomb>().m_BombType == Bomb.BombType.LaserBomb)
+                if (col.gameObject.GetComponent<Bomb>() != null && col.gameObject.GetComponent<Bomb>().m_BombType == Bomb.BombType.LaserBomb)
                 {
                     // A laser bomb blocks the next claw drop for 3 s; the claw state itself is not
                     // changed.
@@ -193,6 +197,8 @@ namespace CopterCapture
                 {
                     target.GetComponent<Rigidbody>().isKinematic = true;
                     target.gameObject.GetComponent<Bomb>().m_Captured = true;
+                    // The holder is credited from pickup, so a held laser bomb's kills are its.
+                    target.gameObject.GetComponent<Bomb>().playerNumber = playerIndex;
                 }
 
 

@@ -108,7 +108,7 @@ namespace CopterCapture
         [ContextMenu("StartGameSignal")]
         public void StartGameSignal()
         {
-            SignalManager.Instance.EmitSignal("BeginGame");
+            SignalManager.Instance.EmitSignal("StartGame");
         }
 
         [ContextMenu("EndGameSignal")]

@@ -20,6 +20,7 @@ namespace CopterCapture
         void Start()
         {
             m_Pop = GetComponent<PushPopController>();
+            PickColor();
         }
 
         void Update()

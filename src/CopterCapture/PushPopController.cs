@@ -38,11 +38,13 @@ public class PushPopController : MonoBehaviour
     
     protected NavController m_NavController;
     protected PushPopSpawner m_Spawner;
+    protected GameControllerVariantA m_VariantA;
     // Start is called before the first frame update
     void Start()
     {
         m_NavController = FindObjectOfType<NavController>();   
         m_Spawner = FindObjectOfType<PushPopSpawner>();
+        m_VariantA = FindObjectOfType<GameControllerVariantA>();
         
         // First wander delay is 4 to 9 seconds; every Move afterwards sets 8 to 20 seconds
         // instead.
@@ -224,8 +226,11 @@ public class PushPopController : MonoBehaviour
             Destroy(gameObject, 3f);
             gameObject.GetComponent<Collider>().enabled = false;
             m_NavController.RemoveOccupiedPoint(m_CurrentPoint);
-            // The spawner may refill immediately from here when the count drops to its minimum.
+            // The spawner starts its timed refill from here when the count drops to its minimum.
             m_Spawner.Remove(gameObject);
+            // In the bomb mode the pop also leaves the end bonus.
+            if (m_VariantA != null)
+                m_VariantA.RemovePop(transform);
 
             PointsText(m_Points, playerNumber);
         }

@@ -6,7 +6,8 @@ using Uno;
 namespace CopterCapture
 {
 /// <summary>
-/// Keeps the live character list topped up to m_TotalPops whenever it falls to m_MinPops.
+/// Keeps the live character list topped up to m_TotalPops, m_TimeToRespawn seconds after it falls to
+/// m_MinPops.
 /// </summary>
 public class PushPopSpawner : MonoBehaviour
 {
@@ -78,10 +79,10 @@ public class PushPopSpawner : MonoBehaviour
         Pops.Remove(pop);
 
         // Refilling at or below the minimum, for example 2 live with a minimum of 2, spawns back
-        // up to the total in one batch.
+        // up to the total in one batch once the wave's refill time has passed.
         if (Pops.Count <= m_MinPops)
         {
-            Spawn();
+            StartCoroutine(cSpawnNewPops(m_TimeToRespawn));
         }
     }
 

@@ -207,6 +207,7 @@ namespace CustomLorvavioScript
 
             // Negative values count back from the end of the list and larger values wrap around.
             value = (value < 0) ? selectables.Length + value : value % currentSegments;
+            menuOptionsRingBuffer.Reset(value);
 
             _currectSelected = 1;
             CircularMenuOption iconSelected;
@@ -427,7 +428,7 @@ namespace CustomLorvavioScript
             {
                 // After a cancel, waits for player one's trigger to be released so the same press
                 // does not select again at once.
-                yield return new WaitUntil(() => (Input.TryGetTrigger(out float trigger, ControllerIndex.WAND, PlayerIndex.PLAYER_1) && trigger < 0.1f));
+                yield return new WaitUntil(() => (Input.TryGetTrigger(out float trigger, ControllerIndex.Right, PlayerIndex.One) && trigger < 0.1f));
 
                 this.isShowingDialog = false;
 

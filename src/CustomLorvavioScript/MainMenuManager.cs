@@ -167,9 +167,9 @@ namespace CustomLorvavioScript
                     HoverItem();
                 }
                 if(triggerPressed || Input.GetKeyDown(KeyCode.Return) ||
-                    TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.JOYSTICK, 0, TiltFive.PlayerIndex.PLAYER_1) ||
-                    TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.START, 0, TiltFive.PlayerIndex.PLAYER_1) ||
-                    TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.EXIT, 0, TiltFive.PlayerIndex.PLAYER_1))
+                    TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.Stick, 0, TiltFive.PlayerIndex.One) ||
+                    TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.T5, 0, TiltFive.PlayerIndex.One) ||
+                    TiltFive.Input.GetButtonDown(TiltFive.Input.WandButton.EXIT, 0, TiltFive.PlayerIndex.One))
                 {
                     SelectedItem();
                 }

@@ -48,6 +48,11 @@ namespace SpaceFling
             m_TetherVFX = GetComponentInChildren<LineRenderer>();
         }
 
+        void OnDestroy()
+        {
+            SignalManager.Instance.UnsubscribeToSignal<InputEvent>("InputEvent", this.OnInputEvent);
+        }
+
         // Update is called once per frame
         void Update()
         {

@@ -14,19 +14,19 @@ namespace SpaceFling
   {
     public static GameManager s_Instance;
     /// <summary>
-    /// Reads come from the trophy tracker while writes go to m_RingsPicked, so "RingsPickedUp++"
-    /// reads the tracker's count and stores one more locally; the tracker only gets it back in
-    /// cEndGame.
+    /// The count is kept in m_RingsPicked and handed to the trophy tracker at once, so the trophy
+    /// judged on GameOver sees it.
     /// </summary>
     public int RingsPickedUp { 
       get 
       {
-        return m_TrophyTracker.RingTracker;
+        return m_RingsPicked;
       }
 
       set
       {
         m_RingsPicked = value;
+        m_TrophyTracker.RingTracker = value;
       }
     }
 

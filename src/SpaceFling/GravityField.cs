@@ -16,6 +16,12 @@ namespace SpaceFling
       i_obj.GetComponent<Rigidbody>().AddForce(direction.normalized * m_GravityAcceleration, ForceMode.Acceleration);
     }
 
+    void OnTriggerStay(Collider col)
+    {
+      if (col.gameObject.tag == "Follower")
+        ApplyGravity(col.gameObject);
+    }
+
     void OnTriggerEnter(Collider col)
     {
       // The Ball collider sits on a child, so its parent carries the PopController.

@@ -160,9 +160,15 @@ namespace SpaceFling
     {
       SetSpaceHelmet();
       StartCoroutine(cMoveHelp());
+      StartCoroutine(cSpinHelp());
       SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
       m_PrevPosition = this.transform.position;
       GetComponentInChildren<AnimationController>().PlayAnimation("Idle");
+    }
+
+    void OnDestroy()
+    {
+      SignalManager.Instance.UnsubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
     }
 
     private void SetSpaceHelmet()

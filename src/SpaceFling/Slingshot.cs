@@ -21,6 +21,7 @@ namespace SpaceFling {
         protected Transform m_pos2;
         [SerializeField]
         protected Transform m_pos3;
+        [SerializeField]
         protected GameObject m_LaunchObject;
         protected bool m_TriggerPressed = false;
         protected GameObject m_WorldDestructibles;
@@ -32,6 +33,11 @@ namespace SpaceFling {
         {
             SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnInputEvent); 
 
+        }
+
+        void OnDestroy()
+        {
+            SignalManager.Instance.UnsubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
         }
 
 

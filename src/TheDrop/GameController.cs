@@ -75,7 +75,6 @@ namespace TheDrop
             }
             else
             {
-                GameSetup();    
                 SignalManager.Instance.SubscribeToSignal("FadeInComplete", InstructionsSignal);
                 SignalManager.Instance.SubscribeToSignal("StartGame", StartFlow);
                 SignalManager.Instance.SubscribeToSignal("PauseGame", OnPause);
@@ -88,6 +87,12 @@ namespace TheDrop
             SignalManager.Instance.EmitSignal("FadeIn");
         }
         
+        // Set-up runs in Awake, before any scroller reads m_GlobalScrollSpeed in its Start.
+        private void Awake()
+        {
+            if (!m_testMode) GameSetup();
+        }
+
         private void OnDestroy()
         {
             SignalManager.Instance.UnsubscribeToSignal("FadeInComplete", InstructionsSignal);
@@ -212,7 +217,6 @@ namespace TheDrop
         {
             m_Spawner.m_IsActive = false;
             m_GameTime = false;
-            // Chance 1 takes the branch that plays nothing in EventCall, so this line is silent.
             TheDrop.StaticFunctions.EventCall("VO_TimesUp", 1, 2);
             // 4.5 s plus 4.0 s gives 8.5 seconds from game over to ExitGame.
             yield return new WaitForSeconds(4.5f);

@@ -288,7 +288,7 @@ namespace TheDrop
             //Instantiating prefab
             Vector3 target = m_LaunchPos.position;
             
-            Vector3 launchTarget = transform.forward * m_LaunchDistance;
+            Vector3 launchTarget = target + transform.forward * m_LaunchDistance;
             // Flat-ground range formula v = sqrt(d g / sin 2θ); at 45 degrees and d 2 with g 9.81
             // that is about 4.43, then 44.3 after dividing by 0.1.
             float tossVelocity = Mathf.Sqrt(Vector3.Distance(target, launchTarget) * -Physics.gravity.y /

@@ -12,17 +12,20 @@ namespace TheDrop
     public class StaticFunctions : MonoBehaviour
     {
         /// <summary>
-        /// static function to trigger event sound if chance is not greater than 0
+        /// static function to trigger event sound: always when chance is 0, otherwise with that chance (0..1)
         /// </summary>
         /// <param name="eventString"></param>
         /// <param name="chance"></param>
         /// <param name="delay"></param>
         public static void EventCall(string eventString, float chance = 0f, float delay = 0f)
         {
-            // Any positive chance plays nothing; only zero or negative chance plays the sound.
             if (chance > 0)
             {
                 float randomNum = Random.Range(0.0f, 1.0f);
+                if (randomNum <= chance)
+                {
+                    Uno.AudioManager.Instance.PlaySound(eventString, 1.0f, null, delay);
+                }
             }
             else
             {

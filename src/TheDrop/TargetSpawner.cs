@@ -49,6 +49,7 @@ namespace TheDrop
         /// </summary>
         public void SpawnInit()
         {
+            m_IsActive = true;
             StartCoroutine(cSpawn());
         }
 
@@ -95,6 +96,7 @@ namespace TheDrop
                     }
                 
                 }); // yield before we spawn
+                if (!m_IsActive) yield break;   // game over stops the spawning
                 GameObject spawnTarg = Instantiate(currentSpawn.m_Prefab, spawnPos, spawnRot, transform);
 
                 if (m_SpawnList.SpawnManifest[spawnIndex].m_UseHelp)

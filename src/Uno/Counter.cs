@@ -74,6 +74,9 @@ namespace Uno
         System.Collections.IEnumerator Start()
         {
             Instance = this;
+            // Set before the wait, so the first Update does not see the default 0 as the end value.
+            counter = m_data.start;
+            prevCounter = m_data.start;
 
             // Setup and signal subscription wait one frame, so signals sent before then are not
             // received.
@@ -95,8 +98,6 @@ namespace Uno
                 info.icon.SetActive(true);
             }
 
-            counter = m_data.start;
-            prevCounter = m_data.start;
             isActive = false;
             isDone = false;
             warningTimer = 0;

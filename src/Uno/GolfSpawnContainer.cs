@@ -66,33 +66,33 @@ namespace Uno
                 return new Vector3(finalScale, finalScale, finalScale);
             }
 
+            /// <summary>
+            /// The slot is released at once, so a refresh never counts or moves a target that is
+            /// sliding off.
+            /// </summary>
             public void RemoveTarget(Transform _offscreenPosition, float _delay)
             {
-                StartCoroutine(RemoveTargetDoIt(_offscreenPosition, _delay));
+                StartCoroutine(RemoveTargetDoIt(m_child, _offscreenPosition, _delay));
+                m_child = null;
             }
 
-            private IEnumerator RemoveTargetDoIt(Transform _offscreenPosition, float _delay)
+            private IEnumerator RemoveTargetDoIt(GolfTargetBase _target, Transform _offscreenPosition, float _delay)
             {
                 yield return new WaitForSeconds(_delay);
                 //boost in front of board and go to position
 
-                Vector3 tempPos = m_child.transform.position;
+                Vector3 tempPos = _target.transform.position;
                 tempPos.z = _offscreenPosition.position.z;
                 float duration = 0.5f;
-                m_child.GoToTarget(tempPos, duration, Ease.InOutSine);
+                _target.GoToTarget(tempPos, duration, Ease.InOutSine);
 
-                StartCoroutine(DestroyTarget(duration));
+                StartCoroutine(DestroyTarget(_target, duration));
             }
 
-            /// <summary>
-            /// Clears m_child only after the slide-off finishes, so the slot still reads as active
-            /// until then.
-            /// </summary>
-            private IEnumerator DestroyTarget(float _delay)
+            private IEnumerator DestroyTarget(GolfTargetBase _target, float _delay)
             {
                 yield return new WaitForSeconds(_delay);
-                m_child.DestroyTarget();
-                m_child = null;
+                _target.DestroyTarget();
             }
 
             public void SendTargetToTee(float _delay)

@@ -103,8 +103,7 @@ namespace Uno
                 }
 
                 float delay0 = RemoveTargetsBeforeThis(lastSpawl);
-                // Waits until the last removal has started; the half-second slide-off itself may
-                // still be running when collapsing begins.
+                // Waits until the last removal has started; removed slots are already empty.
                 yield return new WaitForSeconds(delay0);
                 float delay1 = CollapseRemainingTargets();
                 yield return new WaitForSeconds(delay1);

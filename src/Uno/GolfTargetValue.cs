@@ -100,6 +100,7 @@ namespace Uno
                     GolfSignal.Instance.EmitSignal(GolfSignal.kRumbleVolcano);
                     GolfSignal.Instance.EmitSignalDelayed(GolfSignal.kShowBonusRoundSign, 1.25f);
                     PopperInfo finalScore = new PopperInfo(_worldPos, "", "smalljump");
+                    finalScore.dataInt = GolfFlagController.ScoreValue(m_score, m_holeInOne);
                     if (m_holeInOne == true)
                     {
                         GolfSignal.Instance.EmitSignal<GameObject, PopperInfo>(GolfSignal.kFireGolfPopperGO, GolfFlagManager.instance.m_FinalHoleInOnePopper, finalScore);
@@ -109,8 +110,6 @@ namespace Uno
                         GolfSignal.Instance.EmitSignal<GameObject, PopperInfo>(GolfSignal.kFireGolfPopperGO, GolfFlagManager.instance.m_FinalHolePopper, finalScore);
                     }
 
-                    // dataInt is read from the PopperInfo after the emit, so it holds whatever
-                    // value the handlers left in it.
                     SignalManager.Instance.EmitSignal<int>("AddToScore", finalScore.dataInt);
                 }
                 else

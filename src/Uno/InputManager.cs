@@ -68,6 +68,8 @@ namespace Uno
             m_events.Add(new InputEvent(InputEvent.eID.BUTTON_2, new Button(InputControl.eID.BUTTON_2), "InputEvent", PlayerIndex, ControllerIndex));
             m_events.Add(new InputEvent(InputEvent.eID.BUTTON_START, new Button(InputControl.eID.BUTTON_START), "InputEvent", PlayerIndex, ControllerIndex));
             m_events.Add(new InputEvent(InputEvent.eID.BUTTON_LEFT_THUMB, new Button(InputControl.eID.BUTTON_LEFT_THUMB), "InputEvent", PlayerIndex, ControllerIndex));
+            // The locate-table button (Golf's control-mode toggle) is the wand's Y button.
+            m_events.Add(new InputEvent(InputEvent.eID.BUTTON_LOCATE_TABLE, new Button(InputControl.eID.BUTTON_Y), "InputEvent", PlayerIndex, ControllerIndex));
             // The trigger is registered twice: as a TriggerButton built with 0.6f, and below as a
             // Trigger that carries the raw axis.
             m_events.Add(new InputEvent(InputEvent.eID.BUTTON_TRIGGER, new TriggerButton(InputControl.eID.BUTTON_TRIGGER, 0.6f), "InputEvent", PlayerIndex, ControllerIndex));

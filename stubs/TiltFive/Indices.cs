@@ -1,6 +1,5 @@
 // Stand-in for TiltFive.PlayerIndex / TiltFive.ControllerIndex (Tilt Five SDK enums naming a glasses
-// wearer and one of their wands): the values src uses; alias names come after the canonical ones so
-// ToString prints the canonical name.
+// wearer and one of their wands): the values src uses.
 namespace TiltFive
 {
     /// <summary>A player, i.e. one pair of glasses. None (0) means no player; One..Four are 1..4.</summary>
@@ -11,8 +10,6 @@ namespace TiltFive
         Two = 2,
         Three = 3,
         Four = 4,
-        // Older names some callers use.
-        PLAYER_1 = One,
     }
 
     /// <summary>One of a player's wands. Right (0) is the primary wand.</summary>
@@ -20,7 +17,5 @@ namespace TiltFive
     {
         Right = 0,
         Left = 1,
-        // Older names some callers use.
-        WAND = Right,
     }
 }

@@ -6,8 +6,7 @@ namespace TiltFive
 {
     public static class Input
     {
-        /// <summary>Wand buttons. JOYSTICK and START are older names of Stick and T5; EXIT is a
-        /// separate button the host may press by name.</summary>
+        /// <summary>Wand buttons. EXIT is a separate button the host may press by name.</summary>
         public enum WandButton
         {
             T5 = 0,
@@ -19,9 +18,6 @@ namespace TiltFive
             X = 6,
             Stick = 7,
             EXIT = 8,
-            // Older names some callers use.
-            START = T5,
-            JOYSTICK = Stick,
         }
 
         // ---- buttons ----

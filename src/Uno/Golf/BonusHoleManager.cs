@@ -34,9 +34,7 @@ namespace Uno.Golf
             GolfSignal.Instance.SubscribeToSignal("kNextBonusHole", OnNextBonusHole);
             GolfSignal.Instance.SubscribeToSignal("kRumbleVolcano", Rumble);
             GolfSignal.Instance.SubscribeToSignal("kShowBonusRoundSign", OnShowBonusSign);
-            // This unsubscribes rather than subscribes, so OnGameOver never runs from the GameOver
-            // signal here.
-            SignalManager.Instance.UnsubscribeToSignal("GameOver", OnGameOver);
+            SignalManager.Instance.SubscribeToSignal("GameOver", OnGameOver);
         }
 
         private void OnDestroy()

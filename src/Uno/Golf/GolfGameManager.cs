@@ -114,6 +114,8 @@ namespace Uno.Golf
 
 			SignalManager.Instance.SubscribeToSignal("CountdownEnter", OnCountdownEnter);
 			print("Attempting to load manifest...");
+			// The course blocks load once kAddBlock is heard, so each block is laid after the ones before it.
+			(UseDebugTheme ? DebugTheme : m_themes[LockToThemeIndex]).LoadTheme();
 		}
 
 		// Update is called once per frame

@@ -13,6 +13,7 @@ namespace Uno.Golf
 		void Awake()
 		{
 			GolfSignal.Instance.SubscribeToSignal("kMakeGolferAppear",OnGolferAppear);
+			GolfSignal.Instance.SubscribeToSignal<GolfTargetBase>("kMoveTargetToTee",OnMoveTargetToTee);
 			// Starts at zero scale so the tee can bounce in on kMakeGolferAppear.
 			transform.localScale = Vector3.zero;
 		}
@@ -20,6 +21,13 @@ namespace Uno.Golf
 		void OnDestroy()
 		{
 			GolfSignal.Instance.UnsubscribeToSignal("kMakeGolferAppear",OnGolferAppear);
+			GolfSignal.Instance.UnsubscribeToSignal<GolfTargetBase>("kMoveTargetToTee",OnMoveTargetToTee);
+		}
+
+		// The landed strip target, released by its slot, goes with the tee until the tee moves on.
+		void OnMoveTargetToTee(GolfTargetBase _target)
+		{
+			m_lastTarget = _target;
 		}
 
 		void OnGolferAppear()

@@ -229,6 +229,8 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (var ch in go.transform.m_Children.ToArray()) DestroyNow(ch.gameObject);
+                // As Unity: every component's OnDisable, then every OnDestroy; components are still found meanwhile.
+                foreach (var c in go.m_Components.ToArray()) if (!c.m_Destroyed) Sleep(c);
                 foreach (var c in go.m_Components.ToArray()) DestroyComponent(c);
                 if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
                 go.m_Destroyed = true;
