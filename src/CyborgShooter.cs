@@ -19,6 +19,7 @@ public class CyborgShooter : CyborgEnemy
 
     private void OnDestroy()
     {
+        base.OnDestroy();
         Uno.SignalManager.Instance.UnsubscribeToSignal("GameOver", StopShooting);
     }
 

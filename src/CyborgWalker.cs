@@ -53,6 +53,8 @@ public class CyborgWalker : CyborgEnemy
 
     public void Destroyed()
 	{
+        // A killed walker stops where it is.
+        agent.isStopped = true;
     }
 
 	public override void SetAIEnabled(bool aiEnabled)

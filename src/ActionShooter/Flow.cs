@@ -85,6 +85,7 @@ namespace ActionShooter
 			DodgeText.hasDodged = false;
 			m_state = eState.Active;
 			cyborgLevelReader.StartLevel();
+			m_spawnControl.Begin();
 			StartCoroutine(PlaySound());
 		}
 
@@ -115,12 +116,14 @@ namespace ActionShooter
 			// frames.
 			m_state = eState.Results;
 			yield return new WaitForSeconds( m_resultsDelay );
+			// Every wave is done and cleared: the timer runs out now (TimerUp, GameOver).
+			SignalManager.Instance.EmitSignal( "DoneTimer" );
 		}
 
 		private IEnumerator cExitGame()
 		{
 			yield return new WaitForSeconds( 0.5f );
-			AudioManager.Instance.PlaySoundChannel( "PostGame", AudioManager.eChannel.VO, AudioManager.ePriority.HIGH, 0.5f );
+			AudioManager.Instance.PlaySoundChannel( "PostGame", AudioManager.eChannel.VO, AudioManager.ePriority.HIGH, 100.0f );
 			yield return new WaitForSeconds( 1.0f );
 			SignalManager.Instance.EmitSignal( "ExitGame" );
 		}

@@ -86,11 +86,15 @@ namespace Uno
         protected void FireProjectile(Munition munition)
         {
             Rigidbody rigid = munition.GetComponent<Rigidbody>();
+            if (rigid != null)
+            {
+                rigid.velocity = m_origin.TransformDirection(new Vector3(m_fireSpeedX, m_fireSpeedY, m_fireSpeedZ));
+            }
         }
 
         public void ForceShoot()
         {
-            FireProjectile(m_projectilePrefab);
+            FireProjectile(Instantiate(m_projectilePrefab, m_origin.position, Quaternion.identity));
         }
     }
 }

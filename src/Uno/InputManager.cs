@@ -126,9 +126,9 @@ namespace Uno
                         case InputControl.eType.BUTTON:
                             {
                                 InputControl.cast<Button>(inputEvent.control).state = InputControl.cast<Button>(m_inputDevice.controls[controlID]).state;
-                                // Buttons emit only while they are not RELEASED, so listeners see
-                                // no signal for an idle button.
-                                if (InputControl.cast<Button>(inputEvent.control).state != Button.eState.RELEASED)
+                                // Buttons emit only while they are not idle (INACTIVE), so listeners see
+                                // no signal for an idle button and one for its release.
+                                if (InputControl.cast<Button>(inputEvent.control).state != Button.eState.INACTIVE)
                                 {
                                     SignalManager.Instance.EmitSignal<InputEvent>(inputEvent.signalName, inputEvent);
                                 }

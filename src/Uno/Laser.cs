@@ -168,7 +168,7 @@ namespace Uno
             }
             // The reticle color follows the launcher's charge; charge 0 gives the base color and 1
             // gives the hit color.
-            m_hitRenderer.material.color = Color.Lerp(m_baseReticleColor, m_hitColor, m_chargeLauncher.charge);
+            m_hitRenderer.material.color = Color.Lerp(m_baseReticleColor, m_hitColor, m_chargeLauncher ? m_chargeLauncher.charge : 0f);
             // Tweens are started every frame toward the current target; each new one replaces the
             // motion of the previous.
             m_hitRenderer.transform.DOScale(scale, m_expandTime).SetEase(m_expandEase);

@@ -75,8 +75,7 @@ namespace Uno {
         }
 
         public void ForceShoot() {
-            // This launches the prefab asset itself, not a new instance.
-            FireProjectile(m_projectilePrefab);
+            FireProjectile(Instantiate(m_projectilePrefab, m_origin.position + m_origin.forward * m_spawnDistance, m_origin.rotation));
         }
     }
 }

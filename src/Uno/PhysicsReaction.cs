@@ -64,7 +64,7 @@ namespace Uno
 
             // If the pushed object is itself munition and the attacker has a ChargeLauncher, it
             // takes on that attacker, so its own later hits count for the same attacker.
-            if (TryGetComponent<Munition>(out Munition newMunition) && munition.attacker.TryGetComponent<ChargeLauncher>(out ChargeLauncher charge))
+            if (TryGetComponent<Munition>(out Munition newMunition) && munition && munition.attacker.TryGetComponent<ChargeLauncher>(out ChargeLauncher charge))
             {
                 newMunition.attacker = munition.attacker;
             }
@@ -73,7 +73,8 @@ namespace Uno
 
         private Quaternion GetReactRotation(Munition munition, ReactProperties.AlignmentType alignment, bool followY, bool reverse)
         {
-            switch (alignment)
+            // A caller without a Munition (an override reaction) keeps the current rotation.
+            switch (munition ? alignment : ReactProperties.AlignmentType.NoAlignment)
             {
                 case ReactProperties.AlignmentType.AlignWithMunition: return GetLookRotation(munition.transform.forward, followY, reverse);
                 case ReactProperties.AlignmentType.FaceMunition: return GetLookAtRotation(munition.transform.position, followY, reverse);

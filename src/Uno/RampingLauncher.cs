@@ -20,6 +20,10 @@ namespace Uno {
         public bool atMax => m_currentLevel >= m_upgradeCount;
 
         public void RampUp() {
+            if (atMax) return;
+            ++m_currentLevel;
+            // The curve maps the level's share of the upgrades onto the way from the base to the minimum cooldown.
+            m_cooldown = Mathf.Lerp(m_baseCooldown, m_minCooldown, m_rampingCurve.Evaluate((float)m_currentLevel / m_upgradeCount));
         }
 
         protected override System.Collections.IEnumerator Start() {

@@ -1,0 +1,188 @@
+// ActionShooter ("ZyBorg Intruders") through its scene builder: the cyborg level, the wave spawner, the charge
+// blaster, the player-hit penalty; and the damage reactions its cyborgs rest on.
+using System.Collections.Generic;
+using ActionShooter;
+using Play;
+using TiltFive;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Uno;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class ActionShooterTests : EngineTest
+    {
+        private readonly List<string> m_Signals = new List<string>();
+
+        /// <summary>Loads the scene, poses head and wand as the input file does and runs to StartGame (about 5.6 s).</summary>
+        private void StartRound(params string[] watched)
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("ActionShooter");
+            foreach (var s in watched) SignalManager.Instance.SubscribeToSignal(s, () => m_Signals.Add(s));
+            Host.Connect(PlayerIndex.One);
+            Host.SetGlassesPose(PlayerIndex.One, new Vector3(0, 0.5f, -0.6f), Quaternion.identity);
+            Aim(0, 0);
+            EngineLoop.RunFor(1f);
+            Pull(0.2f);
+            EngineLoop.RunFor(4.5f);
+        }
+
+        private static void Aim(float pitch, float yaw)
+        {
+            Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(0, 0.15f, -0.5f), Quaternion.Euler(pitch, yaw, 0));
+        }
+
+        private static void Pull(float hold)
+        {
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(hold);
+            Host.SetTrigger(PlayerIndex.One, 0f);
+        }
+
+        private static int Count(string name)
+        {
+            int n = 0;
+            foreach (var go in Object.FindObjectsOfType<Transform>()) if (go.name == name) n++;
+            return n;
+        }
+
+        [Fact]
+        public void CyborgsSpawnOnScheduleAndTheShotsDestroyThemForPoints()
+        {
+            StartRound();
+            Assert.Equal(0, Count("CyborgWalker(Clone)"));
+            EngineLoop.RunFor(1.2f);
+            Assert.Equal(1, Count("CyborgWalker(Clone)"));
+            Assert.Contains("text Label: CyborgWalker", Output.ToString());
+
+            Pull(0.1f);
+            EngineLoop.RunFor(0.6f);
+            Assert.Equal(0, Count("CyborgWalker(Clone)"));
+            Assert.Contains("text PointsText(Clone): 100", Output.ToString());
+            EngineLoop.RunFor(2.5f);
+            Assert.Equal(100f, ScoreMeter.Instance.score);
+            Assert.Equal(1, Count("Drone(Clone)"));
+        }
+
+        [Fact]
+        public void AHitOnThePlayerCostsFiveSecondsAndACounter()
+        {
+            StartRound();
+            float counter = 0;
+            SignalManager.Instance.SubscribeToSignal<float>("AddCounter", v => counter += v);
+            EngineLoop.RunFor(1f);
+            float before = global::Timer.Instance.time;
+            var shot = new GameObject("Shot");
+            shot.AddComponent<SphereCollider>().radius = 0.03f;
+            shot.AddComponent<Rigidbody>().useGravity = false;
+            shot.transform.position = new Vector3(0, 0.5f, -0.6f);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(-1f, counter);
+            Assert.InRange(before - global::Timer.Instance.time, 5.4f, 5.6f);
+            Assert.Contains("sound: ZyBorgIntruders_Commentary_Penalty", Output.ToString());
+        }
+
+        [Fact]
+        public void AHoldPastTheChargeTimeFiresTheChargedShotAndAShortOneOnlyTheNormalShot()
+        {
+            StartRound();
+            var blaster = GameObject.Find("Blaster").GetComponent<ChargeLauncher>();
+            Pull(0.2f);
+            EngineLoop.RunFor(0.05f);
+            Assert.Equal(2, Count("Bolt(Clone)"));
+            Assert.Equal(19f, blaster.ammoLevel);
+            Assert.DoesNotContain("SE_BlasterCharged", Output.ToString());
+
+            EngineLoop.RunFor(0.5f);
+            Pull(1.2f);
+            EngineLoop.RunFor(0.05f);
+            Assert.Equal(2, Count("ChargedBolt(Clone)"));
+            Assert.Equal(15f, blaster.ammoLevel);
+            Assert.Contains("sound: SE_BlasterCharged", Output.ToString());
+            Assert.False(GameObject.Find("Blaster").transform.Find("ChargeOrb").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheNextWaveWaitsForTheTargetsAndTheBossEndsTheRoundEarly()
+        {
+            StartRound("BossDefeated", "GameOver", "ExitGame");
+            EngineLoop.RunFor(15f);
+            Assert.Equal(0, Count("Boss(Clone)"));
+            foreach (var h in Object.FindObjectsOfType<Health>()) h.Destroy(0f, h.gameObject);
+            EngineLoop.RunFor(3f);
+            Assert.Equal(1, Count("Boss(Clone)"));
+
+            Object.FindObjectOfType<Health>().Destroy(0f, new GameObject("Caller"));
+            EngineLoop.RunFor(4f);
+            Assert.Equal(new[] { "BossDefeated", "GameOver", "ExitGame" }, m_Signals);
+            Assert.True(global::Timer.Instance.time <= 0f);
+            Assert.Contains("sound: PostGame", Output.ToString());
+            Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
+        }
+
+        [Fact]
+        public void AReactionFiresOnlyPastItsHPThresholdAndAnOverrideNeedsNoMunition()
+        {
+            DarkTonic.MasterAudio.MasterAudio.RegisterGroup("Hit", 0.5f);
+            new GameObject("Globals").AddComponent<AudioManager>();
+            var target = new GameObject("Target");
+            target.SetActive(false);
+            var body = target.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            var health = Build.Add<Health>(target, ("m_MaxHP", 3), ("m_CallerTag", ""));
+            Build.Add<AudioReaction>(target, ("m_origin", health), ("m_HPComparison", DamageReaction.eComparison.LessThan), ("m_HPTarget", 2),
+                ("m_reactSounds", new[] { new AudioReaction.ReactSound { name = "Hit", volume = 1f } }));
+            Build.Add<PhysicsReaction>(target, ("m_origin", health), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_override", true),
+                ("m_overrideReaction", new ReactProperties { force = new Vector3(0, 0, 2f), rotationAlignment = ReactProperties.AlignmentType.FaceAttacker }));
+            target.SetActive(true);
+            var caller = new GameObject("Caller");
+            EngineLoop.RunFor(0.1f);
+
+            health.Damage(1, caller);
+            EngineLoop.RunFor(0.1f);
+            Assert.DoesNotContain("sound: Hit", Output.ToString());
+            Assert.False(body.isKinematic);
+            Assert.True(body.velocity.z > 1f);
+            health.Damage(1, caller);
+            EngineLoop.RunFor(0.1f);
+            Assert.Contains("sound: Hit", Output.ToString());
+        }
+
+        [Fact]
+        public void ForcedArcAndRampedShotsLaunchNewProjectilesAtTheirSpeeds()
+        {
+            StartRound();
+            var blaster = GameObject.Find("Blaster").GetComponent<ChargeLauncher>();
+            blaster.ForceShoot();
+            EngineLoop.RunFor(0.02f);
+            var bolts = Object.FindObjectsOfType<Munition>();
+            Assert.Single(bolts);
+            Assert.Equal(4f, bolts[0].GetComponent<Rigidbody>().velocity.magnitude, 2);
+
+            var prefab = (Munition)Build.Get(blaster, "m_projectilePrefab");
+            var arcObject = new GameObject("Arc");
+            arcObject.SetActive(false);
+            var arc = Build.Add<ArcLauncher>(arcObject, ("m_origin", blaster.origin), ("m_projectilePrefab", prefab), ("m_fireSpeedY", 1f),
+                ("m_fireSpeedZ", 2f), ("m_ammoCapacity", 5f), ("m_ammoRequirement", 1f), ("m_cooldown", 0f));
+            arcObject.SetActive(true);
+            EngineLoop.RunFor(0.1f);
+            arc.TryFire();
+            EngineLoop.RunFor(0.02f);
+            var arcShot = System.Array.Find(Object.FindObjectsOfType<Munition>(), m => m.attacker == arc.gameObject);
+            Assert.InRange(arcShot.GetComponent<Rigidbody>().velocity.z, 1.9f, 2.1f);
+
+            var ramp = Build.Add<RampingLauncher>(new GameObject("Ramp"), ("m_cooldown", 1f), ("m_upgradeCount", 2), ("m_minCooldown", 0.2f),
+                ("m_rampingCurve", AnimationCurve.Linear(0, 0, 1, 1)));
+            EngineLoop.RunFor(0.1f);
+            ramp.RampUp();
+            Assert.Equal(0.6f, ramp.cooldown, 3);
+            ramp.RampUp();
+            ramp.RampUp();
+            Assert.Equal(0.2f, ramp.cooldown, 3);
+            SignalManager.Instance.EmitSignal("Penalty");
+            Assert.Equal(1f, ramp.cooldown, 3);
+        }
+    }
+}
