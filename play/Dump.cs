@@ -26,7 +26,7 @@ namespace Play
         {
             var go = t.gameObject;
             var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? "(off)" : "") + Picture(c)));
-            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + (comps.Length > 0 ? " {" + comps + "}" : ""));
+            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + " " + t.eulerAngles + (comps.Length > 0 ? " {" + comps + "}" : ""));
             foreach (Transform child in t) Write(child, depth + 1);
         }
 

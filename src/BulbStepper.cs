@@ -13,13 +13,11 @@ public class BulbStepper : MonoBehaviour
 
     private WaitForSeconds m_waitTime;
 
-    void Start()
+    void Awake()
     {
         m_renderer = GetComponent<Renderer>();
         m_current = Vector2.zero;
         m_waitTime = new WaitForSeconds(m_time);
-
-        StartCoroutine(MoveContent());
     }
 
     private void OnDestroy()

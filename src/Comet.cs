@@ -8,12 +8,12 @@ public class Comet : MonoBehaviour {
     // Whether to move the comet.
     public bool     MoveComet { 
         get { return m_Move; }
-        // Any assignment, whatever its value, activates the object and enables movement.
-        set { gameObject.SetActive(true); m_Move = true; } 
+        // Any assignment activates the object; the value decides whether it moves.
+        set { gameObject.SetActive(true); m_Move = value; } 
     }
 
-    // Start is called before the first frame update
-    void Start() {
+    // Awake runs when the comet is created, before CometTrigger starts its flight
+    void Awake() {
         MoveComet = false;
     }
 

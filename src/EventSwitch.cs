@@ -10,4 +10,9 @@ public class EventSwitch : MonoBehaviour
 
     public delegate void SwitchEvent(GameObject initiator);
 
+    void OnTriggerEnter(Collider other)
+    {
+        if (On != null) On(other.gameObject);
+    }
+
 }

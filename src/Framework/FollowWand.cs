@@ -15,6 +15,8 @@ namespace Framework
 
 		[SerializeField]
 		private Transform cameraToFollow;
+		[SerializeField]
+		private Transform wandToFollow;
 
 		private Vector3 m_wandPosOffset;
 		private Quaternion m_wandRotOffset;
@@ -27,7 +29,7 @@ namespace Framework
 			m_wandPosOffset = m_posOffset;
 			m_wandRotOffset = m_rotOffset;
 
-			m_origin = cameraToFollow;
+			m_origin = wandToFollow;
 			SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
 		}
 
@@ -42,7 +44,7 @@ namespace Framework
 			onWand = !onWand;
 			if(onWand)
 			{
-				m_origin = cameraToFollow;
+				m_origin = wandToFollow;
 				m_posOffset = m_wandPosOffset;
 				m_rotOffset = m_wandRotOffset;
 			}

@@ -98,8 +98,7 @@ namespace Framework
         //---------------------------------
         public void Stop()
         {
-            // Sets PAUSE.
-            state = eState.PAUSE;
+            state = eState.STOP;
         }
     }
 

@@ -71,6 +71,8 @@ namespace Framework
                 m_textMesh.fontMaterial = m_material;
             }
 
+            m_audioManager = Uno.AudioManager.Instance;
+
             // Started by name so it can be stopped by that name.
             StartCoroutine("EventPlayer");
         }

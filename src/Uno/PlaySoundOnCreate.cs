@@ -14,15 +14,11 @@ namespace Uno
 
         private AudioManager m_audioManager;
 
-        private void Awake()
-        {
-            // The manager is cached in Awake so OnDestroy does not need to look up the instance at
-            // teardown.
-            m_audioManager = AudioManager.Instance;
-        }
-
         private IEnumerator Start()
         {
+            // The manager is cached here, once it has set its instance in its own Start, so
+            // OnDestroy does not need to look up the instance at teardown.
+            m_audioManager = AudioManager.Instance;
             // If the object is destroyed before the delay ends, the coroutine stops and the sound
             // never plays.
             yield return new WaitForSeconds(m_delay);

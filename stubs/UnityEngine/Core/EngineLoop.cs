@@ -56,6 +56,7 @@ namespace UnityEngine
             OnFixedUpdate = null; OnUpdate = null; OnLateUpdate = null;
             Time.Reset();
             Input.ResetAll();
+            PhysicsWorld.ResetSettings();
             PlayerPrefs.Forget();
             SceneManager.ResetAll();
         }
@@ -195,7 +196,7 @@ namespace UnityEngine
             foreach (var g in go.Descendants(false).ToArray())
                 foreach (var c in g.m_Components.ToArray())
                 {
-                    if (!(c is Behaviour b) || !b.enabled || c.GetType().Assembly != typeof(Object).Assembly) continue;
+                    if ((c is Behaviour b ? !b.enabled : !(c is TextMesh)) || c.GetType().Assembly != typeof(Object).Assembly) continue;
                     var p = c.GetType().GetProperty("text", typeof(string));
                     var text = p?.GetValue(c) as string;
                     if (!string.IsNullOrEmpty(text)) PrintText(c, text);

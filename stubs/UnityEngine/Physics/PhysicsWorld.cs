@@ -36,6 +36,15 @@ namespace UnityEngine
         static Dictionary<long, Contact> s_Previous = new Dictionary<long, Contact>();
 
         // ---------------- registry ----------------
+        /// <summary>A fresh start (EngineLoop.Reset): default gravity, no ignored layers or pairs, no contacts.</summary>
+        internal static void ResetSettings()
+        {
+            Physics.gravity = new Vector3(0f, -9.81f, 0f);
+            System.Array.Clear(s_IgnoreLayers, 0, s_IgnoreLayers.Length);
+            s_IgnorePairs.Clear();
+            s_Previous.Clear();
+        }
+
         public static void Register(Collider c)
         {
             if (c.m_Registered) return;
@@ -203,6 +212,7 @@ namespace UnityEngine
             SolveJoints(dt);
             RefreshBodies();
             var current = FindContacts();
+            Relax(current);
             Dispatch(current);
         }
 
@@ -436,6 +446,29 @@ namespace UnityEngine
                 }
             }
             return current;
+        }
+
+        /// <summary>Solver iterations, as PhysX has: more passes over the touching pairs, so the push one body
+        /// gives another reaches what holds that one up and a stack comes to rest instead of sinking.</summary>
+        static void Relax(Dictionary<long, Contact> contacts)
+        {
+            for (int pass = 0; pass < 8; pass++)
+                foreach (var ct in contacts.Values)
+                {
+                    if (ct.trigger || ct.depth <= 0f) continue;
+                    Rigidbody ra = ct.a.attachedRigidbody, rb = ct.b.attachedRigidbody;
+                    bool dynA = ra != null && ra.IsDynamic && !ra.m_Sleeping, dynB = rb != null && rb.IsDynamic && !rb.m_Sleeping;
+                    float wA = dynA ? 1f / ra.mass : 0f, wB = dynB ? 1f / rb.mass : 0f;
+                    if (wA + wB <= 0f) continue;
+                    var vA = ra != null ? ra.ContactVelocity : Vector3.zero;
+                    var vB = rb != null ? rb.ContactVelocity : Vector3.zero;
+                    float vn = Vector3.Dot(vB - vA, ct.normal);
+                    if (vn >= 0f) continue;
+                    var impulse = ct.normal * (-vn / (wA + wB));
+                    if (dynA) ra.m_Velocity = FreezeLinear(ra, ra.m_Velocity - impulse * wA);
+                    if (dynB) rb.m_Velocity = FreezeLinear(rb, rb.m_Velocity + impulse * wB);
+                    ct.impulse += impulse;
+                }
         }
 
         static Vector3 VelocityOf(in Entry e)
