@@ -61,6 +61,7 @@ public class Arkanoid_Paddle : MonoBehaviour
 
             // Now create the new directional change
             Vector3 ballDirection3 = ballDirection2 * (new Vector3(0.0f, 0.0f, velocityCache.magnitude ));
+            rb.velocity = ballDirection3;
         }
     }
 }

@@ -20,16 +20,23 @@ public class BaqBall_Tutorial : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // TriggerPressedTutorial is never set in the code shown, so the prompts stay active on
-        // every frame while TriggerPressed is true.
+        // The prompts show once per catch and hide when the held ball is released and the paddle
+        // can move again.
         if(TriggerPressed == true && !TriggerPressedTutorial)
         {
             TriggerPress();
+        }
+        else if(TriggerPressedTutorial && GetComponent<Pong_Player_Controls>().CanMove)
+        {
+            TriggerPressedTutorial = false;
+            WandThumbstickLeftandRight2.SetActive(false);
+            WandTriggerRelease.SetActive(false);
         }
     }
 
     private void TriggerPress()
     {
+        TriggerPressedTutorial = true;
         WandThumbstickLeftandRight2.SetActive(true);
         WandTriggerRelease.SetActive(true);
     }

@@ -39,7 +39,7 @@ public class CoinPouch : MonoBehaviour
 		Rigidbody holderRigidBody;
 		Rigidbody hitRigidBody;
 
-		if ( pcHit.m_SpawnedAvatarObject.TryGetComponent<Rigidbody>( out hitRigidBody ) &&
+		if ( pcHit != null && pcHit.m_SpawnedAvatarObject.TryGetComponent<Rigidbody>( out hitRigidBody ) &&
 			 pcHolder.m_SpawnedAvatarObject.TryGetComponent<Rigidbody>( out holderRigidBody ) )
 		{
 			isSlower = hitRigidBody.velocity.sqrMagnitude < holderRigidBody.velocity.sqrMagnitude;

@@ -5,14 +5,9 @@ public class DemoCubeSignalHandler : MonoBehaviour
 {
   Vector3 m_baseScale;
 	/// <summary>
-	/// Start also runs from here, so m_baseScale is recaptured each time the component is enabled.
+	/// m_baseScale is recaptured and the signals subscribed each time the component is enabled.
 	/// </summary>
-	private void OnEnable()
-	{
-		Start();
-	}
-
-  private void Start()
+  private void OnEnable()
   {
     // Later scale signals multiply this base rather than the current scale, so repeated signals do
     // not compound.
@@ -22,7 +17,7 @@ public class DemoCubeSignalHandler : MonoBehaviour
     DemoSignalManager.Instance.SubscribeToSignal<Color, Vector3>(DemoSignalManager.kSignalColorAndScale, OnSignalColorAndScale);
   }
 
-  private void OnDestroy()
+  private void OnDisable()
   {
     DemoSignalManager.Instance.UnsubscribeToSignal(DemoSignalManager.kSignalRed, OnSignalRed);
     DemoSignalManager.Instance.UnsubscribeToSignal<Color>(DemoSignalManager.kSignalColor, OnSignalColor);

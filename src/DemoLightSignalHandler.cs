@@ -4,20 +4,15 @@ using UnityEngine;
 public class DemoLightSignalHandler : MonoBehaviour
 {
 	/// <summary>
-	/// Start runs from here too, so subscribing happens on each enable.
+	/// Subscribes on each enable and unsubscribes on each disable.
 	/// </summary>
-	private void OnEnable()
-	{
-		Start();
-	}
-
-  private void Start()
+  private void OnEnable()
   {
     DemoSignalManager.Instance.SubscribeToSignal(DemoSignalManager.kToggleLight, OnToggleLight);
     DemoSignalManager.Instance.SubscribeToSignal<bool>(DemoSignalManager.kEnableLight, OnEnableLight);
   }
 
-  private void OnDestroy()
+  private void OnDisable()
   {
     DemoSignalManager.Instance.UnsubscribeToSignal(DemoSignalManager.kToggleLight, OnToggleLight);
     DemoSignalManager.Instance.UnsubscribeToSignal<bool>(DemoSignalManager.kEnableLight, OnEnableLight);

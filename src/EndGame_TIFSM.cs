@@ -114,13 +114,12 @@ public class EndGame_TIFSM : TIFSM
                 player = "Player2";
             }
             
-            PlayerController pc = null;
+            PlayerController pc = PlayerController.Fetch(m_Owner.gameObject);
 
             string nameColumn = "";
             string pointsColumn = "";
             string timeColumn = "";
 
-			// pc is never assigned, so the columns stay empty strings.
 			if (pc != null)
 			{
 				nameColumn += "<color=#" + ColorToHex(pc.m_PlayerColor) + ">" + player + "</color>"

@@ -33,20 +33,19 @@ public class GameLifetime : MonoBehaviour
 		}
 		if ( Input.GetKeyDown( KeyCode.F1 ) )
 		{
-			// The index is sent as a float while RPC_KillAvatar takes an int.
-			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, (float)0 );
+			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, 0 );
 		}
 		if ( Input.GetKeyDown( KeyCode.F2 ) )
 		{
-			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, (float)1 );
+			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, 1 );
 		}
 		if ( Input.GetKeyDown( KeyCode.F3 ) )
 		{
-			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, (float)2 );
+			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, 2 );
 		}
 		if ( Input.GetKeyDown( KeyCode.F4 ) )
 		{
-			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, (float)3 );
+			m_NetView.RPC( "RPC_KillAvatar", NetworkingShim.RPCMode.All, 3 );
 		}
 		//Debug kill player 1
 		if ( Input.GetKeyDown( KeyCode.F2 ) )

@@ -89,12 +89,12 @@ public class MarbleMovement : MonoBehaviour
         SignalManager.Instance.SubscribeToSignal("UnpauseGame", OnResume);
 
         SignalManager.Instance.SubscribeToSignal("T5AllPlayersConnected", AllPlayersConnected);
-        SignalManager.Instance.SubscribeToSignal("T5PlayerDisconnected", PlayerDisconnected);
+        SignalManager.Instance.SubscribeToSignal<T5_DisconnectionEvent>("T5PlayerDisconnected", PlayerDisconnected);
 
         SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
     }
 
-    private void PlayerDisconnected()
+    private void PlayerDisconnected(T5_DisconnectionEvent disconnection)
     {
         allPlayersConnected = false;
     }
@@ -115,7 +115,7 @@ public class MarbleMovement : MonoBehaviour
         SignalManager.Instance.UnsubscribeToSignal("UnpauseGame", OnResume);
 
         SignalManager.Instance.UnsubscribeToSignal("T5AllPlayersConnected", AllPlayersConnected);
-        SignalManager.Instance.UnsubscribeToSignal("T5PlayerDisconnected", PlayerDisconnected);
+        SignalManager.Instance.UnsubscribeToSignal<T5_DisconnectionEvent>("T5PlayerDisconnected", PlayerDisconnected);
 
         SignalManager.Instance.UnsubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
     }
@@ -185,7 +185,7 @@ public class MarbleMovement : MonoBehaviour
 
         // Disable physics
         rigidbody.Sleep();
-        rigidbody.isKinematic = false;
+        rigidbody.isKinematic = true;
     }
 
     void ResumePhysics()

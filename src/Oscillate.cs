@@ -10,6 +10,7 @@ public class Oscillate : MonoBehaviour
     public float m_Offset = 0.0f;
 
     float m_StartTime;
+    Vector3 m_StartPosition;
 
     public bool SnapToSurface = false;
 
@@ -25,6 +26,7 @@ public class Oscillate : MonoBehaviour
     void Awake()
     {
         m_StartTime = Game_Marbles.time;
+        m_StartPosition = transform.position;
         m_Axis.Normalize();
     }
 
@@ -32,6 +34,7 @@ public class Oscillate : MonoBehaviour
     {
         float currentTime = Game_Marbles.time;
         float deltaTime = currentTime - m_StartTime;
+        DoPosition(deltaTime);
     }
 
     /// <summary>
@@ -48,8 +51,7 @@ public class Oscillate : MonoBehaviour
 
         float value = Mathf.Sin((t + m_Phase) * cycleTime) * m_Amplitude + m_Offset;
 
-        // The position is added to on each call, so the offset builds up instead of holding a set
-        // position.
-        this.transform.position += m_Axis * value;
+        // The position is set from where the object started, so it swings about that point.
+        this.transform.position = m_StartPosition + m_Axis * value;
     }
 }

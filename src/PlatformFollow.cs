@@ -11,10 +11,10 @@ public class PlatformFollow : MonoBehaviour
         	return;
         }
 
-        // The platform's per-second delta is scaled by the fixed step, so this body moves by the
+        // The platform's delta is what it moved in its last physics step, so this body moves by the
         // same amount as the platform each physics tick.
         GetComponent<Rigidbody>().MovePosition(
-        	transform.position + (m_Platform.positionDelta * Time.fixedDeltaTime)
+        	transform.position + m_Platform.positionDelta
         );
     }
 

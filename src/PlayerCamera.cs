@@ -37,6 +37,8 @@ public class PlayerCamera : MonoBehaviour
 		{
 		case CameraType.Default:
 			return m_DefaultCamera.transform.position;
+		case CameraType.TiltFive:
+			return m_TiltFiveManager.glassesSettings.headPoseCamera.transform.position;
 		}
 		return Vector3.zero;
 	}

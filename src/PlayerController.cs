@@ -123,6 +123,10 @@ public class PlayerController : MonoBehaviour
 
 	void Update()
 	{
+		// the race time runs until this player finishes
+		if (!m_Finished)
+			m_Time = Game_Marbles.time;
+
 		// respawn if we should and don't already have an avatar
 		if (m_SpawnedAvatarObject == null  &&  m_Respawn)
 		{
@@ -130,7 +134,7 @@ public class PlayerController : MonoBehaviour
 		}
 
 		// if we have an avatar, and the Back button is pressed, kill it
-		if (m_PlayerIndex.m_Index > 0  &&  m_PlayerIndex.m_Index < InControl.InputManager.Devices.Count)
+		if (m_PlayerIndex.m_Index >= 0  &&  m_PlayerIndex.m_Index < InControl.InputManager.Devices.Count)
 		{
 			var device = InControl.InputManager.Devices[m_PlayerIndex.m_Index];
 			// Button 4 is treated as the Back button.
@@ -339,5 +343,9 @@ public class PlayerController : MonoBehaviour
 	public void ResetGame()
 	{
 		Debug.Log("Reset Game");
+		foreach(var fsm in GetComponents<TIFSM>())
+		{
+			fsm.ProcessMessage("ResetGame");
+		}
 	}
 }

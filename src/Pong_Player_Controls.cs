@@ -168,6 +168,7 @@ public class Pong_Player_Controls : MonoBehaviour
                 Debug.Log("LAUUUUUUNCHHHH");
 
                 BallLaunchPlatform.GetComponent<Animation>().Play("Launcher_Launch");
+                StartCoroutine(LauncherReset());
                 if (LaunchBall.activeSelf == true) 
                 {
                     StartCoroutine(LaunchBallOne());
@@ -179,6 +180,7 @@ public class Pong_Player_Controls : MonoBehaviour
             {
                 Debug.Log("LAUUUUUUNCHHHH");
                 BallLaunchPlatform.GetComponent<Animation>().Play("Launcher_Launch");
+                StartCoroutine(LauncherReset());
                 if (LaunchBall.activeSelf == true) 
                 {
                     StartCoroutine(LaunchBallTwo());
@@ -187,10 +189,11 @@ public class Pong_Player_Controls : MonoBehaviour
             }
 
             //Third: For when there's too many balls, the launcher becomes useless, tell them they can send a lot of balls
-            if ((BallLaunchPlatform.GetComponent<Animation>().IsPlaying("Launcher_CompressedLoop") == true) || (BallLaunchPlatform.GetComponent<Animation>().IsPlaying("Launcher_Compress") == true) && BallPalooza == true && !(BallsHaveLaunchedEvent))
+            if (((BallLaunchPlatform.GetComponent<Animation>().IsPlaying("Launcher_CompressedLoop") == true) || (BallLaunchPlatform.GetComponent<Animation>().IsPlaying("Launcher_Compress") == true)) && BallPalooza == true && !(BallsHaveLaunchedEvent))
             {
                 Debug.Log("LAUUUUUUNCHHHH");
                 BallLaunchPlatform.GetComponent<Animation>().Play("Launcher_Launch");
+                StartCoroutine(LauncherReset());
                 if (LaunchBall.activeSelf == true)
                 {
                     StartCoroutine(LaunchBallEvent());

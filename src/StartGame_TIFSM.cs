@@ -107,7 +107,7 @@ public class StartGame_TIFSM : TIFSM
             // Restores the movement that Enter disabled.
             playerController.m_Movement.enabled = true;
 
-            if (m_DerivedOwner.m_HudLayers != null && m_DerivedOwner.m_StartScreen != null)
+            if (m_DerivedOwner.m_HudLayers != null && m_DerivedOwner.m_ScoreScreen != null)
             {
                 m_DerivedOwner.m_HudLayers.EnableLayer(m_DerivedOwner.m_ScoreScreen.name);
             }

@@ -49,7 +49,7 @@ public class Wall : MonoBehaviour
             //Override
             fangle = 0f;
 
-            Quaternion qTowards = Quaternion.Euler(col.impulse.normalized);
+            Quaternion qTowards = Quaternion.LookRotation(inDirection);
 
 
             Quaternion qJitter = Quaternion.Euler(0.0f, UnityEngine.Random.Range(-fangle, fangle), 0.0f);

@@ -27,6 +27,8 @@ namespace Program.Tests
                 var field = typeof(Uno.PointsText).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
                 field.SetValue(null, System.Convert.ChangeType(0, field.FieldType));
             }
+            // The player count the lobby chose last is a static too: a test starts with one player.
+            MultiglassesLobby.desiredPlayerCount = 1;
             // The same random draws on every run.
             UnityEngine.Random.InitState(1);
             EngineLoop.Output = Output;

@@ -44,6 +44,7 @@ namespace Play
             foreach (var p in new[] { "MasterVolume", "SFXVolume", "MusicVolume", "VOVolume", "AudienceVolume" }) mixer.ExposeParameter(p, 0f);
             var snapshots = new[] { mixer.AddSnapshot("Inactive"), mixer.AddSnapshot("Active"), mixer.AddSnapshot("Pause") };
             Add<AudioManager>(globals, ("m_audioMixer", mixer), ("m_audioSnapShots", snapshots));
+            Scenes.AddSessionManagers(globals);
             Resources.Register("Globals", globals);
         }
 

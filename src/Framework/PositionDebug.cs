@@ -54,7 +54,7 @@ namespace Framework
         {
             if (i_InputEvent.control.id == InputControl.eID.JOYSTICK)
             {
-                Vector2 input = InputControl.cast<Joystick>(i_InputEvent.control).axis;
+                m_Input = InputControl.cast<Joystick>(i_InputEvent.control).axis;
             }
         }
     }

@@ -22,13 +22,12 @@ namespace InControl
             AnalogMappings = new InputControlMapping[20];
             for (int i = 0; i < 20; i++)
             {
-                // Target is the enum value with the same number as the axis, so the mapping
-                // follows InputControlType's declaration order.
+                // Each raw axis has its own AnalogN control type.
                 AnalogMappings[i] = new InputControlMapping
                 {
                     Handle = "Analog " + i,
                     Source = Analog(i),
-                    Target = (InputControlType)i
+                    Target = InputControlType.Analog0 + i
                 };
             }
             ButtonMappings = new InputControlMapping[20];
@@ -38,7 +37,7 @@ namespace InControl
                 {
                     Handle = "Button " + j,
                     Source = Button(j),
-                    Target = (InputControlType)j
+                    Target = InputControlType.Button0 + j
                 };
             }
         }

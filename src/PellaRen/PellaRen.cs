@@ -46,7 +46,7 @@ namespace PellaRen {
         private AsyncCallback m_RecieveCallback;
 
         public void Init(int port) {
-            m_Endpoint = new IPEndPoint(IPAddress.Any, port);
+            m_Endpoint = new IPEndPoint(IPAddress.Loopback, port);
             m_UdpClient = new UdpClient(m_Endpoint);
             m_RecieveCallback = new AsyncCallback(ReceiveCallback);
             m_UdpClient.BeginReceive(m_RecieveCallback, this);
@@ -57,14 +57,20 @@ namespace PellaRen {
         }
 
         private void InternalCallback(IAsyncResult ar) {
+            // Shutdown ends the pending receive: the client is then closed or already gone, and
+            // nothing more is read.
+            UdpClient client = m_UdpClient;
+            if (client == null) return;
             IPEndPoint endpoint = null;
-            byte[] bytes = m_UdpClient.EndReceive(ar, ref endpoint);
+            byte[] bytes;
+            try { bytes = client.EndReceive(ar, ref endpoint); }
+            catch (ObjectDisposedException) { return; }
 
             RecordPacket(endpoint, bytes);
 
             // callback gets called only once with each call to 
             // BeginReceive so we need to register again.
-            m_UdpClient.BeginReceive(m_RecieveCallback, this);
+            client.BeginReceive(m_RecieveCallback, this);
         }
 
         private void RecordPacket(IPEndPoint endpoint, byte[] bytes) {

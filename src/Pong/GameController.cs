@@ -29,6 +29,7 @@ namespace Pong
         [SerializeField] private GameObject TriggerHold;
         [SerializeField] private GameObject BallSpawnVFX;
         [SerializeField] private string m_assetBundle;
+        [SerializeField] private Baqball_Manifest m_Manifest;
 
         /// <summary>
         /// Subscribing here, not in Awake, means a StartGame signal sent before this Start runs is
@@ -44,6 +45,7 @@ namespace Pong
 
         void StartFlow()
         {
+            Pong_Player_Controls.BallPalooza = m_Manifest.ballpalooza;
             player_movement.enabled = true;
             ThumbstickLeftandRight.SetActive(true);
             TriggerHold.SetActive(true);

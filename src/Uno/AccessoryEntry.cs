@@ -33,5 +33,13 @@ namespace Uno
 
 			return avatar.HasAccessory(this);
 		}
+
+		/// <summary>
+		/// An accessory without colour pairs still has its one look.
+		/// </summary>
+		public override int NumColorsAvailable()
+		{
+			return Mathf.Max(1, Colors.Length);
+		}
    }
 }

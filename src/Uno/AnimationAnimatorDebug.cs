@@ -4,7 +4,7 @@ namespace Uno
 {
     /// <summary>
     /// Debug overlay with one button per clip of the animator's controller; clicking plays that
-    /// clip on the button's layer. Nothing is drawn unless m_active is set.
+    /// clip on the button's layer. Nothing is drawn unless m_active is ticked.
     /// </summary>
     [RequireComponent(typeof(Animator))]
     public class AnimationAnimatorDebug : MonoBehaviour
@@ -17,7 +17,7 @@ namespace Uno
         [SerializeField, Range(5, 40)] int m_spaceY = 10;
         [SerializeField, Range(5, 15)] int m_numRow = 10;
 
-        bool m_active = false;
+        [SerializeField] bool m_active = false;
 
         Animator m_animator;
 
@@ -69,14 +69,11 @@ namespace Uno
                         buttonRect.x += m_width + m_spaceX;
 
 
-                        if (j == m_numRow - 1)
+                        if ((j + 1) % m_numRow == 0)
                         {
                             buttonRect.x = m_x;
                             buttonRect.y += m_height + m_spaceY;
                         }
-
-                        buttonRect.x = m_x;
-                        buttonRect.y += m_height + m_spaceY;
                     }
                 }
             }

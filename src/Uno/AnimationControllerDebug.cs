@@ -4,7 +4,7 @@ namespace Uno
 {
     /// <summary>
     /// Debug overlay listing the controller's animations as buttons, with the current one in white.
-    /// Nothing is drawn unless m_active is set.
+    /// Nothing is drawn unless m_active is ticked.
     /// </summary>
     public class AnimationControllerDebug : MonoBehaviour
     {
@@ -18,7 +18,7 @@ namespace Uno
 
         IAnimationController m_animationController;
 
-        bool m_active = false;
+        [SerializeField] bool m_active = false;
 
         string[] m_animations;
 
@@ -34,6 +34,7 @@ namespace Uno
                     break;
                 }
             }
+            m_animations = m_animationController.GetAnimations();
         }
 
         void OnGUI()

@@ -99,7 +99,7 @@ namespace Uno
 
 			m_shaderCtrl.CacheShaders();
 
-			SetAvatarToSavedItems(m_loadOnStart);
+			SetAvatarToSavedItems(m_loadOnStart, m_avatarIndexToLoad);
 			StartCoroutine(BlinkManager());
 
 			// Set flag it is safe to run update
@@ -127,24 +127,79 @@ namespace Uno
 				UpdateCharacterCustomization();
 		}
 
+		/// <summary>
+		/// Dresses the avatar as the chosen player is saved: the Game Director's player, a profile or a
+		/// session player by index, or a random look.
+		/// </summary>
 		public void SetAvatarToSavedItems(LoadOnStartType loadType, int playerIndex = 0)
 		{
-			return;
+			switch (loadType)
+			{
+				case LoadOnStartType.GameDirectorPlayer:
+					SetAvatarToGamePlayerItems(GameDirector.Instance.player);
+					break;
+				case LoadOnStartType.Random:
+					SetAvatarToRandomItems();
+					break;
+				case LoadOnStartType.PlayerProfileIndex:
+					SetAvatarToGamePlayerItems(PlayerManager.Instance.players[playerIndex]);
+					break;
+				case LoadOnStartType.MultiplayerIndex:
+				case LoadOnStartType.PlayerSessionIndex:
+					SetAvatarToGamePlayerItems(GameDirector.Instance.session.players[playerIndex]);
+					break;
+			}
 		}
 
+		/// <summary>
+		/// Accessories are taken off, then each category's equipped item is applied in its saved colour;
+		/// a category with nothing saved keeps the current look.
+		/// </summary>
 		public void SetAvatarToGamePlayerItems(GamePlayer player)
 		{
+			RemoveAllAccesories();
+			foreach (CustomizeCategories.Category category in OwnableItemManager.Instance.m_CustomizeCategories.m_Categories)
+			{
+				CustomizeItemEntry item = category.GetItem(player.data.GetEquippedItem(category.m_Id));
+				if (item != null)
+					item.ApplyToPlayer(this, player.data.GetEquippedItemColor(category.m_Id));
+			}
 			UpdateCharacterCustomization();
 		}
 
 		public void SetAvatarToRandomItems()
 		{
-			return;
+			RemoveAllAccesories();
+			foreach (CustomizeCategories.Category category in OwnableItemManager.Instance.m_CustomizeCategories.m_Categories)
+			{
+				CustomizeItemEntry item = category.m_Items[Random.Range(0, category.m_Items.Length)];
+				item.ApplyToPlayer(this, Random.Range(0, item.NumColorsAvailable()));
+			}
+			UpdateCharacterCustomization();
 		}
 
+		/// <summary>
+		/// Saves, per category, the first item (and colour) that reads as equipped on the avatar; a
+		/// category where none does keeps what the player had.
+		/// </summary>
 		public void SetGamePlayerToAvatarItems(GamePlayer gamePlayer)
 		{
-			return;
+			foreach (CustomizeCategories.Category category in OwnableItemManager.Instance.m_CustomizeCategories.m_Categories)
+			{
+				bool saved = false;
+				foreach (CustomizeItemEntry item in category.m_Items)
+				{
+					for (int colorIndex = 0; colorIndex < item.NumColorsAvailable() && !saved; ++colorIndex)
+					{
+						if (item.IsEquippedToPlayer(this, colorIndex))
+						{
+							gamePlayer.data.SetEquippedItem(category.m_Id, item.CodeName);
+							gamePlayer.data.SetEquippedItemColor(category.m_Id, colorIndex);
+							saved = true;
+						}
+					}
+				}
+			}
 		}
 
 

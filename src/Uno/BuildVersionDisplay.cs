@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace Uno {
     /// <summary>
-    /// Writes the current date and time to a file in StreamingAssets at start.
+    /// Writes the current date and time to a file in StreamingAssets at start, and shows it.
     /// </summary>
     public class BuildVersionDisplay : MonoBehaviour
     {
@@ -18,7 +18,7 @@ namespace Uno {
         {
             m_textMeshPro = GetComponent<TMPro.TextMeshPro>();
             // Called at runtime, so it records launch time, not build time.
-            WriteBuildDate();
+            m_textMeshPro.text = WriteBuildDate();
         }
 
         // Update is called once per frame
@@ -27,7 +27,7 @@ namespace Uno {
 
         }
 
-        private static void WriteBuildDate()
+        private static string WriteBuildDate()
         {
             Dictionary<string, string> currBuildDate = new Dictionary<string, string>();
 
@@ -43,6 +43,7 @@ namespace Uno {
             // Overwrites the file each run, and throws where StreamingAssets can't be written, as
             // on some platforms.
             System.IO.File.WriteAllText(Application.streamingAssetsPath + "/DataTime.txt", jsonString);
+            return currBuildDate["BuildDate"];
         }
 
 

@@ -165,6 +165,10 @@ namespace Uno
 			{
 				Destroy(m_currentAddedComponent);
 			}
+			if (!m_toggleFilter && m_currentFilterIndex < m_filterTypes.Length)
+			{
+				m_currentAddedComponent = gameObject.AddComponent(m_filterTypes[m_currentFilterIndex]);
+			}
 		}
     }
 }

@@ -86,7 +86,7 @@ namespace Uno
 				// here and the next line throws.
 				var filterHolder = m_filterTypes[i] as CameraFilterHolder;
 				var filterInstances = new List<MonoBehaviour>();
-
+				filterInstances.Add((MonoBehaviour)gameObject.AddComponent(filterHolder.filterType));
 				if (filterHolder.onApply != null)
 				{
 					filterHolder.onApply(duration, filterInstances);
@@ -109,6 +109,8 @@ namespace Uno
 			{
 				var filterHolder = m_activeFilters[i] as CameraFilterHolder;
 				var filterInstances = new List<MonoBehaviour>();
+				foreach (Component c in GetComponents(filterHolder.filterType)) filterInstances.Add((MonoBehaviour)c);
+				filters.AddRange(filterInstances);
 				if (filterHolder.onEnd != null)
 				{
 					filterHolder.onEnd(duration, filterInstances);

@@ -15,6 +15,8 @@ namespace Uno
         /// </summary>
         public override void OnGameOver()
         {
+            if (BombExplosionTracker.s_Instance != null)
+                m_HighestExplosion = BombExplosionTracker.s_Instance.GetHighestExplosion();
             if (m_HighestExplosion >= m_ZombiesToExplode)
             {
                 foreach (var launchReward in m_earnedLaunchReward)

@@ -13,10 +13,12 @@ namespace Uno
             // Set again every frame in Update, so anything else moving this transform is
             // overwritten.
             this.transform.position = m_castAROffset;
+            FishSignal.Instance.SubscribeToSignal<HookController>("AttachHookToDiarama", OnAttachHookToDiarama);
         }
 
         private void OnDestroy()
         {
+            FishSignal.Instance.UnsubscribeToSignal<HookController>("AttachHookToDiarama", OnAttachHookToDiarama);
         }
 
         private void Update()
@@ -38,6 +40,7 @@ namespace Uno
 
         private void OnAttachHookToDiarama(HookController _hook)
         {
+            _hook.transform.SetParent(transform, true);
         }
     }
 }

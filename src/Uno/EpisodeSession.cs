@@ -20,7 +20,7 @@ namespace Uno
         {
             get
             {
-                EpisodeSession session = null;
+                EpisodeSession session = GameDirector.Instance != null ? GameDirector.Instance.session as EpisodeSession : null;
 
                 if (session == null)
                 {
@@ -94,7 +94,7 @@ namespace Uno
 
         public static EpisodeSession Create(string name)
         {
-            EpisodeDefinition episodeDefinition = null;
+            EpisodeDefinition episodeDefinition = OwnableItemManager.Instance.GetItem<EpisodeDefinition>(name);
 
             Data data = new Data();
             data.numPlayers = episodeDefinition.m_Players.Length;
@@ -111,7 +111,7 @@ namespace Uno
         public override ModeBase CreateMode(string sequenceID, GamePlayer player)
         {
             ModeBase mode = null;
-            ISequenceStep sequence = null;
+            ISequenceStep sequence = SequenceStepManager.Instance.SequenceStepData[sequenceID];
             mode = ModeFactory.Instance.Create(sequence.Type);
             mode.session = this;
             mode.Initialize(sequence);

@@ -29,6 +29,7 @@ namespace Uno
         protected override void DisplayField()
         {
             float value = (float)GetValue();
+            m_displayText.text = GetName() + ": " + Mathf.Round(value / m_displayPrecision) * m_displayPrecision + "\nOriginal: " + m_originalValue;
         }
     }
 }

@@ -428,6 +428,7 @@ namespace Uno
 					e.transform.localScale = this.transform.localScale;
 
 					FishSignal.Instance.EmitSignal<string, Vector3>( "PlayEffect", "FishFireworks", transform.position);
+					FishSignal.Instance.EmitSignal<Vector3, int>("kAddCan", transform.position, (int)FishColor);
 
 				    KillFish();
 				}));

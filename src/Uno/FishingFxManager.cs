@@ -36,10 +36,9 @@ namespace Uno
 
 		private void OnPlayAnimatedEffect(GameObject _blueprint, Vector3 _startPos)
 		{
-			// Parented here, so the world position from DebrisSplasher is treated as local to this
-			// manager.
+			// Parented here, placed at the world position it was given.
 			GameObject go = Instantiate(_blueprint, this.transform);
-			go.transform.localPosition = _startPos;
+			go.transform.position = _startPos;
 		}
 	}
 }

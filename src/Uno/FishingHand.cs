@@ -316,6 +316,7 @@ namespace Uno
 					sSmsg = string.Format ("+{0} Rainbow Bonus!", sScore.ToString ());
 				else
 					sSmsg = string.Format ("+{0} Points", sScore.ToString ());
+				FishSignal.Instance.EmitSignal<string, float>("AddScoreLine", sSmsg, 0.75f);
 
 				float iPitch = 1f + ((float)iMult * 0.1f);
 				StartCoroutine(PlayScoreSound(iPitch, 0.85f, "SE_basicScore"));
@@ -332,6 +333,7 @@ namespace Uno
 			else
 			{
 				string sSmsg = string.Format("+{0} Carp!", sScore.ToString());
+				FishSignal.Instance.EmitSignal<string, float>("AddScoreLine", sSmsg, 0.75f);
 				StartCoroutine(PlayScoreSound(1f, 0.85f, "SE_Carp"));
 				AudienceRespond (true, m_chainedScore.Count, _idx);
 				FishSignal.Instance.EmitSignal("kAddScoreCan", FishScoreCanManager.FishScore.kCarp, 1f, m_chainedScore.Count);

@@ -73,6 +73,7 @@ namespace Uno
 		private IEnumerator SafeStart()
 		{
 			yield return null;
+			StartUp();
 		}
 
 		private void StartUp()
@@ -258,6 +259,7 @@ namespace Uno
 			{
 				m_manifest.SetupFishing();
 			}
+			SignalManager.Instance.EmitSignal("StartCounter");
 		}
 
 		private void OnGameOver()

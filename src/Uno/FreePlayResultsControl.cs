@@ -41,7 +41,7 @@ namespace Uno
             // Waits one frame before starting the sequence.
             yield return null;
 
-            var gamePlayers = new List<GamePlayer>();
+            var gamePlayers = new List<GamePlayer>(GameDirector.Instance.session.players);
             gamePlayers.Sort(new PlayerScoreComparer());
             SignalManager.Instance.EmitSignal("MultiPlayerGameCompleted", gamePlayers.Count);
 
@@ -67,9 +67,8 @@ namespace Uno
                 }
             }
             yield return new WaitForSeconds(1f);
-            // Entries are matched to sorted position, so only four avatars are covered; a fifth
-            // would index past the end.
-            var celebration = new string[] { "Celebrate3Star", "Celebrate2Star", "Celebrate1Star" , "Fail" };
+            // Entries are matched to sorted position, one per avatar up to five.
+            var celebration = new string[] { "Celebrate3Star", "Celebrate2Star", "Celebrate1Star" , "Fail", "Fail" };
             for (int i = 0; i < m_AvatarInstances.Count; i++)
             {
                 m_AvatarInstances[i].GetComponent<CharacterController>().PlayAnimation(celebration[i]);

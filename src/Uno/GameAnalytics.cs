@@ -122,7 +122,7 @@ namespace Uno
         {
             Dictionary<string, object> data = new Dictionary<string, object>();
 
-            GameDirector gameDir = null;
+            GameDirector gameDir = GameDirector.Instance;
 
             if (gameDir != null)
             {

@@ -108,18 +108,24 @@ namespace Uno
 
 		public GameObject GameRewardObject { get { return _GameRewardObject; } }
 
+		/// <summary>
+		/// The most stars the player has earned in this game.
+		/// </summary>
 		public int GetStarCountForPlayer(GamePlayer i_Player)
 		{
-			return 0;
+			GamePlayer.Data.Entry entry = i_Player.data.FindEntry(i_Player.data.m_GameStars, CodeName, false);
+			return entry != null ? entry.value : 0;
 		}
 
 		/// <summary>
-		/// Emits "RecordStarsEarned" with the star count given, not a running total. Listeners
-		/// count games per star value from this signal.
+		/// Keeps the player's best star count, then emits "RecordStarsEarned" with the star count
+		/// given, not a running total.
 		/// </summary>
 		public void SetStarCountForPlayer(GamePlayer i_Player, int i_StarCount)
 		{
 			int oldStarCount = GetStarCountForPlayer(i_Player);
+			if (i_StarCount > oldStarCount)
+				i_Player.data.FindEntry(i_Player.data.m_GameStars, CodeName, true).value = i_StarCount;
 
 			SignalManager.Instance.EmitSignal<GamePlayer, int>("RecordStarsEarned", i_Player, i_StarCount);
 		}

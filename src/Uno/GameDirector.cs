@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,6 +31,25 @@ namespace Uno
         public SessionBase session { get; set; }
 
         public GamePlayer player { get; set; }
+
+        /// <summary>
+        /// Fills the display registry from the prefabs under m_pathName (named as eDisplayID), and
+        /// logs in the first saved profile, which plays until a profile screen picks another.
+        /// </summary>
+        public override IEnumerator Initialize()
+        {
+            registry = new Dictionary<eDisplayID, GameObject>();
+            foreach (eDisplayID id in System.Enum.GetValues(typeof(eDisplayID)))
+            {
+                GameObject prefab = Resources.Load<GameObject>(m_pathName + id);
+                if (prefab != null) registry[id] = prefab;
+            }
+
+            player = PlayerManager.Instance.players[0];
+            UnoEventManager eventManager = GetComponent<UnoEventManager>();
+            if (eventManager != null) eventManager.OnPlayerLogin(player);
+            yield break;
+        }
 
         /// <summary>
         /// Parents first, then sets the local position so the offset is relative to the parent.

@@ -74,12 +74,27 @@ namespace Uno
         protected GameDisplay.eState m_state;
 
         /// <summary>
-        /// A display starts INACTIVE, and nothing shown here moves it to IDLE, so the start timer,
-        /// input and signal wait until another script sets that state.
+        /// A frame after it wakes, the display goes IDLE and listens for its start action.
         /// </summary>
         private IEnumerator Start()
         {
             yield return null;
+
+            m_state = eState.IDLE;
+            m_startTimer = m_startTime;
+
+            switch (m_startAction)
+            {
+                case eAction.INPUT:
+                    SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnStartInputEvent); break;
+                case eAction.SIGNAL:
+                    SignalManager.Instance.SubscribeToSignal(m_startSignalName, OnStartSignalEvent); break;
+            }
+
+            if (m_startOnAwake)
+            {
+                Play();
+            }
         }
 
         public virtual void OnShow(object parameter = null)
@@ -112,7 +127,7 @@ namespace Uno
 
         /// <summary>
         /// Each handler is removed under the action it was chosen for; a subscription only exists
-        /// if Play or outside code added it.
+        /// if Start or Play added it.
         /// </summary>
         protected virtual void OnDestroy()
         {
@@ -191,6 +206,10 @@ namespace Uno
             {
                 m_close = false;
                 m_state = eState.INACTIVE;
+                if (m_destroyOnStop)
+                {
+                    Destroy(gameObject);
+                }
             }
 
         }

@@ -45,6 +45,30 @@ namespace Uno {
             public int m_SpinIndex;
             public int m_PurchaseCount;
 
+            /// <summary>
+            /// A saved value under a key: an item's state (key: the item's code name, value: the
+            /// state), the item equipped in a category (key: the category) and its colour, or the
+            /// stars earned in a game (key: the game's code name).
+            /// </summary>
+            [System.Serializable]
+            public class Entry {
+                public string key;
+                public string item;
+                public int value;
+            }
+            public List<Entry> m_ItemStates = new List<Entry>();
+            public List<Entry> m_EquippedItems = new List<Entry>();
+            public List<Entry> m_GameStars = new List<Entry>();
+
+            public Entry FindEntry(List<Entry> entries, string key, bool create) {
+                Entry entry = entries.Find(e => e.key == key);
+                if (entry == null && create) {
+                    entry = new Entry { key = key };
+                    entries.Add(entry);
+                }
+                return entry;
+            }
+
             public void SetInitialCustomization(CustomizeCategories categories) {
                 for (int index = 0; index < categories.m_Categories.Length; ++index) {
                     CustomizeCategories.Category category = categories.m_Categories[index];
@@ -72,22 +96,26 @@ namespace Uno {
                 return equippedItem == item;
             }
 
+            /// <summary>
+            /// An empty string when nothing is equipped in the category.
+            /// </summary>
             public string GetEquippedItem(string category) {
-                // Always returns an empty string, so IsItemEquipped is true only for an empty item
-                // name.
-                return "";
+                Entry entry = FindEntry(m_EquippedItems, category, false);
+                return entry != null ? entry.item : "";
             }
 
             public void SetEquippedItem(string category, string item) {
-                // Emits ItemEquipped but stores nothing.
+                FindEntry(m_EquippedItems, category, true).item = item;
                 SignalManager.Instance.EmitSignal("ItemEquipped");
             }
 
             public int GetEquippedItemColor(string category) {
-                return 0;
+                Entry entry = FindEntry(m_EquippedItems, category, false);
+                return entry != null ? entry.value : 0;
             }
 
             public void SetEquippedItemColor(string category, int colorIndex) {
+                FindEntry(m_EquippedItems, category, true).value = colorIndex;
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,6 +32,21 @@ namespace Uno
 
         public Dictionary<string, GameScoreData> scores { get; set; }
 
+        /// <summary>
+        /// Loads the saved tables from PlayerPrefs.
+        /// </summary>
+        public override IEnumerator Initialize()
+        {
+            scores = new Dictionary<string, GameScoreData>();
+            GameScoreDataList data = new GameScoreDataList();
+            Data.LoadPlayerPrefs<GameScoreDataList>(m_playerPrefsName, ref data);
+            foreach (GameScoreData gameData in data.data)
+            {
+                scores[gameData.id] = gameData;
+            }
+            yield break;
+        }
+
         public void Save()
         {
             GameScoreDataList data = new GameScoreDataList();
@@ -49,8 +65,6 @@ namespace Uno
         {
             List<ScoreData> data;
 
-            // Goes through GameDirector.Instance, which returns null as shown, so this line throws
-            // before scoring.
             string playerName = GameDirector.Instance.player == null ? "" : GameDirector.Instance.player.data.name;
             score.player = string.IsNullOrEmpty(playerName) ? "Player" : playerName;
 

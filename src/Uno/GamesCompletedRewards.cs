@@ -48,7 +48,13 @@ namespace Uno
 			if (GameRewardMaster.Current == null)
 				return;
 
+			// The games in which the player has earned at least this many stars.
 			var totalGameCount = 0;
+			foreach (var game in OwnableItemManager.Instance.SortedGames)
+			{
+				if (game.GetStarCountForPlayer(i_Player) >= i_StarsEarned)
+					++totalGameCount;
+			}
 			foreach (var gameCompleted in m_GameCompleted)
 			{
 				foreach(var reward in gameCompleted.GetEarnedRewards(i_StarsEarned, totalGameCount))

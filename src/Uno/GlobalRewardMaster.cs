@@ -10,7 +10,7 @@ namespace Uno
 	{
 		public static GlobalRewardMaster Current { get; private set; }
 
-		public static GamePlayer Player { get { return null; } }
+		public static GamePlayer Player { get { return GameDirector.Instance != null ? GameDirector.Instance.player : null; } }
 
 		void Awake()
 		{

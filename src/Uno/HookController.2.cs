@@ -185,10 +185,7 @@ namespace Uno
 		{
 			// Polls once a second.
 			yield return m_noFishTimer;
-			// Seconds is only the seconds component of the TimeSpan (0 to 59), not the total
-			// elapsed time, so this test becomes false again for the first 20 seconds of every
-			// further minute.
-			if (System.DateTime.Now.Subtract(m_timeSinceLastCatch).Seconds > 20 &&
+			if (System.DateTime.Now.Subtract(m_timeSinceLastCatch).TotalSeconds > 20 &&
 				m_noticedNoFishCaughtVO == false)
 			{
 				// Latched so the line is considered once per catch-free stretch, even when it is
@@ -290,9 +287,8 @@ namespace Uno
 				// this is the point at which we're done trying to return the hook back to the cursor
 				if (m_reelingPercentage >= 1.0f)
 				{
-					// A hand with fish resets the count to zero in OnUseHook, so a reel-in that
-					// follows a catch also lands here and goes back to ready to cast.
-					if (FishCaughtCount == 0)
+					// OnUseHook has already zeroed the count; FishCaught holds whether fish came up.
+					if (!FishCaught)
 					{
 						SetNewHookState(eHookState.kReadyToCast);
 						AudioManager.Instance.PlaySound3DOneShot("SE_FailCatch01", transform);
@@ -418,6 +414,11 @@ namespace Uno
 		// handle force callback
 		void OnApplyHookForce(Vector3 _deltaForce, Vector3 _bounds)
 		{
+			if (HookState == eHookState.kInWater)
+			{
+				_deltaForce.Scale(_bounds);
+				m_forceDelta += _deltaForce;
+			}
 		}
 
 		void OnReleaseHook()
@@ -578,8 +579,6 @@ namespace Uno
 				FishSignal.Instance.EmitSignal<float>("kSetBobberOpacity", 1.0f);
 				SetFishingLineOpacity(0.0f);
 
-				// Count is cleared here, so the reel-in branch in Update always sees zero once the
-				// hand is complete.
 				if (FishCaughtCount > 0)
 				{
 					FishSignal.Instance.EmitSignal("CompleteHand");

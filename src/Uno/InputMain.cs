@@ -26,7 +26,7 @@ namespace Uno
 
 		private void Awake()
 		{
-
+			m_inputManager = FindObjectOfType<InputManager>();
 		}
 
 		/*
@@ -37,8 +37,8 @@ namespace Uno
 
 		private void Update()
 		{
-			// m_inputManager is never assigned here, so the readout stays blank unless it gets
-			// set.
+			// m_inputManager is the scene's input manager, found on Awake; without one the readout
+			// stays blank.
 			if (m_inputManager != null)
 			{
 				string text = "";

@@ -98,7 +98,7 @@ namespace Uno
 
 		void OnAttachHookToLureCursor(HookController _hook)
 		{
-			
+			_hook.transform.SetParent(m_lureParent.parent);
 		}
 		void OnDetachHookToDiarama(HookController _hook)
 		{

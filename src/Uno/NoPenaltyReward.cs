@@ -20,6 +20,7 @@ namespace Uno
             // nothing if tracking was never started.
             SignalManager.Instance.SubscribeToSignal<int>("AddToScore", OnScore);
             SignalManager.Instance.SubscribeToSignal("Penalty", OnPenalty);
+            m_startScore = 0;
             m_tracking = true;
         }
 

@@ -35,11 +35,14 @@ namespace Uno
         public float SortPriority { get { return _SortPriority; } }
 
         /// <summary>
-        /// Always returns InitialState, whatever player is passed.
+        /// The state saved for the player, or InitialState when none is saved (or there is no
+        /// player data).
         /// </summary>
         public eState GetStateForPlayer(GamePlayer i_Player)
         {
-            return InitialState;
+            if (i_Player == null || i_Player.data == null) return InitialState;
+            GamePlayer.Data.Entry entry = i_Player.data.FindEntry(i_Player.data.m_ItemStates, CodeName, false);
+            return entry != null ? (eState)entry.value : InitialState;
         }
 
         // "New" flag.
@@ -66,14 +69,15 @@ namespace Uno
         public bool TrackNew { get; set; }
 
         /// <summary>
-        /// Signals and marks the item new only when the requested state differs from
-        /// GetStateForPlayer; no state is stored here.
+        /// Stores the state in the player's data, then signals and marks the item new, only when
+        /// the requested state differs from GetStateForPlayer.
         /// </summary>
         public virtual void SetStateForPlayer(GamePlayer i_Player, eState i_State)
         {
             eState itemState = GetStateForPlayer(i_Player);
             if (i_State != itemState)
             {
+                i_Player.data.FindEntry(i_Player.data.m_ItemStates, CodeName, true).value = (int)i_State;
                 SignalManager.Instance.EmitSignal("OwnableItemStateChanged", i_Player, this, itemState, i_State);
                 if (TrackNew)
                 {

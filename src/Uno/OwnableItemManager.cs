@@ -1,5 +1,6 @@
 namespace Uno
 {
+    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;
@@ -78,6 +79,22 @@ namespace Uno
         }
 
         // Load Methods
+
+        /// <summary>
+        /// Loads every item and its data, then instantiates the reward objects.
+        /// </summary>
+        public override IEnumerator Initialize()
+        {
+            LoadCustomizationItems();
+            LoadItemDefinitions<GameDefinition>(m_GameLoadPath, _SortedGames);
+            LoadItemDefinitions<EpisodeDefinition>(m_EpisodeLoadPath, _SortedEpisodes);
+            LoadItemDefinitions<TrophyDefinition>(m_TrophyLoadPath, _SortedTrophies);
+            LoadItemDefinitions<EconomyItemDefinition>(m_EconomyItemPath);
+            LoadData<MerchandiseData, MerchandiseDataManifest>(m_MerchandiseDataManifestPath);
+            LoadData<PreviewData, PreviewDataManifest>(m_PreviewDataManifestPath);
+            LoadRewardObjects();
+            yield break;
+        }
 
         private void LoadCustomizationItems()
         {

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,6 +23,26 @@ namespace Uno
         [SerializeField] bool m_TestYearlyReward;
 
         public List<GamePlayer> players { get; set; }
+
+        /// <summary>
+        /// Loads the saved profiles; on a first run one new profile is created and saved.
+        /// </summary>
+        public override IEnumerator Initialize()
+        {
+            players = new List<GamePlayer>();
+            GamePlayerDataList playerData = new GamePlayerDataList();
+            Data.Load(FullSaveFilePath, ref playerData);
+            foreach (GamePlayer.Data data in playerData.data)
+            {
+                players.Add(new GamePlayer { data = data, type = GamePlayer.eType.USER });
+            }
+            if (players.Count == 0)
+            {
+                CreateNewPlayer().type = GamePlayer.eType.USER;
+                Save();
+            }
+            yield break;
+        }
 
         [Serializable]
         public class GamePlayerDataList

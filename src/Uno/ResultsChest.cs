@@ -80,9 +80,15 @@ namespace Uno {
             StartCoroutine("OpenSequence");
         }
 
+        /// <summary>
+        /// ENTER until the opening animation starts, OPEN while it plays, then IDLE.
+        /// </summary>
         IEnumerator OpenSequence() {
+            state = eState.ENTER;
             m_animator.SetTrigger("open");
             int opening = Animator.StringToHash("treasure chest open");
+            while(m_animator.GetCurrentAnimatorStateInfo(0).shortNameHash != opening) yield return null;
+            state = eState.OPEN;
             while(m_animator.GetCurrentAnimatorStateInfo(0).shortNameHash == opening) yield return null;
             state = eState.IDLE;
         }

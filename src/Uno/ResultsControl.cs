@@ -136,7 +136,7 @@ namespace Uno
         //=======================================================================
         IEnumerator Sequence()
         {
-            GameDirector gameDirector = null;
+            GameDirector gameDirector = GameDirector.Instance;
             GamePlayer player = gameDirector.session.mode.player;
             player.gameEconomy = 0;
 

@@ -1,5 +1,6 @@
 namespace Uno
 {    
+    using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
 
@@ -8,8 +9,10 @@ namespace Uno
     /// It may be specialized to perform sequence 
     /// step related things.
     /// </summary>
-    public class SequenceStepManager : MonoBehaviour
+    public class SequenceStepManager : ManagerBase
     {
+        public static SequenceStepManager Instance { get { return ServiceLocator.Inst != null ? ServiceLocator.Inst.GetManager<SequenceStepManager>() : null; } }
+
         /// <summary>
         /// These paths are relative to a Resources folder, in the form Resources.LoadAll expects.
         /// </summary>
@@ -17,8 +20,24 @@ namespace Uno
         public const string kSequenceStepsPath = "Uno/Data/SequenceSteps/";
 
         /// <summary>
-        /// The setter is private, so this stays null unless this class assigns it.
+        /// Every step by its id: the games' definitions and the other steps (results, episode parts).
         /// </summary>
         public Dictionary<string, ISequenceStep> SequenceStepData { get; private set; }
+
+        public override IEnumerator Initialize()
+        {
+            SequenceStepData = new Dictionary<string, ISequenceStep>();
+            foreach (GameDefinition game in Resources.LoadAll<GameDefinition>(kGamesPath))
+            {
+                SequenceStepData[game.CodeName] = game;
+            }
+            StepDefinition[] steps;
+            Data.LoadResourceAll(kSequenceStepsPath, out steps);
+            foreach (StepDefinition step in steps)
+            {
+                SequenceStepData[step.CodeName] = step;
+            }
+            yield break;
+        }
     }
 }

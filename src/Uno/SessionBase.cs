@@ -160,7 +160,7 @@ namespace Uno
                     mode = null;
 
                     //Create results
-					ISequenceStep sequenceDef = null;
+					ISequenceStep sequenceDef = SequenceStepManager.Instance.SequenceStepData[GameResultsMode.kID];
 
                     GameResultsMode resultsMode = (GameResultsMode)ModeFactory.Instance.Create(sequenceDef.Type);
                     resultsMode.session = this;
@@ -231,7 +231,7 @@ namespace Uno
 
         public virtual ModeBase CreateMode( string sequenceID, GamePlayer player )
         {
-			ISequenceStep sequenceDef = null;
+			ISequenceStep sequenceDef = SequenceStepManager.Instance.SequenceStepData[sequenceID];
 
 			// The created mode gets the session before Initialize runs, so Initialize can read
 			// from it.
@@ -278,7 +278,7 @@ namespace Uno
                         player.type = GamePlayer.eType.USER_UNDEFINED;
                         break;
                     case GamePlayer.eType.NPC:
-                        // player is still null here, so assigning its type throws.
+                        player = new GamePlayer();
                         player.type = GamePlayer.eType.NPC;
                         break;
                     case GamePlayer.eType.NPC_UNDEFINED:
@@ -288,6 +288,9 @@ namespace Uno
                         break;
                     case GamePlayer.eType.MASTER:
                         {
+                            // The master is the profile logged in on the Game Director.
+                            player = GameDirector.Instance.player;
+                            player.type = GamePlayer.eType.MASTER;
                         }
                         break;
                 }

@@ -67,6 +67,8 @@ namespace Uno
 
 		public override void StartTracking()
 		{
+			m_SessionType = GameDirector.Instance.session.type;
+
 			// In an episode, StartTracking must run after the episode master's start, or Current
 			// is null.
 			if(m_SessionType == SessionBase.eType.EPISODE)

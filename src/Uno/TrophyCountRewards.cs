@@ -22,8 +22,7 @@ namespace Uno {
             if (i_OldState == i_NewState) return;
             if (i_NewState != OwnableItem.eState.Owned) return;
             // get the trophy count for the player
-            OwnableItemManager manager = null;
-            // The manager is never assigned here, so this returns before any counting or granting.
+            OwnableItemManager manager = OwnableItemManager.Instance;
             if (manager == null) return;
             int trophyCount = 0;
             // Counts all purchased trophies, including the one that just changed.

@@ -38,6 +38,17 @@ namespace Uno
 
         #region functions
 
+        /// <summary>
+        /// Forwards each game's start and end to the analytics on this object.
+        /// </summary>
+        public override System.Collections.IEnumerator Initialize()
+        {
+            m_analytics = GetComponent<GameAnalytics>();
+            SignalManager.Instance.SubscribeToSignal("StartGame", OnGameStart);
+            SignalManager.Instance.SubscribeToSignal("GameOver", OnGameStop);
+            yield break;
+        }
+
         void OnGameStart()
         {
             // The start time is passed as seconds since the Unix epoch in UTC, kept as a double so

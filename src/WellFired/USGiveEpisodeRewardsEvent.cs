@@ -26,6 +26,8 @@ namespace WellFired
             #if !UNO_RELEASE
             Debug.Log("<color=#62C235>Givin Episode Rewards</color>");
             #endif
+            Uno.SignalManager.Instance.SubscribeToSignal("RewardPopUpsComplete", OnRewardNotificationComplete);
+            Sequence.Pause();
             Uno.SignalManager.Instance.EmitSignal("GiveEpisodeRewards", player);
 
             if(m_DisplayDebugMessage == true)

@@ -49,7 +49,11 @@ namespace Uno.Snow
             if (owner.physics.rigidBody.velocity.y <= 0)
             {
                 RaycastHit hit;
-                Physics.Raycast(owner.transform.position, -Vector3.up, out hit, physicsParameters.collisionDistance, owner.m_contactLayer);
+                if (Physics.Raycast(owner.transform.position, -Vector3.up, out hit, physicsParameters.collisionDistance, owner.m_contactLayer))
+                {
+                    // Touching down tilted more than m_landThreshold degrees from the ground's normal is a crash.
+                    owner.stateMachine.HandleEvent(Vector3.Angle(owner.transform.up, hit.normal) > owner.m_landThreshold ? "Crash" : "Land");
+                }
             }
             
             return result;

@@ -44,6 +44,10 @@ namespace Uno.Snow
 
 	    public float amplitude { get; set; }
 
+	    // The two states that take input, kept so the skier's end can exit them.
+	    private PlayerAirState m_air;
+	    private PlayerSkiState m_ski;
+
 		public class Controls
 		{
 			public Vector2 velocity = Vector2.zero;
@@ -100,8 +104,8 @@ namespace Uno.Snow
 
 		    // Single instances are shared by every transition into Air, Ski, Reset and Crash, so
 		    // their fields carry over between entries.
-		    PlayerAirState     air    = new PlayerAirState(this, m_airPhysics);
-			PlayerSkiState     ski    = new PlayerSkiState(this, m_skiPhysics);
+		    PlayerAirState     air    = m_air = new PlayerAirState(this, m_airPhysics);
+			PlayerSkiState     ski    = m_ski = new PlayerSkiState(this, m_skiPhysics);
 			PlayerResetState   reset  = new PlayerResetState(this);
 			PlayerCrashState   crash  = new PlayerCrashState(this, m_skiPhysics);
 			
@@ -142,6 +146,10 @@ namespace Uno.Snow
 		
 		void OnDestroy()
 		{
+			// Ski and Air unsubscribe from input only in Exit; exiting both here keeps input from
+			// reaching a destroyed skier after the scene ends.
+			m_ski.Exit();
+			m_air.Exit();
 		}
 
 		void Update()

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Audio.AudioMixer / AudioMixerGroup / AudioMixerSnapshot (Unity's mixer asset): exposed
 // parameters the host declares, each valued by the active snapshot (blended over a transition's time) unless a
-// SetFloat override holds it; ClearFloat returns it to the snapshot. Nothing is mixed.
+// SetFloat override holds it; ClearFloat returns it to the snapshot. A snapshot transition is printed. Nothing is mixed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -156,6 +156,7 @@ namespace UnityEngine.Audio
         {
             if (m_Mixer == null) { Debug.LogWarning("AudioMixerSnapshot '" + name + "' belongs to no mixer"); return; }
             m_Mixer.TransitionToSnapshots(new[] { this }, new[] { 1f }, timeToReach);
+            EngineLoop.Print("mixer " + m_Mixer.name + ": snapshot " + name + " over " + timeToReach + " s");
         }
     }
 }

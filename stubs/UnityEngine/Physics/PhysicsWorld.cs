@@ -460,8 +460,8 @@ namespace UnityEngine
                     bool dynA = ra != null && ra.IsDynamic && !ra.m_Sleeping, dynB = rb != null && rb.IsDynamic && !rb.m_Sleeping;
                     float wA = dynA ? 1f / ra.mass : 0f, wB = dynB ? 1f / rb.mass : 0f;
                     if (wA + wB <= 0f) continue;
-                    var vA = ra != null ? ra.ContactVelocity : Vector3.zero;
-                    var vB = rb != null ? rb.ContactVelocity : Vector3.zero;
+                    var vA = ra != null ? ra.ContactVelocity : ct.a is CharacterController ca ? ca.velocity : Vector3.zero;
+                    var vB = rb != null ? rb.ContactVelocity : ct.b is CharacterController cb ? cb.velocity : Vector3.zero;
                     float vn = Vector3.Dot(vB - vA, ct.normal);
                     if (vn >= 0f) continue;
                     var impulse = ct.normal * (-vn / (wA + wB));

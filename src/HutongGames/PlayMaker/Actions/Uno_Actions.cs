@@ -75,7 +75,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			GameDirector gd = null;
+			GameDirector gd = GameDirector.Instance;
 			if (gd != null)
 			{
 				GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
@@ -149,7 +149,7 @@ namespace HutongGames.PlayMaker.Actions
 			targetFsm = ActionHelpers.GetGameObjectFsm(go, fsmName.Value);
 			if (targetFsm == null) return;
 			
-			GameDirector gd = null;
+			GameDirector gd = GameDirector.Instance;
 			if (gd != null && gd.session != null && gd.session.mode != null)
 			{
                 // The player index is stored as its decimal text.
@@ -169,7 +169,7 @@ namespace HutongGames.PlayMaker.Actions
 	{
 		public override void OnEnter()
 		{
-			GameDirector gd = null;
+			GameDirector gd = GameDirector.Instance;
 			
 			if (gd == null)
 			{
@@ -259,7 +259,7 @@ namespace HutongGames.PlayMaker.Actions
 		void SetGameString()
 		{
 			if (gameVariable == null) return;
-			GameDirector gd = null;
+			GameDirector gd = GameDirector.Instance;
 			
 			if (gd != null && gd.session.mode != null)
 			{
@@ -468,6 +468,11 @@ namespace HutongGames.PlayMaker.Actions
 	{
 		public override void OnEnter()
 		{
+			GameDirector gd = GameDirector.Instance;
+			if (gd != null && gd.session != null && gd.session.mode != null)
+			{
+				gd.session.mode.Activate();
+			}
 			Finish();
 		}
 	}	
@@ -505,7 +510,7 @@ namespace HutongGames.PlayMaker.Actions
 			targetFsm = ActionHelpers.GetGameObjectFsm(go, fsmName.Value);
 			if (targetFsm == null) return;
 
-			Resources.Load<UnityEngine.Object>("GameModes/" + gameModeName);
+			storeGameObject.Value = Resources.Load<UnityEngine.Object>("GameModes/" + gameModeName.Value);
 
 			Finish();
 		}

@@ -1,0 +1,281 @@
+// The Avatar scene (the avatar test room): the player's avatar with its body, sleeves, dress, face and five
+// accessory attach points, the accessory table and the customisation items (skin tones, faces, shirts, pants,
+// hats, hair, glasses) on the globals' item manager as the editor links them, AvatarTester, an NPC, and the host:
+// a character whose animations, gaze and VO cues come from its data under src/Resources/Uno/Data/Avatar.
+using System.Collections.Generic;
+using System.Linq;
+using DarkTonic.MasterAudio;
+using TMPro;
+using UnityEngine;
+using Uno;
+using static Play.Build;
+using CharacterController = Uno.CharacterController;
+
+namespace Play
+{
+    public static partial class Scenes
+    {
+        [Scene("Avatar")]
+        public static void Avatar()
+        {
+            // The room needs the session managers on the globals: the profiles and the item manager with the items.
+            SessionGlobals();
+            AvatarScene.Build();
+        }
+    }
+
+    internal static class AvatarScene
+    {
+        private static Material Mat(string name) { return new Material(Shader.Find("Avatar")) { name = name }; }
+
+        private static Renderer Rend(string name, Transform parent, string material)
+        {
+            var r = Obj(name, parent).AddComponent<MeshRenderer>();
+            r.sharedMaterial = Mat(material);
+            return r;
+        }
+
+        private static T Item<T>(string codeName) where T : CustomizeItemEntry
+        {
+            var item = ScriptableObject.CreateInstance<T>();
+            item.name = codeName;
+            Set(item, "_CodeName", codeName);
+            Set(item, "_DisplayName", codeName.Replace('_', ' '));
+            return item;
+        }
+
+        private static CustomizeItemEntry.ColorPair Pair(Color a, Color b) { return new CustomizeItemEntry.ColorPair { ColorA = a, ColorB = b }; }
+
+        private static GameObject AccessoryPrefab(string name, AccessoryEntry entry)
+        {
+            var go = Prefab(name);
+            Rend("Mesh", go.transform, "Accessory");
+            Add<AccessoriesCustomizeController>(go, ("m_accessoryDescriptor", entry));
+            return go;
+        }
+
+        private static AccessoryEntry Accessory(string codeName, CustomizeUtils.eAccessoryType type, bool none, params GameObject[] alts)
+        {
+            var entry = Item<AccessoryEntry>(codeName);
+            entry.AccessoryType = type;
+            entry.Colors = none ? new CustomizeItemEntry.ColorPair[0] : new[] { Pair(Color.red, Color.white), Pair(Color.blue, Color.yellow) };
+            entry.ForceAltTypes = new CustomizeUtils.eAccessoryType[0];
+            entry.ForceAltIndexes = new int[0];
+            entry.AltBlueprints = alts;
+            if (!none) entry.Blueprint = AccessoryPrefab(codeName, entry);
+            return entry;
+        }
+
+        private static CustomizeCategories.Category Category(string id, params CustomizeItemEntry[] items)
+        {
+            return new CustomizeCategories.Category { m_Id = id, m_Name = id, m_Items = items };
+        }
+
+        /// <summary>The customisation items by category, as the CustomizeCategories manifest holds them; the crown
+        /// forces long hair into its tucked alternate.</summary>
+        public static CustomizeCategories.Category[] Categories(out List<AccessoryEntry> accessories)
+        {
+            var light = Item<SkinToneEntry>("SkinTone_Light");
+            light.m_Color = new Color(1f, 0.85f, 0.7f);
+            var dark = Item<SkinToneEntry>("SkinTone_Dark");
+            dark.m_Color = new Color(0.45f, 0.3f, 0.2f);
+            var man = Item<FaceEntry>("Face_Man");
+            var woman = Item<FaceEntry>("Face_Woman");
+            woman.m_FaceStyle = CustomizeUtils.eFaceStyle.kWoman;
+            var tee = Item<ShirtEntry>("Shirt_Tee");
+            tee.m_Texture = new Texture2D(64, 64) { name = "TeeLogo" };
+            tee.m_Colors = new[] { Pair(Color.white, Color.black), Pair(Color.green, Color.white) };
+            tee.m_ArmStyle = CustomizeUtils.eArms.kShortSleeves;
+            var dress = Item<ShirtEntry>("Shirt_Dress");
+            dress.m_Texture = new Texture2D(64, 64) { name = "DressFlowers" };
+            dress.m_Colors = new[] { Pair(Color.magenta, Color.yellow) };
+            dress.m_ArmStyle = CustomizeUtils.eArms.kSleeveless;
+            dress.m_TopStyle = CustomizeUtils.eTop.kDress;
+            var jeans = Item<PantsEntry>("Pants_Jeans");
+            jeans.m_Texture = new Texture2D(64, 64) { name = "JeansStitch" };
+            jeans.m_Colors = new[] { Pair(Color.blue, Color.white), Pair(Color.black, Color.gray) };
+
+            var hair = Accessory("Hair_Long", CustomizeUtils.eAccessoryType.kHair, false, AccessoryPrefab("Hair_Long_Tucked", null));
+            hair.AltBlueprints[0].GetComponent<AccessoriesCustomizeController>().m_accessoryDescriptor = hair;
+            var cap = Accessory("Hat_Cap", CustomizeUtils.eAccessoryType.kHat, false);
+            var crown = Accessory("Hat_Crown", CustomizeUtils.eAccessoryType.kHat, false);
+            crown.ForceAltTypes = new[] { CustomizeUtils.eAccessoryType.kHair };
+            crown.ForceAltIndexes = new[] { 0 };
+            var glasses = Accessory("Glasses_Round", CustomizeUtils.eAccessoryType.kGlasses, false);
+            accessories = new List<AccessoryEntry> { cap, crown, hair, glasses };
+            return new[]
+            {
+                Category("SkinTone", light, dark), Category("Face", man, woman), Category("Shirt", tee, dress), Category("Pants", jeans),
+                Category("Hat", Accessory("Hat_None", CustomizeUtils.eAccessoryType.kHat, true), cap, crown),
+                Category("Hair", Accessory("Hair_None", CustomizeUtils.eAccessoryType.kHair, true), hair),
+                Category("Glasses", Accessory("Glasses_None", CustomizeUtils.eAccessoryType.kGlasses, true), glasses),
+            };
+        }
+
+        public static void Build()
+        {
+            var itemManager = Resources.Load<GameObject>("Globals").GetComponent<OwnableItemManager>();
+            List<AccessoryEntry> accessories = null;
+            if (itemManager.m_CustomizeCategories.m_Categories.Length == 0)
+                itemManager.m_CustomizeCategories.m_Categories = Categories(out accessories);
+            else
+                accessories = itemManager.m_CustomizeCategories.m_Categories.SelectMany(c => c.m_Items).OfType<AccessoryEntry>().Where(a => a.Blueprint != null).ToList();
+            MasterAudio.RegisterGroup("Host_Hello", 2f);
+
+            var scene = Obj("AvatarScene");
+            Add<SceneCore>(Obj("SceneCore", scene.transform), ("m_gameName", "Avatar"));
+            Obj("Title", scene.transform).AddComponent<TextMeshPro>().text = "Avatar room: D colours, A accessory, T arms";
+            // The room opens once the globals are up, as it does when the front end loads it.
+            var room = Obj("Room", scene.transform, active: false);
+            Add<AvatarRoom>(scene, ("room", room));
+
+            Add<CustomizeTable>(Obj("CustomizeTable", room.transform), ("m_accessories", accessories));
+            var avatar = BuildAvatar(room.transform);
+            var npc = BuildNpc(room.transform);
+            BuildHost(room.transform);
+            var white = new List<Color> { Color.white, Color.gray, Color.black };
+            Add<AvatarTester>(Obj("AvatarTester", room.transform), ("m_avatars", new List<AvatarCustomizeController> { avatar }),
+                ("m_skinColors", new List<Color> { new Color(1f, 0.85f, 0.7f), new Color(0.45f, 0.3f, 0.2f) }),
+                ("m_shirtColors", new List<Color> { Color.red, Color.green, Color.blue }), ("m_pantColors", white), ("m_logoColors", white));
+            Add<Wardrobe>(Obj("Wardrobe", room.transform), ("avatar", avatar));
+        }
+
+        private static AvatarCustomizeController BuildAvatar(Transform parent)
+        {
+            var go = Obj("Avatar", parent, new Vector3(-0.2f, 0, 0.3f));
+            var body = Obj("Body", go.transform).transform;
+            Transform Part(string name) { return Obj(name, body).transform; }
+            var shader = new AvatarShaderController();
+            Set(shader, "m_skinRenderers", new List<Renderer> { Rend("Skin", body, "Avatar_Skin") });
+            var shirt = Part("Shirt");
+            var dress = Part("Dress");
+            var shirtRenderers = new List<Renderer> { Rend("ShirtMesh", shirt, "Avatar_Shirt"), Rend("DressMesh", dress, "Avatar_Shirt") };
+            Set(shader, "m_shirtRenderers", shirtRenderers);
+            Set(shader, "m_logoRenderers", shirtRenderers);
+            Set(shader, "m_pantsRenderers", new List<Renderer> { Rend("Pants", body, "Avatar_Pants") });
+            var face = Obj("Face", go.transform).transform;
+            Set(shader, "m_leftEye", Rend("LeftEye", face, "Avatar_Face"));
+            Set(shader, "m_rightEye", Rend("RightEye", face, "Avatar_Face"));
+            Set(shader, "m_mouth", Rend("Mouth", face, "Avatar_Face"));
+            var points = new[] { "HatPoint", "HairPoint", "GlassesPoint", "BackPoint", "FacialHairPoint" }.Select(n => Obj(n, go.transform).transform).ToArray();
+
+            var c = new AnimatorControllerAsset("Avatar");
+            c.AddState("Idle", 1f, true);
+            var reset = ScriptableObject.CreateInstance<AnimationSetInt>();
+            Set(reset, "m_parameterName", "ActionState");
+            c.AddState("React", 0.8f).AddBehaviour(reset);
+            c.AddTransition(null, "React").When("ActionState", AnimatorConditionMode.Equals, 6).canTransitionToSelf = false;
+            c.AddTransition("React", "Idle", exitTime: 1f);
+            Animator(go, c);
+            return Add<AvatarCustomizeController>(go, ("m_loadOnStart", AvatarCustomizeController.LoadOnStartType.GameDirectorPlayer),
+                ("m_sleeveless", Part("Sleeveless")), ("m_shortSleeves", Part("ShortSleeves")), ("m_longSleeves", Part("LongSleeves")),
+                ("m_shirt", shirt), ("m_dress", dress), ("m_manFace", new Texture2D(64, 64) { name = "ManFace" }),
+                ("m_womanFace", new Texture2D(64, 64) { name = "WomanFace" }), ("m_accessoryAP", points), ("m_shaderCtrl", shader));
+        }
+
+        private static NPCCustomizeController BuildNpc(Transform parent)
+        {
+            var go = Obj("NPC", parent, new Vector3(0.2f, 0, 0.3f));
+            var shader = new NPCShaderController();
+            Set(shader, "m_bodyRenderers", new List<Renderer> { Rend("Outfit", go.transform, "NPC_Body") });
+            var face = Obj("Face", go.transform).transform;
+            Set(shader, "m_leftEye", Rend("LeftEye", face, "Avatar_Face"));
+            Set(shader, "m_rightEye", Rend("RightEye", face, "Avatar_Face"));
+            Set(shader, "m_mouth", Rend("Mouth", face, "Avatar_Face"));
+            return Add<NPCCustomizeController>(go, ("SkinColors", new List<Color> { new Color(1f, 0.85f, 0.7f), new Color(0.45f, 0.3f, 0.2f) }),
+                ("ShirtColors", new List<Color> { Color.red, Color.cyan }), ("PantsColors", new List<Color> { Color.black, Color.blue }),
+                ("m_shaderCtrl", shader), ("m_manFace", new Texture2D(64, 64) { name = "ManFace" }), ("m_womanFace", new Texture2D(64, 64) { name = "WomanFace" }));
+        }
+
+        /// <summary>The host: its controller's int parameter "State" picks the state its data names; waving says hello
+        /// (an animation event on the VO channel), and the line's cue makes it talk until the line ends. Its head follows
+        /// a target that the gaze tester moves around in front of it.</summary>
+        private static void BuildHost(Transform parent)
+        {
+            var go = Obj("Host", parent, new Vector3(0, 0, 0.6f));
+            go.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Obj("Head", Obj("Neck", go.transform, new Vector3(0, 0.3f, 0)).transform, new Vector3(0, 0.05f, 0));
+            var c = new AnimatorControllerAsset("Host");
+            string[] states = { "Idle", "Wave", "Talk", "Point", "Laugh" };
+            for (int i = 0; i < states.Length; i++)
+            {
+                var clip = states[i] == "Wave" ? Clip("Wave", 1f, new AnimationEvent(0.3f, "PlayAudioChannelEventHandler") { stringParameter = "Host_Hello" }) : new AnimationClip(states[i], 1f, true);
+                c.AddState(states[i], clip);
+                c.AddTransition(null, states[i]).When("State", AnimatorConditionMode.Equals, i).canTransitionToSelf = false;
+            }
+            c.AddParameter("State", AnimatorControllerParameterType.Int);
+            Animator(go, c);
+            go.AddComponent<AnimationAudioReceiver>();
+            Add<AnimationController>(go, ("m_dataname", "Uno/Data/Avatar/HostAnimation"));
+            Add<CharacterController>(go, ("m_dataname", "Uno/Data/Avatar/Host"));
+            Add<VODialogHandler>(go, ("m_CharacterType", VODialogObject.eCharacterType.Host));
+
+            var target = Obj("GazeTarget", parent, new Vector3(0, 0.4f, 0.1f));
+            Add<CharacterGazeTester>(target, ("m_xRange", 0.8f), ("m_xRate", 1f), ("m_yRange", 0.1f), ("m_yRate", 1f));
+            Add<CharacterControllerGaze>(go, ("m_dataname", "Uno/Data/Avatar/HostGaze"), ("m_target", target.transform));
+            Add<CharacterWatch>(Obj("HostWatch", parent), ("character", go.GetComponent<CharacterController>()), ("head", go.transform.Find("Neck/Head")));
+
+            var line = MasterAudio.GrabGroup("Host_Hello").groupVariations[0].gameObject;
+            Add<VODialogObject>(line, ("m_AnimationEvents", new List<VODialogObject.AnimationEvent>
+            {
+                new VODialogObject.AnimationEvent { m_AnimationName = "Talk", m_CharacterType = VODialogObject.eCharacterType.Host, m_ExitAnimationName = "Idle" },
+                new VODialogObject.AnimationEvent { m_AnimationName = "Laugh", m_CharacterType = VODialogObject.eCharacterType.CoHost, m_ExitAnimationName = "Idle" },
+            }));
+        }
+    }
+
+    /// <summary>Opens the room when the scene core has set up the globals (InitializeGame), as the room is only
+    /// loaded once they are up in the game.</summary>
+    public class AvatarRoom : MonoBehaviour
+    {
+        [SerializeField] private GameObject room;
+
+        private void Awake() { SignalManager.Instance.SubscribeToSignal("InitializeGame", Open); }
+        private void OnDestroy() { SignalManager.Instance.UnsubscribeToSignal("InitializeGame", Open); }
+        private void Open() { room.SetActive(true); }
+    }
+
+    /// <summary>What the room's viewer sees of a character: the state it plays (as its data names it), whether its
+    /// gaze tracks, and where its head points (yaw and pitch against its body, in degrees).</summary>
+    public class CharacterWatch : MonoBehaviour
+    {
+        [SerializeField] private CharacterController character;
+        [SerializeField] private Transform head;
+
+        public void Show()
+        {
+            var turn = (Quaternion.Inverse(character.transform.rotation) * head.rotation).eulerAngles;
+            print(character.name + " plays " + character.GetState() + ", gaze " + character.GetComponent<CharacterControllerGaze>().state +
+                  ", head yaw " + Mathf.RoundToInt(Mathf.DeltaAngle(0, turn.y)) + " pitch " + Mathf.RoundToInt(Mathf.DeltaAngle(turn.x, 0)));
+        }
+    }
+
+    /// <summary>The customise screen's part (absent from the project): puts an item on the avatar ("Code:colour"),
+    /// shows what the avatar wears, and saves the look to the profile.</summary>
+    public class Wardrobe : MonoBehaviour
+    {
+        [SerializeField] private AvatarCustomizeController avatar;
+
+        public void Wear(string item)
+        {
+            var parts = item.Split(':');
+            var entry = OwnableItemManager.Instance.m_CustomizeCategories.GetItem(parts[0]);
+            entry.ApplyToPlayer(avatar, parts.Length > 1 ? int.Parse(parts[1]) : 0);
+            avatar.UpdateCharacterCustomization();
+        }
+
+        public void Show()
+        {
+            var look = PlayerManager.CreateTemporaryPlayer();
+            avatar.SetGamePlayerToAvatarItems(look);
+            print("Avatar wears: " + string.Join(", ", look.data.m_EquippedItems.Select(e => e.key + "=" + e.item + (e.value > 0 ? ":" + e.value : ""))));
+        }
+
+        public void Save()
+        {
+            avatar.SetGamePlayerToAvatarItems(GameDirector.Instance.player);
+            PlayerManager.Instance.Save();
+            print("Saved the look to " + PlayerManager.FullSaveFilePath.Substring(PlayerManager.FullSaveFilePath.LastIndexOf('/') + 1));
+        }
+    }
+}

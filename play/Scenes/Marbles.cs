@@ -1,0 +1,176 @@
+// The Marbles scene: the round, the game object (Game_Marbles, the player manager, coin and spinner managers, the
+// time limit, a network view), two player rigs (controller, marble movement, camera basis, start and end screen
+// FSMs, HUD layers, camera), spawn sets, and a straight track with coins, a checkpoint, a boost pad, a bobbing
+// platform, a death plane under it and the finish line. MarblesNetworked is the same scene on a server peer,
+// started by the lobby's RunGame call.
+using CustomLorvavioScript;
+using NetworkingShim;
+using TiltFive;
+using UnityEngine;
+using static Play.Build;
+
+namespace Play
+{
+    public static partial class Scenes
+    {
+        public static readonly string[] MarblesSounds = { };
+
+        [Scene("Marbles")]
+        public static void Marbles()
+        {
+            Network.SetPeerType(NetworkPeerType.Disconnected);
+            MarblesScene(true);
+        }
+
+        /// <summary>The server's scene: the lobby hands Game_Marbles its config and view id once the scene is up.</summary>
+        [Scene("MarblesNetworked")]
+        public static void MarblesNetworked()
+        {
+            Network.SetPeerType(NetworkPeerType.Server);
+            // Its players are made by the server sync, so their rigs have no start screen FSM to wait for them.
+            var game = MarblesScene(false);
+            System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> run = null;
+            run = (scene, mode) =>
+            {
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= run;
+                game.RunGame(new object[] { SimpleJSON.JSON.Parse("{\"players\":2}"), Network.AllocateViewID() });
+            };
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += run;
+        }
+
+        private static Game_Marbles MarblesScene(bool startScreens)
+        {
+            // The race is laid out for the two players the lobby chose.
+            MultiglassesLobby.desiredPlayerCount = 2;
+            var round = Round.Add("Marbles", 90f, 2, MarblesSounds);
+
+            var ejectedCoin = MarbleCoin(Prefab("EjectedCoin"), 0);
+            ejectedCoin.GetComponent<Rigidbody>().isKinematic = false;
+            ejectedCoin.GetComponent<Rigidbody>().useGravity = false;
+            var marble = Prefab("Marble");
+            marble.AddComponent<SphereCollider>().radius = 0.5f;
+            marble.AddComponent<Rigidbody>();
+            marble.AddComponent<PlayerIndexer>();
+            marble.AddComponent<GroundTracking>();
+            marble.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            marble.AddComponent<SetMeshTexture>();
+            marble.AddComponent<AudioSource>().playOnAwake = false;
+            Add<CoinPouch>(marble, ("m_CoinPrefab", ejectedCoin), ("m_EjectVelocityMin", 4f), ("m_EjectVelocityMax", 20f),
+                ("m_EjectPercentage", 50f), ("m_CoinPenaltySound", new AudioClip("CoinsLost", 0.5f)));
+
+            var game = Obj("Game");
+            game.AddComponent<NetworkView>().enabled = false;
+            var players = new GameObject[2];
+            var spawnRoot = Obj("Players");
+            var sets = new[] { Obj("SpawnSet 1"), Obj("SpawnSet 2") };
+            for (int s = 0; s < sets.Length; s++)
+                for (int i = 0; i <= s; i++)
+                    Add<global::SpawnPoint>(Obj("Spawn " + (i + 1), sets[s].transform, new Vector3(s == 0 ? 0 : i * 2 - 1, 1, 0)), ("m_PlayerIndex", i));
+            for (int p = 0; p < players.Length; p++) players[p] = MarbleRig(p, marble, startScreens);
+
+            Add<CoinManager>(game, ("m_FxCoinCapturePrefab", MarbleFx("CoinCapture", "CoinPickup")));
+            game.AddComponent<SpinnerManager>();
+            Add<PlayerManager_Marbles>(game, ("m_players", players), ("m_SpawnRoot", spawnRoot.transform), ("m_SpawnSets", sets),
+                ("m_PlayerColors", new[] { Color.red, Color.blue }), ("m_PlayerTextures", new[] { new Texture2D(2, 2) { name = "Red" }, new Texture2D(2, 2) { name = "Blue" } }));
+            Add<GameLifetime>(game, ("m_TotalGameTime", 90f));
+            var marbles = Add<Game_Marbles>(game, ("instructions", round.Instructions));
+            Obj("GUIPanels").AddComponent<GUIPanels>().m_Panels = new GameObject[0];
+
+            var ground = Obj("Track", null, new Vector3(0, -0.5f, 33));
+            ground.tag = "Ground";
+            ground.AddComponent<BoxCollider>().size = new Vector3(6, 1, 72);
+            for (int i = 0; i < 3; i++)
+            {
+                MarbleCoin(Obj("Coin", null, new Vector3(-1, 0.6f, 3 + 3 * i)), i);
+                MarbleCoin(Obj("Coin", null, new Vector3(1, 0.6f, 3 + 3 * i)), 3 + i);
+            }
+            var checkpoint = Obj("Checkpoint", null, new Vector3(0, 1, 12));
+            var cpBox = checkpoint.AddComponent<BoxCollider>();
+            cpBox.size = new Vector3(6, 2, 1);
+            cpBox.isTrigger = true;
+            Add<Checkpoint>(checkpoint, ("m_SpawnPoint", Obj("Checkpoint Spawn", checkpoint.transform).AddComponent<global::SpawnPoint>()));
+            var boost = Obj("BoostPad", null, new Vector3(-1, 0.5f, 16));
+            var boostBox = boost.AddComponent<BoxCollider>();
+            boostBox.size = new Vector3(1.5f, 1, 2);
+            boostBox.isTrigger = true;
+            Add<BoostPad>(boost, ("m_ForceMagnitude", 5f), ("m_FxBoostPrefab", MarbleFx("BoostFx", "Boost")));
+            var platform = Obj("Platform", null, new Vector3(-5, 0, 30));
+            platform.AddComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
+            platform.AddComponent<Rigidbody>().isKinematic = true;
+            Add<Oscillate>(platform, ("m_Axis", Vector3.up), ("m_Amplitude", 0.5f), ("m_Frequency", 1f));
+            var death = Obj("DeathPlane", null, new Vector3(0, -6, 33));
+            death.AddComponent<BoxCollider>().size = new Vector3(60, 1, 80);
+            death.AddComponent<DeathPlane>();
+            var finish = Obj("FinishLine", null, new Vector3(0, 1, 60));
+            var finishBox = finish.AddComponent<BoxCollider>();
+            finishBox.size = new Vector3(6, 2, 1);
+            finishBox.isTrigger = true;
+            Add<FinishLine>(finish, ("m_FxPrefab", MarbleFx("Fireworks", "Fireworks")), ("fireworksPosition", Obj("Fireworks Spot", finish.transform, new Vector3(0, 2, 0)).transform));
+            return marbles;
+        }
+
+        /// <summary>A coin: solid, spinning and bobbing; the ejected-coin prefab is one too.</summary>
+        private static GameObject MarbleCoin(GameObject coin, int id)
+        {
+            coin.AddComponent<SphereCollider>().radius = 0.3f;
+            coin.AddComponent<Rigidbody>().isKinematic = true;
+            coin.AddComponent<NetworkView>().enabled = false;
+            Add<global::Coin>(coin, ("localId", id));
+            Add<Rotator>(coin, ("m_DegreesPerSecond", new Vector3(0, 180, 0)));
+            Add<Oscillate>(coin, ("m_Axis", Vector3.up), ("m_Amplitude", 0.1f), ("m_Frequency", 1f));
+            return coin;
+        }
+
+        /// <summary>An effect prefab whose sound plays when it appears, then removes itself.</summary>
+        private static GameObject MarbleFx(string name, string sound)
+        {
+            var fx = Prefab(name);
+            fx.AddComponent<AudioSource>().clip = new AudioClip(sound, 0.5f);
+            Add<DestroyAfter>(fx, ("m_Delay", 1f));
+            return fx;
+        }
+
+        /// <summary>A player model: controller, movement, camera basis, the start and end screen FSMs, the coin HUD,
+        /// its HUD layers and follow camera, and the object that mirrors the avatar.</summary>
+        private static GameObject MarbleRig(int index, GameObject marble, bool startScreen)
+        {
+            string n = "P" + (index + 1);
+            var go = Obj("Player " + (index + 1));
+            go.tag = "Player" + (index + 1);
+            go.AddComponent<PlayerIndexer>();
+            var camGo = Obj(n + " Camera", go.transform);
+            var cam = camGo.AddComponent<Camera>();
+            Add<PlayerCamera>(camGo, ("m_DefaultCamera", cam), ("m_Offset", new Vector3(0, 3, -4)));
+
+            var hudGo = Obj(n + " HUD", go.transform);
+            var start = Obj("StartScreen", hudGo.transform, active: false);
+            MarbleText(n + " Start", start.transform).text = "Roll to the finish! Any key to start";
+            var score = Obj("ScoreScreen", hudGo.transform, active: false);
+            var coins = MarbleText(n + " Coins", score.transform);
+            var end = Obj("EndScreen", hudGo.transform, active: false);
+            var title = MarbleText(n + " Results", end.transform);
+            title.text = "Results";
+            var hud = Add<HUDLayers>(hudGo, ("m_HUDLayers", new[] { start, score, end }), ("m_DefaultEnable", startScreen ? "StartScreen" : "ScoreScreen"),
+                ("m_HudCamera", Obj(n + " HUD Camera", hudGo.transform).AddComponent<Camera>()));
+
+            var mirror = Obj(n + " Marker").AddComponent<MirrorTransformPos>();
+            Add<PlayerController>(go, ("m_AvatarPrefab", marble), ("m_FxAvatarDeathPrefab", MarbleFx("MarbleBurst", "MarbleBurst")), ("mirrorTransformPos", mirror));
+            Add<MarbleMovement>(go, ("playerIndex", (PlayerIndex)(index + 1)), ("m_TopSpeed", 6f), ("m_ForceMagnitude", 20f),
+                ("m_ForceCurve", AnimationCurve.Linear(0, 1, 1, 0)));
+            go.AddComponent<CameraBasis>();
+            if (startScreen) Add<StartGame_TIFSM>(go, ("m_HudLayers", hud), ("m_StartScreen", start), ("m_ScoreScreen", score));
+            Add<EndGame_TIFSM>(go, ("m_HudLayers", hud), ("m_EndScreen", end), ("m_Text", title), ("m_NameColumnText", MarbleText(n + " Name", end.transform)),
+                ("m_PointsColumnText", MarbleText(n + " Coins Total", end.transform)), ("m_TimeColumnText", MarbleText(n + " Time", end.transform)));
+            Add<HUDScoreUpdate>(go, ("text3d", coins));
+            return go;
+        }
+
+        private static TextMeshDropshadow MarbleText(string name, Transform parent)
+        {
+            var go = Obj(name, parent);
+            var text = go.AddComponent<TextMesh>();
+            var shadow = Obj(name + " Shadow", go.transform).AddComponent<TextMesh>();
+            return Add<TextMeshDropshadow>(go, ("m_Text", text), ("m_DropShadow", shadow));
+        }
+    }
+}

@@ -1,0 +1,358 @@
+// Sessions, results and rewards: the session managers on the globals (profiles, high scores, sequence steps, items
+// with their merchandise and reward objects, the Game Director with its PlayMaker graph), the Sessions front-end
+// screen that starts a free play or an episode (and buys an item), the GameResults screen after each game and the
+// FreePlayResults screen after a multiplayer free play. The item, game, episode, trophy and step definitions are
+// data under src/Resources/Uno/Data; what they point at (prices, reward objects) is linked here, as the editor does.
+using System;
+using System.Reflection;
+using DarkTonic.MasterAudio;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using TMPro;
+using UnityEngine;
+using Uno;
+using static Play.Build;
+using CharacterController = Uno.CharacterController;
+
+namespace Play
+{
+    public static partial class Scenes
+    {
+        public const string FrontEndScene = "Sessions";
+
+        /// <summary>The session managers and the Game Director's graph, added to the globals prefab (once).</summary>
+        public static void AddSessionManagers(GameObject globals)
+        {
+            if (globals.GetComponent<GameDirector>() != null) return;
+            globals.AddComponent<PlayerManager>();
+            globals.AddComponent<GameScoreManager>();
+            globals.AddComponent<SequenceStepManager>();
+            var categories = ScriptableObject.CreateInstance<CustomizeCategories>();
+            categories.m_Categories = new CustomizeCategories.Category[0];
+            Add<OwnableItemManager>(globals, ("m_CustomizeCategories", categories), ("m_EpisodeLoadPath", "Uno/Data/Episodes"),
+                ("m_TrophyLoadPath", "Uno/Data/Trophies"), ("m_EconomyItemPath", "Uno/Data/EconomyItems"),
+                ("m_MerchandiseDataManifestPath", "Uno/Data/Merchandise"), ("m_PreviewDataManifestPath", "Uno/Data/Previews"),
+                ("m_GlobalRewardObjects", GlobalRewardObjects()));
+            globals.AddComponent<GameDirector>();
+            globals.AddComponent<GameAnalytics>();
+            globals.AddComponent<UnoPlayFabManager>();
+            var options = typeof(UnoEventManager).GetNestedType("UnoDebugOptions", BindingFlags.NonPublic);
+            Add<UnoEventManager>(globals, ("m_UnoDebugOptions", Activator.CreateInstance(options)));
+            GameDirectorGraph(globals.AddComponent<PlayMakerFSM>().Fsm);
+            globals.AddComponent<FSMGameEvents>();
+
+            var merchandise = ScriptableObject.CreateInstance<MerchandiseDataManifest>();
+            var price = new MerchandiseData();
+            Set(price, "_Item", Resources.Load<GameDefinition>("Uno/Data/Games/StackAttack"));
+            Set(price, "_Price", 30);
+            Set(merchandise, "_MerchandiseData", new[] { price });
+            Resources.Register("Uno/Data/Merchandise/Games", merchandise);
+            Set(Resources.Load<GameDefinition>("Uno/Data/Games/TargetShooting"), "_GameRewardObject", TargetShootingRewards());
+        }
+
+        /// <summary>The Game Director's graph: a free play or quick play starts a session, each step's scene is loaded,
+        /// a GameOver (forwarded by FSMGameEvents) moves the session on after the ending plays, a replay re-activates the
+        /// game for the next player, and the end saves the profiles and returns to the front end.</summary>
+        private static void GameDirectorGraph(Fsm fsm)
+        {
+            fsm.Name = "GameDirector";
+            foreach (var v in new[] { "GameName", "GamePath", "GameSceneName", "GameModeName", "GameScoreboardName", "GameOverName" })
+                fsm.AddVariable(new FsmString(v));
+            fsm.AddVariable(new FsmInt("PlayerCount"));
+            fsm.AddState("Idle");
+            fsm.AddState("FreePlay", new StartFreePlay { game = new FsmString("GameName"), players = new FsmInt("PlayerCount") });
+            fsm.AddState("QuickPlay", new QuickPlayFsm());
+            fsm.AddState("LoadStep", new GameDirectorVariables { gameObject = new FsmOwnerDefault(), fsmName = "" },
+                new LoadLevel { levelName = new FsmString("GameSceneName") });
+            fsm.AddState("Playing");
+            fsm.AddState("Ending", new Wait { time = 3f });
+            fsm.AddState("Next", new SessionNext());
+            fsm.AddState("Replay", new GameDirectorRestart());
+            fsm.AddState("Done", new SaveProfiles(), new LoadLevel { levelName = FrontEndScene });
+            fsm.AddGlobalTransition("FreePlay", "FreePlay");
+            fsm.AddGlobalTransition("QuickPlay", "QuickPlay");
+            fsm.AddTransition("FreePlay", "FINISHED", "LoadStep");
+            fsm.AddTransition("QuickPlay", "FINISHED", "LoadStep");
+            fsm.AddTransition("LoadStep", "FINISHED", "Playing");
+            fsm.AddTransition("Playing", "GameOver", "Ending");
+            fsm.AddTransition("Ending", "FINISHED", "Next");
+            fsm.AddTransition("Next", "FINISHED", "LoadStep");
+            fsm.AddTransition("Next", "Replay", "Replay");
+            fsm.AddTransition("Next", "Done", "Done");
+            fsm.AddTransition("Replay", "FINISHED", "LoadStep");
+            fsm.AddTransition("Done", "FINISHED", "Idle");
+        }
+
+        private static ItemReward Item(string path)
+        {
+            var reward = new ItemReward();
+            reward.Item = Resources.Load<TrophyDefinition>(path);
+            return reward;
+        }
+
+        private static EconomyReward Coins(int amount) { return new EconomyReward { Amount = amount }; }
+
+        /// <summary>Tumbly Towers' rewards: coins per star, and its trophy for 1000 points.</summary>
+        private static GameObject TargetShootingRewards()
+        {
+            var go = Prefab("TargetShootingRewards");
+            Add<GameRewardMaster>(go, ("_GameDefinition", Resources.Load<GameDefinition>("Uno/Data/Games/TargetShooting")));
+            Add<StarsInGameReward>(go, ("m_PlayedInEpisodeReward", new ItemReward()),
+                ("m_1StarFreeplayReward", Coins(10)), ("m_2StarFreeplayReward", Coins(20)), ("m_3StarFreeplayReward", Coins(40)), ("m_3StarFreeplayItemRewards", new ItemReward[0]),
+                ("m_1StarEpisodeReward", Coins(10)), ("m_2StarEpisodeReward", Coins(20)), ("m_3StarEpisodeReward", Coins(40)), ("m_3StarEpisodeItemRewards", new ItemReward[0]));
+            var requirementType = typeof(Score_Reward).GetNestedType("ScoreRequirement", BindingFlags.NonPublic);
+            var requirement = Activator.CreateInstance(requirementType);
+            Set(requirement, "Score_Requirement", 1000);
+            Set(requirement, "m_Rewards", new[] { Item("Uno/Data/Trophies/TumblyTowersTrophy") });
+            var requirements = Array.CreateInstance(requirementType, 1);
+            requirements.SetValue(requirement, 0);
+            Add<Score_Reward>(go, ("requirements", requirements));
+            return go;
+        }
+
+        /// <summary>The scene-wide rewards: the Trophy Collector trophy for the first trophy won.</summary>
+        private static GameObject GlobalRewardObjects()
+        {
+            var go = Prefab("GlobalRewards");
+            go.AddComponent<GlobalRewardMaster>();
+            var tierType = typeof(TrophyCountRewards).GetNestedType("TrophyCountReward", BindingFlags.NonPublic);
+            var tier = Activator.CreateInstance(tierType);
+            Set(tier, "m_TrophiesRequired", 1);
+            Set(tier, "m_Rewards", new[] { Item("Uno/Data/Trophies/TrophyCollector") });
+            var tiers = Array.CreateInstance(tierType, 1);
+            tiers.SetValue(tier, 0);
+            Add<TrophyCountRewards>(go, ("m_TrophyCountRewards", tiers));
+            return go;
+        }
+
+        /// <summary>Until the globals prefab carries the session managers (Round.RegisterGlobals), the session scenes add
+        /// them to it; globals made without them are dropped, so this scene's start-up check makes them again.</summary>
+        private static void SessionGlobals()
+        {
+            var globals = Resources.Load<GameObject>("Globals");
+            if (globals.GetComponent<GameDirector>() != null) return;
+            AddSessionManagers(globals);
+            if (ServiceLocator.Inst == null) return;
+            UnityEngine.Object.Destroy(ServiceLocator.Inst.gameObject);
+            ServiceLocator.Inst = null;
+        }
+
+        /// <summary>The front-end screen that starts sessions: its menu stands in for the free-play and shop cards.</summary>
+        [Scene("Sessions")]
+        public static void Sessions()
+        {
+            SessionGlobals();
+            var root = Obj("Sessions");
+            Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "Sessions"));
+            Obj("Title", root.transform).AddComponent<TextMeshPro>().text = "Free play, episodes and the shop";
+            Add<SessionsMenu>(Obj("Menu", root.transform), ("status", Obj("Status", root.transform).AddComponent<TextMeshPro>()));
+        }
+
+        private static readonly string[] ResultsSounds =
+        {
+            "SFX_StarRise", "SFX_Coins", "SFX_HighScore", "SFX_StarGoal", "AU_Boo", "AU_Clap", "AU_Cheer",
+            "Host_Results_0Star", "Host_Results_1Star", "Host_Results_2Star", "Host_Results_3Star",
+        };
+
+        private static AnimatorControllerAsset AvatarController(params string[] states)
+        {
+            var c = new AnimatorControllerAsset("ResultsAvatar");
+            for (int i = 0; i < states.Length; i++)
+            {
+                c.AddState(states[i], 1f, true);
+                c.AddTransition(null, states[i]).When("State", AnimatorConditionMode.Equals, i).canTransitionToSelf = false;
+            }
+            c.AddParameter("State", AnimatorControllerParameterType.Int);
+            return c;
+        }
+
+        /// <summary>An avatar whose CharacterController plays the results' reactions.</summary>
+        private static GameObject ResultsAvatar(GameObject go)
+        {
+            Animator(go, AvatarController("Idle", "Fail", "Celebrate1Star", "Celebrate2Star", "Celebrate3Star"));
+            Add<AnimationController>(go, ("m_dataname", "Uno/Data/Results/AvatarAnimation"));
+            Add<CharacterController>(go, ("m_dataname", "Uno/Data/Results/Avatar"));
+            return go;
+        }
+
+        /// <summary>The results after a game: score count-up, three star meters with their coins, the chest, the
+        /// high-score table, the previous player's score and the reactions.</summary>
+        [Scene("GameResults")]
+        public static void GameResults()
+        {
+            SessionGlobals();
+            foreach (var s in ResultsSounds) MasterAudio.RegisterGroup(s, 1f);
+            var root = Obj("GameResults");
+            Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "GameResults"));
+            var avatar = ResultsAvatar(Obj("Avatar", root.transform));
+
+            var chestGo = Obj("Chest", root.transform);
+            var chest = new AnimatorControllerAsset("Chest");
+            chest.AddState("treasure chest closed", 1f, true);
+            chest.AddState("treasure chest open", 0.5f);
+            chest.AddState("treasure chest idle open", 1f, true);
+            chest.AddTransition(null, "treasure chest open").When("open");
+            chest.AddTransition("treasure chest open", "treasure chest idle open", exitTime: 1f);
+            chest.AddTransition(null, "treasure chest closed").When("shut");
+            chest.AddParameter("shaking", AnimatorControllerParameterType.Bool);
+            var coins = new AnimatorControllerAsset("Coins");
+            coins.AddState("Idle", 1f, true);
+            coins.AddLayer("Fill");
+            coins.AddParameter("shaking", AnimatorControllerParameterType.Bool);
+            ParticleSystem Fx(string n) { var ps = Obj(n, chestGo.transform).AddComponent<ParticleSystem>(); var m = ps.main; m.playOnAwake = false; return ps; }
+            var resultsChest = Add<ResultsChest>(chestGo, ("m_animator", Animator(chestGo, chest)), ("m_coinsAnimator", Animator(Obj("Coins", chestGo.transform), coins)),
+                ("m_chestCoinsFX", Fx("ChestCoinsFX")), ("m_coinsFX", Fx("CoinsFX")));
+
+            var stars = new ResultsControl.Star[3];
+            for (int i = 0; i < stars.Length; i++)
+            {
+                var g = Obj("Star " + (i + 1), root.transform);
+                g.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+                var ribbonGo = Obj("Ribbon", g.transform);
+                ribbonGo.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+                var ps = Obj("Stars", g.transform).AddComponent<ParticleSystem>();
+                var main = ps.main;
+                main.playOnAwake = false;
+                var goal = Add<ScoreMeterGoal>(g, ("m_ribbon", ribbonGo.AddComponent<ScoreMeterRibbon>()), ("meterMin", 0f), ("meterMax", 1f));
+                var economyGo = Obj("Coins", g.transform);
+                economyGo.AddComponent<TextMeshPro>();
+                economyGo.AddComponent<MeshRenderer>();
+                stars[i] = new ResultsControl.Star();
+                Set(stars[i], "m_goal", goal);
+                Set(stars[i], "m_economy", economyGo.AddComponent<ScoreMeterEconomy>());
+            }
+
+            var table = Obj("HighScores", root.transform);
+            var rows = new ResultsControl.Leaderboard[5];
+            for (int i = 0; i < rows.Length; i++)
+            {
+                var row = Obj("Row " + (i + 1), table.transform);
+                rows[i] = new ResultsControl.Leaderboard();
+                foreach (var f in new[] { "m_place", "m_name", "m_score" })
+                    Set(rows[i], f, Obj(f.Substring(2), row.transform).AddComponent<TextMeshProUGUI>());
+            }
+
+            var reactions = new ResultsControl.Reaction[4];
+            string[] avatarStates = { "Fail", "Celebrate1Star", "Celebrate2Star", "Celebrate3Star" };
+            string[] audience = { "AU_Boo", "AU_Clap", "AU_Clap", "AU_Cheer" };
+            for (int i = 0; i < reactions.Length; i++)
+                reactions[i] = new ResultsControl.Reaction { m_avatar = avatarStates[i], m_audience = audience[i], m_host = "Host_Results_" + i + "Star", m_hostGame = "" };
+
+            var highScore = Obj("HighScore", root.transform, active: false);
+            highScore.AddComponent<TextMeshPro>().text = "New high score!";
+            var previous = Obj("PreviousScore", root.transform, active: false);
+            previous.AddComponent<TextMeshPro>();
+            Add<ResultsControl>(Obj("Results", root.transform), ("m_avatar", avatar.GetComponent<CharacterController>()),
+                ("m_scoreText", Obj("Score", root.transform).AddComponent<TextMeshPro>()), ("m_economyText", Obj("Economy", root.transform).AddComponent<TextMeshPro>()),
+                ("m_highScore", highScore.AddComponent<MeshRenderer>()), ("m_previousScore", previous), ("m_chest", resultsChest),
+                ("m_stars", stars), ("m_leaderboards", rows), ("m_reactions", reactions));
+        }
+
+        /// <summary>The results of a multiplayer free play: an avatar per player on its spawn point, best first.</summary>
+        [Scene("FreePlayResults")]
+        public static void FreePlayResults()
+        {
+            SessionGlobals();
+            MasterAudio.RegisterGroup("AU_Cheer", 2f);
+            var root = Obj("FreePlayResults");
+            Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "FreePlayResults"));
+            for (int p = 1; p <= 2; p++)
+                Add<Uno.InputManager>(Obj("InputManager " + p, root.transform), ("PlayerIndex", (TiltFive.PlayerIndex)p), ("ControllerIndex", TiltFive.ControllerIndex.Right));
+            var avatar = ResultsAvatar(Prefab("ResultsAvatar"));
+            var shader = new AvatarShaderController();
+            foreach (var part in new[] { "m_leftEye", "m_rightEye", "m_mouth" })
+                Set(shader, part, Obj(part.Substring(2), avatar.transform).AddComponent<MeshRenderer>());
+            Add<AvatarCustomizeController>(avatar, ("m_shaderCtrl", shader), ("m_sleeveless", Obj("Sleeveless", avatar.transform).transform),
+                ("m_shortSleeves", Obj("ShortSleeves", avatar.transform).transform), ("m_longSleeves", Obj("LongSleeves", avatar.transform).transform),
+                ("m_shirt", Obj("Shirt", avatar.transform).transform), ("m_dress", Obj("Dress", avatar.transform).transform),
+                ("m_manFace", new Texture2D(8, 8) { name = "ManFace" }), ("m_womanFace", new Texture2D(8, 8) { name = "WomanFace" }));
+            var spawns = new Transform[4];
+            for (int i = 0; i < spawns.Length; i++)
+            {
+                var spawn = Obj("Spawn " + (i + 1), root.transform, new Vector3(-0.3f + 0.2f * i, 0, 0.5f));
+                var c = new AnimatorControllerAsset("Spawn");
+                c.AddState("Waiting", 1f, true);
+                c.AddState("Entered", 1f, true);
+                c.AddTransition("Waiting", "Entered").When("Enter");
+                Animator(spawn, c);
+                spawns[i] = spawn.transform;
+            }
+            Add<FreePlayResultsControl>(Obj("Results", root.transform), ("m_AvatarSpawnPoints", spawns), ("m_AvatarPrefab", avatar));
+        }
+    }
+
+    /// <summary>The free-play and shop cards' part (FreePlayUI's buttons and the lobby's player count): a free play
+    /// hands the game and player count to the Game Director's graph; a purchase buys the item with the profile's
+    /// coins and saves the profile.</summary>
+    public class SessionsMenu : MonoBehaviour
+    {
+        [SerializeField] private TextMeshPro status;
+
+        private static PlayMakerFSM Director { get { return ActionHelpers.GetGameObjectFsm(GameDirector.Instance.gameObject, "GameDirector"); } }
+
+        public void FreePlay(string game) { Start(game, 1); }
+        public void FreePlayTwo(string game) { Start(game, 2); }
+        public void QuickPlay() { Director.SendEvent("QuickPlay"); }
+
+        private void Start(string game, int players)
+        {
+            var fsm = Director;
+            fsm.FsmVariables.GetFsmString("GameName").Value = game;
+            fsm.FsmVariables.GetFsmInt("PlayerCount").Value = players;
+            fsm.SendEvent("FreePlay");
+        }
+
+        public void Buy(string item)
+        {
+            var player = GameDirector.Instance.player;
+            var merchandise = OwnableItemManager.Instance.GetItem<OwnableItem>(item).GetData<MerchandiseData>();
+            bool bought = merchandise.PurchaseForPlayer(player);
+            status.text = (bought ? "Bought " : "Cannot buy ") + item + ", coins: " + player.totalEconomy;
+            PlayerManager.Instance.Save();
+        }
+    }
+
+    /// <summary>The graph's start of a free play (FreePlayUI's play button in Unity): the profile plays as the master,
+    /// further players as guests with a temporary profile.</summary>
+    public class StartFreePlay : FsmStateAction
+    {
+        public FsmString game;
+        public FsmInt players;
+
+        public override void OnEnter()
+        {
+            var types = new GamePlayer.eType[players.Value];
+            types[0] = GamePlayer.eType.MASTER;
+            for (int i = 1; i < types.Length; i++) types[i] = GamePlayer.eType.USER_UNDEFINED;
+            var gd = GameDirector.Instance;
+            gd.session = FreePlaySession.Create(game.Value, types);
+            for (int i = 1; i < types.Length; i++) gd.session.InsertPlayer(i, PlayerManager.CreateTemporaryPlayer());
+            gd.session.Start();
+            Finish();
+        }
+    }
+
+    /// <summary>The graph's step on: the session moves to its next mode; "Replay" when the game is replayed for the
+    /// next player, "Done" when the session has ended.</summary>
+    public class SessionNext : FsmStateAction
+    {
+        public override void OnEnter()
+        {
+            var session = GameDirector.Instance.session;
+            session.Next();
+            if (session.mode == null) Fsm.Event("Done");
+            else if (session.mode == session.gameMode) Fsm.Event("Replay");
+            else Finish();
+        }
+    }
+
+    /// <summary>The graph's save of the profiles at a session's end.</summary>
+    public class SaveProfiles : FsmStateAction
+    {
+        public override void OnEnter()
+        {
+            PlayerManager.Instance.Save();
+            Finish();
+        }
+    }
+}

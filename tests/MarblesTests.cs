@@ -1,0 +1,132 @@
+// The Marbles race, built by play/'s scene builder: start screens, rolling, coins, checkpoint and death plane,
+// finish, end screen and reset; the rules for hard hits, the time limit and a dropped player; the networked start.
+using Play;
+using TiltFive;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class MarblesTests : EngineTest
+    {
+        /// <summary>Loads the race, closes the start screens with a key, connects both players, dismisses the
+        /// instructions and runs through the countdown.</summary>
+        private static void StartRace()
+        {
+            // The round clock's start is a static that outlives a scene: a fresh program starts it at 0.
+            typeof(Game_Marbles).GetField("s_StartTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("Marbles");
+            EngineLoop.RunFor(1.2f);
+            UnityEngine.Input.SetKey(KeyCode.Return, true);
+            EngineLoop.RunFor(0.1f);
+            UnityEngine.Input.SetKey(KeyCode.Return, false);
+            Host.Connect(PlayerIndex.One);
+            Host.Connect(PlayerIndex.Two);
+            EngineLoop.RunFor(0.5f);
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(0.2f);
+            Host.SetTrigger(PlayerIndex.One, 0f);
+            EngineLoop.RunFor(5f);
+        }
+
+        private static GameObject Avatar(int player) { return GameObject.Find("Player_" + player + "_Avatar"); }
+
+        private static void Key(KeyCode key)
+        {
+            UnityEngine.Input.SetKey(key, true);
+            EngineLoop.RunFor(0.1f);
+            UnityEngine.Input.SetKey(key, false);
+            EngineLoop.RunFor(0.1f);
+        }
+
+        [Fact]
+        public void MarblesRollPickUpCoinsFinishAndTheEndScreenShowsNameCoinsAndTime()
+        {
+            StartRace();
+            Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
+            EngineLoop.RunFor(12f);
+            var pc = PlayerController.Fetch(0);
+            Assert.Equal(3, pc.m_Coins);
+            Assert.True(Avatar(1).transform.position.z > 59f);
+            Assert.Equal(0f, Avatar(2).transform.position.z, 1);
+            Assert.Contains("text P1 Coins: Coins: 3", Output.ToString());
+            Assert.Contains("sound: Fireworks", Output.ToString());
+
+            Key(KeyCode.F12);
+            string output = Output.ToString();
+            Assert.Contains("text P1 Name: <color=#ff0000ff>Player1</color>\\n", output);
+            Assert.Contains("text P1 Coins Total: 3\\n", output);
+            Assert.Matches(@"text P1 Time: 00:(09|10):\d{4}\\n", output);
+            Assert.Contains("text P2 Coins Total: 0\\n", output);
+
+            Key(KeyCode.Space);
+            Assert.Contains("text P1 Start: Roll to the finish! Any key to start", Output.ToString().Substring(output.Length));
+        }
+
+        [Fact]
+        public void FallingOnTheDeathPlaneRespawnsAtTheLastCheckpoint()
+        {
+            StartRace();
+            Host.SetStick(PlayerIndex.Two, new Vector2(0, 1));
+            EngineLoop.RunFor(3f);
+            Host.SetStick(PlayerIndex.Two, new Vector2(1, 0));
+            EngineLoop.RunFor(4f);
+            Assert.Contains("sound: MarbleBurst", Output.ToString());
+            Assert.Equal(new Vector3(0, 1, 12), Avatar(2).transform.position);
+        }
+
+        [Fact]
+        public void AHardHitBetweenMarblesEjectsTheFasterHoldersCoins()
+        {
+            StartRace();
+            var holder = PlayerController.Fetch(0);
+            holder.m_Coins = 10;
+            // A glancing hit: the holder keeps its sideways speed, so the one it hits ends up slower.
+            Avatar(2).transform.position = new Vector3(-0.4f, 0.5f, 2);
+            Avatar(1).GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 12);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(9, holder.m_Coins);
+            Assert.Contains("sound: CoinsLost", Output.ToString());
+        }
+
+        [Fact]
+        public void TheTimeLimitEndsTheGame()
+        {
+            StartRace();
+            Build.Set(Object.FindObjectOfType<GameLifetime>(), "m_TotalGameTime", 3f);
+            EngineLoop.RunFor(2f);
+            Assert.DoesNotContain("text P1 Results", Output.ToString());
+            EngineLoop.RunFor(2f);
+            Assert.Contains("text P1 Results: Results", Output.ToString());
+            Assert.Contains("text P2 Time: 00:03:", Output.ToString());
+        }
+
+        [Fact]
+        public void ADisconnectedPlayerStopsRollingUntilAllAreBack()
+        {
+            StartRace();
+            Host.Disconnect(PlayerIndex.Two);
+            Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
+            EngineLoop.RunFor(2f);
+            Assert.Equal(0f, Avatar(1).transform.position.z, 1);
+        }
+
+        [Fact]
+        public void TheServerSyncsPlayersAndCoinsThenStartsTheClock()
+        {
+            Scenes.RegisterAll();
+            try
+            {
+                SceneManager.LoadNow("MarblesNetworked");
+                EngineLoop.RunFor(7.5f);
+                Assert.True(PlayerController.Fetch(0) != null);
+                Assert.True(Object.FindObjectOfType<Coin>().GetComponent<NetworkingShim.NetworkView>().enabled);
+                Assert.InRange(Game_Marbles.time, 0f, 1f);
+                Assert.Contains("log: ServerStartGame", Output.ToString());
+            }
+            finally { NetworkingShim.Network.SetPeerType(NetworkingShim.NetworkPeerType.Disconnected); }
+        }
+    }
+}

@@ -1,0 +1,144 @@
+// The Pong (SmorgasBall) table built by play/'s scene builder: a launch that scores and a lost ball that costs a
+// life, the V-G-S letters and the multiplier, the claw's catch and aimed relaunch, the shield and the black hole,
+// and the ballpalooza manifest's multi-ball launch.
+using Play;
+using TiltFive;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Uno;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class PongTests : EngineTest
+    {
+        public PongTests()
+        {
+            Score_Multiplier.AllLettersHit = 0;
+            Pong_Player_Controls.BallPalooza = false;
+            ScoreTarget.multiplier = 1;
+        }
+
+        private static void Load(string scene = "Pong")
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow(scene);
+            Host.Connect(PlayerIndex.One);
+            EngineLoop.RunFor(1f);
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(0.2f);
+            Host.SetTrigger(PlayerIndex.One, 0f);
+            EngineLoop.RunFor(5f);
+        }
+
+        private static void Stick(float x, float y, float seconds) { Host.SetStick(PlayerIndex.One, new Vector2(x, y)); EngineLoop.RunFor(seconds); Host.SetStick(PlayerIndex.One, Vector2.zero); EngineLoop.RunFor(0.1f); }
+
+        /// <summary>A ball on the table moving at the given velocity.</summary>
+        private static GameObject Ball(Vector3 position, Vector3 velocity)
+        {
+            var go = new GameObject("TestBall") { tag = "Ball" };
+            go.transform.position = position;
+            go.AddComponent<SphereCollider>().radius = 0.5f;
+            var rb = go.AddComponent<Rigidbody>();
+            rb.useGravity = false;
+            rb.velocity = velocity;
+            go.AddComponent<global::Ball>();
+            return go;
+        }
+
+        private static bool Active(string name) { var go = GameObject.Find(name); return go != null && go.activeInHierarchy; }
+
+        [Fact]
+        public void PulledAndReleasedLauncherLaunchesABallThatScoresAndALostBallCostsALife()
+        {
+            Load();
+            Stick(0f, -1f, 0.6f);
+            Assert.Contains("log: Launching 1", Output.ToString());
+            EngineLoop.RunFor(8f);
+            Assert.Contains("text PointsText(Clone): 100", Output.ToString());
+            Assert.Contains("log: Lost a life", Output.ToString());
+            Assert.Equal(2f, Counter.Instance.counter);
+
+            // The launcher is back at rest, so a new ball on it launches again.
+            Assert.True(GameObject.Find("BallLaunchPlatform").GetComponent<Animation>().IsPlaying("Launcher_Static"));
+            EngineLoop.RunFor(1.5f);
+            Stick(0f, -1f, 2.5f);
+            Assert.Contains("log: Launching 2", Output.ToString());
+        }
+
+        [Fact]
+        public void ThreeLettersRaiseTheMultiplierAndOpenTheFirstTrapDoors()
+        {
+            Load();
+            Ball(new Vector3(-15f, 0f, 26f), new Vector3(30f, 0f, 0f));
+            EngineLoop.RunFor(1.3f);
+            Assert.Equal(1, Score_Multiplier.AllLettersHit);
+            Assert.Equal(2, ScoreTarget.multiplier);
+            Assert.False(Active("VLit") || Active("GLit"));
+            Assert.True(GameObject.Find("BumperTrapDoor2").GetComponent<Animation>().IsPlaying("BumperTrapDoorOpen"));
+            Assert.False(GameObject.Find("BumperTrapDoor3").GetComponent<Animation>().IsPlaying("BumperTrapDoorOpen"));
+            Assert.True(Active("BottomLeftGroundBumpers") && !Active("TopLeftGroundBumpers"));
+        }
+
+        [Fact]
+        public void ClawCatchesABallShowsThePromptsAndRelaunchesItWhereTheStickAims()
+        {
+            Load();
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            Ball(new Vector3(0f, 0f, -8f), new Vector3(0f, 0f, -30f));
+            EngineLoop.RunFor(0.6f);
+            Assert.True(Active("PaddleBall") && Active("WandTriggerRelease"));
+            Assert.Null(GameObject.Find("TestBall"));
+            Assert.False(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
+
+            Stick(0.5f, 0f, 0.3f);
+            Host.SetTrigger(PlayerIndex.One, 0f);
+            EngineLoop.RunFor(0.2f);
+            var ball = GameObject.Find("PaddleLaunchBall_L1(Clone)").GetComponent<Rigidbody>().velocity;
+            Assert.InRange(Mathf.Atan2(ball.x, ball.z) * Mathf.Rad2Deg, 20f, 35f);
+            Assert.False(Active("PaddleBall") || Active("WandTriggerRelease"));
+            Assert.True(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
+        }
+
+        [Fact]
+        public void ThirdShieldHitDropsTheBlackHoleWhichSwallowsABallAndFiresTwo()
+        {
+            Load();
+            for (int i = 0; i < 3; i++)
+            {
+                var ball = Ball(new Vector3(0f, 0f, 2f), new Vector3(0f, 0f, 30f));
+                EngineLoop.RunFor(0.3f);
+                Object.Destroy(ball);
+                EngineLoop.RunFor(0.1f);
+            }
+            Assert.True(Active("ThreeLit"));
+            EngineLoop.RunFor(6.5f);
+            Assert.Contains("sound: SmorgasBall_Commentary_ExtraBoardElementDropped", Output.ToString());
+            Assert.True(Active("BlackHole") && !Active("GPSphere"));
+
+            Ball(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 30f));
+            EngineLoop.RunFor(7.5f);
+            Assert.Contains("log: Spawning Level 1", Output.ToString());
+            Assert.False(Active("ThreeLit"));
+        }
+
+        [Fact]
+        public void BallpaloozaLaunchesFourBallsOnceAndLosingThemAllCostsThreeLives()
+        {
+            var manifest = ScriptableObject.CreateInstance<Baqball_Manifest>();
+            manifest.ballpalooza = true;
+            SceneManager.RegisterBuilder("PongPalooza", () => Scenes.PongTable(manifest));
+            Load("PongPalooza");
+            Stick(0f, -1f, 2.5f);
+            EngineLoop.RunFor(2.3f);
+            Assert.Single(Output.ToString().Split('\n'), l => l.Contains("log: Launching Event"));
+            Assert.Equal(4, GameObject.FindObjectsOfType<global::Ball>().Length);
+            Assert.Equal(3f, Counter.Instance.counter);
+
+            foreach (var ball in GameObject.FindGameObjectsWithTag("Ball")) Object.Destroy(ball);
+            EngineLoop.RunFor(0.5f);
+            Assert.Single(Output.ToString().Split('\n'), l => l.Contains("log: Lost a life Event"));
+            Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
+        }
+    }
+}
