@@ -140,6 +140,7 @@ namespace Uno.StackAttack
                         // The top of the renderer bounds is taken as the piece's height.
                         m_maxPosition.y = m_renderer.bounds.max.y > m_renderer.bounds.min.y ? m_renderer.bounds.max.y : m_renderer.bounds.min.y;
                         int bonus = BonusMeter.instance.GetBonus( m_maxPosition );
+                        SignalManager.Instance.EmitSignal<int>( "AddToScore", m_points * bonus );
                         Meter.instance.SetMeter( m_maxPosition );
                     }
                 }
@@ -223,6 +224,7 @@ namespace Uno.StackAttack
             if( state == eState.ACTIVE )
             {
                 float intensity = Mathf.Clamp01( m_rigidbody.velocity.magnitude / 2.0f );
+                AudioManager.Instance.PlaySound( m_hitSFX, intensity );
             }
         }
 

@@ -52,8 +52,6 @@ namespace Uno.StackAttack
             {
                 case eState.ACTIVE:
                 case eState.HIGHLIGHT:
-                    // DetectElementHit always returns null, so any highlight is cleared on the
-                    // next frame.
                     Element element = DetectElementHit();
                     // The old element is reset to READY before the new one is marked, so at most
                     // one element is ever HIGHLIGHTED.
@@ -86,7 +84,14 @@ namespace Uno.StackAttack
         public Element DetectElementHit()
         {
             Element element = null;
-            
+            RaycastHit hit;
+            // The first piece along the manipulator's forward within m_distance; pieces already placed
+            // are left alone so they stay ACTIVE.
+            if (Physics.Raycast(transform.position, transform.forward, out hit, m_distance, m_hitLayerMask))
+            {
+                element = hit.collider.GetComponent<Element>();
+                if (element != null && element.state > Element.eState.HIGHLIGHTED) element = null;
+            }
             return element;
         }
 
