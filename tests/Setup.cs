@@ -21,12 +21,11 @@ namespace Program.Tests
             TiltFive.Host.Reset();
             // The signal bus is a process-wide singleton: each test starts with a new one.
             typeof(Uno.SignalManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            // PointsText keeps its combo and last spawn time in statics, which outlive a scene.
-            foreach (var f in new[] { "m_TotalCombo", "m_TimeOfLastSpawn" })
-            {
-                var field = typeof(Uno.PointsText).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-                field.SetValue(null, System.Convert.ChangeType(0, field.FieldType));
-            }
+            // The points pop-ups keep their combos, spawn timing and combo events in statics, which outlive a scene.
+            foreach (var type in new[] { typeof(Uno.PointsText), typeof(Uno.PointsTextNew) })
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                        field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
             // The player count the lobby chose last is a static too: a test starts with one player.
             MultiglassesLobby.desiredPlayerCount = 1;
             // The same random draws on every run.
