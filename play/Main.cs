@@ -36,8 +36,12 @@ namespace Play
         /// game scene starts, so a game scene started directly finds them as it does after the front end.</summary>
         public static void Boot()
         {
+            bool ready = false;
+            Action onReady = () => ready = true;
+            Uno.SignalManager.Instance.SubscribeToSignal("GlobalsInitialized", onReady);
             SceneManager.LoadNow("Boot");
-            for (int i = 0; i < 10 && !(Uno.ServiceLocator.Inst != null && Uno.AudioManager.Instance != null); i++) EngineLoop.Step();
+            for (int i = 0; i < 600 && !ready; i++) EngineLoop.Step();
+            Uno.SignalManager.Instance.UnsubscribeToSignal("GlobalsInitialized", onReady);
         }
 
         /// <summary>Builds the scene and runs frames, applying each input command before the frame at its time.</summary>
