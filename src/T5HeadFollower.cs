@@ -9,7 +9,6 @@ using UnityEngine;
 /// </summary>
 public class T5HeadFollower : MonoBehaviour
 {
-    [System.NonSerialized]
     public PlayerIndex targetPlayer = PlayerIndex.One;
 
     public Vector3 localPositionOffset = Vector3.zero;
