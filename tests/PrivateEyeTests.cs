@@ -130,6 +130,8 @@ namespace Program.Tests
             }
             var diver = m_Manager.currentTarget;
             Assert.Equal("Skydiver", diver.name);
+            int gameOvers = 0;
+            SignalManager.Instance.SubscribeToSignal("GameOver", () => gameOvers++);
             EngineLoop.RunFor(1f);
             Aim(Center(diver), 0.4f);
             Shoot();
@@ -140,6 +142,9 @@ namespace Program.Tests
             Assert.True(diver.transform.position.y < 0.01f);
             EngineLoop.RunFor(6f);
             Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
+            EngineLoop.RunFor(30f);
+            Assert.Equal(1, gameOvers);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(Output.ToString(), "sound: MiniGames_TimesUp!"));
         }
     }
 }

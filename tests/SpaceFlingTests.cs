@@ -133,6 +133,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ARingShowsOnlyOnceTheRadarReachesItAndTheSecondHopsGateMaySendAComet()
+        {
+            UnityEngine.Random.InitState(1);
+            Load();
+            RunUntil(6f);
+            var ring = GameObject.Find("Ring").GetComponent<Renderer>();
+            Assert.False(ring.enabled);
+            RunUntil(7.8f);
+            Assert.True(ring.enabled);
+
+            RunUntil(15f);
+            var comet = GameObject.Find("Comet(Clone)").transform;
+            float x = comet.position.x;
+            RunUntil(16f);
+            Assert.Equal(x + 25f, comet.position.x, 1);
+        }
+
+        [Fact]
         public void WithoutAStickMoveOrASpinTheHelpPromptsComeTenAndFifteenSecondsIn()
         {
             Load("HelpStart01", "HelpStart02");

@@ -1,6 +1,7 @@
 // The SpaceFling scene: the round, the GameManager, four planets in a row (each with its gravity field and the
 // slingshot that launches to the next one along a path through that hop's obstacle set), the player's figure
-// starting on the first planet, the planets counter that ends the game, and the ring trophy with its reward master.
+// starting on the first planet with the radar that reveals rings, the planets counter that ends the game, and the ring
+// trophy with its reward master. The second hop's gate may send a comet across; the third has a meteor orbiting the last planet.
 using System.Collections.Generic;
 using SpaceFling;
 using TMPro;
@@ -27,6 +28,8 @@ namespace Play
         public static void SpaceFling()
         {
             var round = Round.Add("SpaceFling", 120f, 1, SpaceFlingSounds);
+            // The game's own counter (planets left) ends it; nothing starts the round's timer, so the scene has none.
+            round.Timer.gameObject.SetActive(false);
             var pointsText = round.PointsTextPrefab.GetComponent<PointsText>();
             RegisterPoseData();
             // No game flow of its own raises the instructions: the scene shows them from the start and fades in.
@@ -135,6 +138,13 @@ namespace Play
                 t.AddComponent<TrailRenderer>();
                 return t;
             }
+            // The ring radar: rings stay hidden until it reaches them (EnableRings).
+            var radar = Obj("RingRadar", root.transform);
+            var reach = radar.AddComponent<SphereCollider>();
+            reach.radius = 20f;
+            reach.isTrigger = true;
+            radar.AddComponent<Rigidbody>().isKinematic = true;
+            radar.AddComponent<EnableRings>();
             var cam = Add<CameraFollow>(camera.gameObject, ("whomToFollow", root), ("whomToLook", root), ("m_MaxCameraSpeed", 10f));
             return Add<PopController>(root, ("m_currentPlanet", startPlanet), ("m_SmokeTrail", Particles("SmokeTrail", root.transform)),
                 ("m_LaunchVFX", Particles("LaunchVFX", root.transform)), ("m_SpinAttackVFX", Particles("SpinVFX", root.transform)),
@@ -170,6 +180,7 @@ namespace Play
             var trigger = ring.AddComponent<SphereCollider>();
             trigger.radius = 1.5f;
             trigger.isTrigger = true;
+            ring.AddComponent<MeshRenderer>().enabled = false;
             Add<PointsManager>(ring, ("m_PointsText", pointsText), ("m_Points", 25));
             Add<RingExplode>(ring, ("m_ExplosionParticles", Explosion("RingSparkle")));
         }
@@ -206,6 +217,17 @@ namespace Play
         {
             var set = Prefab("Hop 2");
             Ring(set.transform, new Vector3(3, 30, 150), pointsText);
+            // Passing the gate may (one time in two) send a comet across the hop, far out on the left.
+            var gate = Obj("Comet Gate", set.transform, new Vector3(0, 25, 120));
+            var zone = gate.AddComponent<SphereCollider>();
+            zone.radius = 3f;
+            zone.isTrigger = true;
+            var comet = Prefab("Comet");
+            comet.AddComponent<MeshRenderer>();
+            comet.AddComponent<Comet>();
+            var spawn = Obj("Comet Spawn", set.transform, new Vector3(-60, 40, 140));
+            spawn.transform.rotation = Quaternion.Euler(0, 90, 0);
+            Add<CometTrigger>(gate, ("m_SpawnPointComet", spawn), ("m_CometObject", comet));
             return set;
         }
 

@@ -18,6 +18,8 @@ namespace Play
         public static void StackAttack()
         {
             var round = Round.Add("StackAttack", 120f, 1, "SFX_StackHit");
+            // The game's own counter (lives left) ends it; nothing starts the round's timer, so the scene has none.
+            round.Timer.gameObject.SetActive(false);
             // No game flow of its own raises the instructions: the scene shows them from the start and fades in.
             round.Instructions.SetActive(true);
             Obj("ManualGameHandler").AddComponent<CustomLorvavioScript.ManualGameHandler>();

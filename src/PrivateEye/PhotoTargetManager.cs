@@ -249,7 +249,8 @@ namespace PrivateEye {
 
         private void FinishEarly()
         {
-            SignalManager.Instance.EmitSignal("GameOver");
+            // The round's timer runs out now, so its TimerUp and GameOver come once.
+            SignalManager.Instance.EmitSignal("DoneTimer");
         }
 
         #region Controller routing
