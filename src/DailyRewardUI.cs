@@ -20,11 +20,11 @@ public class DailyRewardUI : MonoBehaviour
 	public static UICellImageLoader CellImageLoader { get; private set; }
 
 	/// <summary>
-	/// Always returns true, whatever player is passed.
+	/// Opens the daily reward popup for the player; true when it is shown.
 	/// </summary>
 	public static bool ShowNotification(GamePlayer i_Player)
 	{
-		return true;
+		return ControllerShim.UIManager.Show("DailyRewardUI", i_Player);
     }
 
     #endregion

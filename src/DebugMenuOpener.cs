@@ -64,6 +64,6 @@ public class DebugMenuOpener : MonoBehaviour
 
     void GoToDebug()
     {
-
+        ControllerShim.UIManager.Show("DebugMenuUI", GameDirector.Instance.player);
     }
 }

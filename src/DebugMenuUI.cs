@@ -26,6 +26,8 @@ public class DebugMenuUI : MonoBehaviour
 
     public void OnShow(object parameter)
     {
+        m_player = parameter as GamePlayer;
+
         // An unset static DateTime is seeded with the current UTC time on first show, then kept
         // across shows.
         if (m_LoginDateTime.ToBinary() == 0)

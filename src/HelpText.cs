@@ -17,10 +17,14 @@ public class HelpText : MonoBehaviour
 
 
     /// <summary>
-    /// Callback upon show call.
+    /// Callback upon show call: shows the text given, until cleared by the trigger or the delay
+    /// where those are set.
     /// </summary>
     public void OnShow(object parameter = null)
     {
+        GetComponent<TMP_Text>().text = (string)parameter;
+        m_Timer = 0;
+        m_TriggerPressed = false;
     }
 
     /// <summary>
@@ -44,6 +48,12 @@ public class HelpText : MonoBehaviour
         {
             // Time accumulates only while m_ClearOnDelay is set.
             m_Timer += Time.deltaTime;
+        }
+        if ((m_ClearOnDelay && m_Timer >= m_Delay) || (m_ClearOnButton && m_TriggerPressed))
+        {
+            GetComponent<TMP_Text>().text = string.Empty;
+            m_Timer = 0;
+            m_TriggerPressed = false;
         }
     }
 

@@ -48,6 +48,7 @@ namespace Play
             Set(merchandise, "_MerchandiseData", new[] { price });
             Resources.Register("Uno/Data/Merchandise/Games", merchandise);
             Set(Resources.Load<GameDefinition>("Uno/Data/Games/TargetShooting"), "_GameRewardObject", TargetShootingRewards());
+            LinkEpisodeRewards();
         }
 
         /// <summary>The Game Director's graph: a free play or quick play starts a session, each step's scene is loaded,

@@ -49,6 +49,17 @@ namespace Uno
             SignalManager.Instance.EmitSignal("StartTrackingEpisode", EpisodeDefinition);
         }
 
+        public override void Next()
+        {
+            base.Next();
+
+            // Tracking stops once the last step is over.
+            if (mode == null)
+            {
+                SignalManager.Instance.EmitSignal("StopTrackingEpisode");
+            }
+        }
+
         /// <summary>
         /// Jumps straight to a sequence step for testing. It picks the first non-NPC player. The
         /// fixed score array needs no more than three players.
@@ -130,6 +141,20 @@ namespace Uno
             if (sequenceID == "EpisodeOutro")
             {
                 mode.sequenceStepData.Scene = EpisodeDefinition.CodeName + "Outro";
+
+                // Rank the players by session score; the player's place sends its place signal.
+                playerRank.Clear();
+                for (int i = 0; i < players.Count; i++)
+                {
+                    playerRank.Add(new PlayerManager.ScoreRank { playerIndex = i, score = players[i].sessionScore });
+                }
+                PlayerManager.RankPlayers(ref playerRank);
+                int place = playerRank.FindIndex(rank => players[rank.playerIndex] == player);
+                string[] placeSignals = { "1stPlaceFSMEvent", "2ndPlaceFSMEvent", "3rdPlaceFSMEvent" };
+                if (place >= 0 && place < placeSignals.Length)
+                {
+                    SignalManager.Instance.EmitSignal(placeSignals[place]);
+                }
             }
 
             return mode;

@@ -69,6 +69,7 @@ namespace Uno
 		{
 			// The parameter must convert to an int; a null parameter gives 0.
 			m_PlayerProfileIndex = Convert.ToInt32(parameter);
+			m_Player = PlayerManager.Instance.players[m_PlayerProfileIndex];
 			m_totalEconomyLabel.text = m_Player.totalEconomy.ToString();
 			// Positions are read from each cell's parent anchor, because ShowCell tweens the
 			// anchor, not the cell, back to these positions.
@@ -122,6 +123,36 @@ namespace Uno
 			if (m_currentShowedCell >= 0)
 			{
 				ShowCell(-1);
+			}
+		}
+
+		/// <summary>
+		/// The menu framework's buttons: the page arrows (within the pages), and a cell (its index
+		/// as the parameter) highlighted or pressed to show it close up.
+		/// </summary>
+		public void OnUIButtonPressed(string buttonType, object parameter)
+		{
+			if (!m_AllowInput)
+			{
+				return;
+			}
+			if (buttonType == UnoUIButtonDefinitions.kEpisode_PageLeft && m_currentPage > 0)
+			{
+				OnPageLeft();
+			}
+			else if (buttonType == UnoUIButtonDefinitions.kEpisode_PageRight && m_currentPage < m_numPages - 1)
+			{
+				OnPageRight();
+			}
+			else if (buttonType == UnoUIButtonDefinitions.kEpisode_ButtonHighlight)
+			{
+				m_currentIndex = Convert.ToInt32(parameter);
+				RefreshPlayPrompt();
+			}
+			else if (buttonType == UnoUIButtonDefinitions.kEpisode_ButtonPressed)
+			{
+				m_currentIndex = Convert.ToInt32(parameter);
+				TryShowCell(m_currentIndex);
 			}
 		}
 
@@ -246,6 +277,7 @@ namespace Uno
 
 			// The page index is not clamped here against 0 or m_numPages.
 			m_currentPage--;
+			GetComponent<PageIndicator>().SetCurrentPage(m_currentPage);
 			GetComponent<Animator>().SetTrigger("PageLeft");
 		}
 
@@ -268,6 +300,7 @@ namespace Uno
 			}
 
 			m_currentPage++;
+			GetComponent<PageIndicator>().SetCurrentPage(m_currentPage);
 			GetComponent<Animator>().SetTrigger("PageRight");
 		}
 
@@ -446,8 +479,8 @@ namespace Uno
 
 		private void CacheEpisodeList()
 		{
-			// The list always starts empty here, so the grid shows no episodes and one page.
-			m_episodeList = new List<EpisodeDefinition>();
+			// The episodes the player can see, in the item manager's sorted order.
+			m_episodeList = OwnableItemManager.Instance.SortedEpisodes.FindAll(e => e.GetStateForPlayer(m_Player) != OwnableItem.eState.Hidden);
 		}
 	}
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 using TMPro;
 using DG.Tweening;
 using UnityEngine.EventSystems;
+using HutongGames.PlayMaker;
 
 namespace Uno
 {
@@ -86,6 +87,74 @@ namespace Uno
         private int m_ShowingGameSubPage;
 
         private bool m_AllowInput = true;
+
+        /// <summary>
+        /// Shows the grid of games for the profile at the index given (0 for a null parameter),
+        /// from the first page.
+        /// </summary>
+        public void OnShow(object parameter)
+        {
+            m_PlayerProfileIndex = Convert.ToInt32(parameter);
+            m_Player = PlayerManager.Instance.players[m_PlayerProfileIndex];
+            m_EventGameDefinition = GameEventUI.EventData != null ? GameEventUI.EventData.Game : null;
+            CacheGameList();
+            GetComponent<UICellImageLoader>().Initialize(m_FreePlayCells.Length);
+            m_CurrentPage = 0;
+            GetComponent<PageIndicator>().Initialize(Mathf.CeilToInt(m_GameList.Count / (float)m_FreePlayCells.Length), 0);
+            Refresh();
+            ShowCell(null);
+            SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnButtonPress);
+        }
+
+        /// <summary>
+        /// The menu framework's buttons: a page arrow pages while it shows, a cell (its index as the
+        /// parameter) is shown close up, and submit on a shown card plays it (the parameter is the
+        /// player count, 1 when none) or buys it.
+        /// </summary>
+        public void OnUIButtonPressed(string buttonType, object parameter)
+        {
+            if (!m_AllowInput)
+            {
+                return;
+            }
+            if (buttonType == UnoUIButtonDefinitions.kFreePlay_PageLeft && m_LeftArrow.activeSelf)
+            {
+                OnPageLeft();
+            }
+            else if (buttonType == UnoUIButtonDefinitions.kFreePlay_PageRight && m_RightArrow.activeSelf)
+            {
+                OnPageRight();
+            }
+            else if (buttonType == UnoUIButtonDefinitions.kFreePlay_ButtonSelect)
+            {
+                TryShowCell(Convert.ToInt32(parameter));
+            }
+            else if (buttonType == UnoUIButtonDefinitions.kFreePlay_Submit && m_ShowingCell != null && m_PlayPromptLabel.transform.parent.gameObject.activeSelf)
+            {
+                int cellIndex = Array.IndexOf(m_FreePlayCells, m_ShowingCell);
+                GameDefinition game = cellIndex < 0 ? m_EventGameDefinition : m_GameList[cellIndex + (m_CurrentPage * m_FreePlayCells.Length)];
+                if (m_PlayPromptLabel.text == kBuy)
+                {
+                    bool bought = game.GetData<MerchandiseData>().PurchaseForPlayer(m_Player);
+                    AudioManager.Instance.PlaySound(bought ? m_buttonPurchasedSound : m_buttonFailedSound);
+                    if (bought)
+                    {
+                        PlayerManager.Instance.Save();
+                        RefreshCell(cellIndex);
+                        RefreshEconomyLabel();
+                        RefreshPlayPrompt(cellIndex);
+                    }
+                }
+                else if (m_PlayPromptLabel.text == kPlay)
+                {
+                    AudioManager.Instance.PlaySound(m_buttonPressSound);
+                    PlayMakerFSM director = ActionHelpers.GetGameObjectFsm(GameDirector.Instance.gameObject, "GameDirector");
+                    director.FsmVariables.GetFsmString("GameName").Value = game.CodeName;
+                    director.FsmVariables.GetFsmInt("PlayerCount").Value = parameter != null ? Convert.ToInt32(parameter) : 1;
+                    director.SendEvent("FreePlay");
+                }
+            }
+        }
 
         ///
         /// Called before the scene is going to close.
@@ -189,7 +258,7 @@ namespace Uno
 
             m_ShowingCell = i_FreePlayCell;
             m_ShowingGameSubPage = 0;
-            int cellIndex = -1;
+            int cellIndex = Array.IndexOf(m_FreePlayCells, m_ShowingCell);
 
             if (m_ShowingCell != null)
             {
@@ -200,8 +269,7 @@ namespace Uno
                 Vector3 rotation = GetRandomCellRotation();
                 cell.DOLocalRotate(rotation, m_ShowTweenDuration, RotateMode.FastBeyond360);
 
-                // With cellIndex held at -1, this works out to the last game of the previous page,
-                // and it is below zero on page 0.
+                // The event cell is not in the grid, so its cell index is -1.
                 int gameIndex = cellIndex + (m_CurrentPage * m_FreePlayCells.Length);
                 string codeName = "";
                 // A negative cell index together with an event definition selects the event game's

@@ -32,9 +32,7 @@ namespace Uno
 
         public void OnShow(object parameter = null)
         {
-            // OnShow calls itself with the same argument, so any call keeps recursing until the
-            // stack overflows.
-            OnShow(parameter);
+            Initialize();
         }
 
         protected void Awake()

@@ -179,7 +179,8 @@ namespace Uno
                     {
                         if (button.state == Button.eState.PRESSED)
                         {
-                            eEventState eventState = EventData.EventState;
+                            // Accepting an active event plays its game.
+                            m_PlayGameEvent = EventData.EventState == eEventState.Active;
                             OnClose();
                         }
                         break;
@@ -270,7 +271,7 @@ namespace Uno
 
         public static bool ShowNotification()
         {
-            return false;
+            return EventData != null && ControllerShim.UIManager.Show(kName);
         }
     }
 }

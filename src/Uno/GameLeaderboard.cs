@@ -70,7 +70,7 @@ namespace Uno
 
 		/// <summary>
 		/// Fills each cell from the current list, hides cells beyond its length and writes the
-		/// title for the current mode; offline shows no rows, since the list stays null.
+		/// title for the current mode; offline shows the local high scores of the game.
 		/// </summary>
 		void PopulateScores()
 		{
@@ -83,6 +83,11 @@ namespace Uno
 			else
 			{
 				m_TitleText.text = kOfflineTitle;
+				GameScoreData localScores;
+				if (GameScoreManager.Instance.scores.TryGetValue(m_GameId, out localScores))
+				{
+					leaderboard = localScores.scores;
+				}
 			}
 
 			string UserName = "";

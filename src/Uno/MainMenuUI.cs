@@ -69,6 +69,8 @@ namespace Uno
 			
 			StartCoroutine(SetupTickerText());
 
+			StartCoroutine(ShowNotifications(GameDirector.Instance.player));
+
 			SignalManager.Instance.EmitSignal("EndTemporaryCameraFilter");
 		}
 
@@ -110,7 +112,7 @@ namespace Uno
 			if (IsNewDailyLogin && DailyRewardUI.ShowNotification( i_Player ))
 			{
 				m_ShowingDailyRewards = true;
-				SignalManager.Instance.SubscribeToSignal("DailyRewardComplete", OnDailyRewardComplete);
+				SignalManager.Instance.SubscribeToSignal<GamePlayer>("DailyRewardComplete", OnDailyRewardComplete);
 			}
 
 			// Only the daily reward does not block the sequence; it gets one second on screen
@@ -156,10 +158,10 @@ namespace Uno
 			SignalManager.Instance.UnsubscribeToSignal<bool>("GameEventUIComplete", OnGameEventUIComplete);
 		}
 		
-		void OnDailyRewardComplete()
+		void OnDailyRewardComplete(GamePlayer i_Player)
 		{
 			m_ShowingDailyRewards = false;
-			SignalManager.Instance.UnsubscribeToSignal("DailyRewardComplete", OnDailyRewardComplete);
+			SignalManager.Instance.UnsubscribeToSignal<GamePlayer>("DailyRewardComplete", OnDailyRewardComplete);
 		}
 		
 		void OnNotificationsComplete()
@@ -187,7 +189,7 @@ namespace Uno
 
 			bool						isFirst = true;
 			// Waits the fixed first delay, then a random delay between the minimum and maximum
-			// after each banter, until the menu is deactivated.
+			// after each banter, which plays on the VO channel, until the menu is deactivated.
 			while (gameObject.activeInHierarchy)
 			{
 				float					delay = UnityEngine.Random.Range(m_minTimeBetweenBanter, m_maxTimeBetweenBanter);
@@ -200,6 +202,10 @@ namespace Uno
 				yield return new WaitForSeconds(delay);
 
 				bool					isBanterFinished = false;
+				if (!AudioManager.Instance.PlaySoundChannel(m_banterSoundGroup, AudioManager.eChannel.VO, action: () => isBanterFinished = true))
+				{
+					isBanterFinished = true;
+				}
 
 				while (!isBanterFinished)
 				{

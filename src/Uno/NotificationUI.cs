@@ -18,8 +18,8 @@ namespace Uno
 		static List<string> m_InstantNotifications = new List<string>();
 
 		/// <summary>
-		/// Returns true and empties the player's queue when anything is pending; the copied list is
-		/// not passed on from here.
+		/// Returns true and empties the player's queue when anything is pending, opening the popup
+		/// with the copied list.
 		/// </summary>
 		public static bool TryShowNotifications(GamePlayer player)
 		{
@@ -27,7 +27,7 @@ namespace Uno
 			{
 				List<string> pendingNotifications = new List<string>(player.data.pendingNotifications);
 				player.data.pendingNotifications.Clear();
-				return true;
+				return ControllerShim.UIManager.Show("NotificationUI", pendingNotifications);
 			}
 
 			return false;

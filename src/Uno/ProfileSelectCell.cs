@@ -21,6 +21,7 @@ namespace Uno
 			// by then or the call throws.
 			CreateAvatar();
 			AvatarInstance.SetAvatarToSavedItems(AvatarCustomizeController.LoadOnStartType.PlayerProfileIndex, profileIndex);
+			m_PlayerNameLabel.text = PlayerManager.Instance.players[profileIndex].data.name;
 		}
 		
 		public void SetupGeneric()
@@ -40,6 +41,11 @@ namespace Uno
 
 		void CreateAvatar()
 		{
+			if (AvatarInstance == null)
+			{
+				AvatarInstance = Instantiate(m_AvatarPrefab, m_AvatarSpawnLocation);
+				AvatarInstance.transform.localPosition = Vector3.zero;
+			}
 		}
 
 	}

@@ -33,9 +33,15 @@ namespace Uno
 			// Accepts any convertible parameter, for example a boxed int or the string "2".
 			m_selectingForPlayerIndex = System.Convert.ToInt32( parameter );
 
-			// The list starts empty on every show, so the created-avatar page draws nothing and
-			// paging right is blocked.
+			// One cell per created profile, paged five at a time.
 			m_PlayerCells = new List<ProfileSelectCell>();
+			for ( int i = 0; i < PlayerManager.Instance.players.Count; ++i )
+			{
+				ProfileSelectCell cell = CreateNewCell( m_CreatedAvatarsRowSpawnLocation, Vector3.zero );
+				cell.SetupCreated( i );
+				m_PlayerCells.Add( cell );
+			}
+			m_CurrentPlayerAvatarPage = 0;
 			
 			RefreshPlayerAvatarPage( true );
 			Vector3 position = Vector3.zero;
@@ -55,6 +61,31 @@ namespace Uno
 		{
 		}
 		
+		/// <summary>
+		/// The menu framework's buttons: the page arrows, and a created profile (its index as the
+		/// parameter) picked to play as.
+		/// </summary>
+		public void OnUIButtonPressed( string buttonType, object parameter )
+		{
+			if ( buttonType == UnoUIButtonDefinitions.kProfileSelect_PageLeft )
+			{
+				TryPageLeft();
+			}
+			else if ( buttonType == UnoUIButtonDefinitions.kProfileSelect_PageRight )
+			{
+				TryPageRight();
+			}
+			else if ( buttonType == UnoUIButtonDefinitions.kProfileSelect_CreatedSelected )
+			{
+				int profileIndex = System.Convert.ToInt32( parameter );
+				for ( int i = 0; i < m_PlayerCells.Count; ++i )
+				{
+					m_PlayerCells[i].m_SelectedPlayerMark.SetActive( i == profileIndex );
+				}
+				GameDirector.Instance.player = PlayerManager.Instance.players[profileIndex];
+			}
+		}
+
 		//--- page left/right
 
 		 void TryPageLeft()

@@ -192,8 +192,8 @@ namespace Uno
             }
         }
         /// <summary>
-        /// Read by the cells while the dialog is open. It is cleared on close and never assigned in
-        /// this class.
+        /// Read by the cells while the dialog is open. It is set when pop-ups are shown and cleared
+        /// on close.
         /// </summary>
         public static GamePlayer Player { get; private set; }
         public static UICellImageLoader CellImageLoader { get; private set; }
@@ -230,6 +230,15 @@ namespace Uno
             if (DialogName == string.Empty)
             {
                 s_InstantPopUps = new List<string>();
+            }
+            else
+            {
+                Player = i_Player;
+                // An open dialog (it holds the image loader until it closes) pages the new ones too.
+                if (CellImageLoader == null)
+                {
+                    ControllerShim.UIManager.Show(DialogName);
+                }
             }
         }
 

@@ -68,6 +68,11 @@ namespace Uno
         public void OnShow(object parameter)
         {
             this.m_PlayerProfileIndex = Convert.ToInt32(parameter);
+            Player = PlayerManager.Instance.players[m_PlayerProfileIndex];
+            for (int i = 0; i < m_TrophyButtons.Length; i++)
+            {
+                m_TrophyButtons[i].CellImageLoaderIndex = i;
+            }
 
             // CellImageLoader is optional here. OnClose, however, expects it to be present.
             CellImageLoader = this.GetComponent<UICellImageLoader>();
@@ -98,8 +103,8 @@ namespace Uno
 
         private void LoadTrophies()
         {
-            // Always starts empty, so the error below always logs.
-            this.m_SortedTrophies = new List<TrophyDefinition>();
+            // The trophies the player can see, in the item manager's sorted order.
+            this.m_SortedTrophies = OwnableItemManager.Instance.SortedTrophies.FindAll(t => t.GetStateForPlayer(Player) != OwnableItem.eState.Hidden);
             if (m_SortedTrophies.Count <= 0)
             {
                 Debug.LogErrorFormat(this.gameObject, "TrophyRoomUI.LoadTrophies '{0}' - Has 0 visible Trophies.", this.name);
@@ -118,9 +123,8 @@ namespace Uno
 
             // Init Pages.
             m_CurrentPage = 0;
-            // Integer division, so a partial last page is not counted. For example, 10 trophies
-            // with 4 buttons give 2 pages.
-            m_NumberOfPages = this.m_SortedTrophies.Count / m_TrophyButtons.Length;
+            // A partial last page counts. For example, 10 trophies with 4 buttons give 3 pages.
+            m_NumberOfPages = Mathf.CeilToInt(this.m_SortedTrophies.Count / (float)m_TrophyButtons.Length);
             this.m_PageIndicator = GetComponent<PageIndicator>();
             this.m_PageIndicator.Initialize(m_NumberOfPages, m_CurrentPage);
         }
@@ -129,18 +133,12 @@ namespace Uno
         private void PageRight()
         {
             AllowInput(false);
-            // The bound uses the button count rather than m_NumberOfPages.
-            if (this.m_CurrentPage + 1 < m_TrophyButtons.Length - 1)
+            if (this.m_CurrentPage + 1 < m_NumberOfPages)
             {
                 this.m_CurrentPage += 1;
 
             }
             m_Animator.SetTrigger("PageRight");
-            // Index -1 means nothing is selected.
-            if (m_SelectedCellIndex != -1)
-            {
-                GameObject rightMostCell = this.m_TrophyButtons[m_SelectedCellIndex - 1].gameObject;
-            }
         }
 
         private void PageLeft()
@@ -151,10 +149,6 @@ namespace Uno
                 this.m_CurrentPage -= 1;
             }
             this.m_Animator.SetTrigger("PageLeft");
-            if (m_SelectedCellIndex != -1)
-            {
-                GameObject leftMostCell = this.m_TrophyButtons[m_SelectedCellIndex + 1].gameObject;
-            }
         }
 
         /// <summary>
@@ -178,6 +172,30 @@ namespace Uno
         private void AllowInput(bool i_AllowInput)
         {
             m_AllowInput = i_AllowInput;
+        }
+
+        /// <summary>
+        /// The menu framework's buttons: the page arrows, and a trophy button (its index as the
+        /// parameter) selected.
+        /// </summary>
+        public void OnUIButtonPressed(string buttonType, object parameter)
+        {
+            if (!m_AllowInput)
+            {
+                return;
+            }
+            if (buttonType == UnoUIButtonDefinitions.kTrophyRoom_PageLeft)
+            {
+                PageLeft();
+            }
+            else if (buttonType == UnoUIButtonDefinitions.kTrophyRoom_PageRight)
+            {
+                PageRight();
+            }
+            else if (buttonType == UnoUIButtonDefinitions.kTrophyRoom_ButtonSelected)
+            {
+                SelectTrophyButton(m_TrophyButtons[Convert.ToInt32(parameter)]);
+            }
         }
 
 

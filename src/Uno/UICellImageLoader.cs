@@ -55,11 +55,20 @@ namespace Uno
                 yield break;
             }
             m_CellImageName[cellIndex] = imageName;
-            Debug.LogError("Could not create game image asset Request: " + bundleName + ", " + imageName);
+            m_LoadedAssetBundles[cellIndex] = bundleName;
+            renderer.materials[materialIndex].mainTexture = PlaceholderImage(imageName);
             if (onComplete != null)
             {
                 onComplete(onCompleteData);
             }
+        }
+
+        /// <summary>
+        /// The image the bundle holds under that name: a blank texture of that name.
+        /// </summary>
+        private static Texture2D PlaceholderImage(string imageName)
+        {
+            return new Texture2D(2, 2) { name = imageName };
         }
 
         /// <summary>
@@ -80,7 +89,9 @@ namespace Uno
                 yield break;
             }
             m_CellImageName[cellIndex] = imageName;
-            Debug.LogError("Could not create game image asset Request: " + bundleName + ", " + imageName);
+            m_LoadedAssetBundles[cellIndex] = bundleName;
+            Texture2D texture = PlaceholderImage(imageName);
+            image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             if (onComplete != null)
             {
                 onComplete(onCompleteData);

@@ -32,6 +32,16 @@ namespace ControllerShim
             Call(screen, "OnShow", parameter);
         }
 
+        /// <summary>Shows the loaded screen object of that name (active or not), as screens are opened by
+        /// name. False when the scene holds no such screen.</summary>
+        public static bool Show(string screenName, object parameter = null)
+        {
+            var screen = System.Linq.Enumerable.FirstOrDefault(Object.FindObjectsOfType<GameObject>(true), g => g.name == screenName);
+            if (screen == null) return false;
+            Show(screen, parameter);
+            return true;
+        }
+
         /// <summary>Calls OnClose() on the screen's scripts, deactivates it and removes it from the
         /// stack. Without an argument the top screen closes. False when nothing was open.</summary>
         public static bool Close(GameObject screen = null)

@@ -33,7 +33,7 @@ namespace UnityEngine
             if (pt == typeof(float)) { arg = e.floatParameter; return true; }
             if (pt == typeof(int)) { arg = e.intParameter; return true; }
             if (pt.IsEnum) { arg = Enum.ToObject(pt, e.intParameter); return true; }
-            if (typeof(Object).IsAssignableFrom(pt))
+            if (typeof(Object).IsAssignableFrom(pt) || pt == typeof(object))
             {
                 if (e.objectReferenceParameter == null || pt.IsInstanceOfType(e.objectReferenceParameter)) { arg = e.objectReferenceParameter; return true; }
                 return false;
