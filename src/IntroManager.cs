@@ -20,9 +20,11 @@ public class IntroManager : MonoBehaviour
     void Update()
     {
         elapsedTime += Time.deltaTime;
-        // Checked every frame after the time is up, so the load can be requested more than once
-        // before it takes effect.
+        // Once the time is up the main menu is requested once; the manager then stops.
         if (elapsedTime >= displayTimeInSeconds)
+        {
             SceneManager.LoadScene("MainMenu");
+            enabled = false;
+        }
     }
 }

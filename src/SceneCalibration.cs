@@ -22,7 +22,8 @@ public class SceneCalibration : MonoBehaviour
     {
         get
         {
-            return Vector3.zero;
+            // The view's forward flattened onto the board, so only its yaw is measured.
+            return Vector3.ProjectOnPlane(Camera.main.transform.forward, Vector3.up);
         }
     }
 

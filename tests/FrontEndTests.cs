@@ -94,5 +94,60 @@ namespace Program.Tests
             Assert.True(EngineLoop.QuitRequested);
             Assert.False(lobby.activeSelf);
         }
+
+        private static TiltFiveManager2 PlayRound(Vector3 playerOneHead)
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("TargetShooting");
+            Host.SetGlassesPose(PlayerIndex.One, playerOneHead, Quaternion.identity);
+            Host.SetGlassesPose(PlayerIndex.Two, new Vector3(0, 0.5f, 0.8f), Quaternion.Euler(0, 180, 0));
+            Host.Connect(PlayerIndex.One);
+            if (MultiglassesLobby.desiredPlayerCount > 1) Host.Connect(PlayerIndex.Two);
+            EngineLoop.RunFor(0.5f);
+            return Object.FindObjectOfType<TiltFiveManager2>();
+        }
+
+        private static GameObject Part(string name) { return GameObject.Find("Multiglasses").transform.Find(name)?.gameObject; }
+
+        [Fact]
+        public void InATwoPlayerRoundEachNametagRidesItsPlayersHeadFacingTheOtherAndPlayerTwoIsSetUp()
+        {
+            MultiglassesLobby.desiredPlayerCount = 2;
+            var t5 = PlayRound(new Vector3(0, 0.5f, -0.8f));
+            var tag1 = GameObject.Find("Nametag1").transform;
+            var tag2 = GameObject.Find("Nametag2").transform;
+            Assert.Same(Glasses.GetPoseRoot(PlayerIndex.One).transform, tag1.parent);
+            Assert.Same(Glasses.GetPoseRoot(PlayerIndex.Two).transform, tag2.parent);
+            // Each tag's text side (its back) faces the other player.
+            Assert.True(Vector3.Dot(tag1.forward, Vector3.back) > 0.99f);
+            Assert.True(Vector3.Dot(tag2.forward, Vector3.forward) > 0.99f);
+            Assert.Equal(new Vector3(0, 0.5f, 0.8f), GameObject.Find("Player2Head").transform.position);
+            Assert.Equal(~(1 << Scenes.PlayerTwoTagLayer), (int)t5.playerTwoSettings.glassesSettings.cullingMask);
+            Assert.Equal(~(1 << Scenes.PlayerOneTagLayer), (int)t5.spectatorSettings.cullingMask);
+            Assert.Same(t5.playerOneSettings.gameboardSettings.currentGameBoard, t5.playerTwoSettings.gameboardSettings.currentGameBoard);
+        }
+
+        [Fact]
+        public void InAOnePlayerRoundPlayerTwosPartsStayOffAndThePanelsTurnToPlayerOnesSide()
+        {
+            var t5 = PlayRound(new Vector3(0.8f, 0.5f, 0f));
+            Assert.False(Part("Nametag2").activeSelf);
+            Assert.False(Part("Player2Head").activeSelf);
+            Assert.Equal(-1, (int)t5.playerTwoSettings.glassesSettings.cullingMask);
+            Assert.True(t5.playerTwoSettings.gameboardSettings.copyPlayerOneGameboard);
+            // Player one sits at the board's east side: the panels, score and timer turn to it.
+            Assert.Equal(270f, GameObject.Find("EndGamePanel").transform.localEulerAngles.y, 2);
+            Assert.Equal(90f, GameObject.Find("Round").transform.Find("Instructions").localEulerAngles.y, 2);
+            Assert.Equal(270f, GameObject.Find("ScoreMeter").transform.localEulerAngles.y, 2);
+        }
+
+        [Fact]
+        public void ButtonOneSnapsTheBoardRotationToTheViewsNextQuarterTurn()
+        {
+            PlayRound(new Vector3(0, 0.5f, -0.8f));
+            Camera.main.transform.rotation = Quaternion.Euler(40, 100, 0);
+            Press(on => Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, on));
+            Assert.Equal(-180f, Object.FindObjectOfType<SceneConfiguration>().m_worldRotation.y, 2);
+        }
     }
 }

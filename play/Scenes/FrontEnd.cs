@@ -1,6 +1,7 @@
 // The Tilt Five front end: the intro, the MainMenu game wheel (CircularMenu with the game info, cartridge
 // and audio displayers) with the player lobby (MultiglassesLobby) and the scene changer, and the
 // IntermediateScene that shows the chosen cartridge and loads its game.
+using System.Collections.Generic;
 using CustomLorvavioScript;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
@@ -136,14 +137,67 @@ namespace Play
             return lobby;
         }
 
+        /// <summary>Layers of the players' name tags: a player's own tag is hidden from their glasses.</summary>
+        public const int PlayerOneTagLayer = 30, PlayerTwoTagLayer = 31;
+
         /// <summary>The multi-glasses parts every game scene's round holds: the connection monitor that drives the
-        /// pause panel's reconnect screen, and the two-player result on the end panel.</summary>
+        /// pause panel's reconnect screen and the two-player result on the end panel (its text turned to the
+        /// view); the board and the per-player set-up (culling masks, the shared board, each player's name tag
+        /// on their head facing the other player, player two's head marker); the board sides the rotator turns
+        /// the panels to and the hinge turns the score and timer to; a wand arc with a photo on it; the board
+        /// configuration with its button-1 calibration.</summary>
         public static void AddMultiglasses(RoundParts round)
         {
             var go = Obj("Multiglasses", round.Root.transform);
-            Add<MultiglassesMonitor>(go, ("TiltFiveManager2", round.TiltFive));
+            var t5 = round.TiltFive;
+            Add<MultiglassesMonitor>(go, ("TiltFiveManager2", t5));
             var result = Obj("GameResult", round.EndPanel.transform).AddComponent<TextMeshProUGUI>();
             Add<GameResultMessage>(go, ("messageText", result));
+            Add<LookAtTransform>(result.gameObject, ("objective", round.Camera.transform), ("offset", new Vector3(0, 180, 0)));
+
+            LayerMask.Define("PlayerOneTag", PlayerOneTagLayer);
+            LayerMask.Define("PlayerTwoTag", PlayerTwoTagLayer);
+            t5.playerOneSettings.gameboardSettings.currentGameBoard = Obj("Game Board", round.Root.transform).AddComponent<GameBoard>();
+            var tags = new GameObject[2];
+            for (int p = 1; p <= 2; p++)
+            {
+                var init = Obj("PlayerInit " + p, go.transform);
+                var tag = tags[p - 1] = Obj("Nametag" + p, go.transform);
+                tag.layer = p == 1 ? PlayerOneTagLayer : PlayerTwoTagLayer;
+                Add<PlayerInit>(init, ("PlayerIndex", (PlayerIndex)p), ("TiltFiveManager", t5),
+                    ("DefaultMask", (LayerMask)(-1)), ("MultiplayerMask", (LayerMask)~(1 << tag.layer)), ("PlayerObjects", new List<GameObject> { tag }));
+                Add<T5HeadFollower>(tag, ("targetPlayer", (PlayerIndex)p), ("localPositionOffset", new Vector3(0, 0.15f, 0)));
+                var number = Obj("Nametag" + p + "Number", tag.transform).AddComponent<TextMeshProUGUI>();
+                Add<MultiplayerNametag>(tag, ("playerNumber", number), ("associatedPlayer", (PlayerIndex)p));
+            }
+            var head2 = Obj("Player2Head", go.transform);
+            head2.AddComponent<Player2HeadPose>();
+            Add<MultiglassesInit>(go, ("TiltFiveManager", t5), ("DefaultMask", (LayerMask)(-1)), ("MultiplayerMask", (LayerMask)~(1 << PlayerTwoTagLayer)),
+                ("PlayerTwoObjects", new List<GameObject> { head2 }));
+
+            // The board's sides, each turned so the board's front faces a player sitting there (south first).
+            var sidesGo = Obj("BoardSides", go.transform);
+            var sides = new Transform[4];
+            (string name, Vector3 position, float yaw)[] sideSpecs =
+                { ("South", new Vector3(0, 0, -0.6f), 0), ("East", new Vector3(0.6f, 0, 0), 270), ("North", new Vector3(0, 0, 0.6f), 180), ("West", new Vector3(-0.6f, 0, 0), 90) };
+            for (int i = 0; i < sides.Length; i++)
+            {
+                sides[i] = Obj(sideSpecs[i].name, sidesGo.transform, sideSpecs[i].position).transform;
+                sides[i].localRotation = Quaternion.Euler(0, sideSpecs[i].yaw, 0);
+            }
+            Add<BoardRotator>(sidesGo, ("toRotateTransform", new[] { round.EndPanel.transform.parent, round.PausePanel.transform.parent }),
+                ("instructions", round.Instructions.transform), ("_positions", sides), ("rotateBoard", true), ("targetPlayer", PlayerIndex.One));
+            Add<TiltFiveDemos.UIHinge>(sidesGo, ("positions", sides), ("viewer", tags[0].transform), ("currentClosestPosition", sides[0]));
+            Add<UIHingeObserver>(round.ScoreMeter.gameObject, ("_rotateToClosestPosition", true));
+            Add<UIHingeObserver>(round.Timer.gameObject, ("_rotateToClosestPosition", true));
+
+            var arc = Obj("WandArc", go.transform);
+            var pointer = Add<TiltFiveDemos.WandPointer>(arc, ("line", arc.AddComponent<LineRenderer>()), ("aim", round.Wands[0]), ("maxPoints", 40));
+            Add<PhotoFollowArc>(Obj("Photo", go.transform), ("arc", pointer), ("point", 25));
+
+            var configuration = Obj("SceneConfiguration", go.transform);
+            Add<SceneConfiguration>(configuration);
+            configuration.AddComponent<SceneCalibration>();
         }
 
         [Scene("IntermediateScene")]
