@@ -105,6 +105,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheScoreboardOverTheStartedGameScoresItsFinishTimeAndEntersOnTheGamesLayer()
+        {
+            Menu.Open("FreePlayUI");
+            EngineLoop.RunFor(0.5f);
+            Step("FreePlay_ButtonSelect:0");
+            Step("FreePlay_Submit");
+            // The Game Director's graph loads the scoreboard its variables name (GameScoreboardName) over the game.
+            SceneManager.LoadScene(((GameDefinition)GameDirector.Instance.session.mode.sequenceStepData).ScoreboardData.name, LoadSceneMode.Additive);
+            EngineLoop.RunFor(1f);
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(0.1f);
+            Host.SetTrigger(PlayerIndex.One, 0f);
+            EngineLoop.RunFor(15f);
+            Press(TiltFive.Input.WandButton.T5);
+            Assert.Contains("] text FinalTime: 00:1", Output.ToString());
+            Assert.Equal(300, Profile.gameScore);
+            var board = GameObject.Find("TargetShootingScoreboard");
+            Assert.All(board.GetComponentsInChildren<Transform>(), t => Assert.Equal(LayerMask.NameToLayer("UI"), t.gameObject.layer));
+        }
+
+        [Fact]
         public void ALockedGameShowsItsPriceAndCannotBePlayedUntilBought()
         {
             Menu.Open("FreePlayUI");

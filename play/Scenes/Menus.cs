@@ -34,6 +34,32 @@ namespace Play
             MenuScene.AddDailyRewards();
             MenuScene.Build();
         }
+
+        /// <summary>Tumbly Towers' scoreboard, the scene the Game Director's graph names by the game's scoreboard data
+        /// (GameScoreboardName) and loads over the game: the round clock scores the finish time, the score card shows
+        /// it, and the board enters on its animator onto its data's layer.</summary>
+        [Scene("TargetShootingScoreboard")]
+        public static void TargetShootingScoreboard()
+        {
+            var board = Obj("TargetShootingScoreboard");
+            var c = new AnimatorControllerAsset("Scoreboard");
+            c.AddState("Hidden", 1f, true);
+            c.AddState("Enter", 0.5f);
+            c.AddState("Shown", 1f, true);
+            c.AddTransition(null, "Enter").When("Start");
+            c.AddTransition("Enter", "Shown", exitTime: 1f);
+            Add<GameScoreboard>(board, ("m_animator", Animator(board, c)));
+            board.AddComponent<ScoreboardSetup>();
+            Add<Clock>(Obj("Clock", board.transform), ("timerText", Obj("Time", board.transform).AddComponent<TextMeshPro>()),
+                ("bestTime", 30f), ("midTime", 60f), ("bestScore", 300), ("midScore", 200), ("worstScore", 100));
+            var final = Obj("FinalTime", board.transform, active: false);
+            Add<ScoreCardClock>(Obj("ScoreCard", board.transform), ("clockText", final.AddComponent<TextMeshPro>()), ("clockObject", final));
+            var marker = Obj("PlayerMarker", board.transform);
+            var looks = new Material[4];
+            for (int i = 0; i < looks.Length; i++) looks[i] = new Material(Shader.Find("Standard")) { name = "Player" + (i + 1) };
+            Add<PlayerScoreboardMarker>(marker, ("m_text", Obj("Number", marker.transform).AddComponent<TextMeshPro>()),
+                ("m_renderer", marker.AddComponent<MeshRenderer>()), ("m_materials", looks));
+        }
     }
 
     internal static class MenuScene

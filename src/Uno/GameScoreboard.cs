@@ -32,6 +32,8 @@ namespace Uno
 
         void Awake()
         {
+            data = ((GameDefinition)GameDirector.Instance.session.mode.sequenceStepData).ScoreboardData;
+            m_layerName = data.layer;
             SignalManager.Instance.SubscribeToSignal("ScoreboardEnter", OnEnter);
         }
 
