@@ -181,8 +181,19 @@ public class Game_Marbles : MonoBehaviour
 		{
 			if ( allObjects[ i ].transform.parent == null )
 			{
+				// A networked game has no local countdown (InitGame), so its players are told here.
+				if ( Game_Marbles.IsNetworked() )
+				{
+					allObjects[ i ].BroadcastMessage( "CountdownEntered", SendMessageOptions.DontRequireReceiver );
+				}
 				allObjects[ i ].BroadcastMessage( "StartGame", SendMessageOptions.DontRequireReceiver );
 			}
+		}
+
+		// Nor the countdown's StartGame signal, which lets the marbles take input.
+		if ( Game_Marbles.IsNetworked() )
+		{
+			Uno.SignalManager.Instance.EmitSignal( "StartGame" );
 		}
 
 		Uno.SignalManager.Instance.EmitSignal( "StartTimer" );

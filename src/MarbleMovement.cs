@@ -62,6 +62,17 @@ public class MarbleMovement : MonoBehaviour
         {
             m_PlayerController = GetComponent<PlayerController>();
         }
+
+        // The connection signals are followed while disabled too (the start screen disables this), so a
+        // connection made before the screen closes is not missed.
+        SignalManager.Instance.SubscribeToSignal("T5AllPlayersConnected", AllPlayersConnected);
+        SignalManager.Instance.SubscribeToSignal<T5_DisconnectionEvent>("T5PlayerDisconnected", PlayerDisconnected);
+    }
+
+    void OnDestroy()
+    {
+        SignalManager.Instance.UnsubscribeToSignal("T5AllPlayersConnected", AllPlayersConnected);
+        SignalManager.Instance.UnsubscribeToSignal<T5_DisconnectionEvent>("T5PlayerDisconnected", PlayerDisconnected);
     }
 
     void OnEnable()
@@ -88,9 +99,6 @@ public class MarbleMovement : MonoBehaviour
 
         SignalManager.Instance.SubscribeToSignal("UnpauseGame", OnResume);
 
-        SignalManager.Instance.SubscribeToSignal("T5AllPlayersConnected", AllPlayersConnected);
-        SignalManager.Instance.SubscribeToSignal<T5_DisconnectionEvent>("T5PlayerDisconnected", PlayerDisconnected);
-
         SignalManager.Instance.SubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
     }
 
@@ -113,9 +121,6 @@ public class MarbleMovement : MonoBehaviour
         SignalManager.Instance.UnsubscribeToSignal("PauseGame", OnPause);
 
         SignalManager.Instance.UnsubscribeToSignal("UnpauseGame", OnResume);
-
-        SignalManager.Instance.UnsubscribeToSignal("T5AllPlayersConnected", AllPlayersConnected);
-        SignalManager.Instance.UnsubscribeToSignal<T5_DisconnectionEvent>("T5PlayerDisconnected", PlayerDisconnected);
 
         SignalManager.Instance.UnsubscribeToSignal<InputEvent>("InputEvent", OnInputEvent);
     }

@@ -1,5 +1,6 @@
 // The avatar room built by play/'s Avatar scene: customisation saved to and restored from the profile, accessories
-// and their alternates, the tester's keys, the host's data-driven animations, VO cues and gaze.
+// and their alternates, the tester's keys, the host's data-driven animations, VO cues and gaze; the co-host's swapped
+// clips and plain gaze; the bystander's start animation and damage reactions.
 using Play;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,7 +14,8 @@ namespace Program.Tests
     {
         private static AvatarCustomizeController Avatar { get { return Object.FindObjectOfType<AvatarCustomizeController>(); } }
         private static Wardrobe Wardrobe { get { return Object.FindObjectOfType<Wardrobe>(); } }
-        private static CharacterController Host { get { return Object.FindObjectOfType<CharacterController>(); } }
+        private static CharacterController Host { get { return GameObject.Find("Host").GetComponent<CharacterController>(); } }
+        private static CharacterController CoHost { get { return GameObject.Find("CoHost").GetComponent<CharacterController>(); } }
 
         private static void Load()
         {
@@ -149,7 +151,7 @@ namespace Program.Tests
             Load();
             var target = GameObject.Find("GazeTarget");
             target.GetComponent<CharacterGazeTester>().enabled = false;
-            var head = GameObject.Find("Head").transform;
+            var head = Host.transform.Find("Neck/Head");
             var gaze = Host.GetComponent<CharacterControllerGaze>();
 
             target.transform.position = head.position + new Vector3(0.2f, 0, -0.5f);
@@ -161,6 +163,40 @@ namespace Program.Tests
             EngineLoop.RunFor(0.9f);
             Assert.Equal(CharacterControllerGaze.eState.BREAKING, gaze.state);
             Assert.InRange(Vector3.Angle(head.forward, Host.transform.forward), 44f, 46f);
+        }
+
+        [Fact]
+        public void TheCoHostsCueSwapsInItsClipThenTheExitAndItsHeadPointsStraightAtItsTarget()
+        {
+            Load();
+            Host.SetState("Wave");
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal("Laugh", CoHost.GetState());
+            Assert.True(CoHost.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Animation"));
+            EngineLoop.RunFor(1.9f);
+            Assert.Equal("Idle", CoHost.GetState());
+            Assert.False(CoHost.GetComponent<AnimationControllerDynamic>().PlayAnimation("Dance"));
+
+            var target = GameObject.Find("CoHostGazeTarget").transform;
+            var head = CoHost.transform.Find("Neck/Head");
+            Assert.True(Vector3.Angle(head.forward, target.position - CoHost.transform.position) < 1f);
+            var before = target.position;
+            EngineLoop.RunFor(0.5f);
+            Assert.NotEqual(before, target.position);
+        }
+
+        [Fact]
+        public void TheBystanderWavesOnStartLaughsAtAHitAndFallsAtItsLastHitPoint()
+        {
+            Load();
+            Assert.Contains("log: Bystander plays Wave", Output.ToString());
+            var poker = Object.FindObjectOfType<Poker>();
+            poker.Poke();
+            EngineLoop.RunFor(0.1f);
+            Assert.EndsWith("Bystander plays Laugh", Output.ToString().TrimEnd());
+            poker.Poke();
+            EngineLoop.RunFor(0.5f);
+            Assert.EndsWith("Bystander plays Fall", Output.ToString().TrimEnd());
         }
     }
 }

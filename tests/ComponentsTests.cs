@@ -1,4 +1,5 @@
-// The general components (Framework, visuals, followers, timed and audio helpers) in the Components scene.
+// The general components (Framework, visuals, followers, timed and audio helpers) in the Components scene, and
+// FlashOnPenalty on the ActionShooter player's visor.
 using System.Collections.Generic;
 using System.Linq;
 using Framework;
@@ -72,6 +73,52 @@ namespace Program.Tests
             Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, true);
             EngineLoop.RunFor(0.1f);
             Assert.True((new Vector3(0f, 1f, -0.7f) - hand.position).magnitude < 1e-4f);
+        }
+
+        [Fact]
+        public void EachDartFollowsItsWandsArcDownOntoTheBoard()
+        {
+            Load();
+            Host.Connect(PlayerIndex.Two);
+            Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(0f, 0.3f, 0f), Quaternion.Euler(30, 0, 0));
+            Host.SetWandPose(PlayerIndex.Two, ControllerIndex.Right, new Vector3(0.3f, 0.3f, 0f), Quaternion.Euler(30, 0, 0));
+            EngineLoop.RunFor(0.85f);
+            foreach (var (name, x) in new[] { ("Dart", 0f), ("Dart2", 0.3f) })
+            {
+                var dart = GameObject.Find(name).transform.position;
+                Assert.Equal(x, dart.x, 2);
+                Assert.InRange(dart.y, 0f, 0.05f);
+                Assert.InRange(dart.z, 0.1f, 0.8f);
+            }
+        }
+
+        [Fact]
+        public void WhenTheLevelClockRunsOutTheLevelEndLoadsTheNextSceneASecondLater()
+        {
+            Load();
+            int start = Output.ToString().Length;
+            EngineLoop.RunFor(6.5f);
+            Assert.DoesNotContain("scene: Boot", Output.ToString().Substring(start));
+            EngineLoop.RunFor(1f);
+            Assert.Contains("scene: Boot", Output.ToString().Substring(start));
+        }
+
+        [Fact]
+        public void AHitOnTheShooterFlashesItsVisorRedAndHidesItAgain()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("ActionShooter");
+            EngineLoop.RunFor(0.5f);
+            var visor = Get<MeshRenderer>("HitFlash");
+            var shot = new GameObject("Shot");
+            shot.AddComponent<SphereCollider>().radius = 0.03f;
+            shot.AddComponent<Rigidbody>().useGravity = false;
+            shot.transform.position = new Vector3(0, 0.5f, -0.6f);
+            EngineLoop.RunFor(0.3f);
+            Assert.True(visor.enabled);
+            Assert.Equal(0.6f, visor.material.color.a, 2);
+            EngineLoop.RunFor(0.5f);
+            Assert.False(visor.enabled);
         }
 
         [Fact]

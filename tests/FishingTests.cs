@@ -1,6 +1,6 @@
 // Fishing, built by play/'s Fishing scene builder: steering the lure, casting and reeling in, fish biting, the hand
 // of caught fish scored in groups of three, carp, the 15-fish cap, a bad cast, tubers for bonus time, the help and
-// the fishing trophy.
+// the fishing trophy, Karl's celebration text.
 using System.Linq;
 using Play;
 using TiltFive;
@@ -188,6 +188,19 @@ namespace Program.Tests
             Assert.NotNull(GameObject.Find("HelpMoveLure(Clone)"));
             EngineLoop.RunFor(3.5f);
             Assert.Null(GameObject.Find("HelpMoveLure(Clone)"));
+        }
+
+        [Fact]
+        public void KarlsCelebrationTextPopsUpAndHidesItself()
+        {
+            Start();
+            var text = Object.FindObjectOfType<FishCelebrateText>(true);
+            text.Celebrate1("Whopper!");
+            EngineLoop.RunFor(0.5f);
+            Assert.True(text.gameObject.activeSelf);
+            Assert.Contains("text CelebrateLine: Whopper!", Output.ToString());
+            EngineLoop.RunFor(1.2f);
+            Assert.False(text.gameObject.activeSelf);
         }
 
         [Theory]

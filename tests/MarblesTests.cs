@@ -1,5 +1,6 @@
 // The Marbles race, built by play/'s scene builder: start screens, rolling, coins, checkpoint and death plane,
-// finish, end screen and reset; the rules for hard hits, the time limit and a dropped player; the networked start.
+// finish, end screen and reset; the rules for hard hits, the time limit, a dropped player, a player connected before
+// the start screens close and the sliding platform; the networked start with its spinner sync and rolling marble.
 using Play;
 using TiltFive;
 using UnityEngine;
@@ -78,6 +79,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AMarbleOnTheSlidingPlatformRidesIt()
+        {
+            StartRace();
+            var platform = GameObject.Find("Platform").transform;
+            Avatar(2).transform.position = platform.position + new Vector3(0, 0.6f, 0);
+            EngineLoop.RunFor(0.3f);
+            float platformX = platform.position.x, marbleX = Avatar(2).transform.position.x;
+            EngineLoop.RunFor(0.2f);
+            Assert.True(Mathf.Abs(platform.position.x - platformX) > 0.1f);
+            Assert.Equal(platform.position.x - platformX, Avatar(2).transform.position.x - marbleX, 1);
+        }
+
+        [Fact]
         public void AHardHitBetweenMarblesEjectsTheFasterHoldersCoins()
         {
             StartRace();
@@ -114,17 +128,34 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheServerSyncsPlayersAndCoinsThenStartsTheClock()
+        public void PlayersConnectedBeforeTheStartScreensCloseRoll()
+        {
+            Host.Connect(PlayerIndex.One);
+            Host.Connect(PlayerIndex.Two);
+            StartRace();
+            Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
+            EngineLoop.RunFor(2f);
+            Assert.True(Avatar(1).transform.position.z > 3f);
+        }
+
+        [Fact]
+        public void TheServerSyncsPlayersAndCoinsThenStartsTheClockAndTheLocalMarbleRolls()
         {
             Scenes.RegisterAll();
             try
             {
+                Host.Connect(PlayerIndex.One);
+                Host.Connect(PlayerIndex.Two);
                 SceneManager.LoadNow("MarblesNetworked");
                 EngineLoop.RunFor(7.5f);
                 Assert.True(PlayerController.Fetch(0) != null);
                 Assert.True(Object.FindObjectOfType<Coin>().GetComponent<NetworkingShim.NetworkView>().enabled);
+                Assert.True(Object.FindObjectOfType<SpinnerSync>().GetComponent<NetworkingShim.NetworkView>().enabled);
                 Assert.InRange(Game_Marbles.time, 0f, 1f);
                 Assert.Contains("log: ServerStartGame", Output.ToString());
+                Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
+                EngineLoop.RunFor(2f);
+                Assert.Contains("text P1 Coins: Coins: 2", Output.ToString());
             }
             finally { NetworkingShim.Network.SetPeerType(NetworkingShim.NetworkPeerType.Disconnected); }
         }

@@ -1,8 +1,8 @@
 // The ActionShooter scene ("ZyBorg Intruders"): the round, the Flow, the player's charge blaster on the wand with its
-// ammo display, the player's head (PlayerCollider) as the glasses' pose object, the cyborg level (CyborgLevelReader
-// with its CyborgLevelInfo: walkers and a shooter spawned at the despawners), the behaviour-tree wave spawner prefab
-// (a drone wave, then a boss that broadcasts BossDefeated) and their paths. ActionShooterStages: the round with the
-// stage shooting gallery (ActionShooter.Spawner) instead of the cyborgs.
+// ammo display, the player's head (PlayerCollider, a visor that flashes on a hit) as the glasses' pose object, the
+// cyborg level (CyborgLevelReader with its CyborgLevelInfo: walkers and a shooter spawned at the despawners), the
+// behaviour-tree wave spawner prefab (a drone wave, then a boss that broadcasts BossDefeated) and their paths.
+// ActionShooterStages: the round with the stage shooting gallery (ActionShooter.Spawner) instead of the cyborgs.
 using ActionShooter;
 using StageSpawner = ActionShooter.Spawner;
 using BehaviorDesigner.Runtime;
@@ -122,6 +122,12 @@ namespace Play
             head.GetComponent<SphereCollider>().isTrigger = true;
             head.AddComponent<Rigidbody>().isKinematic = true;
             head.AddComponent<PlayerCollider>();
+            // The visor flashes red while a hit's penalty lasts.
+            var visor = Obj("HitFlash", head.transform, new Vector3(0, 0, 0.05f));
+            var visorRenderer = visor.AddComponent<MeshRenderer>();
+            visorRenderer.material = new Material(Shader.Find("Standard")) { name = "HitFlash", color = new Color(1, 0, 0, 0) };
+            visorRenderer.enabled = false;
+            Add<FlashOnPenalty>(visor, ("m_flashColor", new Color(1, 0, 0, 0.6f)), ("m_fadeToTime", 0.1f), ("m_waitTime", 0.3f), ("m_fadeBackTime", 0.3f), ("m_hidden", true));
 
             var weapon = Obj("Blaster", round.Wands[0]);
             var muzzle = Obj("Muzzle", weapon.transform, new Vector3(-0.05f, 0, 0.05f));
@@ -141,6 +147,8 @@ namespace Play
             else
                 Add<WeaponInput>(weapon, ("m_fireButton", InputEvent.eID.BUTTON_TRIGGER), ("m_secondaryFireButton", InputEvent.eID.BUTTON_TRIGGER),
                     ("m_reloadButton", InputEvent.eID.BUTTON_X), ("m_type", WeaponInput.eWeaponType.Standard));
+            // The desk build's debug keys: F tries to fire, R reloads.
+            Add<RCDebugFire>(weapon, ("weapon", (Weapon)blaster), ("tryToFireKey", KeyCode.F), ("reloadKey", KeyCode.R));
             var ammo = Obj("AmmoDisplay", weapon.transform, new Vector3(0, 0.05f, 0));
             Obj("Ammo", ammo.transform).AddComponent<TMPro.TextMeshPro>();
             Add<AmmoDisplay>(ammo, ("m_weapon", (Weapon)blaster));

@@ -1,7 +1,8 @@
 // The Avatar scene (the avatar test room): the player's avatar with its body, sleeves, dress, face and five
 // accessory attach points, the accessory table and the customisation items (skin tones, faces, shirts, pants,
-// hats, hair, glasses) on the globals' item manager as the editor links them, AvatarTester, an NPC, and the host:
-// a character whose animations, gaze and VO cues come from its data under src/Resources/Uno/Data/Avatar.
+// hats, hair, glasses) on the globals' item manager as the editor links them, AvatarTester, an NPC, the host: a
+// character whose animations, gaze and VO cues come from its data under src/Resources/Uno/Data/Avatar, the co-host
+// (clip-swapped animations, unclamped gaze at a circling target) and a bystander that reacts to pokes.
 using System.Collections.Generic;
 using System.Linq;
 using DarkTonic.MasterAudio;
@@ -133,6 +134,8 @@ namespace Play
             var avatar = BuildAvatar(room.transform);
             var npc = BuildNpc(room.transform);
             BuildHost(room.transform);
+            BuildCoHost(room.transform);
+            BuildBystander(room.transform);
             var white = new List<Color> { Color.white, Color.gray, Color.black };
             Add<AvatarTester>(Obj("AvatarTester", room.transform), ("m_avatars", new List<AvatarCustomizeController> { avatar }),
                 ("m_skinColors", new List<Color> { new Color(1f, 0.85f, 0.7f), new Color(0.45f, 0.3f, 0.2f) }),
@@ -222,6 +225,68 @@ namespace Play
                 new VODialogObject.AnimationEvent { m_AnimationName = "Laugh", m_CharacterType = VODialogObject.eCharacterType.CoHost, m_ExitAnimationName = "Idle" },
             }));
         }
+
+        /// <summary>The co-host: its animations are clips swapped into the one slot of its override controller (its data
+        /// names the controller and the clip folder), so the host's hello line makes it laugh; its head points straight
+        /// at a target circling in front of it (no clamps).</summary>
+        private static void BuildCoHost(Transform parent)
+        {
+            var go = Obj("CoHost", parent, new Vector3(-0.4f, 0, 0.6f));
+            go.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Obj("Head", Obj("Neck", go.transform, new Vector3(0, 0.3f, 0)).transform, new Vector3(0, 0.05f, 0));
+            var c = new AnimatorControllerAsset("CoHost");
+            c.AddState("Animation", new AnimationClip("Animation", 1f, true));
+            Animator(go, c);
+            Resources.Register("Uno/Animators/CoHost", new AnimatorOverrideController(c) { name = "CoHost" });
+            foreach (var n in new[] { "Idle", "Laugh", "Talk" }) Resources.Register("Uno/Animations/CoHost/" + n, new AnimationClip(n, 1f, true));
+            Add<AnimationControllerDynamic>(go, ("m_dataname", "Uno/Data/Avatar/CoHostAnimation"));
+            Add<CharacterController>(go, ("m_dataname", "Uno/Data/Avatar/CoHost"));
+            Add<VODialogHandler>(go, ("m_CharacterType", VODialogObject.eCharacterType.CoHost));
+            var target = Obj("CoHostGazeTarget", parent, new Vector3(-0.4f, 0.4f, 0.1f));
+            Add<CircularMotion>(target, ("m_xRange", 0.3f), ("m_xRate", 1f), ("m_yRange", 0.1f), ("m_yRate", 1f));
+            Add<CharacterGazeController>(go, ("m_dataname", "Uno/Data/Avatar/CoHostGaze"), ("m_target", target.transform));
+            Add<CharacterWatch>(Obj("CoHostWatch", parent), ("character", go.GetComponent<CharacterController>()), ("head", go.transform.Find("Neck/Head")));
+        }
+
+        /// <summary>A bystander with the host's animation data: it waves when it starts; a poke that leaves it standing makes it
+        /// laugh (by its data), the one that takes its last hit point fires its animator's "Hit" trigger (it falls).</summary>
+        private static void BuildBystander(Transform parent)
+        {
+            var go = Obj("Bystander", parent, new Vector3(0.4f, 0, 0.6f));
+            var c = new AnimatorControllerAsset("Bystander");
+            string[] states = { "Idle", "Wave", "Talk", "Point", "Laugh" };
+            foreach (var n in states) c.AddState(n, 1f, true).AddBehaviour(new ShowPlay { state = n });
+            // The states follow "State" among themselves; once fallen it stays down.
+            foreach (var from in states)
+                for (int i = 0; i < states.Length; i++)
+                    if (from != states[i]) c.AddTransition(from, states[i]).When("State", AnimatorConditionMode.Equals, i);
+            c.AddParameter("State", AnimatorControllerParameterType.Int);
+            c.AddState("Fall", 1f).AddBehaviour(new ShowPlay { state = "Fall" });
+            c.AddTransition(null, "Fall").When("Hit");
+            Animator(go, c);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            Add<AnimationController>(go, ("m_dataname", "Uno/Data/Avatar/HostAnimation"));
+            Add<AnimateOnStart>(go, ("m_animation", "Wave"));
+            var health = Add<Health>(go, ("m_MaxHP", 2), ("m_CallerTag", ""));
+            Add<AnimationReaction>(go, ("m_origin", health), ("m_HPComparison", DamageReaction.eComparison.GreaterThan), ("m_HPTarget", 0), ("m_animation", "Laugh"));
+            Add<AnimatorTriggerReaction>(go, ("m_origin", health), ("m_HPComparison", DamageReaction.eComparison.EqualTo), ("m_HPTarget", 0), ("m_triggerName", "Hit"));
+            Add<Poker>(Obj("Poker", parent), ("target", health));
+        }
+    }
+
+    /// <summary>What a character's clips show: the state it enters, as a line.</summary>
+    public class ShowPlay : StateMachineBehaviour
+    {
+        public string state;
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { Debug.Log(animator.name + " plays " + state); }
+    }
+
+    /// <summary>Whatever hits the bystander in the room: one hit point per poke.</summary>
+    public class Poker : MonoBehaviour
+    {
+        [SerializeField] private Health target;
+
+        public void Poke() { target.Damage(1, gameObject); }
     }
 
     /// <summary>Opens the room when the scene core has set up the globals (InitializeGame), as the room is only
@@ -245,7 +310,8 @@ namespace Play
         public void Show()
         {
             var turn = (Quaternion.Inverse(character.transform.rotation) * head.rotation).eulerAngles;
-            print(character.name + " plays " + character.GetState() + ", gaze " + character.GetComponent<CharacterControllerGaze>().state +
+            var gaze = character.GetComponent<CharacterControllerGaze>();
+            print(character.name + " plays " + character.GetState() + (gaze != null ? ", gaze " + gaze.state : "") +
                   ", head yaw " + Mathf.RoundToInt(Mathf.DeltaAngle(0, turn.y)) + " pitch " + Mathf.RoundToInt(Mathf.DeltaAngle(turn.x, 0)));
         }
     }

@@ -35,6 +35,8 @@ namespace Play
             var t5 = Obj("Tilt Five").AddComponent<TiltFiveManager2>();
             var wand = Obj("Wand 1", t5.transform);
             t5.allPlayerSettings[0].rightWandSettings.aimPoint = wand;
+            var wand2 = Obj("Wand 2", t5.transform);
+            t5.allPlayerSettings[1].rightWandSettings.aimPoint = wand2;
             var cam = Obj("Main Camera", null, new Vector3(0, 1.2f, -1.2f));
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
@@ -51,7 +53,7 @@ namespace Play
 
             Settings(cam.transform);
             FrameworkParts(cam.transform, wand.transform);
-            Followers(cam.transform, wand.transform);
+            Followers(cam.transform, wand.transform, wand2.transform);
             Visuals(wand.transform);
             TimedHelpers();
             AudioHelpers();
@@ -129,6 +131,12 @@ namespace Play
 
             Add<DeactivateAfter>(Obj("Flare", null, new Vector3(0.3f, 0.3f, 0.3f)), ("m_delay", 2f));
             Add<SetEnabledAfter>(Obj("SignSwitch"), ("m_component", billboard), ("m_enabled", false), ("m_delay", 4f));
+            // The level's clock: when it runs out, the level end loads the next scene a second later.
+            var clock = Obj("LevelClock", null, new Vector3(0, 1f, 1f));
+            Animator(clock, PulseController("LevelClock"));
+            Obj("LevelClockDigits", clock.transform).AddComponent<TextMeshPro>();
+            var clockData = new global::Timer.Data { startOnActive = true, startTime = 6f, endTime = 0f, countdownTime = 0f, textColor = Color.white, textPulseColor = Color.red, pulseTime = 0.5f, numDigits = 2, fontSize = 10f };
+            Add<global::Timer>(clock, ("m_data", clockData), ("m_renderer", Painted(clock, "LevelClock")), ("m_startTextureOffset", Vector2.zero), ("m_endTextureOffset", Vector2.zero));
             Add<LoadOnTimerUp>(Obj("LevelEnd"), ("m_SceneToLoad", "Boot"), ("m_Delay", 1f));
         }
 
@@ -149,7 +157,7 @@ namespace Play
             }));
         }
 
-        private static void Followers(Transform camera, Transform wand)
+        private static void Followers(Transform camera, Transform wand, Transform wand2)
         {
             // A mover the others follow: it steps between offsets.
             var mover = Obj("Mover", null, new Vector3(0, 0.2f, 0.5f));
@@ -173,6 +181,16 @@ namespace Play
             var follow = Add<FollowLineRenderer>(dart, ("speed", 5));
             follow.enabled = false;
             Add<SetEnabledAfter>(Obj("DartLaunch"), ("m_component", follow), ("m_enabled", true), ("m_delay", 0.5f));
+            // The second wand's arc and its dart.
+            var arc2 = Obj("Arc2", wand2);
+            arc2.AddComponent<LineRenderer>();
+            Add<LorvavioWandPointerArc2>(arc2, ("aim", wand2), ("maxPoints", 50));
+            var dart2 = Obj("Dart2", null, new Vector3(0.3f, 0.3f, -0.05f));
+            dart2.AddComponent<SphereCollider>().radius = 0.02f;
+            dart2.AddComponent<Rigidbody>().useGravity = false;
+            var follow2 = Add<FollowLineRenderer2>(dart2, ("speed", 5));
+            follow2.enabled = false;
+            Add<SetEnabledAfter>(Obj("Dart2Launch"), ("m_component", follow2), ("m_enabled", true), ("m_delay", 0.5f));
 
             // Motion of its own.
             Add<Bounce>(Obj("Bouncer", Obj("BouncerBase", null, new Vector3(-0.3f, 0, 0.8f)).transform), ("m_amplitude", 0.1f), ("m_rate", 3f), ("m_offset", 1f));
@@ -234,9 +252,6 @@ namespace Play
             var beacon = Obj("Beacon");
             Painted(beacon, "Beacon");
             Add<FlashRenderer>(beacon, ("m_timeOn", 0.5f), ("m_timeOff", 0.5f));
-            var warning = Obj("Warning");
-            Painted(warning, "Warning");
-            Add<FlashOnPenalty>(warning, ("m_flashColor", Color.red), ("m_fadeToTime", 0.2f), ("m_waitTime", 0.3f), ("m_fadeBackTime", 0.2f));
             Obj("ShaderSwitch").AddComponent<UnityStandardAssets.Utility.AutoMobileShaderSwitch>();
         }
 
@@ -253,7 +268,9 @@ namespace Play
 
             // The trapdoor switch the dropped ball falls through.
             var trapdoor = Obj("TrapdoorSwitch", null, new Vector3(-0.5f, 0.3f, 0.5f));
-            trapdoor.AddComponent<BoxCollider>().isTrigger = true;
+            var trapdoorBox = trapdoor.AddComponent<BoxCollider>();
+            trapdoorBox.size = new Vector3(0.3f, 0.05f, 0.3f);
+            trapdoorBox.isTrigger = true;
             var eventSwitch = trapdoor.AddComponent<EventSwitch>();
             Add<EventSwitchListener>(Obj("Trapdoor"), ("m_Switch", eventSwitch));
         }

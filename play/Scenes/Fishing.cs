@@ -1,8 +1,8 @@
 // The Fishing scene ("Fishin' with Karl"): the round, the state manager and its FSM, the fishing pole with the lure
 // cursor and the hook it makes, a shallow pond in the diorama (water, bottom, a dock that makes a bad cast), two fish
 // spawners on a ring of waypoints (one of rainbow fish), the fish line, the hand of caught fish, the score cans and
-// can stack, Karl, the help prompts, the effects, the tubers that bring bonus time, the countdown counter and the
-// fishing trophy.
+// can stack, Karl and his celebration text, the help prompts, the effects, the tubers that bring bonus time, the
+// countdown counter and the fishing trophy.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -100,6 +100,11 @@ namespace Play
             var trophy = new ItemReward();
             Set(trophy, "_Name", "Rainbow Angler");
             Add<FishingTrophy>(rewards, ("m_earnedFishReward", new[] { trophy }));
+
+            // The text Karl's celebration animation pops up (its event calls Celebrate1 with the line).
+            var celebrate = Obj("CelebrateText", game.transform, new Vector3(2.8f, 1f, 2.8f));
+            var mover = Obj("CelebrateMover", celebrate.transform);
+            Add<FishCelebrateText>(celebrate, ("m_mover", mover.transform), ("m_textMesh", Obj("CelebrateLine", mover.transform).AddComponent<TextMesh>()));
 
             game.SetActive(true);
         }

@@ -1,8 +1,8 @@
 // The Marbles scene: the round, the game object (Game_Marbles, the player manager, coin and spinner managers, the
 // time limit, a network view), two player rigs (controller, marble movement, camera basis, start and end screen
-// FSMs, HUD layers, camera), spawn sets, and a straight track with coins, a checkpoint, a boost pad, a bobbing
-// platform, a death plane under it and the finish line. MarblesNetworked is the same scene on a server peer,
-// started by the lobby's RunGame call.
+// FSMs, HUD layers, camera), spawn sets, and a straight track with coins, a checkpoint, a boost pad, a spinner,
+// a sliding platform that carries a marble, a pendulum and a piston, a death plane under it and the finish line.
+// MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call.
 using CustomLorvavioScript;
 using NetworkingShim;
 using TiltFive;
@@ -51,7 +51,9 @@ namespace Play
             marble.AddComponent<SphereCollider>().radius = 0.5f;
             marble.AddComponent<Rigidbody>();
             marble.AddComponent<PlayerIndexer>();
+            marble.AddComponent<NetworkView>().enabled = false;
             marble.AddComponent<GroundTracking>();
+            marble.AddComponent<PlatformFollow>();
             marble.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
             marble.AddComponent<SetMeshTexture>();
             marble.AddComponent<AudioSource>().playOnAwake = false;
@@ -97,7 +99,26 @@ namespace Play
             var platform = Obj("Platform", null, new Vector3(-5, 0, 30));
             platform.AddComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
             platform.AddComponent<Rigidbody>().isKinematic = true;
-            Add<Oscillate>(platform, ("m_Axis", Vector3.up), ("m_Amplitude", 0.5f), ("m_Frequency", 1f));
+            Add<Oscillate>(platform, ("m_Axis", Vector3.right), ("m_Amplitude", 1.5f), ("m_Frequency", 0.5f));
+            platform.AddComponent<MovingPlatform>();
+            // Beside the track: a swinging pendulum and a piston, and on the left lane a spinner that dings.
+            var pendulum = Obj("Pendulum", null, new Vector3(-6, 3, 40));
+            var bob = Obj("PendulumArm", pendulum.transform);
+            bob.AddComponent<BoxCollider>().size = new Vector3(0.3f, 3, 0.3f);
+            bob.AddComponent<Rigidbody>().isKinematic = true;
+            Add<Pendulum>(pendulum, ("m_Pendulum", bob.GetComponent<Rigidbody>()));
+            var piston = Obj("Piston", null, new Vector3(-6, 0, 45));
+            var head = Obj("PistonHead", piston.transform);
+            head.AddComponent<BoxCollider>().size = Vector3.one;
+            head.AddComponent<Rigidbody>().isKinematic = true;
+            Add<PistonLerp>(piston, ("m_PistonObject", head.GetComponent<Rigidbody>()));
+            var spinner = Obj("Spinner", null, new Vector3(-1, 0.5f, 50));
+            var spinBox = spinner.AddComponent<BoxCollider>();
+            spinBox.size = new Vector3(1.5f, 1, 0.5f);
+            spinBox.isTrigger = true;
+            Add<Spinner>(spinner, ("m_FxSpinPrefab", MarbleFx("SpinFx", "SpinnerDing")), ("m_SpinPanel", Obj("Spin Panel", spinner.transform).transform));
+            spinner.AddComponent<NetworkView>().enabled = false;
+            Add<SpinnerSync>(spinner, ("localId", 0));
             var death = Obj("DeathPlane", null, new Vector3(0, -6, 33));
             death.AddComponent<BoxCollider>().size = new Vector3(60, 1, 80);
             death.AddComponent<DeathPlane>();
@@ -138,6 +159,7 @@ namespace Play
             var go = Obj("Player " + (index + 1));
             go.tag = "Player" + (index + 1);
             go.AddComponent<PlayerIndexer>();
+            go.AddComponent<NetworkView>().enabled = false;
             var camGo = Obj(n + " Camera", go.transform);
             var cam = camGo.AddComponent<Camera>();
             Add<PlayerCamera>(camGo, ("m_DefaultCamera", cam), ("m_Offset", new Vector3(0, 3, -4)));

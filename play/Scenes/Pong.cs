@@ -35,8 +35,12 @@ namespace Play
         [Scene("Pong")]
         public static void Pong() { PongTable(null); }
 
+        /// <summary>The table with the board pieces of the other SmorgasBall boards (see PongBoard.cs).</summary>
+        [Scene("PongBoard")]
+        public static void PongBoardScene() { PongTable(null, true); }
+
         /// <summary>Builds the table; a manifest (ballpalooza) may be handed in, as the scene's asset would be.</summary>
-        public static void PongTable(Baqball_Manifest manifest)
+        public static void PongTable(Baqball_Manifest manifest, bool boardPieces = false)
         {
             LayerMask.Define("PongPaddle", PongPaddleLayer);
             Physics.IgnoreLayerCollision(PongPaddleLayer, PongPaddleLayer);
@@ -182,6 +186,7 @@ namespace Play
                 ("CopterSphere", copterSphere), ("CenterSphere", shield), ("PipeBall", pipeBalls[0]),
                 ("ThumbstickDown", prompts[1]), ("ThumbstickLeftandRight", prompts[2]), ("TriggerHold", prompts[3]),
                 ("BallSpawnVFX", Obj("BallSpawnVFX", launcher.transform, active: false)), ("m_Manifest", manifest));
+            if (boardPieces) PongBoardPieces(table.transform, gpBalls, pipeBalls, pointsText, bounce);
             round.Instructions.SetActive(true);
         }
 
@@ -242,6 +247,7 @@ namespace Play
                 rb.useGravity = false;
                 rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
                 p.AddComponent<MeshRenderer>().material = s_PongLevelMaterials[i];
+                p.AddComponent<TrailRenderer>();
                 Add<Ball>(p, ("thrust", 30f), ("initialImpulse", impulse));
                 Add<Ball_Multiplier_Check>(p, ("Level2Ball", s_PongLevelMaterials[1]), ("Level3Ball", s_PongLevelMaterials[2]),
                     ("Level4Ball", s_PongLevelMaterials[3]), ("Level5Ball", s_PongLevelMaterials[4]));
