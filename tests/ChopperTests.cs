@@ -77,6 +77,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheReticleLocksOntoALiveTargetNearTheAimPoint()
+        {
+            Load();
+            for (int i = 0; i < 5; i++) { Stick(0, 1, 1f); EngineLoop.RunFor(1f); }
+            var tower = GameObject.Find("Tower").transform.position;
+            Assert.True(Vector3.Distance(tower, GameObject.Find("Reticle").transform.position) < 0.1f);
+        }
+
+        [Fact]
         public void TheEnemyGunnerFiresOnlyWhileTheChopperIsInRange()
         {
             Load();

@@ -132,6 +132,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ANozzleBlastPaysTheBonusBlockToTheBombersPlayerAndTheWavesWrapAfterTheLast()
+        {
+            Load("CopterCapture", PlayerIndex.One, PlayerIndex.Two);
+            At(9f);
+            foreach (var pop in Pops().Take(5)) pop.Explodered(false, PlayerIndex.Two);
+            At(13f);
+            GameObject.Find("Tile 6").GetComponentInChildren<BombTarget>().ChainNozzleFire(0, PlayerIndex.Two);
+            At(16f);
+            Assert.Contains("text PointsText(Clone): 1000", Output.ToString());
+            Assert.True(ScoreMeter.Instance.playerTwoScoreTarget >= 1500f);
+            Assert.Equal(0f, ScoreMeter.Instance.playerOneScoreTarget);
+
+            // waves 2..6, then round again from 1
+            var game = Object.FindObjectOfType<GameControllerBase>();
+            for (int i = 0; i < 7; i++) { game.RefreshPlaySpace(); EngineLoop.RunFor(3f); }
+            Assert.DoesNotContain("exception", Output.ToString());
+            Assert.NotNull(Object.FindObjectOfType<BombTarget>());
+        }
+
+        [Fact]
         public void AHeldBombThatExplodesFreesTheClawThatHoldsIt()
         {
             Load("CopterCapture", PlayerIndex.One, PlayerIndex.Two);

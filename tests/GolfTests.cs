@@ -89,13 +89,14 @@ namespace Program.Tests
         {
             Start();
             var tee = GameObject.Find("BallStart").transform.position;
-            Strike(new Vector3(-0.2f, 1.5f, 0.2f), 8f);
+            // the first shot straight into the water: it has touched nothing but the tee
+            Strike(new Vector3(-0.22f, 1.5f, 0.58f), 15.5f);
+            Assert.NotNull(GameObject.Find("SplashFx(Clone)"));
             Assert.Equal(4, Balls);
             Assert.Contains("text Text: Try again!", Output.ToString());
             Assert.True(Vector3.Distance(tee, Ball.transform.position) < 0.1f);
 
-            Strike(new Vector3(-0.22f, 1.5f, 0.58f), 15.5f);
-            Assert.NotNull(GameObject.Find("SplashFx(Clone)"));
+            Strike(new Vector3(-0.2f, 1.5f, 0.2f), 8f);
             Assert.Equal(3, Balls);
             Assert.True(Vector3.Distance(tee, Ball.transform.position) < 0.1f);
 

@@ -158,8 +158,9 @@ namespace Play
             ladder = Add<LadderController>(ladderGo, ("AttachPoints", attach));
             Add<ChopperPickupControls>(chopper, ("m_Ladder", ladder), ("m_GroundMask", (LayerMask)(1 << ChopperGroundLayer)), ("m_PopMask", (LayerMask)(1 << ChopperPopLayer)));
 
-            // The reticle sits where a ray from the chopper, forward and down, meets the ground or a target.
-            var aim = Obj("ReticleAim", chopper.transform, new Vector3(0, -1f, 1.8f));
+            // The reticle sits where a ray from the chopper, forward and down, meets the ground or a target; the aim
+            // point is out on that line just above the ground, where the assist looks for targets around it.
+            var aim = Obj("ReticleAim", chopper.transform, new Vector3(0, -12f, 21.6f));
             var reticle = Obj("Reticle", null, new Vector3(0, 0, 27f));
             Add<Reticle>(reticle, ("m_source", chopper.transform), ("m_destination", aim.transform),
                 ("m_targetMask", (LayerMask)((1 << ChopperGroundLayer) | (1 << ChopperTargetLayer))), ("m_targetAssistMask", (LayerMask)(1 << ChopperTargetLayer)));

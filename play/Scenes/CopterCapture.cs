@@ -73,6 +73,9 @@ namespace Play
                 Wave(10, 5, 6f, new TileStruct("BombTarget", 5, 45, true), new TileStruct("BonusPoints", 7, 0, false)),
                 Wave(10, 5, 6f, new TileStruct("BombTarget", 1, 0, false), new TileStruct("BombTarget", 10, 0, false), new TileStruct("AddTime", 4, 0, false)),
                 Wave(10, 5, 6f, new TileStruct("BombTarget", 6, 0, true), new TileStruct("BonusPoints", 0, 0, false), new TileStruct("AddTime", 11, 0, false)),
+                // After the last wave the game steps back five, so a manifest needs more than five waves.
+                Wave(12, 6, 5f, new TileStruct("BombTarget", 2, 0, false), new TileStruct("BombTarget", 9, 90, true)),
+                Wave(12, 6, 5f, new TileStruct("BombTarget", 5, 0, false), new TileStruct("BonusPoints", 10, 0, false), new TileStruct("AddTime", 3, 0, false)),
             };
 
             var game = Obj("GameController");

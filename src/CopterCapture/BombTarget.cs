@@ -131,7 +131,7 @@ namespace CopterCapture
                             }
                             if(i.transform.gameObject.GetComponent<BonusPoints>()!=null)
                             {
-                                i.transform.gameObject.GetComponent<BonusPoints>().Exploded();
+                                i.transform.gameObject.GetComponent<BonusPoints>().Exploded(i_Player);
                             }
                     
                     if (i.transform.gameObject.GetComponent<PushPopController>() != null)

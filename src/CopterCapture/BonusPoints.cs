@@ -18,7 +18,7 @@ namespace CopterCapture
         [SerializeField]
         protected ParticleSystem m_ExplosionParticles;
 
-        public void Exploded()
+        public void Exploded(TiltFive.PlayerIndex i_Player)
         {
             StaticFunctions.EventCall("VO_NiceBonus", 1);
 
@@ -29,15 +29,16 @@ namespace CopterCapture
             Destroy(m_ExplosionParticles.gameObject, 3.0f);
 
             //show points
-            PointsText(m_PointValue);
+            PointsText(m_PointValue, i_Player);
             Destroy(this.gameObject);
         }
 
-        void PointsText(int points)
+        void PointsText(int points, TiltFive.PlayerIndex i_Player)
         {
             // instantiate the points text
             PointsText pointsText = Instantiate(m_PointsTextPrefab, transform.position, Quaternion.Euler(0, 0, 0));
             pointsText.Points = points;
+            pointsText.playerIndex = i_Player;
         }
     }
 }

@@ -222,7 +222,7 @@ namespace CopterCapture
         {
 
             // After the last wave, the index steps back 5 and the late waves then repeat. For
-            // example, with 8 waves it goes 7 then back to 2. The manifest needs at least 5 waves,
+            // example, with 8 waves it goes 7 then back to 2. The manifest needs at least 6 waves,
             // or the index turns negative and Waves[m_Wave] throws.
             if (m_Wave == m_WaveManifest.Waves.Count - 1)
                 m_Wave -= 5;

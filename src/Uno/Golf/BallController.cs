@@ -87,6 +87,8 @@ namespace Uno.Golf
         {
             Vector3 startingPosition = m_tee.BallTeeOffLocation();
             MoveBallInstantly(startingPosition);
+            // The ball starts on the tee, so a first shot that touches nothing else lands as a tee shot.
+            m_currentCollider = m_tee.gameObject;
             CleanupForNextShot();
         }
 
@@ -151,8 +153,8 @@ namespace Uno.Golf
                 DisableRigidBody();
                 print("Autohole in one: " + m_autoHoleInOne);
                 m_autoHoleInOne = false;
-                // m_currentCollider is only set by OnCollisionStay; if the ball never touched
-                // anything this shot it holds the previous surface, or null before any contact.
+                // m_currentCollider is only set by OnCollisionStay (and to the tee at the first
+                // tee); if the ball touched nothing this shot, as in water, it holds the previous surface.
                 GolfTargetValue val = m_currentCollider.GetComponent<GolfTargetValue>();
                 // Stopping on a surface with no GolfTargetValue ends the polling without resetting
                 // the state, leaving the ball in eInAir.
