@@ -1,5 +1,5 @@
 // The Marbles race, built by play/'s scene builder: start screens, rolling, coins, checkpoint and death plane,
-// finish, end screen and reset; the rules for hard hits, the time limit, a dropped player, a player connected before
+// finish, end screen and reset; the track dressing, the fireworks and race clock, the practice marble; the rules for hard hits, the time limit, a dropped player, a player connected before
 // the start screens close and the sliding platform; the networked start with its spinner sync and rolling marble.
 using Play;
 using TiltFive;
@@ -136,6 +136,55 @@ namespace Program.Tests
             Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
             EngineLoop.RunFor(2f);
             Assert.True(Avatar(1).transform.position.z > 3f);
+        }
+
+        [Fact]
+        public void TrackPiecesTurnTheFlagWavesFromTheStartAndTheRampKeepsItsOwnMesh()
+        {
+            StartRace();
+            var windmill = GameObject.Find("Windmill").transform;
+            float before = windmill.eulerAngles.y;
+            EngineLoop.RunFor(1f);
+            Assert.Equal(45f, Mathf.DeltaAngle(before, windmill.eulerAngles.y), 0);
+            Assert.Equal(0f, Mathf.DeltaAngle(Time.time * 30f, GameObject.Find("Sign").transform.eulerAngles.y), 0);
+            Assert.True(GameObject.Find("Flag").GetComponent<Animation>().isPlaying);
+            var ramp = GameObject.Find("Ramp");
+            Assert.StartsWith("Mesh_", ramp.GetComponent<MeshCollider>().sharedMesh.name);
+            Assert.Same(ramp.GetComponent<MeshFilter>().sharedMesh, ramp.GetComponent<MeshCollider>().sharedMesh);
+        }
+
+        [Fact]
+        public void TheGateCheersAndTheFinishThrowsSparksThatGoAndShowsTheRaceClocksFinalTime()
+        {
+            StartRace();
+            Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
+            EngineLoop.RunFor(10f);
+            Assert.Contains("sound: Cheer", Output.ToString());
+            Assert.Contains("text FinalTime: 00:0", Output.ToString());
+            Assert.True(GameObject.Find("FinalTime").activeSelf);
+            var spark = GameObject.Find("Spark(Clone)");
+            float y = spark.transform.position.y;
+            Assert.Equal(0.8f, spark.GetComponent<Renderer>().material.color.r, 2);
+            EngineLoop.RunFor(0.3f);
+            Assert.True(spark.transform.position.y > y);
+            EngineLoop.RunFor(3f);
+            Assert.True(GameObject.Find("Spark(Clone)") == null && GameObject.Find("Fireworks(Clone)") == null);
+        }
+
+        [Fact]
+        public void ThePracticeMarbleRollsWithPlayerTwosStickOnly()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("Marbles");
+            Host.Connect(PlayerIndex.One);
+            Host.Connect(PlayerIndex.Two);
+            var marble = GameObject.Find("PracticeMarble").transform;
+            Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(0f, marble.position.z, 2);
+            Host.SetStick(PlayerIndex.Two, new Vector2(0, 1));
+            EngineLoop.RunFor(0.5f);
+            Assert.True(marble.position.z > 0.2f);
         }
 
         [Fact]

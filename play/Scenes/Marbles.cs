@@ -1,7 +1,9 @@
 // The Marbles scene: the round, the game object (Game_Marbles, the player manager, coin and spinner managers, the
 // time limit, a network view), two player rigs (controller, marble movement, camera basis, start and end screen
 // FSMs, HUD layers, camera), spawn sets, and a straight track with coins, a checkpoint, a boost pad, a spinner,
-// a sliding platform that carries a marble, a pendulum and a piston, a death plane under it and the finish line.
+// a sliding platform that carries a marble, a pendulum and a piston, a death plane under it and the finish line with its
+// fireworks; beside it a cheering gate, a windmill, a turning sign, a flag, a ramp module, the race clock's score card
+// and a practice marble on the older controller.
 // MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call.
 using CustomLorvavioScript;
 using NetworkingShim;
@@ -76,6 +78,7 @@ namespace Play
                 ("m_PlayerColors", new[] { Color.red, Color.blue }), ("m_PlayerTextures", new[] { new Texture2D(2, 2) { name = "Red" }, new Texture2D(2, 2) { name = "Blue" } }));
             Add<GameLifetime>(game, ("m_TotalGameTime", 90f));
             var marbles = Add<Game_Marbles>(game, ("instructions", round.Instructions));
+            game.AddComponent<Game_TIFSM>();
             Obj("GUIPanels").AddComponent<GUIPanels>().m_Panels = new GameObject[0];
 
             var ground = Obj("Track", null, new Vector3(0, -0.5f, 33));
@@ -126,7 +129,56 @@ namespace Play
             var finishBox = finish.AddComponent<BoxCollider>();
             finishBox.size = new Vector3(6, 2, 1);
             finishBox.isTrigger = true;
-            Add<FinishLine>(finish, ("m_FxPrefab", MarbleFx("Fireworks", "Fireworks")), ("fireworksPosition", Obj("Fireworks Spot", finish.transform, new Vector3(0, 2, 0)).transform));
+            // The fireworks: a spawner that throws sparks (they drift up, darken and flatten) for a second and a half.
+            var spark = Prefab("Spark");
+            spark.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { color = Color.yellow };
+            Add<FlyAway>(spark, ("m_vVelocity", new Vector3(0, 2, 0)), ("m_vRotation", new Vector3(0, 180, 0)));
+            Add<EmitterDestroy>(spark, ("m_Timer", 1f));
+            var fireworks = Prefab("Fireworks");
+            fireworks.AddComponent<AudioSource>().clip = new AudioClip("Fireworks", 0.5f);
+            Add<FxSpawner>(fireworks, ("m_Duration", 1.5f), ("m_Interval", 0.5f), ("m_FxPrefabs", new[] { spark }), ("m_BoxExtents", new Vector3(2, 1, 2)));
+            Add<FinishLine>(finish, ("m_FxPrefab", fireworks), ("fireworksPosition", Obj("Fireworks Spot", finish.transform, new Vector3(0, 2, 0)).transform));
+
+            // Track dressing: a cheering gate whose effects go under the dynamic entities root, a windmill turning at a
+            // set rate, a sign turned from the clock, a flag whose animation starts with the race, and a ramp module.
+            Obj("DynamicEntities").tag = "DynamicEntities";
+            var cheer = Prefab("Cheer");
+            cheer.AddComponent<AudioSource>().clip = new AudioClip("Cheer", 0.5f);
+            Add<EmitterDestroy>(cheer, ("m_Timer", 1f));
+            var gate = Obj("CheerGate", null, new Vector3(0, 1, 25));
+            var gateBox = gate.AddComponent<BoxCollider>();
+            gateBox.size = new Vector3(6, 2, 1);
+            gateBox.isTrigger = true;
+            Add<FxTrigger>(gate, ("m_FxPrefabs", new[] { cheer }));
+            Add<Spin360>(Obj("Windmill", null, new Vector3(5, 2, 20)), ("speed", 45f));
+            Add<RotateByTime>(Obj("Sign", null, new Vector3(5, 2, 30)), ("transformRotation", new Vector3(0, 30, 0)));
+            var flag = Obj("Flag", null, new Vector3(4, 2, 60));
+            var wave = flag.AddComponent<Animation>();
+            wave.playAutomatically = false;
+            wave.clip = new AnimationClip("FlagWave", 2f, true);
+            flag.AddComponent<AnimationSync>();
+            var rampMesh = new Mesh { name = "Ramp", vertices = new[] { Vector3.zero, new Vector3(2, 0, 0), new Vector3(0, 1, 4), new Vector3(2, 1, 4) } };
+            rampMesh.RecalculateBounds();
+            var ramp = Obj("Ramp", null, new Vector3(8, 0, 40), active: false);
+            ramp.AddComponent<MeshFilter>();
+            ramp.AddComponent<MeshRenderer>();
+            ramp.AddComponent<MeshCollider>();
+            Add<LevelModule>(ramp, ("m_Dimensions", new Vector2(2, 4)), ("m_Angle", -14f), ("m_Mesh", rampMesh));
+            ramp.SetActive(true);
+
+            // A race clock that runs from the start to the first finish, and the score card that shows its final time.
+            var card = Obj("ScoreCard", null, new Vector3(0, 3, 62));
+            Add<Uno.Clock>(Obj("RaceClock", card.transform), ("timerText", Obj("RaceClock Time", card.transform).AddComponent<TMPro.TextMeshPro>()));
+            var finalTime = Obj("FinalTime", card.transform, active: false);
+            Add<ScoreCardClock>(card, ("clockText", finalTime.AddComponent<TMPro.TextMeshPro>()), ("clockObject", finalTime));
+
+            // The older single-marble controller on a practice marble beside the track: it rolls with player two's stick.
+            var pad = Obj("PracticePad", null, new Vector3(10, -0.5f, 0));
+            pad.AddComponent<BoxCollider>().size = new Vector3(4, 1, 4);
+            var practice = Obj("PracticeMarble", null, new Vector3(10, 0.5f, 0));
+            practice.AddComponent<SphereCollider>().radius = 0.5f;
+            practice.AddComponent<Rigidbody>();
+            Add<MarbleMovement2>(practice, ("m_TopSpeed", 2f), ("m_ForceMagnitude", 20f), ("m_ForceCurve", AnimationCurve.Linear(0, 1, 1, 0)), ("m_AvatarObject", practice));
             return marbles;
         }
 
