@@ -98,6 +98,70 @@ namespace Program.Tests
             Assert.Contains("sound: SE_EnemyGunFire", Output.ToString());
         }
 
+        private static void ButtonB()
+        {
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.B, true);
+            EngineLoop.RunFor(0.2f);
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.B, false);
+        }
+
+        [Fact]
+        public void ACrateDropsAfterFiveSecondsOverThePadLandsAndAnotherFollowsOnceItIsGone()
+        {
+            Load();
+            Chopper.transform.position = new Vector3(-24f, 15f, -5f);
+            EngineLoop.RunFor(4.5f);
+            Assert.Null(GameObject.Find("Crate(Clone)"));
+            EngineLoop.RunFor(1f);
+            var crate = GameObject.Find("Crate(Clone)").GetComponent<Crate>();
+            Assert.Equal(Crate.eState.AIR, crate.state);
+            EngineLoop.RunFor(7f);
+            Assert.Equal(Crate.eState.IDLE, crate.state);
+            Assert.Equal(0.5f, crate.transform.position.y, 1);
+            Assert.NotNull(GameObject.Find("CrateDust(Clone)"));
+
+            UnityEngine.Object.Destroy(crate.gameObject);
+            EngineLoop.RunFor(4.5f);
+            Assert.Null(GameObject.Find("Crate(Clone)"));
+            EngineLoop.RunFor(1f);
+            Assert.NotNull(GameObject.Find("Crate(Clone)"));
+        }
+
+        [Fact]
+        public void TheClawGrabsACrateBelowAndTheNextPressReleasesIt()
+        {
+            Load();
+            Chopper.transform.position = new Vector3(-24f, 15f, -5f);
+            EngineLoop.RunFor(12f);
+            var crate = GameObject.Find("Crate(Clone)");
+            var claw = GameObject.Find("Claw").GetComponent<ChopperClaw>();
+            Chopper.transform.position = crate.transform.position + new Vector3(0, 14.5f, 0);
+            ButtonB();
+            EngineLoop.RunFor(1.5f);
+            Assert.Same(claw.transform, crate.transform.parent);
+            Assert.True(crate.transform.position.y > 10f);
+            Assert.Equal(ChopperClaw.eState.Occupied, claw.m_ClawState);
+            Assert.Contains("SE_ClawCapture", Output.ToString());
+
+            ButtonB();
+            EngineLoop.RunFor(1f);
+            Assert.Null(crate.transform.parent);
+            Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
+            Assert.Equal(ChopperClaw.eState.Ready, claw.m_ClawState);
+        }
+
+        [Fact]
+        public void TheBarrelsStartOnDifferentInnerMarkers()
+        {
+            Load();
+            var markers = new[] { 0f, 5f, 10f };
+            float z1 = GameObject.Find("Barrel 1").transform.position.z, z2 = GameObject.Find("Barrel 2").transform.position.z;
+            Assert.Contains(z1, markers);
+            Assert.Contains(z2, markers);
+            Assert.NotEqual(z1, z2);
+            Assert.Equal(20f, GameObject.Find("Barrel 1").transform.position.x);
+        }
+
         [Fact]
         public void TheBallisticSolveReachesItsTargetOnBothArcsAndThrowsFurthestOutOfRange()
         {

@@ -99,18 +99,18 @@ namespace Play
             zoneBox.isTrigger = true;
             zone.AddComponent<RescueZone>();
 
-            // Supply crates drop while the chopper stays over the landing pad.
+            // Supply crates drop beside the chopper while it stays over the landing pad.
             var crate = Prefab("Crate");
             crate.tag = "Grabbable";
             crate.AddComponent<BoxCollider>();
             crate.AddComponent<Rigidbody>();
             Add<Crate>(crate, ("m_drag", 10f), ("m_landFX", ExplosionPrefab("CrateDust")));
-            var pad = Obj("CratePad", null, new Vector3(-20f, 10f, 10f));
+            var pad = Obj("CratePad", null, new Vector3(-20f, 10f, -5f));
             var padBox = pad.AddComponent<BoxCollider>();
             padBox.size = new Vector3(10f, 20f, 10f);
             padBox.isTrigger = true;
             Add<AirSpawnTrigger>(pad, ("m_spawnTime", 5f), ("m_resetTime", 5f), ("m_spawnPrefab", crate),
-                ("m_source", Obj("CrateSource", pad.transform, new Vector3(0, 8f, 0)).transform), ("m_triggerTag", "Player"));
+                ("m_source", Obj("CrateSource", pad.transform, new Vector3(-5f, -4f, 0)).transform), ("m_triggerTag", "Player"));
 
             // Barrels shuffled onto inner markers at start.
             var level = Obj("Level");
