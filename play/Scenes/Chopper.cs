@@ -250,10 +250,16 @@ namespace Play
             Add<Uno.Chopper.PushPopController>(go, ("m_Nav", nav), ("m_Points", 100));
         }
 
-        /// <summary>The points popup the PointsTextController copies: a display per kind, each with its text and animator.</summary>
+        /// <summary>The points popup the PointsTextController copies.</summary>
         private static void ChopperPointsText()
         {
-            var prefab = Prefab("PointsTextNew");
+            Add<PointsTextController>(Obj("PointsTextController"), ("m_pointsText", PointsTextNewPrefab("PointsTextNew", 5, 1f)));
+        }
+
+        /// <summary>A PointsTextNew popup prefab: a display per kind, each with its text and animator.</summary>
+        internal static PointsTextNew PointsTextNewPrefab(string name, int comboBonus, float comboTimeWindow)
+        {
+            var prefab = Prefab(name);
             PointsTextDisplay Display(string n)
             {
                 var d = Obj(n, prefab.transform);
@@ -273,11 +279,10 @@ namespace Play
                 Animator(d, c);
                 return d.AddComponent<PointsTextDisplay>();
             }
-            Add<PointsTextNew>(prefab, ("m_positivePointsDisplay", Display("Positive")), ("m_negativePointsDisplay", Display("Negative")),
+            return Add<PointsTextNew>(prefab, ("m_positivePointsDisplay", Display("Positive")), ("m_negativePointsDisplay", Display("Negative")),
                 ("m_bonusPointsDisplay", Display("Bonus")), ("m_positiveSFX", "SFX_Points"), ("m_negativeSFX", "SFX_PointsNegative"),
                 ("m_bonusSFX", "SFX_PointsBonus"), ("m_displayData", new PointsTextDisplay.Data { endLocalPosition = new Vector3(0, 2f, 0), enterTime = 0.5f, idleTime = 0.5f }),
-                ("m_bonusType", PointsTextNew.eBonusType.ADDITIVE), ("m_comboBonus", 5), ("m_comboTimeWindow", 1f));
-            Add<PointsTextController>(Obj("PointsTextController"), ("m_pointsText", prefab.GetComponent<PointsTextNew>()));
+                ("m_bonusType", PointsTextNew.eBonusType.ADDITIVE), ("m_comboBonus", comboBonus), ("m_comboTimeWindow", comboTimeWindow));
         }
     }
 }

@@ -180,33 +180,10 @@ namespace Play
             return skier;
         }
 
-        /// <summary>The gate points popup: a display per kind, each with its text and animator.</summary>
+        /// <summary>The gate points popup.</summary>
         private static PointsTextNew SnowPointsText()
         {
-            var prefab = Prefab("GatePoints");
-            PointsTextDisplay Display(string n)
-            {
-                var d = Obj(n, prefab.transform);
-                Obj(n + " Points", d.transform).AddComponent<TextMeshPro>();
-                var c = new AnimatorControllerAsset("PointsText");
-                c.AddState("Enter", 0.2f);
-                c.AddState("Shown", 1f, true).AddBehaviour(new SetAnimatorBool { parameter = "Ready" });
-                c.AddState("Idle", 1f, true);
-                c.AddState("Exit", 0.3f);
-                c.AddState("Done", 1f, true).AddBehaviour(new SetAnimatorBool { parameter = "Done" });
-                c.AddTransition("Enter", "Shown", exitTime: 1f);
-                c.AddTransition(null, "Idle").When("Idle");
-                c.AddTransition(null, "Exit").When("Exit");
-                c.AddTransition("Exit", "Done", exitTime: 1f);
-                c.AddParameter("Ready", AnimatorControllerParameterType.Bool);
-                c.AddParameter("Done", AnimatorControllerParameterType.Bool);
-                Animator(d, c);
-                return d.AddComponent<PointsTextDisplay>();
-            }
-            return Add<PointsTextNew>(prefab, ("m_positivePointsDisplay", Display("Positive")), ("m_negativePointsDisplay", Display("Negative")),
-                ("m_bonusPointsDisplay", Display("Bonus")), ("m_positiveSFX", "SFX_Points"), ("m_negativeSFX", "SFX_PointsNegative"),
-                ("m_bonusSFX", "SFX_PointsBonus"), ("m_displayData", new PointsTextDisplay.Data { endLocalPosition = new Vector3(0, 2f, 0), enterTime = 0.5f, idleTime = 0.5f }),
-                ("m_bonusType", PointsTextNew.eBonusType.ADDITIVE), ("m_comboBonus", 10), ("m_comboTimeWindow", 6f));
+            return PointsTextNewPrefab("GatePoints", 10, 6f);
         }
     }
 }
