@@ -12,11 +12,18 @@ public class SpawnPoint : MonoBehaviour
     // 0-based index of the player this point belongs to.
     public int m_PlayerIndex;
 
-    private readonly Queue<KeyValuePair<GameObject, KeyValuePair<SpawnCallback, object>>> m_Queue = new Queue<KeyValuePair<GameObject, KeyValuePair<SpawnCallback, object>>>();
+    private struct QueuedSpawn
+    {
+        public GameObject prefab;
+        public SpawnCallback callback;
+        public object userData;
+    }
+
+    private readonly Queue<QueuedSpawn> m_Queue = new Queue<QueuedSpawn>();
 
     public void QueueSpawn(GameObject prefab, SpawnCallback callback, object userData)
     {
-        m_Queue.Enqueue(new KeyValuePair<GameObject, KeyValuePair<SpawnCallback, object>>(prefab, new KeyValuePair<SpawnCallback, object>(callback, userData)));
+        m_Queue.Enqueue(new QueuedSpawn { prefab = prefab, callback = callback, userData = userData });
     }
 
     void Update()
@@ -25,11 +32,11 @@ public class SpawnPoint : MonoBehaviour
         {
             return;
         }
-        var entry = m_Queue.Dequeue();
-        GameObject spawned = Instantiate(entry.Key, transform.position, transform.rotation);
-        if (entry.Value.Key != null)
+        QueuedSpawn entry = m_Queue.Dequeue();
+        GameObject spawned = Instantiate(entry.prefab, transform.position, transform.rotation);
+        if (entry.callback != null)
         {
-            entry.Value.Key(spawned, entry.Value.Value);
+            entry.callback(spawned, entry.userData);
         }
     }
 }

@@ -34,19 +34,6 @@ namespace Program.Tests
             Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(0, 0.15f, -0.5f), Quaternion.Euler(pitch, yaw, 0));
         }
 
-        private static void Pull(float hold)
-        {
-            Host.SetTrigger(PlayerIndex.One, 1f);
-            EngineLoop.RunFor(hold);
-            Host.SetTrigger(PlayerIndex.One, 0f);
-        }
-
-        private static int Count(string name)
-        {
-            int n = 0;
-            foreach (var go in Object.FindObjectsOfType<Transform>()) if (go.name == name) n++;
-            return n;
-        }
 
         [Fact]
         public void CyborgsSpawnOnScheduleAndTheShotsDestroyThemForPoints()

@@ -18,13 +18,9 @@ namespace Program.Tests
             SceneManager.LoadNow("Chopper");
             Host.Connect(PlayerIndex.One);
             EngineLoop.RunFor(1f);
-            Trigger(0.2f);
+            Pull(0.2f);
             EngineLoop.RunFor(5f);
         }
-
-        private static void Trigger(float hold) { Host.SetTrigger(PlayerIndex.One, 1f); EngineLoop.RunFor(hold); Host.SetTrigger(PlayerIndex.One, 0f); }
-
-        private static void Stick(float x, float y, float seconds) { Host.SetStick(PlayerIndex.One, new Vector2(x, y)); EngineLoop.RunFor(seconds); Host.SetStick(PlayerIndex.One, Vector2.zero); }
 
         private static void Ladder()
         {
@@ -62,7 +58,7 @@ namespace Program.Tests
         {
             Load();
             Chopper.transform.position = new Vector3(0, 15f, 18f);
-            Trigger(2.5f);
+            Pull(2.5f);
             EngineLoop.RunFor(1.5f);
             Assert.Equal(Uno.Chopper.Object.eState.DESTROYED, GameObject.Find("Tower").GetComponent<Structure>().state);
             Assert.Equal(Uno.Chopper.Object.eState.DESTROYED, GameObject.Find("Gunner").GetComponent<EnemyGunner>().state);

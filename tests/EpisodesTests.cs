@@ -2,9 +2,7 @@
 // rewards, then the rules they rest on: the place signal the outro sends and the end of tracking.
 using System.Linq;
 using Play;
-using TiltFive;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Uno;
 using Xunit;
 
@@ -15,17 +13,6 @@ namespace Program.Tests
         private static GamePlayer Profile { get { return GameDirector.Instance.player; } }
 
         private static OwnableItem.eState State(string item) { return OwnableItemManager.Instance.GetItem<OwnableItem>(item).GetStateForPlayer(Profile); }
-
-        /// <summary>Starts (or restarts) the program on the Sessions screen, as a fresh run over the same data.</summary>
-        private static void Boot()
-        {
-            EngineLoop.Reset();
-            typeof(SignalManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            Scenes.RegisterAll();
-            SceneManager.LoadNow("Sessions");
-            Host.Connect(PlayerIndex.One);
-            EngineLoop.RunFor(0.5f);
-        }
 
         /// <summary>A session of Episode 1 started by hand, as quick play starts it.</summary>
         private static EpisodeSession StartEpisode()

@@ -29,24 +29,8 @@ namespace Program.Tests
             SceneManager.LoadNow("Fishing");
             Host.Connect(PlayerIndex.One);
             EngineLoop.RunFor(1f);
-            Pull();
+            Click();
             EngineLoop.RunFor(6f);
-        }
-
-        private static void Pull()
-        {
-            Host.SetTrigger(PlayerIndex.One, 1f);
-            EngineLoop.RunFor(0.1f);
-            Host.SetTrigger(PlayerIndex.One, 0f);
-            EngineLoop.RunFor(0.1f);
-        }
-
-        private static void Stick(float x, float y, float seconds)
-        {
-            Host.SetStick(PlayerIndex.One, new Vector2(x, y));
-            EngineLoop.RunFor(seconds);
-            Host.SetStick(PlayerIndex.One, Vector2.zero);
-            EngineLoop.RunFor(0.5f);
         }
 
         private static HookController Hook { get { return HookController.instance; } }
@@ -74,24 +58,24 @@ namespace Program.Tests
         {
             Start();
             Assert.Equal(FishStateManager.eFishStates.kStateGame, FishStateManager.instance.GameState);
-            Stick(0.5f, 0f, 0.5f);
+            Stick(0.5f, 0f, 0.5f, 0.5f);
             float x = LureCursorController.LureTransform.position.x;
             Assert.True(x > 0.2f);
             Assert.True(Vector3.Distance(LureCursorController.LureTransform.position, Hook.transform.position) < 0.001f);
 
-            Pull();
+            Click();
             EngineLoop.RunFor(1f);
             Assert.Equal(HookController.eHookState.kInWater, Hook.HookState);
             Assert.Contains("sound: SE_Splash01", Output.ToString());
             // The stick drags the hook in the water as well.
-            Stick(1f, 0f, 0.5f);
+            Stick(1f, 0f, 0.5f, 0.5f);
             Assert.True(Hook.transform.position.x > x + 0.05f);
 
             Bite(Color.kRed, Color.kRed, Color.kRainbow);
             Assert.Contains("log: Karl: Bite", Output.ToString());
             Assert.Equal(3, Object.FindObjectsOfType<HandSlotController>().Length);
 
-            Pull();
+            Click();
             EngineLoop.RunFor(2f);
             Assert.Equal(HookController.eHookState.kCelebrating, Hook.HookState);
             EngineLoop.RunFor(4f);
@@ -110,7 +94,7 @@ namespace Program.Tests
         public void AMismatchedColourInAGroupOfThreeReelsInAndScoresTheHandAsCarp()
         {
             Start();
-            Pull();
+            Click();
             EngineLoop.RunFor(1f);
             Bite(Color.kBlue, Color.kRainbow, Color.kGreen);
             Assert.Equal(HookController.eHookState.kReelingIn, Hook.HookState);
@@ -126,7 +110,7 @@ namespace Program.Tests
         public void TheFifteenthFishHooksAutomaticallyAndNoMoreBiteMeanwhile()
         {
             Start();
-            Pull();
+            Click();
             EngineLoop.RunFor(1f);
             Bite(Enumerable.Repeat(Color.kYellow, 15).ToArray());
             Assert.Equal(HookController.eHookState.kInWater, Hook.HookState);
@@ -142,8 +126,8 @@ namespace Program.Tests
         public void ABadCastOnTheDockReelsItselfInWithNoFishAndItsEffectLandsWhereTheHookHit()
         {
             Start();
-            Stick(0f, -1f, 2f);
-            Pull();
+            Stick(0f, -1f, 2f, 0.5f);
+            Click();
             EngineLoop.RunFor(0.4f);
             var fx = GameObject.Find("BadCastFx(Clone)");
             Assert.True(Vector3.Distance(fx.transform.position, Hook.transform.position) < 0.2f);
@@ -167,7 +151,7 @@ namespace Program.Tests
             Assert.DoesNotContain("+15 Seconds", Output.ToString());
 
             tuber.transform.position = new Vector3(2f, 0f, 2f);
-            Pull();
+            Click();
             EngineLoop.RunFor(1f);
             float before = Counter.Instance.counter;
             tuber.transform.position = Hook.transform.position;
@@ -182,7 +166,7 @@ namespace Program.Tests
         public void HelpAsksToSteerWhenTheHookSitsInTheWaterAndGoesAwayAfterItsTime()
         {
             Start();
-            Pull();
+            Click();
             EngineLoop.RunFor(8.5f);
             Assert.Contains("text Text: Push the stick to steer your lure", Output.ToString());
             Assert.NotNull(GameObject.Find("HelpMoveLure(Clone)"));
@@ -210,7 +194,7 @@ namespace Program.Tests
         {
             Start();
             SignalManager.Instance.EmitSignal("StartTrackingGame", Object.FindObjectOfType<GameRewardMaster>().Game);
-            Pull();
+            Click();
             EngineLoop.RunFor(1f);
             // Groups of three of one colour: no carp ends the hand early.
             Bite(new[] { Color.kRed, Color.kBlue, Color.kGreen, Color.kYellow, Color.kRainbow }.Take(colours).SelectMany(c => new[] { c, c, c }).ToArray());

@@ -36,13 +36,6 @@ namespace Program.Tests
             EngineLoop.RunFor(6f);
         }
 
-        private static void Pull(float hold)
-        {
-            Host.SetTrigger(PlayerIndex.One, 1f);
-            EngineLoop.RunFor(hold);
-            Host.SetTrigger(PlayerIndex.One, 0f);
-        }
-
         private static void Strike(Vector3 direction, float force)
         {
             GolfSignal.Instance.EmitSignal<Vector3, Vector3>("kStrikeBall", direction.normalized, Vector3.one * force);

@@ -12,22 +12,6 @@ namespace Program.Tests
 {
     public class HostedPrototypeTests : EngineTest
     {
-        private static void Key(KeyCode key)
-        {
-            UnityEngine.Input.SetKey(key, true);
-            EngineLoop.RunFor(0.1f);
-            UnityEngine.Input.SetKey(key, false);
-            EngineLoop.RunFor(0.1f);
-        }
-
-        private static void Button(TiltFive.Input.WandButton button)
-        {
-            Host.SetButton(PlayerIndex.One, button, true);
-            EngineLoop.RunFor(0.1f);
-            Host.SetButton(PlayerIndex.One, button, false);
-            EngineLoop.RunFor(0.1f);
-        }
-
         [Fact]
         public void ScoreKeysAddTheirPointsWandButtonsPopUpPointsAndXEndsTheGame()
         {
@@ -46,12 +30,12 @@ namespace Program.Tests
             Key(KeyCode.Alpha8);
             Assert.Contains("sound: SFX_Prototype", Output.ToString());
 
-            Button(TiltFive.Input.WandButton.A);
+            Press(TiltFive.Input.WandButton.A);
             Assert.Contains("text Positive Points: 200", Output.ToString());
-            Button(TiltFive.Input.WandButton.B);
+            Press(TiltFive.Input.WandButton.B);
             Assert.Contains("text Negative Points: -200", Output.ToString());
             Assert.Equal(new[] { "Penalty" }, signals);
-            Button(TiltFive.Input.WandButton.X);
+            Press(TiltFive.Input.WandButton.X);
             Assert.Equal(new[] { "Penalty", "GameOver" }, signals);
         }
 

@@ -34,14 +34,6 @@ namespace Program.Tests
 
         private static GameObject Avatar(int player) { return GameObject.Find("Player_" + player + "_Avatar"); }
 
-        private static void Key(KeyCode key)
-        {
-            UnityEngine.Input.SetKey(key, true);
-            EngineLoop.RunFor(0.1f);
-            UnityEngine.Input.SetKey(key, false);
-            EngineLoop.RunFor(0.1f);
-        }
-
         [Fact]
         public void MarblesRollPickUpCoinsFinishAndTheEndScreenShowsNameCoinsAndTime()
         {

@@ -43,14 +43,6 @@ namespace Program.Tests
 
         private static string Text(string path) { return Go(path).GetComponent<TMP_Text>().text; }
 
-        private static void Press(TiltFive.Input.WandButton button)
-        {
-            Host.SetButton(PlayerIndex.One, button, true);
-            EngineLoop.RunFor(0.1f);
-            Host.SetButton(PlayerIndex.One, button, false);
-            EngineLoop.RunFor(0.1f);
-        }
-
         private static void Step(string button) { Menu.Press(button); EngineLoop.RunFor(0.5f); }
 
         [Fact]

@@ -14,38 +14,20 @@ namespace Program.Tests
     {
         public PongBoardTests()
         {
-            Score_Multiplier.AllLettersHit = 0;
-            Pong_Player_Controls.BallPalooza = false;
-            ScoreTarget.multiplier = 1;
             Scenes.RegisterAll();
             SceneManager.LoadNow("PongBoard");
             Host.Connect(PlayerIndex.One);
             EngineLoop.RunFor(1f);
         }
 
-        private static GameObject Ball(Vector3 position, Vector3 velocity)
-        {
-            var go = new GameObject("TestBall") { tag = "Ball" };
-            go.transform.position = position;
-            go.AddComponent<SphereCollider>().radius = 0.5f;
-            var rb = go.AddComponent<Rigidbody>();
-            rb.useGravity = false;
-            rb.velocity = velocity;
-            go.AddComponent<global::Ball>();
-            go.AddComponent<TrailRenderer>();
-            return go;
-        }
-
-        private static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
-
         [Fact]
         public void TeleporterGloveSwapAndScorePipeEachTakeTheBallAndGiveANewOne()
         {
             Score_Multiplier.AllLettersHit = 1;
-            Ball(new Vector3(-16, 0, -5), new Vector3(-30, 0, 0));
-            Ball(new Vector3(15, 0, -5), new Vector3(30, 0, 0));
-            Ball(new Vector3(-12, 0, -18), new Vector3(0, 0, -30));
-            Ball(new Vector3(16, 0, 30), new Vector3(30, 0, 0));
+            Ball(new Vector3(-16, 0, -5), new Vector3(-30, 0, 0), trail: true);
+            Ball(new Vector3(15, 0, -5), new Vector3(30, 0, 0), trail: true);
+            Ball(new Vector3(-12, 0, -18), new Vector3(0, 0, -30), trail: true);
+            Ball(new Vector3(16, 0, 30), new Vector3(30, 0, 0), trail: true);
             EngineLoop.RunFor(0.5f);
             Assert.Equal(0, Count("TestBall"));
             Assert.Equal(1, Count("GPBall_L1(Clone)"));
@@ -62,8 +44,8 @@ namespace Program.Tests
         [Fact]
         public void CannonAndTwirlyWirlyPlayTheirShowThenGiveANewBallAndTheTwirlScores()
         {
-            Ball(new Vector3(-17, 0, 20), new Vector3(0, 0, 30));
-            Ball(new Vector3(-17, 0, -21), new Vector3(0, 0, -30));
+            Ball(new Vector3(-17, 0, 20), new Vector3(0, 0, 30), trail: true);
+            Ball(new Vector3(-17, 0, -21), new Vector3(0, 0, -30), trail: true);
             EngineLoop.RunFor(0.5f);
             Assert.Contains("log: Start the Cannon", Output.ToString());
             Assert.Contains("log: Start the twirl", Output.ToString());
@@ -83,7 +65,7 @@ namespace Program.Tests
         {
             for (int i = 0; i < 3; i++)
             {
-                Ball(new Vector3(-5 + 5 * i, 0, 29), new Vector3(0, 0, 30));
+                Ball(new Vector3(-5 + 5 * i, 0, 29), new Vector3(0, 0, 30), trail: true);
                 EngineLoop.RunFor(0.8f);
                 Assert.Equal(i == 2 ? 0 : i + 1, GameObject.Find("GrandPrize").GetComponent<Pong_PushPop_GrandPrize>().PushPopsHit);
             }
@@ -96,13 +78,13 @@ namespace Program.Tests
         [Fact]
         public void LightsAndEffectsAnswerABallAndGoBack()
         {
-            var loose = Ball(new Vector3(-5, 0, -4), new Vector3(0, 0, -30));
+            var loose = Ball(new Vector3(-5, 0, -4), new Vector3(0, 0, -30), trail: true);
             loose.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
-            Ball(new Vector3(14, 0, 19), new Vector3(0, 0, 30));
-            Ball(new Vector3(5, 0, -1), new Vector3(0, 0, 30));
-            Ball(new Vector3(8, 0, -8), new Vector3(0, 0, -30));
-            Ball(new Vector3(-14, 0, 0), new Vector3(0, 0, 30));
-            Ball(new Vector3(10, 0, -8), new Vector3(0, 0, 30));
+            Ball(new Vector3(14, 0, 19), new Vector3(0, 0, 30), trail: true);
+            Ball(new Vector3(5, 0, -1), new Vector3(0, 0, 30), trail: true);
+            Ball(new Vector3(8, 0, -8), new Vector3(0, 0, -30), trail: true);
+            Ball(new Vector3(-14, 0, 0), new Vector3(0, 0, 30), trail: true);
+            Ball(new Vector3(10, 0, -8), new Vector3(0, 0, 30), trail: true);
             EngineLoop.RunFor(0.3f);
             Assert.Equal(RigidbodyConstraints.None, loose.GetComponent<Rigidbody>().constraints);
             Assert.Equal("SBLights", GameObject.Find("MountainLight9").GetComponent<Renderer>().sharedMaterial.name);

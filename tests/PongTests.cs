@@ -12,13 +12,6 @@ namespace Program.Tests
 {
     public class PongTests : EngineTest
     {
-        public PongTests()
-        {
-            Score_Multiplier.AllLettersHit = 0;
-            Pong_Player_Controls.BallPalooza = false;
-            ScoreTarget.multiplier = 1;
-        }
-
         private static void Load(string scene = "Pong")
         {
             Scenes.RegisterAll();
@@ -31,28 +24,13 @@ namespace Program.Tests
             EngineLoop.RunFor(5f);
         }
 
-        private static void Stick(float x, float y, float seconds) { Host.SetStick(PlayerIndex.One, new Vector2(x, y)); EngineLoop.RunFor(seconds); Host.SetStick(PlayerIndex.One, Vector2.zero); EngineLoop.RunFor(0.1f); }
-
-        /// <summary>A ball on the table moving at the given velocity.</summary>
-        private static GameObject Ball(Vector3 position, Vector3 velocity)
-        {
-            var go = new GameObject("TestBall") { tag = "Ball" };
-            go.transform.position = position;
-            go.AddComponent<SphereCollider>().radius = 0.5f;
-            var rb = go.AddComponent<Rigidbody>();
-            rb.useGravity = false;
-            rb.velocity = velocity;
-            go.AddComponent<global::Ball>();
-            return go;
-        }
-
         private static bool Active(string name) { var go = GameObject.Find(name); return go != null && go.activeInHierarchy; }
 
         [Fact]
         public void PulledAndReleasedLauncherLaunchesABallThatScoresAndALostBallCostsALife()
         {
             Load();
-            Stick(0f, -1f, 0.6f);
+            Stick(0f, -1f, 0.6f, 0.1f);
             Assert.Contains("log: Launching 1", Output.ToString());
             EngineLoop.RunFor(8f);
             Assert.Contains("text PointsText(Clone): 100", Output.ToString());
@@ -62,7 +40,7 @@ namespace Program.Tests
             // The launcher is back at rest, so a new ball on it launches again.
             Assert.True(GameObject.Find("BallLaunchPlatform").GetComponent<Animation>().IsPlaying("Launcher_Static"));
             EngineLoop.RunFor(1.5f);
-            Stick(0f, -1f, 2.5f);
+            Stick(0f, -1f, 2.5f, 0.1f);
             Assert.Contains("log: Launching 2", Output.ToString());
         }
 
@@ -91,7 +69,7 @@ namespace Program.Tests
             Assert.Null(GameObject.Find("TestBall"));
             Assert.False(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
 
-            Stick(0.5f, 0f, 0.3f);
+            Stick(0.5f, 0f, 0.3f, 0.1f);
             Host.SetTrigger(PlayerIndex.One, 0f);
             EngineLoop.RunFor(0.2f);
             var ball = GameObject.Find("PaddleLaunchBall_L1(Clone)").GetComponent<Rigidbody>().velocity;
@@ -129,7 +107,7 @@ namespace Program.Tests
             manifest.ballpalooza = true;
             SceneManager.RegisterBuilder("PongPalooza", () => Scenes.PongTable(manifest));
             Load("PongPalooza");
-            Stick(0f, -1f, 2.5f);
+            Stick(0f, -1f, 2.5f, 0.1f);
             EngineLoop.RunFor(2.3f);
             Assert.Single(Output.ToString().Split('\n'), l => l.Contains("log: Launching Event"));
             Assert.Equal(4, GameObject.FindObjectsOfType<global::Ball>().Length);

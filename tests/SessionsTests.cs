@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Play;
 using TiltFive;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Uno;
 using Xunit;
 
@@ -15,25 +14,6 @@ namespace Program.Tests
         private static GamePlayer Profile { get { return GameDirector.Instance.player; } }
         private static SessionsMenu Menu { get { return Object.FindObjectOfType<SessionsMenu>(); } }
 
-        /// <summary>Starts (or restarts) the program on the Sessions screen, as a fresh run over the same data.</summary>
-        private static void Boot()
-        {
-            EngineLoop.Reset();
-            typeof(SignalManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            Scenes.RegisterAll();
-            SceneManager.LoadNow("Sessions");
-            Host.Connect(PlayerIndex.One);
-            EngineLoop.RunFor(0.5f);
-        }
-
-        private static void Trigger()
-        {
-            Host.SetTrigger(PlayerIndex.One, 1f);
-            EngineLoop.RunFor(0.1f);
-            Host.SetTrigger(PlayerIndex.One, 0f);
-            EngineLoop.RunFor(0.1f);
-        }
-
         private static T Item<T>(string name) where T : OwnableItem { return OwnableItemManager.Instance.GetItem<T>(name); }
 
         [Fact]
@@ -42,9 +22,9 @@ namespace Program.Tests
             Boot();
             Menu.FreePlay("TargetShooting");
             EngineLoop.RunFor(2f);
-            Trigger();
+            Click();
             Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(-0.25f, 0.1f, 0.3f), Quaternion.identity);
-            for (int i = 0; i < 58; i++) { EngineLoop.RunFor(0.8f); Trigger(); }
+            for (int i = 0; i < 58; i++) { EngineLoop.RunFor(0.8f); Click(); }
             EngineLoop.RunFor(25f);
 
             string output = Output.ToString();
@@ -86,7 +66,7 @@ namespace Program.Tests
             Assert.Contains("scene: FreePlayResults", output);
             Assert.Equal(new[] { 2 }, completed);
             Assert.Equal(2, Object.FindObjectsOfType<AvatarCustomizeController>().Length);
-            Trigger();
+            Click();
             EngineLoop.RunFor(4f);
             Assert.True(Output.ToString().LastIndexOf("scene: Sessions") > Output.ToString().IndexOf("scene: FreePlayResults"));
         }

@@ -27,11 +27,10 @@ namespace Program.Tests
             Trigger(false);
         }
 
-        private static void RunUntil(float time) { EngineLoop.RunFor(time - Time.time); }
         private static void Trigger(bool on) { Host.SetTrigger(PlayerIndex.One, on ? 1f : 0f); }
         private static void Stick(float x, float y) { Host.SetStick(PlayerIndex.One, new Vector2(x, y)); }
 
-        private static void Press(TiltFive.Input.WandButton button)
+        private static void Tap(TiltFive.Input.WandButton button)
         {
             Host.SetButton(PlayerIndex.One, button, true);
             EngineLoop.RunFor(0.1f);
@@ -49,7 +48,7 @@ namespace Program.Tests
             Assert.Equal(2f, m_Skier.transform.position.z, 1);
 
             RunUntil(6.5f);
-            Press(TiltFive.Input.WandButton.Stick);
+            Tap(TiltFive.Input.WandButton.Stick);
             RunUntil(9f);
             Assert.Equal("Ski", State);
             Assert.Equal("Update", Object.FindObjectOfType<Uno.Snow.GameController>().stateMachine.stateID);
@@ -116,7 +115,7 @@ namespace Program.Tests
             Assert.InRange(Vector3.Distance(new Vector3(0f, 0.6f, 102f), m_Skier.transform.position), 0f, 0.5f);
 
             RunUntil(13f);
-            Press(TiltFive.Input.WandButton.One);
+            Tap(TiltFive.Input.WandButton.One);
             Assert.Equal("Reset", State);
             EngineLoop.RunFor(1f);
             Assert.Equal("Ski", State);

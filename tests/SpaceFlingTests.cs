@@ -24,16 +24,7 @@ namespace Program.Tests
             foreach (var s in watched) SignalManager.Instance.SubscribeToSignal(s, () => m_Signals.Add(s));
             Host.Connect(PlayerIndex.One);
             RunUntil(1f);
-            Trigger(1 / 60f);   // a click: a longer pull would already count as a held (spin) trigger
-        }
-
-        private static void RunUntil(float time) { EngineLoop.RunFor(time - Time.time); }
-
-        private static void Trigger(float hold)
-        {
-            Host.SetTrigger(PlayerIndex.One, 1f);
-            EngineLoop.RunFor(hold);
-            Host.SetTrigger(PlayerIndex.One, 0f);
+            Pull(1 / 60f);   // a click: a longer pull would already count as a held (spin) trigger
         }
 
         /// <summary>Each part is printed, in this order.</summary>
@@ -56,7 +47,7 @@ namespace Program.Tests
         {
             Load("StartGame", "HelpStart01", "HelpStart02", "GameOver", "ExitGame");
             RunUntil(8.3f);
-            Trigger(1f);
+            Pull(1f);
             RunUntil(13.9f);
             Host.SetStick(PlayerIndex.One, new Vector2(1, 0));
             RunUntil(15.9f);
@@ -75,7 +66,7 @@ namespace Program.Tests
             EngineLoop.RunFor(0.2f);
             Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, false);
             EngineLoop.RunFor(4f);
-            Trigger(0.2f);
+            Pull(0.2f);
             EngineLoop.RunFor(6f);
             Assert.Equal(4, Count("sound: OutToLaunch_Commentary_Launch"));
         }
@@ -86,7 +77,7 @@ namespace Program.Tests
             Load();
             SignalManager.Instance.EmitSignal("StartTrackingGame", Object.FindObjectOfType<GameRewardMaster>().Game);
             RunUntil(8.3f);
-            Trigger(1f);
+            Pull(1f);
 
             Assert.Equal(1, Count("sound: SE_MeteorExplodeSuccess"));
             AssertPrinted("text PointsText(Clone): 75");

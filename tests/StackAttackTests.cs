@@ -36,14 +36,6 @@ namespace Program.Tests
             EngineLoop.RunFor(0.2f);
         }
 
-        private static void Click()
-        {
-            Host.SetTrigger(PlayerIndex.One, 1f);
-            EngineLoop.RunFor(0.1f);
-            Host.SetTrigger(PlayerIndex.One, 0f);
-            EngineLoop.RunFor(0.1f);
-        }
-
         /// <summary>Grabs the piece of the spawner at z, carries it to (x, y, 0), pulls the trigger and waits.</summary>
         private static Element Place(float z, float x, float y, float wait = 2f)
         {

@@ -203,17 +203,9 @@ namespace Play
         {
             var drone = Cyborg(name, pointsText, hp, points, 0.15f);
             if (boss) Add<BroadcastOnDestroy>(drone, ("m_signal", "BossDefeated"));
-            var tree = drone.AddComponent<BehaviorTree>();
-            tree.enabled = false;
-            tree.SetVariable("Commands", new SharedAICommandArray());
-            tree.SetVariable("LoopCommands", new SharedBool());
-            tree.SetVariable("LoopStartIndex", new SharedInt());
-            tree.SetVariable("Waypoints", new SharedTransformArray());
-            tree.SetVariable("WaypointIndex", new SharedInt());
-            tree.SetVariable("MoveDirection", new SharedInt { Value = 1 });
+            var tree = CommandTree(drone);
             tree.SetVariable("Target", new SharedGameObject());
             tree.SetVariable("Moving", new SharedBool());
-            T Shared<T>(string n) where T : SharedVariable, new() => new T { Name = n, IsShared = true };
             var steps = new System.Collections.Generic.List<BehaviorDesigner.Runtime.Tasks.Task>();
             for (int i = 0; i < 2; i++)
             {
@@ -225,6 +217,22 @@ namespace Play
             Add<PushPopController>(drone, ("m_minReactTime", 0f), ("m_flying", true));
             return drone;
         }
+
+        /// <summary>A behaviour tree, off until its spawner starts it, with the variables the AI command tasks share.</summary>
+        private static BehaviorTree CommandTree(GameObject go)
+        {
+            var tree = go.AddComponent<BehaviorTree>();
+            tree.enabled = false;
+            tree.SetVariable("Commands", new SharedAICommandArray());
+            tree.SetVariable("LoopCommands", new SharedBool());
+            tree.SetVariable("LoopStartIndex", new SharedInt());
+            tree.SetVariable("Waypoints", new SharedTransformArray());
+            tree.SetVariable("WaypointIndex", new SharedInt());
+            tree.SetVariable("MoveDirection", new SharedInt { Value = 1 });
+            return tree;
+        }
+
+        private static T Shared<T>(string name) where T : SharedVariable, new() { return new T { Name = name, IsShared = true }; }
 
         private static void Wave(Transform waves, string name, GameObject prefab, SpawnPath path, float startDelay)
         {

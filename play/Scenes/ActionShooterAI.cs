@@ -60,34 +60,26 @@ namespace Play
             Animator(model, anim);
             Add<AnimationController>(model, ("m_dataname", "Data/ActionShooter/TurretAnimations"));
 
-            var tree = turret.AddComponent<BehaviorTree>();
-            tree.enabled = false;
+            var tree = CommandTree(turret);
             tree.restartWhenComplete = true;
-            tree.SetVariable("Commands", new SharedAICommandArray());
-            tree.SetVariable("LoopCommands", new SharedBool());
-            tree.SetVariable("LoopStartIndex", new SharedInt());
-            tree.SetVariable("Waypoints", new SharedTransformArray());
-            tree.SetVariable("WaypointIndex", new SharedInt());
-            tree.SetVariable("MoveDirection", new SharedInt { Value = 1 });
             tree.SetVariable("Moving", new SharedBool());
             tree.SetVariable("CommandIndex", new SharedInt());
             tree.SetVariable("Targets", new SharedTransformArray { Value = new[] { GameObject.Find("Player Head").transform } });
-            T V<T>(string n) where T : SharedVariable, new() => new T { Name = n, IsShared = true };
             tree.SetTasks(
-                new GetOwner { storeValue = V<SharedGameObject>("Self") },
+                new GetOwner { storeValue = Shared<SharedGameObject>("Self") },
                 new Alive(),
-                new GetHP { m_result = V<SharedInt>("HP") },
-                new GetCommandData { commands = V<SharedAICommandArray>("Commands"), commandIndex = V<SharedInt>("CommandIndex"), commandValue = V<SharedCommandType>("Command"),
-                    floatValue = V<SharedFloat>("AimTime"), floatValue2 = V<SharedFloat>("LockExtra"), vector3Value = V<SharedVector3>("Step"),
-                    loopCommands = V<SharedBool>("LoopCommands"), loopStartIndex = V<SharedInt>("LoopStartIndex") },
-                new AddInt { Value1 = V<SharedInt>("CommandIndex"), Value2 = new SharedInt { Value = 1 }, Result = V<SharedInt>("CommandIndex") },
-                new AddFloat { Value1 = V<SharedFloat>("LockExtra"), Value2 = new SharedFloat { Value = 0.5f }, Result = V<SharedFloat>("LockTime") },
-                new Add { value1 = V<SharedVector3>("AimOffset"), value2 = V<SharedVector3>("Step"), result = V<SharedVector3>("AimOffset") },
-                new CommandEquals { Value1 = V<SharedCommandType>("Command"), Value2 = new SharedCommandType { Value = AICommand.eCommandType.Attack } },
-                new GetRandomArrayElement { array = V<SharedTransformArray>("Targets"), currentIndex = V<SharedInt>("TargetIndex"), storeGameObject = V<SharedGameObject>("Target") },
-                new Aim { target = V<SharedGameObject>("Target"), speed = new SharedFloat { Value = 6f }, precision = new SharedFloat { Value = 3f }, maxDuration = V<SharedFloat>("AimTime") },
-                new Lock { duration = V<SharedFloat>("LockTime") },
-                new Shoot { target = V<SharedGameObject>("Target"), exitAimOnFire = new SharedBool() },
+                new GetHP { m_result = Shared<SharedInt>("HP") },
+                new GetCommandData { commands = Shared<SharedAICommandArray>("Commands"), commandIndex = Shared<SharedInt>("CommandIndex"), commandValue = Shared<SharedCommandType>("Command"),
+                    floatValue = Shared<SharedFloat>("AimTime"), floatValue2 = Shared<SharedFloat>("LockExtra"), vector3Value = Shared<SharedVector3>("Step"),
+                    loopCommands = Shared<SharedBool>("LoopCommands"), loopStartIndex = Shared<SharedInt>("LoopStartIndex") },
+                new AddInt { Value1 = Shared<SharedInt>("CommandIndex"), Value2 = new SharedInt { Value = 1 }, Result = Shared<SharedInt>("CommandIndex") },
+                new AddFloat { Value1 = Shared<SharedFloat>("LockExtra"), Value2 = new SharedFloat { Value = 0.5f }, Result = Shared<SharedFloat>("LockTime") },
+                new Add { value1 = Shared<SharedVector3>("AimOffset"), value2 = Shared<SharedVector3>("Step"), result = Shared<SharedVector3>("AimOffset") },
+                new CommandEquals { Value1 = Shared<SharedCommandType>("Command"), Value2 = new SharedCommandType { Value = AICommand.eCommandType.Attack } },
+                new GetRandomArrayElement { array = Shared<SharedTransformArray>("Targets"), currentIndex = Shared<SharedInt>("TargetIndex"), storeGameObject = Shared<SharedGameObject>("Target") },
+                new Aim { target = Shared<SharedGameObject>("Target"), speed = new SharedFloat { Value = 6f }, precision = new SharedFloat { Value = 3f }, maxDuration = Shared<SharedFloat>("AimTime") },
+                new Lock { duration = Shared<SharedFloat>("LockTime") },
+                new Shoot { target = Shared<SharedGameObject>("Target"), exitAimOnFire = new SharedBool() },
                 new ExitAim(),
                 new PlayAnimation { m_animationName = new SharedString { Value = "Fire" } });
             Add<GroundDetector>(turret, ("m_castOffset", new Vector3(0, -0.15f, 0)), ("m_radius", 0.02f));

@@ -2,7 +2,6 @@
 // and scene helpers, audio helpers), placed as a scene would with a scene core, a wand, an input manager and
 // the main camera. Markers ("Front", "Tip") are children one unit ahead so a dump shows where things face.
 using CustomLorvavioScript;
-using DarkTonic.MasterAudio;
 using Framework;
 using Race;
 using TiltFive;
@@ -26,7 +25,7 @@ namespace Play
         [Scene("Components")]
         public static void Components()
         {
-            foreach (var s in ComponentSounds) MasterAudio.RegisterGroup(s, 1f);
+            SoundGroups(1f, ComponentSounds);
             LayerMask.Define("GameArea", GameAreaLayer);
             for (int i = 0; i <= 9; i++) Resources.Register("Game/Textures/Digits/" + i, new Texture2D(8, 8) { name = i.ToString() });
 

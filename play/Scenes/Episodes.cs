@@ -89,7 +89,7 @@ namespace Play
         [Scene("Episode01Outro")]
         public static void Episode01Outro()
         {
-            foreach (var s in new[] { "VO_Episode01_Results", "VO_Episode01_Goodbye" }) MasterAudio.RegisterGroup(s, 2f);
+            SoundGroups(2f, "VO_Episode01_Results", "VO_Episode01_Goodbye");
             var host = EpisodeHost();
             var cutscene = Cutscene("Episode01Outro", 6f);
             CutsceneEvent<USUnoPlayAnimationoEvent>(cutscene, 0.5f, host, ("m_animation", "Point"), ("m_duration", 2f));

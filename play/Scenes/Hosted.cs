@@ -53,7 +53,7 @@ namespace Play
         [Scene("HostedFsm")]
         public static void HostedFsm()
         {
-            foreach (var s in new[] { "VO_Hosted_Hello", "AMB_Hosted_Crowd" }) MasterAudio.RegisterGroup(s, 1.5f);
+            SoundGroups(1.5f, "VO_Hosted_Hello", "AMB_Hosted_Crowd");
             HostedBasics("HostedFsm");
             var fade = Obj("Fade");
             var image = fade.AddComponent<Image>();
@@ -130,7 +130,7 @@ namespace Play
         public static void HostedSequence()
         {
             SessionGlobals();
-            foreach (var s in new[] { "VO_Cutscene_Intro", "SFX_Cutscene_Whoosh", "SFX_Cutscene_Wave", "VO_Cutscene_Outro" }) MasterAudio.RegisterGroup(s, 3f);
+            SoundGroups(3f, "VO_Cutscene_Intro", "SFX_Cutscene_Whoosh", "SFX_Cutscene_Wave", "VO_Cutscene_Outro");
             HostedBasics("HostedSequence");
             Add<AmbientLightAdjuster>(Obj("AmbientLight"), ("ambientLightColor", new Color(0.2f, 0.2f, 0.4f)));
 
@@ -152,20 +152,13 @@ namespace Play
 
             var cutscene = Obj("Cutscene");
             var seq = Add<USSequencer>(cutscene, ("duration", 6f));
-            USEventBase Timeline<T>(float time, GameObject affected, params (string, object)[] fields) where T : USEventBase
-            {
-                var e = Add<T>(Obj(typeof(T).Name, cutscene.transform), fields);
-                e.FireTime = time;
-                e.AffectedObject = affected;
-                return e;
-            }
-            Timeline<USPlayMasterAudioEvent>(0.5f, null, ("m_audioName", "VO_Cutscene_Intro"));
-            Timeline<USPlay3DMasterAudioEvent>(1f, host, ("m_audioName", "SFX_Cutscene_Whoosh"));
-            Timeline<USTransitionSnapshotAudioEvent>(1.5f, null, ("m_audioSnapshot", GlobalSnapshot(2)), ("m_transitionTime", 0.5f));
-            Timeline<USUnoPlayAnimationoEvent>(2f, host, ("m_animation", "Wave"), ("m_duration", 1f));
-            Timeline<USStopMasterAudioEvent>(2.5f, null, ("m_audioName", "VO_Cutscene_Intro"));
-            Timeline<USGiveEpisodeRewardsEvent>(3f, null);
-            Timeline<USPlayMasterAudioEvent>(3.5f, null, ("m_audioName", "VO_Cutscene_Outro"));
+            CutsceneEvent<USPlayMasterAudioEvent>(cutscene, 0.5f, null, ("m_audioName", "VO_Cutscene_Intro"));
+            CutsceneEvent<USPlay3DMasterAudioEvent>(cutscene, 1f, host, ("m_audioName", "SFX_Cutscene_Whoosh"));
+            CutsceneEvent<USTransitionSnapshotAudioEvent>(cutscene, 1.5f, null, ("m_audioSnapshot", GlobalSnapshot(2)), ("m_transitionTime", 0.5f));
+            CutsceneEvent<USUnoPlayAnimationoEvent>(cutscene, 2f, host, ("m_animation", "Wave"), ("m_duration", 1f));
+            CutsceneEvent<USStopMasterAudioEvent>(cutscene, 2.5f, null, ("m_audioName", "VO_Cutscene_Intro"));
+            CutsceneEvent<USGiveEpisodeRewardsEvent>(cutscene, 3f, null);
+            CutsceneEvent<USPlayMasterAudioEvent>(cutscene, 3.5f, null, ("m_audioName", "VO_Cutscene_Outro"));
             Add<AutoPlaySequence>(Obj("AutoPlay"), ("sequence", seq), ("delay", 1f));
         }
 

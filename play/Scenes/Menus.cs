@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using ControllerShim;
-using DarkTonic.MasterAudio;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -113,7 +112,7 @@ namespace Play
 
         public static void Build()
         {
-            foreach (var s in Scenes.MenuSounds) MasterAudio.RegisterGroup(s, 1f);
+            SoundGroups(1f, Scenes.MenuSounds);
             var root = Obj("FrontEnd");
             Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "FrontEnd"));
             Add<Uno.InputManager>(Obj("InputManager 1", root.transform), ("PlayerIndex", TiltFive.PlayerIndex.One), ("ControllerIndex", TiltFive.ControllerIndex.Right));
@@ -394,10 +393,9 @@ namespace Play
                 ("m_NoTrophyMessage", "No trophy here yet"));
         }
 
-        private static void ProfileSelect(Transform parent)
+        /// <summary>An avatar's customize controller, with the eyes, mouth, sleeves and outfits it swaps.</summary>
+        internal static void CustomizableAvatar(GameObject avatar)
         {
-            var go = Obj("ProfileSelectUI", parent, active: false);
-            var avatar = Prefab("ProfileAvatar");
             var shader = new AvatarShaderController();
             foreach (var part in new[] { "m_leftEye", "m_rightEye", "m_mouth" })
                 Set(shader, part, Obj(part.Substring(2), avatar.transform).AddComponent<MeshRenderer>());
@@ -405,6 +403,13 @@ namespace Play
                 ("m_shortSleeves", Obj("ShortSleeves", avatar.transform).transform), ("m_longSleeves", Obj("LongSleeves", avatar.transform).transform),
                 ("m_shirt", Obj("Shirt", avatar.transform).transform), ("m_dress", Obj("Dress", avatar.transform).transform),
                 ("m_manFace", new Texture2D(8, 8) { name = "ManFace" }), ("m_womanFace", new Texture2D(8, 8) { name = "WomanFace" }));
+        }
+
+        private static void ProfileSelect(Transform parent)
+        {
+            var go = Obj("ProfileSelectUI", parent, active: false);
+            var avatar = Prefab("ProfileAvatar");
+            CustomizableAvatar(avatar);
             var cell = Prefab("ProfileCell");
             var newLabel = Label("NewAvatar", cell.transform, "New");
             newLabel.gameObject.SetActive(false);

@@ -47,7 +47,7 @@ namespace Play
             var round = Round.Add("Pong", 120f, 1, PongSounds);
             var pointsText = round.PointsTextPrefab.GetComponent<PointsText>();
             if (manifest == null) { manifest = ScriptableObject.CreateInstance<Baqball_Manifest>(); manifest.name = "Game Manifest"; }
-            PongLives(round.Root.transform, 3);
+            LivesCounter(round.Root.transform, 3);
             s_PongLevelMaterials = new Material[5];
             for (int i = 0; i < 5; i++) s_PongLevelMaterials[i] = new Material(Shader.Find("Standard")) { name = "Level" + (i + 1) + "Ball" };
 
@@ -188,16 +188,6 @@ namespace Play
                 ("BallSpawnVFX", Obj("BallSpawnVFX", launcher.transform, active: false)), ("m_Manifest", manifest));
             if (boardPieces) PongBoardPieces(table.transform, gpBalls, pipeBalls, pointsText, bounce);
             round.Instructions.SetActive(true);
-        }
-
-        private static void PongLives(Transform parent, int lives)
-        {
-            var go = Obj("LivesCounter", parent, new Vector3(-0.6f, 0.3f, 0.5f));
-            var digits = Obj("Lives", go.transform).AddComponent<TextMeshPro>();
-            var info = new Counter.TypeInfo[(int)Counter.eType.TIMER + 1];
-            info[(int)Counter.eType.COUNTER_LIVES] = new Counter.TypeInfo { type = Counter.eType.COUNTER_LIVES, text = digits };
-            var data = new Counter.Data { type = Counter.eType.COUNTER_LIVES, start = lives, end = 0, endSFX = "", warningLimit = 0, warningSFX = "" };
-            Add<Counter>(go, ("m_data", data), ("m_typeInfo", info), ("m_digits", digits), ("m_textColor", Color.white), ("m_textWarningColor", Color.red));
         }
 
         private static Animation PongAnimation(GameObject go, params (string name, float length, WrapMode wrap)[] clips)

@@ -42,7 +42,7 @@ namespace Play
 
         private static void PongBoardPieces(Transform table, PongBalls balls, PongBalls pipeBalls, PointsText pointsText, PhysicMaterial bounce)
         {
-            foreach (var s in new[] { "SmorgasBall_Commentary_GrandPrize", "SmorgasBall_Commentary_PushPop" }) DarkTonic.MasterAudio.MasterAudio.RegisterGroup(s, 1f);
+            SoundGroups(1f, "SmorgasBall_Commentary_GrandPrize", "SmorgasBall_Commentary_PushPop");
             var pushPopFigure = PongShow("PushPopTarget");
 
             // The grand prize: three pins along the top; the third down drops the pipe's shield and raises them all.

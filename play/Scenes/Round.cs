@@ -3,7 +3,6 @@
 // and the end panel; and the globals prefab (ServiceLocator, AppManager, AudioManager) that SceneCore's
 // start-up check instantiates once.
 using CustomLorvavioScript;
-using DarkTonic.MasterAudio;
 using TiltFive;
 using TMPro;
 using UnityEngine;
@@ -51,8 +50,8 @@ namespace Play
         /// <summary>Builds the shared round objects of a game scene with a timer of the given length.</summary>
         public static RoundParts Add(string gameName, float roundSeconds, int players = 1, params string[] sounds)
         {
-            foreach (var s in SharedSounds) MasterAudio.RegisterGroup(s, 1f);
-            foreach (var s in sounds) MasterAudio.RegisterGroup(s, 1.5f);
+            SoundGroups(1f, SharedSounds);
+            SoundGroups(1.5f, sounds);
             var parts = new RoundParts();
             var root = parts.Root = Obj("Round");
 

@@ -182,7 +182,7 @@ namespace Play
         public static void GameResults()
         {
             SessionGlobals();
-            foreach (var s in ResultsSounds) MasterAudio.RegisterGroup(s, 1f);
+            SoundGroups(1f, ResultsSounds);
             var root = Obj("GameResults");
             Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "GameResults"));
             var avatar = ResultsAvatar(Obj("Avatar", root.transform));
@@ -260,13 +260,7 @@ namespace Play
             for (int p = 1; p <= 2; p++)
                 Add<Uno.InputManager>(Obj("InputManager " + p, root.transform), ("PlayerIndex", (TiltFive.PlayerIndex)p), ("ControllerIndex", TiltFive.ControllerIndex.Right));
             var avatar = ResultsAvatar(Prefab("ResultsAvatar"));
-            var shader = new AvatarShaderController();
-            foreach (var part in new[] { "m_leftEye", "m_rightEye", "m_mouth" })
-                Set(shader, part, Obj(part.Substring(2), avatar.transform).AddComponent<MeshRenderer>());
-            Add<AvatarCustomizeController>(avatar, ("m_shaderCtrl", shader), ("m_sleeveless", Obj("Sleeveless", avatar.transform).transform),
-                ("m_shortSleeves", Obj("ShortSleeves", avatar.transform).transform), ("m_longSleeves", Obj("LongSleeves", avatar.transform).transform),
-                ("m_shirt", Obj("Shirt", avatar.transform).transform), ("m_dress", Obj("Dress", avatar.transform).transform),
-                ("m_manFace", new Texture2D(8, 8) { name = "ManFace" }), ("m_womanFace", new Texture2D(8, 8) { name = "WomanFace" }));
+            MenuScene.CustomizableAvatar(avatar);
             var spawns = new Transform[4];
             for (int i = 0; i < spawns.Length; i++)
             {

@@ -267,7 +267,7 @@ namespace Uno
 		}
 
 		/// <summary>
-		/// Any face style other than kMale gets the woman face texture.
+		/// Any face style other than kMan gets the woman face texture.
 		/// </summary>
 		private void SetFaceStyle(CustomizeUtils.eFaceStyle _faceStyle)
 		{
@@ -439,7 +439,7 @@ namespace Uno
 		{
 			int index = (int)accessoryType;
 
-			// Indices at or past MaxSlots report false instead of indexing the arrays.
+			// Indices at or past kLast report false instead of indexing the arrays.
 			return (index < (int)CustomizeUtils.eAccessoryType.kLast) && (m_accessoryCopies[index] != null);
 		}
 

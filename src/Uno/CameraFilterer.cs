@@ -109,7 +109,10 @@ namespace Uno
 			{
 				var filterHolder = m_activeFilters[i] as CameraFilterHolder;
 				var filterInstances = new List<MonoBehaviour>();
-				foreach (Component c in GetComponents(filterHolder.filterType)) filterInstances.Add((MonoBehaviour)c);
+				foreach (Component c in GetComponents(filterHolder.filterType))
+				{
+					filterInstances.Add((MonoBehaviour)c);
+				}
 				filters.AddRange(filterInstances);
 				if (filterHolder.onEnd != null)
 				{

@@ -15,7 +15,7 @@ namespace Uno {
         }
 
         void OnOwnableItemStateChanged(GamePlayer i_Player, OwnableItem i_OwnableItem, OwnableItem.eState i_OldState, OwnableItem.eState i_NewState) {
-            // Only transitions into PURCHASED count; other state changes grant nothing.
+            // Only transitions into Owned count; other state changes grant nothing.
             if (i_NewState != OwnableItem.eState.Owned) return;
             List<Reward> rewards = new List<Reward>();
             foreach (var data in m_Data) {

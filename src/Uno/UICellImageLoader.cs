@@ -64,7 +64,7 @@ namespace Uno
         }
 
         /// <summary>
-        /// The image the bundle holds under that name: a blank texture of that name.
+        /// Stands in for the bundle's image of that name: a blank texture named after it.
         /// </summary>
         private static Texture2D PlaceholderImage(string imageName)
         {

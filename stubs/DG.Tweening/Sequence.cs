@@ -1,5 +1,5 @@
 // Stand-in for DOTween's Sequence (DG.Tweening, a tween library): a timeline of nested tweens and callbacks placed by
-// Append/Join/Insert/Prepend and intervals, which it drives as its own position moves (loops, Yoyo, ease included).
+// Append/Join/Insert and InsertCallback, which it drives as its own position moves (loops, Yoyo, ease included).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,22 +55,6 @@ namespace DG.Tweening
 
         internal void DoAppend(Tween t) { DoInsert(duration, t); }
         internal void DoJoin(Tween t) { DoInsert(m_LastInsertTime, t); }
-        internal void DoAppendInterval(float interval) { if (!Locked("AppendInterval")) duration += interval; }
-
-        internal void DoPrepend(Tween t)
-        {
-            if (t == null || Locked("Prepend")) return;
-            float shift = t.delay + (t.loops < 0 ? t.duration : t.FullDuration);
-            DoPrependInterval(shift);
-            DoInsert(0f, t);
-        }
-
-        internal void DoPrependInterval(float interval)
-        {
-            if (Locked("PrependInterval")) return;
-            foreach (var it in m_Items) it.time += interval;
-            duration += interval;
-        }
 
         private float Inner(int loop, float pos)
         {

@@ -1,6 +1,6 @@
 // Stand-in for DOTween's shortcut extensions (DG.Tweening, a tween library): DOMove/DOLocalMove(+X/Y/Z),
 // DORotate/DOLocalRotate (RotateMode), DORotateQuaternion, DOScale(+X/Y/Z), DOPunch*/DOShake*, DOPath on
-// Transform; DOColor/DOFade/DOFloat/DOOffset on Material; DOKill/DOComplete/DOPause/DOPlay/DORestart/DORewind by target.
+// Transform; DOColor/DOFade/DOFloat/DOOffset on Material; DOKill/DOPause/DOPlay by target.
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins;
@@ -153,19 +153,8 @@ namespace DG.Tweening
 
         // ---- control by target ----
         public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
-        public static int DOComplete(this Component target, bool withCallbacks = false) { return DOTween.Complete(target, withCallbacks); }
         public static int DOPause(this Component target) { return DOTween.Pause(target); }
         public static int DOPlay(this Component target) { return DOTween.Play(target); }
-        public static int DOPlayForward(this Component target) { return DOTween.PlayForward(target); }
-        public static int DOPlayBackwards(this Component target) { return DOTween.PlayBackwards(target); }
-        public static int DORestart(this Component target, bool includeDelay = true) { return DOTween.Restart(target, includeDelay); }
-        public static int DORewind(this Component target, bool includeDelay = true) { return DOTween.Rewind(target, includeDelay); }
-        public static int DOTogglePause(this Component target) { return DOTween.TogglePause(target); }
         public static int DOKill(this Material target, bool complete = false) { return DOTween.Kill(target, complete); }
-        public static int DOComplete(this Material target, bool withCallbacks = false) { return DOTween.Complete(target, withCallbacks); }
-        public static int DOPause(this Material target) { return DOTween.Pause(target); }
-        public static int DOPlay(this Material target) { return DOTween.Play(target); }
-        public static int DORestart(this Material target, bool includeDelay = true) { return DOTween.Restart(target, includeDelay); }
-        public static int DORewind(this Material target, bool includeDelay = true) { return DOTween.Rewind(target, includeDelay); }
     }
 }

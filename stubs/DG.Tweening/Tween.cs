@@ -1,6 +1,6 @@
 // Stand-in for DOTween's Tween/Tweener classes (DG.Tweening, a tween library): the timeline every tween shares —
-// delay, duration, loops (Restart/Yoyo/Incremental, -1 infinite), play/pause/backwards, callbacks (OnStart, OnPlay,
-// OnUpdate, OnStepComplete, OnComplete, OnKill...) and safe-mode killing when the target object is destroyed.
+// delay, duration, loops (Restart/Yoyo/Incremental, -1 infinite), play/pause, callbacks (OnStart, OnPause, OnUpdate,
+// OnComplete) and safe-mode killing when the target object is destroyed.
 using System;
 using UnityEngine;
 
@@ -11,10 +11,8 @@ namespace DG.Tweening
         public float timeScale = 1f;
         public bool isBackwards;
         public object id;
-        public string stringId;
-        public int intId = -999;
         public object target;
-        public TweenCallback onStart, onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        public TweenCallback onStart, onPause, onUpdate, onComplete;
 
         internal float delay, duration, fullPosition, elapsedDelay;
         internal int loops = 1, completedLoops;
@@ -22,7 +20,7 @@ namespace DG.Tweening
         internal Ease easeType = DOTween.defaultEaseType;
         internal float easeOvershootOrAmplitude = DOTween.defaultEaseOvershootOrAmplitude, easePeriod = DOTween.defaultEasePeriod;
         internal AnimationCurve easeCurve;
-        internal bool isRelative, isSpeedBased, isFrom, autoKill = DOTween.defaultAutoKill;
+        internal bool isRelative, isSpeedBased, autoKill = DOTween.defaultAutoKill;
         internal bool isIndependentUpdate = DOTween.defaultTimeScaleIndependent;
         internal bool active = true, isPlaying = true, isComplete, startupDone, playedOnce, delayComplete;
         internal Sequence sequenceParent;
@@ -74,8 +72,6 @@ namespace DG.Tweening
                 playedOnce = true;
                 Fire(onStart);
                 if (!active) return;
-                Fire(onPlay);
-                if (!active) return;
             }
             if (loops == 0) loops = 1;
             if (duration <= 0f && loops < 0) loops = 1;
@@ -83,7 +79,6 @@ namespace DG.Tweening
             if (to < 0f) to = 0f;
             if (to > total || (loops >= 0 && to >= total - 1e-5f)) to = total; // float steps summing to the duration
             bool wasComplete = isComplete;
-            int prevLoops = completedLoops;
             bool nowComplete = loops >= 0 && to >= total;
             int loopIndex; float pos;
             if (nowComplete) { completedLoops = loops; loopIndex = loops - 1; pos = duration; }
@@ -98,7 +93,6 @@ namespace DG.Tweening
             ApplyPosition(loopIndex, pos, isUpdate);
             if (!active) return;
             Fire(onUpdate);
-            for (int i = prevLoops; i < completedLoops && active; i++) Fire(onStepComplete);
             if (nowComplete && !wasComplete && active) Fire(onComplete);
         }
 
@@ -119,11 +113,7 @@ namespace DG.Tweening
                 if (autoKill) DoKill();
                 else isPlaying = false;
             }
-            else if (isBackwards && fullPosition <= 0f)
-            {
-                isPlaying = false;
-                Fire(onRewind);
-            }
+            else if (isBackwards && fullPosition <= 0f) isPlaying = false;
         }
 
         internal void DoPlay(bool? backwards)
@@ -134,7 +124,6 @@ namespace DG.Tweening
             if (!isBackwards && isComplete) return;
             if (isBackwards && fullPosition <= 0f) return;
             isPlaying = true;
-            if (playedOnce) Fire(onPlay);
         }
 
         internal void DoPause()
@@ -155,39 +144,7 @@ namespace DG.Tweening
             if (autoKill) DoKill();
         }
 
-        internal void DoRewind(bool includeDelay, bool silent)
-        {
-            if (!active) return;
-            isPlaying = false;
-            if (startupDone && (fullPosition > 0f || isComplete))
-            {
-                Goto(0f, false);
-                if (!silent) Fire(onRewind);
-            }
-            isComplete = false;
-            completedLoops = 0;
-            playedOnce = false;
-            if (includeDelay) { elapsedDelay = 0f; delayComplete = delay <= 0f; }
-        }
-
-        internal void DoGoto(float to, bool andPlay)
-        {
-            if (!active) return;
-            delayComplete = true;
-            Goto(to, false);
-            if (!active) return;
-            if (andPlay) DoPlay(null); else DoPause();
-        }
-
-        internal void DoRestart(bool includeDelay)
-        {
-            if (!active) return;
-            DoRewind(includeDelay, true);
-            isBackwards = false;
-            isPlaying = true;
-        }
-
-        /// <summary>Kills the tween (OnKill fires once); a killed tween never runs again.</summary>
+        /// <summary>Kills the tween; a killed tween never runs again.</summary>
         internal void DoKill(bool complete = false)
         {
             if (!active) return;
@@ -195,7 +152,6 @@ namespace DG.Tweening
             if (!active) return;
             active = false;
             isPlaying = false;
-            Fire(onKill);
             OnKilled();
             TweenManager.Remove(this);
         }

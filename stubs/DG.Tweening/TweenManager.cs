@@ -28,12 +28,6 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) { s_Tweens.Remove(t); }
 
-        internal static void Clear()
-        {
-            foreach (var t in s_Tweens.ToArray()) { t.active = false; t.isPlaying = false; }
-            s_Tweens.Clear();
-        }
-
         private static void Update()
         {
             int frame = Time.frameCount;

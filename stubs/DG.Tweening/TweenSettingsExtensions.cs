@@ -1,6 +1,5 @@
 // Stand-in for DOTween's chained settings (DG.Tweening, a tween library): SetEase/SetLoops/SetDelay/SetRelative/
-// SetSpeedBased/SetId/SetTarget/SetAutoKill/SetUpdate, From(), the On* callbacks and Sequence building, each
-// returning the tween as the real fluent API does.
+// SetSpeedBased, the On* callbacks and Sequence building, each returning the tween as the real fluent API does.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
@@ -42,46 +41,20 @@ namespace DG.Tweening
         }
         public static T SetRelative<T>(this T t) where T : Tween { return t.SetRelative(true); }
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween
-        { if (t != null && t.active && !t.startupDone && !t.isFrom) t.isRelative = isRelative; return t; }
+        { if (t != null && t.active && !t.startupDone) t.isRelative = isRelative; return t; }
         public static T SetSpeedBased<T>(this T t) where T : Tween { return t.SetSpeedBased(true); }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased) where T : Tween
         { if (t != null && t.active && !t.startupDone && !(t is Sequence)) t.isSpeedBased = isSpeedBased; return t; }
-        public static T SetAutoKill<T>(this T t) where T : Tween { return t.SetAutoKill(true); }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { if (t != null && t.active) t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { if (t != null && t.active) t.id = id; return t; }
-        public static T SetId<T>(this T t, string stringId) where T : Tween { if (t != null && t.active) { t.stringId = stringId; t.id = stringId; } return t; }
-        public static T SetId<T>(this T t, int intId) where T : Tween { if (t != null && t.active) { t.intId = intId; t.id = intId; } return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null && t.active) t.target = target; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null && t.active) t.isIndependentUpdate = isIndependentUpdate; return t; }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onPlay = action; return t; }
         public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onPause = action; return t; }
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onRewind = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onUpdate = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onKill = action; return t; }
-
-        public static TweenerCore<T1, T2, TPlugOptions> From<T1, T2, TPlugOptions>(this TweenerCore<T1, T2, TPlugOptions> t, bool isRelative = false)
-            where TPlugOptions : struct, IPlugOptions
-        { if (t != null) t.ApplyFrom(isRelative); return t; }
-
-        public static Tweener SetOptions(this TweenerCore<float, float, FloatOptions> t, bool snapping) { if (t != null) t.plugOptions.snapping = snapping; return t; }
-        public static Tweener SetOptions(this TweenerCore<Vector3, Vector3, VectorOptions> t, bool snapping) { if (t != null) t.plugOptions.snapping = snapping; return t; }
-        public static Tweener SetOptions(this TweenerCore<Vector3, Vector3, VectorOptions> t, AxisConstraint axisConstraint, bool snapping = false)
-        { if (t != null) { t.plugOptions.axisConstraint = axisConstraint; t.plugOptions.snapping = snapping; } return t; }
-        public static Tweener SetOptions(this TweenerCore<Color, Color, ColorOptions> t, bool alphaOnly) { if (t != null) t.plugOptions.alphaOnly = alphaOnly; return t; }
 
         // ---- Sequence building ----
         public static Sequence Append(this Sequence s, Tween t) { s?.DoAppend(t); return s; }
-        public static Sequence Prepend(this Sequence s, Tween t) { s?.DoPrepend(t); return s; }
         public static Sequence Join(this Sequence s, Tween t) { s?.DoJoin(t); return s; }
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s?.DoInsert(atPosition, t); return s; }
-        public static Sequence AppendInterval(this Sequence s, float interval) { s?.DoAppendInterval(interval); return s; }
-        public static Sequence PrependInterval(this Sequence s, float interval) { s?.DoPrependInterval(interval); return s; }
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s?.DoInsertCallback(s.duration, callback); return s; }
-        public static Sequence PrependCallback(this Sequence s, TweenCallback callback) { s?.DoInsertCallback(0f, callback); return s; }
         public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { s?.DoInsertCallback(atPosition, callback); return s; }
     }
 }

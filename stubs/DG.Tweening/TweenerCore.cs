@@ -44,7 +44,6 @@ namespace DG.Tweening.Core
         public DOGetter<T1> getter;
         public DOSetter<T1> setter;
         internal readonly Plugins.TweenPlugin<T1, T2, TPlugOptions> plugin;
-        private bool m_FromApplied;
 
         internal TweenerCore(Plugins.TweenPlugin<T1, T2, TPlugOptions> plugin, DOGetter<T1> getter, DOSetter<T1> setter, T2 endValue, float duration)
         {
@@ -56,11 +55,8 @@ namespace DG.Tweening.Core
             if (TargetDestroyed) return false;
             try
             {
-                if (!m_FromApplied)
-                {
-                    startValue = plugin.ConvertToStartValue(this, getter());
-                    if (isRelative) endValue = plugin.Add(startValue, endValue);
-                }
+                startValue = plugin.ConvertToStartValue(this, getter());
+                if (isRelative) endValue = plugin.Add(startValue, endValue);
                 plugin.SetChangeValue(this);
                 if (isSpeedBased) duration = plugin.SpeedBasedDuration(this, duration);
             }
@@ -70,19 +66,6 @@ namespace DG.Tweening.Core
                 return false;
             }
             return true;
-        }
-
-        /// <summary>From(): the given end value becomes the start, the current value the end; the target jumps there at once.</summary>
-        internal void ApplyFrom(bool relative)
-        {
-            if (!active || startupDone) return;
-            T2 cur = plugin.ConvertToStartValue(this, getter());
-            startValue = relative ? plugin.Add(cur, endValue) : endValue;
-            endValue = cur;
-            isFrom = true;
-            m_FromApplied = true;
-            plugin.SetChangeValue(this);
-            setter(plugin.Evaluate(this, 0f, 0));
         }
 
         internal override void ApplyPosition(int loopIndex, float position, bool isUpdate)

@@ -12,13 +12,9 @@ namespace DarkTonic.MasterAudio
 {
     public class MasterAudio : MonoBehaviour
     {
-        public const string NoGroupName = "[None]";
-
         static MasterAudio s_Instance;
         [NonSerialized] readonly Dictionary<string, MasterAudioGroup> m_Groups = new Dictionary<string, MasterAudioGroup>();
         [NonSerialized] static readonly HashSet<string> s_WarnedMissing = new HashSet<string>();
-        static float s_MasterVolume = 1f;
-        static bool s_Muted;
 
         void Awake()
         {
@@ -45,8 +41,6 @@ namespace DarkTonic.MasterAudio
                 return s_Instance;
             }
         }
-
-        public static bool SafeInstanceExists { get { return s_Instance != null; } }
 
         // ---------------- host side ----------------
         /// <summary>Registers a sound group whose variations each play a clip of the given length in seconds.</summary>
@@ -99,17 +93,6 @@ namespace DarkTonic.MasterAudio
             }
         }
 
-        public static void DeleteSoundGroup(string groupName) { RemoveGroup(groupName); }
-
-        /// <summary>Removes every group (a fresh start).</summary>
-        public static void ClearGroups()
-        {
-            if (s_Instance != null) foreach (var n in s_Instance.m_Groups.Keys.ToList()) RemoveGroup(n);
-            s_WarnedMissing.Clear();
-            s_MasterVolume = 1f;
-            s_Muted = false;
-        }
-
         public static MasterAudioGroup GrabGroup(string sType, bool logIfMissing = true)
         {
             MasterAudioGroup g = null;
@@ -120,8 +103,6 @@ namespace DarkTonic.MasterAudio
         }
 
         public static bool SoundGroupExists(string sType) { return GrabGroup(sType, false) != null; }
-
-        public static List<string> RuntimeSoundGroupNames { get { return s_Instance == null ? new List<string>() : s_Instance.m_Groups.Keys.ToList(); } }
 
         static IEnumerable<MasterAudioGroup> AllGroups()
         {
@@ -148,9 +129,7 @@ namespace DarkTonic.MasterAudio
             return new PlaySoundResult { ActingVariation = v, SoundPlayed = delaySoundTime <= 0f, SoundScheduled = delaySoundTime > 0f };
         }
 
-        internal static string Describe(SoundGroupVariation v) { return "sound: " + v.ParentGroup.GameObjectName + (s_Muted || v.VarAudio.mute ? " (muted)" : ""); }
-        internal static float MasterVolume { get { return s_MasterVolume; } }
-        internal static bool Muted { get { return s_Muted; } }
+        internal static string Describe(SoundGroupVariation v) { return "sound: " + v.ParentGroup.GameObjectName; }
 
         public static bool PSRAsSuccessBool(PlaySoundResult psr) { return psr != null && (psr.SoundPlayed || psr.SoundScheduled); }
 
@@ -171,12 +150,6 @@ namespace DarkTonic.MasterAudio
 
         public static bool PlaySound3DFollowTransformAndForget(string sType, Transform sourceTrans, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
         { return PSRAsSuccessBool(PlaySound3DFollowTransform(sType, sourceTrans, volumePercentage, pitch, delaySoundTime, variationName)); }
-
-        public static PlaySoundResult PlaySound3DAtVector3(string sType, Vector3 sourcePosition, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
-        { return Play(sType, volumePercentage, pitch, delaySoundTime, variationName, null, sourcePosition, false); }
-
-        public static bool PlaySound3DAtVector3AndForget(string sType, Vector3 sourcePosition, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
-        { return PSRAsSuccessBool(PlaySound3DAtVector3(sType, sourcePosition, volumePercentage, pitch, delaySoundTime, variationName)); }
 
         /// <summary>Coroutine: plays the sound and yields until it finishes, then calls completedAction.</summary>
         public static IEnumerator PlaySoundAndWaitUntilFinished(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null, Action completedAction = null)
@@ -204,37 +177,11 @@ namespace DarkTonic.MasterAudio
             if (g != null) foreach (var v in g.groupVariations) if (v != null && v.IsPlaying) v.Stop();
         }
 
-        public static void StopAllSoundsOfTransform(Transform sourceTrans)
-        {
-            foreach (var v in AllVariations()) if (v.IsPlaying && v.SourceTransform == sourceTrans) v.Stop();
-        }
-
-        public static void StopSoundGroupOfTransform(Transform sourceTrans, string sType)
-        {
-            var g = GrabGroup(sType);
-            if (g != null) foreach (var v in g.groupVariations) if (v != null && v.IsPlaying && v.SourceTransform == sourceTrans) v.Stop();
-        }
-
-        public static void FadeOutAllOfSound(string sType, float fadeTime)
-        {
-            var g = GrabGroup(sType);
-            if (g != null) foreach (var v in g.groupVariations) if (v != null && v.IsPlaying) v.FadeOutNow(fadeTime);
-        }
-
-        public static bool IsSoundGroupPlaying(string sType)
-        {
-            var g = GrabGroup(sType, false);
-            return g != null && g.groupVariations.Any(v => v != null && v.IsPlaying);
-        }
-
-        public static void StopMixer() { foreach (var v in AllVariations()) if (v.IsPlaying) v.Stop(); }
-        public static void StopEverything() { StopMixer(); }
+        public static void StopEverything() { foreach (var v in AllVariations()) if (v.IsPlaying) v.Stop(); }
         public static void PauseMixer() { foreach (var v in AllVariations()) v.Pause(); }
         public static void PauseEverything() { PauseMixer(); }
         public static void UnpauseMixer() { foreach (var v in AllVariations()) v.Unpause(); }
         public static void UnpauseEverything() { UnpauseMixer(); }
-        public static void PauseSoundGroup(string sType) { var g = GrabGroup(sType); if (g != null) foreach (var v in g.groupVariations) if (v != null) v.Pause(); }
-        public static void UnpauseSoundGroup(string sType) { var g = GrabGroup(sType); if (g != null) foreach (var v in g.groupVariations) if (v != null) v.Unpause(); }
 
         public static void SetGroupVolume(string sType, float volumeLevel)
         {
@@ -242,25 +189,6 @@ namespace DarkTonic.MasterAudio
             if (g == null) return;
             g.groupMasterVolume = volumeLevel;
             foreach (var v in g.groupVariations) if (v != null) v.ApplyVolume();
-        }
-
-        public static float GetGroupVolume(string sType) { var g = GrabGroup(sType); return g != null ? g.groupMasterVolume : 0f; }
-
-        public static float MasterVolumeLevel
-        {
-            get { return s_MasterVolume; }
-            set { s_MasterVolume = value; foreach (var v in AllVariations()) v.ApplyVolume(); }
-        }
-
-        public static void MuteEverything() { s_Muted = true; foreach (var v in AllVariations()) v.VarAudio.mute = true; }
-        public static void UnmuteEverything() { s_Muted = false; foreach (var v in AllVariations()) v.VarAudio.mute = false; }
-
-        public static void ChangeVariationPitch(string sType, bool changeAllVariations, string variationName, float pitch)
-        {
-            var g = GrabGroup(sType);
-            if (g == null) return;
-            foreach (var v in g.groupVariations)
-                if (v != null && (changeAllVariations || v.name == variationName)) { v.original_pitch = pitch; v.VarAudio.pitch = pitch; }
         }
     }
 

@@ -16,8 +16,6 @@ namespace DarkTonic.MasterAudio
         [NonSerialized] int m_Next;
 
         public string GameObjectName { get { return m_Name ?? name; } }
-        public int ActiveVoices { get { return groupVariations.Count(v => v != null && v.IsPlaying); } }
-        public int TotalVoices { get { return groupVariations.Count; } }
 
         /// <summary>The named variation, else the next idle one in turn, else the one that has played longest.</summary>
         internal SoundGroupVariation PickVariation(string variationName)
@@ -49,7 +47,6 @@ namespace DarkTonic.MasterAudio
         [NonSerialized] bool m_Follow;
         [NonSerialized] int m_PlayId;
         [NonSerialized] float m_StartedAt;
-        [NonSerialized] float m_FadeLeft, m_FadeTotal, m_FadeFrom;
 
         internal void Init(MasterAudioGroup group, AudioSource src)
         {
@@ -63,9 +60,6 @@ namespace DarkTonic.MasterAudio
         public MasterAudioGroup ParentGroup { get { return m_Group != null ? m_Group : (m_Group = GetComponentInParent<MasterAudioGroup>()); } }
         public bool IsPlaying { get { return m_Playing; } }
         public bool IsPaused { get { return m_Playing && m_Paused; } }
-        public Transform ObjectToFollow { get { return m_Follow ? m_Source : null; } }
-        public Transform ObjectToTriggerFrom { get { return m_Source; } }
-        internal Transform SourceTransform { get { return m_Source; } }
         internal int PlayId { get { return m_PlayId; } }
         internal float StartedAt { get { return m_StartedAt; } }
 
@@ -79,12 +73,10 @@ namespace DarkTonic.MasterAudio
             m_Source = source;
             m_Follow = follow && source != null;
             m_StartedAt = Time.unscaledTime;
-            m_FadeLeft = 0f;
             if (position.HasValue) transform.position = position.Value;
             else if (source != null) transform.position = source.position;
             src.spatialBlend = source != null || position.HasValue ? 1f : 0f;
             src.pitch = pitch ?? original_pitch;
-            src.mute = MasterAudio.Muted;
             ApplyVolume();
             int id = m_PlayId;
             if (delay > 0f) src.PlayDelayed(delay); else src.Play();
@@ -96,7 +88,7 @@ namespace DarkTonic.MasterAudio
         {
             if (VarAudio == null) return;
             float group = ParentGroup != null ? ParentGroup.groupMasterVolume : 1f;
-            VarAudio.volume = m_Volume * group * MasterAudio.MasterVolume;
+            VarAudio.volume = m_Volume * group;
         }
 
         public void Stop()
@@ -109,27 +101,10 @@ namespace DarkTonic.MasterAudio
         public void Pause() { if (m_Playing && !m_Paused) { m_Paused = true; VarAudio.Pause(); } }
         public void Unpause() { if (m_Paused) { m_Paused = false; VarAudio.UnPause(); } }
 
-        /// <summary>Lowers the volume to zero over fadeTime seconds (real time), then stops.</summary>
-        public void FadeOutNow(float fadeTime)
-        {
-            if (!m_Playing) return;
-            if (fadeTime <= 0f) { Stop(); return; }
-            m_FadeTotal = m_FadeLeft = fadeTime;
-            m_FadeFrom = VarAudio.volume;
-        }
-
-        public void FadeToVolume(float newVolume, float fadeTime) { m_Volume = newVolume; ApplyVolume(); }
-
         void LateUpdate()
         {
             if (!m_Playing) return;
             if (m_Follow && m_Source != null) transform.position = m_Source.position;
-            if (m_FadeLeft > 0f && !m_Paused)
-            {
-                m_FadeLeft -= Time.unscaledDeltaTime;
-                VarAudio.volume = m_FadeFrom * Mathf.Clamp01(m_FadeLeft / m_FadeTotal);
-                if (m_FadeLeft <= 0f) Stop();
-            }
         }
 
         void Finished()
@@ -139,7 +114,6 @@ namespace DarkTonic.MasterAudio
             m_Paused = false;
             m_Follow = false;
             m_Source = null;
-            m_FadeLeft = 0f;
             var handlers = SoundFinished;
             SoundFinished = null;
             handlers?.Invoke();

@@ -19,10 +19,6 @@ namespace HutongGames.PlayMaker
             all.Add(variable);
         }
 
-        public NamedVariable[] GetAllNamedVariables() { return all.ToArray(); }
-
-        public bool Contains(string name) { return GetVariable(name) != null; }
-
         public NamedVariable GetVariable(string name)
         {
             foreach (var v in all) if (v.Name == name) return v;
@@ -36,22 +32,14 @@ namespace HutongGames.PlayMaker
             return null;
         }
 
-        public NamedVariable FindVariable(string name) { return GetVariable(name); }
-
         private T Get<T>(string name) where T : NamedVariable
         {
             foreach (var v in all) if (v.Name == name && v is T t) return t;
             return null;
         }
 
-        public FsmFloat GetFsmFloat(string name) { return Get<FsmFloat>(name); }
         public FsmInt GetFsmInt(string name) { return Get<FsmInt>(name); }
-        public FsmBool GetFsmBool(string name) { return Get<FsmBool>(name); }
         public FsmString GetFsmString(string name) { return Get<FsmString>(name); }
-        public FsmGameObject GetFsmGameObject(string name) { return Get<FsmGameObject>(name); }
-        public FsmVector2 GetFsmVector2(string name) { return Get<FsmVector2>(name); }
-        public FsmVector3 GetFsmVector3(string name) { return Get<FsmVector3>(name); }
-        public FsmColor GetFsmColor(string name) { return Get<FsmColor>(name); }
         public FsmObject GetFsmObject(string name) { return Get<FsmObject>(name); }
 
         internal FsmVariables Clone()

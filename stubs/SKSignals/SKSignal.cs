@@ -11,7 +11,6 @@ namespace SKSignals
 
         public string Name { get; internal set; }
         public abstract Type[] ArgumentTypes { get; }
-        public int SubscriberCount => m_Handlers.Count;
 
         internal void Subscribe(Delegate handler) { m_Handlers.Add(handler); }
 
@@ -22,8 +21,6 @@ namespace SKSignals
             m_Handlers.RemoveAt(i);
             return true;
         }
-
-        public void RemoveAllSubscribers() { m_Handlers.Clear(); }
 
         /// <summary>The subscribers as they are when an emit starts (a handler may (un)subscribe others meanwhile).</summary>
         protected Delegate[] Snapshot() { return m_Handlers.ToArray(); }

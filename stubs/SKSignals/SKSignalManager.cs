@@ -32,10 +32,6 @@ namespace SKSignals
             return true;
         }
 
-        public bool HasSignal(string name) { return name != null && m_Signals.ContainsKey(name); }
-
-        public bool RemoveSignal(string name) { return name != null && m_Signals.Remove(name); }
-
         // ---- subscribing ----
         public void SubscribeToSignal(string name, Action callback) { Subscribe(name, callback, Type.EmptyTypes); }
         public void SubscribeToSignal<T1>(string name, Action<T1> callback) { Subscribe(name, callback, new[] { typeof(T1) }); }
@@ -93,8 +89,6 @@ namespace SKSignals
         {
             foreach (var due in m_Delayed.Advance(deltaTime)) due.Key.Invoke(due.Value);
         }
-
-        public void ClearDelayedSignals() { m_Delayed.Clear(); }
 
         private void Emit(string name, object[] args, float delay, bool delayed)
         {

@@ -26,30 +26,12 @@ namespace TMPro
         [SerializeField] protected Material m_sharedMaterial;
         [NonSerialized] protected Material m_fontMaterial;
         [SerializeField] protected float m_fontSize = 36f;
-        [SerializeField] protected float m_fontSizeMin = 18f;
-        [SerializeField] protected float m_fontSizeMax = 72f;
-        [SerializeField] protected bool m_enableAutoSizing;
-        [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
-        [SerializeField] protected FontWeight m_fontWeight = FontWeight.Regular;
         [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
         [SerializeField] protected bool m_enableWordWrapping = true;
-        [SerializeField] protected TextOverflowModes m_overflowMode = TextOverflowModes.Overflow;
         [SerializeField] protected bool m_isRichText = true;
-        [SerializeField] protected bool m_isRightToLeft;
-        [SerializeField] protected float m_characterSpacing, m_wordSpacing, m_lineSpacing, m_paragraphSpacing;
+        [SerializeField] protected float m_lineSpacing;
         [SerializeField] protected Vector4 m_margin;
-        [SerializeField] protected int m_maxVisibleCharacters = 99999, m_maxVisibleWords = 99999, m_maxVisibleLines = 99999;
-        [SerializeField] protected int m_firstVisibleCharacter;
-        [SerializeField] protected int m_pageToDisplay = 1;
-        [SerializeField] protected Color32 m_faceColor = new Color32(255, 255, 255, 255);
-        [SerializeField] protected Color32 m_outlineColor = new Color32(0, 0, 0, 255);
-        [SerializeField] protected float m_outlineWidth;
-        [SerializeField] protected bool m_enableVertexGradient;
         [SerializeField] protected VertexGradient m_fontColorGradient = new VertexGradient(Color.white);
-        [SerializeField] protected bool m_overrideHtmlColors;
-        [SerializeField] protected TMP_SpriteAsset m_spriteAsset;
-        [SerializeField] protected bool m_isOrthographic;
-        [SerializeField] protected bool m_parseCtrlCharacters = true;
         [NonSerialized] protected TMP_TextInfo m_textInfo;
 
         // ---- text ----
@@ -82,8 +64,6 @@ namespace TMPro
         public void SetText(StringBuilder sourceText) => ApplyText(sourceText?.ToString());
         public void SetText(char[] sourceText) => ApplyText(sourceText == null ? null : new string(sourceText));
         public void SetText(char[] sourceText, int start, int length) => ApplyText(sourceText == null ? null : new string(sourceText, start, length));
-        public void SetCharArray(char[] sourceText) => SetText(sourceText);
-        public void SetCharArray(char[] sourceText, int start, int length) => SetText(sourceText, start, length);
 
         /// <summary>{n} prints argument n; {n:d} prints it with d decimal places; other specs are .NET formats.</summary>
         public static string Format(string source, params float[] args)
@@ -121,68 +101,30 @@ namespace TMPro
         }
 
         public TMP_TextInfo textInfo { get { if (m_textInfo == null) UpdateTextInfo(); return m_textInfo; } }
-        public TMP_TextInfo GetTextInfo(string text) { var saved = m_text; m_text = text ?? ""; UpdateTextInfo(); var info = m_textInfo; m_textInfo = null; m_text = saved; return info; }
 
         // ---- style ----
         public override Color color { get => base.color; set { base.color = value; havePropertiesChanged = true; } }
         public float alpha { get => color.a; set { Color c = color; c.a = value; color = c; } }
         public float fontSize { get => m_fontSize; set { m_fontSize = value; havePropertiesChanged = true; } }
-        public float fontSizeMin { get => m_fontSizeMin; set => m_fontSizeMin = value; }
-        public float fontSizeMax { get => m_fontSizeMax; set => m_fontSizeMax = value; }
-        public bool enableAutoSizing { get => m_enableAutoSizing; set => m_enableAutoSizing = value; }
         public TMP_FontAsset font { get => m_fontAsset; set { m_fontAsset = value; if (value != null && value.material != null) m_sharedMaterial = value.material; havePropertiesChanged = true; } }
-        public virtual Material fontSharedMaterial { get => m_sharedMaterial; set { m_sharedMaterial = value; m_fontMaterial = null; havePropertiesChanged = true; } }
-        public Material[] fontSharedMaterials { get => new[] { fontSharedMaterial }; set => fontSharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
         /// <summary>The per-object material; when none was assigned it is the shared one.</summary>
         public virtual Material fontMaterial { get => m_fontMaterial != null ? m_fontMaterial : m_sharedMaterial; set { m_fontMaterial = value; havePropertiesChanged = true; } }
-        public Material[] fontMaterials { get => new[] { fontMaterial }; set => fontMaterial = value != null && value.Length > 0 ? value[0] : null; }
         public override Material material { get => fontMaterial; set => fontMaterial = value; }
-        public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
-        public FontWeight fontWeight { get => m_fontWeight; set => m_fontWeight = value; }
-        public bool isUsingBold => (m_fontStyle & FontStyles.Bold) != 0;
         public TextAlignmentOptions alignment { get => m_textAlignment; set => m_textAlignment = value; }
-        public HorizontalAlignmentOptions horizontalAlignment { get => (HorizontalAlignmentOptions)((int)m_textAlignment & 0xFF); set => m_textAlignment = (TextAlignmentOptions)(((int)m_textAlignment & 0xFF00) | (int)value); }
-        public VerticalAlignmentOptions verticalAlignment { get => (VerticalAlignmentOptions)((int)m_textAlignment & 0xFF00); set => m_textAlignment = (TextAlignmentOptions)(((int)m_textAlignment & 0xFF) | (int)value); }
-        public bool enableWordWrapping { get => m_enableWordWrapping; set => m_enableWordWrapping = value; }
-        public TextOverflowModes overflowMode { get => m_overflowMode; set => m_overflowMode = value; }
         public bool richText { get => m_isRichText; set { m_isRichText = value; UpdateTextInfo(); } }
-        public bool isRightToLeftText { get => m_isRightToLeft; set => m_isRightToLeft = value; }
-        public float characterSpacing { get => m_characterSpacing; set => m_characterSpacing = value; }
-        public float wordSpacing { get => m_wordSpacing; set => m_wordSpacing = value; }
         public float lineSpacing { get => m_lineSpacing; set => m_lineSpacing = value; }
-        public float paragraphSpacing { get => m_paragraphSpacing; set => m_paragraphSpacing = value; }
         public virtual Vector4 margin { get => m_margin; set => m_margin = value; }
-        public int maxVisibleCharacters { get => m_maxVisibleCharacters; set => m_maxVisibleCharacters = value; }
-        public int maxVisibleWords { get => m_maxVisibleWords; set => m_maxVisibleWords = value; }
-        public int maxVisibleLines { get => m_maxVisibleLines; set => m_maxVisibleLines = value; }
-        public int firstVisibleCharacter { get => m_firstVisibleCharacter; set => m_firstVisibleCharacter = value; }
-        public int pageToDisplay { get => m_pageToDisplay; set => m_pageToDisplay = value; }
-        public Color32 faceColor { get => m_faceColor; set => m_faceColor = value; }
-        public Color32 outlineColor { get => m_outlineColor; set => m_outlineColor = value; }
-        public float outlineWidth { get => m_outlineWidth; set => m_outlineWidth = value; }
-        public bool enableVertexGradient { get => m_enableVertexGradient; set => m_enableVertexGradient = value; }
         public VertexGradient colorGradient { get => m_fontColorGradient; set => m_fontColorGradient = value; }
-        public bool overrideColorTags { get => m_overrideHtmlColors; set => m_overrideHtmlColors = value; }
-        public TMP_SpriteAsset spriteAsset { get => m_spriteAsset; set => m_spriteAsset = value; }
-        public bool isOrthographic { get => m_isOrthographic; set => m_isOrthographic = value; }
-        public bool parseCtrlCharacters { get => m_parseCtrlCharacters; set => m_parseCtrlCharacters = value; }
-        public bool autoSizeTextContainer { get; set; }
         public bool havePropertiesChanged { get; set; }
-        public bool isTextTruncated => false;
-        public bool isTextOverflowing => false;
-        public int firstOverflowCharacterIndex => -1;
         public TextRenderFlags renderMode { get; set; } = TextRenderFlags.Render;
 
         // ---- layout (estimates) ----
         Vector2 Estimate => UITextOutput.Estimate(m_isRichText ? UITextOutput.StripTags(m_text) : m_text, m_fontSize, 1f + m_lineSpacing / 100f);
         public virtual float preferredWidth => Estimate.x + m_margin.x + m_margin.z;
         public virtual float preferredHeight => Estimate.y + m_margin.y + m_margin.w;
-        public virtual float renderedWidth => Estimate.x;
-        public virtual float renderedHeight => Estimate.y;
         public Vector2 GetPreferredValues() => new Vector2(preferredWidth, preferredHeight);
         public Vector2 GetPreferredValues(string text) => UITextOutput.Estimate(text, m_fontSize, 1f + m_lineSpacing / 100f);
         public Vector2 GetPreferredValues(float width, float height) => GetPreferredValues();
-        public Vector2 GetRenderedValues() => Estimate;
         public Bounds bounds
         {
             get
@@ -191,20 +133,11 @@ namespace TMPro
                 return new Bounds(Vector3.zero, new Vector3(size.x, size.y, 0f));
             }
         }
-        public Bounds textBounds => bounds;
-
-        public virtual void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) { havePropertiesChanged = false; UpdateTextInfo(); }
-        public virtual void UpdateMeshPadding() { }
-        public virtual void UpdateVertexData() { }
-        public virtual void ClearMesh() { }
-        public void ComputeMarginSize() { }
     }
 
     /// <summary>The 3D (MeshRenderer) variant of the label.</summary>
     public class TextMeshPro : TMP_Text
     {
-        public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
         public Renderer renderer => GetComponent<Renderer>();
     }
 

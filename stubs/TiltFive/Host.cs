@@ -24,19 +24,6 @@ namespace TiltFive
             DeviceState.Require(player).glassesConnected = false;
         }
 
-        public static void SetGlassesConnected(PlayerIndex player, bool connected)
-        {
-            if (connected) DeviceState.Require(player).glassesConnected = true;
-            else Disconnect(player);
-        }
-
-        public static void SetWandConnected(PlayerIndex player, ControllerIndex controller, bool connected)
-        {
-            var wand = DeviceState.Wand(DeviceState.Require(player), controller);
-            if (connected && !wand.connected) wand.ClearEdges();
-            wand.connected = connected;
-        }
-
         /// <summary>Glasses pose, in the player's game board space (world space without a board).</summary>
         public static void SetGlassesPose(PlayerIndex player, Vector3 position, Quaternion rotation)
         {

@@ -19,11 +19,9 @@ namespace UnityEngine.UI
 
         public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public Vector4 raycastPadding { get; set; }
 
         public virtual Material defaultMaterial => defaultGraphicMaterial;
         public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set { if (m_Material == value) return; m_Material = value; SetMaterialDirty(); } }
-        public virtual Material materialForRendering => material;
         public virtual Texture mainTexture => null;
 
         public RectTransform rectTransform => transform as RectTransform;
@@ -59,17 +57,10 @@ namespace UnityEngine.UI
         public virtual void SetLayoutDirty() { }
         public virtual void SetVerticesDirty() { }
         public virtual void SetMaterialDirty() { }
-        public virtual void Rebuild(CanvasUpdate update) { }
         public virtual void SetNativeSize() { }
-        public virtual void GraphicUpdateComplete() { }
-        public virtual void LayoutComplete() { }
-        public virtual void OnCullingChanged() { }
 
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
             => isActiveAndEnabled && rectTransform != null && RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-
-        public Vector2 PixelAdjustPoint(Vector2 point) => point;
-        public Rect GetPixelAdjustedRect() => rectTransform != null ? rectTransform.rect : default;
 
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
             => CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
@@ -89,13 +80,6 @@ namespace UnityEngine.UI
             Color c = canvasRenderer.GetColor();
             GraphicFades.Start(this, c, new Color(c.r, c.g, c.b, alpha), duration, ignoreTimeScale);
         }
-
-        public void RegisterDirtyLayoutCallback(Events.UnityAction action) { }
-        public void UnregisterDirtyLayoutCallback(Events.UnityAction action) { }
-        public void RegisterDirtyVerticesCallback(Events.UnityAction action) { }
-        public void UnregisterDirtyVerticesCallback(Events.UnityAction action) { }
-        public void RegisterDirtyMaterialCallback(Events.UnityAction action) { }
-        public void UnregisterDirtyMaterialCallback(Events.UnityAction action) { }
 
         /// <summary>Running cross-fades; one per graphic, a new one replaces the old.</summary>
         static class GraphicFades
@@ -126,22 +110,10 @@ namespace UnityEngine.UI
         }
     }
 
-    public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
-
     public interface IMaskable { void RecalculateMasking(); }
-    public interface IClippable { GameObject gameObject { get; } void RecalculateClipping(); RectTransform rectTransform { get; } }
 
     public abstract class MaskableGraphic : Graphic, IMaskable
     {
-        [SerializeField] bool m_Maskable = true;
-        public class CullStateChangedEvent : Events.UnityEvent<bool> { }
-        [SerializeField] CullStateChangedEvent m_OnCullStateChanged = new CullStateChangedEvent();
-
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
-        public bool isMaskingGraphic { get; set; }
-        public CullStateChangedEvent onCullStateChanged { get => Events.UnityEventBase.Owned(ref m_OnCullStateChanged, this); set => m_OnCullStateChanged = value; }
         public virtual void RecalculateMasking() { }
-        public virtual void RecalculateClipping() { }
-        public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
     }
 }

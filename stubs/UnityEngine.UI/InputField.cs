@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     public class InputField : Selectable, ISubmitHandler, IPointerClickHandler
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class EndEditEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
@@ -18,9 +17,7 @@ namespace UnityEngine.UI
         [SerializeField] Text m_TextComponent;
         [SerializeField] Graphic m_Placeholder;
         [SerializeField] ContentType m_ContentType;
-        [SerializeField] LineType m_LineType;
         [SerializeField] int m_CharacterLimit;
-        [SerializeField] bool m_ReadOnly;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] EndEditEvent m_OnEndEdit = new EndEditEvent();
@@ -29,19 +26,12 @@ namespace UnityEngine.UI
 
         public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
-        public ContentType contentType { get => m_ContentType; set => m_ContentType = value; }
-        public LineType lineType { get => m_LineType; set => m_LineType = value; }
         public int characterLimit { get => m_CharacterLimit; set { m_CharacterLimit = Math.Max(0, value); text = m_Text; } }
-        public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
-        public bool multiLine => m_LineType != LineType.SingleLine;
-        public bool isFocused => m_Focused;
-        public int caretPosition { get; set; }
         public SubmitEvent onSubmit { get => Events.UnityEventBase.Owned(ref m_OnSubmit, this); set => m_OnSubmit = value; }
         public EndEditEvent onEndEdit { get => Events.UnityEventBase.Owned(ref m_OnEndEdit, this); set => m_OnEndEdit = value; }
         public OnChangeEvent onValueChanged { get => Events.UnityEventBase.Owned(ref m_OnValueChanged, this); set => m_OnValueChanged = value; }
 
         public string text { get => m_Text; set => SetText(value, true); }
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         void SetText(string value, bool sendCallback)
         {
@@ -85,7 +75,5 @@ namespace UnityEngine.UI
         {
             if (eventData.button == PointerEventData.InputButton.Left) ActivateInputField();
         }
-
-        public void ForceLabelUpdate() => UpdateLabel();
     }
 }

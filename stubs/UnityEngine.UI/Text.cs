@@ -42,12 +42,8 @@ namespace UnityEngine.UI
         [SerializeField] int m_FontSize = 14;
         [SerializeField] float m_LineSpacing = 1f;
         [SerializeField] bool m_RichText = true;
-        [SerializeField] bool m_BestFit;
         [SerializeField] int m_MinSize = 10;
-        [SerializeField] int m_MaxSize = 40;
-        [SerializeField] bool m_AlignByGeometry;
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] FontStyle m_FontStyle = FontStyle.Normal;
 
         public virtual string text
         {
@@ -65,19 +61,12 @@ namespace UnityEngine.UI
         public Font font { get => m_Font; set => m_Font = value; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
         public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
-        public bool supportRichText { get => m_RichText; set => m_RichText = value; }
-        public bool resizeTextForBestFit { get => m_BestFit; set => m_BestFit = value; }
-        public int resizeTextMinSize { get => m_MinSize; set => m_MinSize = value; }
-        public int resizeTextMaxSize { get => m_MaxSize; set => m_MaxSize = value; }
-        public bool alignByGeometry { get => m_AlignByGeometry; set => m_AlignByGeometry = value; }
         public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
-        public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
         public override Texture mainTexture => null;
 
         string Visible => m_RichText ? UITextOutput.StripTags(m_Text) : m_Text;
         public virtual float preferredWidth => UITextOutput.Estimate(Visible, m_FontSize, m_LineSpacing).x;
         public virtual float preferredHeight => UITextOutput.Estimate(Visible, m_FontSize, m_LineSpacing).y;
         public float pixelsPerUnit => 1f;
-        public void FontTextureChanged() { }
     }
 }

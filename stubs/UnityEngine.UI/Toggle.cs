@@ -125,13 +125,5 @@ namespace UnityEngine.UI
         public bool AnyTogglesOn() => Toggles.Any(t => t.isOn);
         public IEnumerable<Toggle> ActiveToggles() => Toggles.Where(t => t.isOn);
         public Toggle GetFirstActiveToggle() => ActiveToggles().FirstOrDefault();
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var t in Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            m_AllowSwitchOff = old;
-        }
     }
 }

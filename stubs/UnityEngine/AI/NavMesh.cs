@@ -18,15 +18,6 @@ namespace UnityEngine.AI
         public Vector3[] corners { get { return (Vector3[])m_Corners.Clone(); } }
         public NavMeshPathStatus status { get; private set; } = NavMeshPathStatus.PathInvalid;
 
-        public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
-
-        public int GetCornersNonAlloc(Vector3[] results)
-        {
-            int n = Mathf.Min(results.Length, m_Corners.Length);
-            for (int i = 0; i < n; i++) results[i] = m_Corners[i];
-            return n;
-        }
-
         internal void Set(Vector3 from, Vector3 to)
         {
             m_Corners = new[] { from, to };
@@ -36,21 +27,6 @@ namespace UnityEngine.AI
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
-        /// <summary>The given point is on the (absent) navmesh.</summary>
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
-            return true;
-        }
-
-        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
-        {
-            path.Set(sourcePosition, targetPosition);
-            return true;
-        }
-
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
         {
             hit = new NavMeshHit { position = targetPosition, normal = Vector3.up, distance = (targetPosition - sourcePosition).magnitude, mask = areaMask, hit = false };

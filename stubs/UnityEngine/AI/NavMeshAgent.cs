@@ -5,8 +5,6 @@ using System;
 
 namespace UnityEngine.AI
 {
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
-
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
 
     public class NavMeshAgent : Behaviour
@@ -17,17 +15,11 @@ namespace UnityEngine.AI
         public float stoppingDistance;
         public bool autoBraking = true;
         public bool autoRepath = true;
-        public bool autoTraverseOffMeshLink = true;
         public bool updatePosition = true;
         public bool updateRotation = true;
-        public bool updateUpAxis = true;
         public float radius = 0.5f;
         public float height = 2f;
-        public float baseOffset;
         public int areaMask = -1;
-        public int agentTypeID;
-        public int avoidancePriority = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
         [NonSerialized] private Vector3 m_Destination;
         [NonSerialized] private bool m_HasPath;
@@ -56,13 +48,8 @@ namespace UnityEngine.AI
         }
 
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-        public bool isOnOffMeshLink { get { return false; } }
         public bool hasPath { get { return m_HasPath && isOnNavMesh; } }
         public bool pathPending { get { return false; } }
-        public bool isPathStale { get { return false; } }
-        public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
-        public Vector3 pathEndPosition { get { return destination; } }
-        public Vector3 steeringTarget { get { return destination; } }
 
         public bool isStopped
         {
@@ -87,8 +74,6 @@ namespace UnityEngine.AI
         public void Stop() { m_IsStopped = true; }
         public void Resume() { m_IsStopped = false; }
 
-        public void ResetPath() { m_HasPath = false; }
-
         public bool Warp(Vector3 newPosition)
         {
             transform.position = newPosition;
@@ -102,12 +87,6 @@ namespace UnityEngine.AI
         {
             if (updatePosition) transform.position += offset;
             else { m_NextPosition = Position + offset; m_HasNextPosition = true; }
-        }
-
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
-        {
-            if (path != null) path.Set(Position, targetPosition);
-            return isOnNavMesh;
         }
 
         void OnDisable()
@@ -169,10 +148,6 @@ namespace UnityEngine.AI
         public Vector3 size = Vector3.one;
         public float radius = 0.5f;
         public float height = 2f;
-        public bool carving;
-        public bool carveOnlyStationary = true;
-        public float carvingMoveThreshold = 0.1f;
-        public float carvingTimeToStationary = 0.5f;
         public Vector3 velocity;
     }
 

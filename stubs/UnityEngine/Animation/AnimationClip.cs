@@ -28,14 +28,12 @@ namespace UnityEngine
         }
 
         public float length { get { return m_Length; } set { m_Length = Mathf.Max(0f, value); } }
-        public float frameRate { get; set; } = 60f;
         public bool legacy { get; set; }
         public WrapMode wrapMode { get; set; }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public override bool isLooping { get { return m_Loop || wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
         public override float averageDuration { get { return m_Length; } }
         public bool empty { get { return m_Length <= 0f; } }
-        public Bounds localBounds { get; set; }
 
         /// <summary>A copy of the events, sorted by time (as Unity returns them).</summary>
         public AnimationEvent[] events
@@ -53,12 +51,6 @@ namespace UnityEngine
         }
 
         internal List<AnimationEvent> EventList { get { return m_Events; } }
-
-        /// <summary>Nothing is posed in this stand-in; sampling has no effect.</summary>
-        public void SampleAnimation(GameObject go, float time) { }
-        public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) { }
-        public void ClearCurves() { }
-        public void EnsureQuaternionContinuity() { }
     }
 
     public sealed class AnimationEvent

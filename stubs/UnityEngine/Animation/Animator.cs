@@ -10,7 +10,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
 
     public struct AnimatorStateInfo
     {
@@ -19,15 +18,12 @@ namespace UnityEngine
         internal bool m_Loop;
 
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Full || h == m_Short; }
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
         public int fullPathHash { get { return m_Full; } }
         public int shortNameHash { get { return m_Short; } }
-        public int nameHash { get { return m_Full; } }
         public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_Normalized; } }
         public float length { get { return m_Length; } }
         public float speed { get { return m_Speed; } }
-        public float speedMultiplier { get { return m_SpeedMultiplier; } }
         public bool loop { get { return m_Loop; } }
     }
 
@@ -36,14 +32,10 @@ namespace UnityEngine
         [SerializeField] RuntimeAnimatorController m_Controller;
         [SerializeField] float m_Speed = 1f;
         public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
-        public AnimatorCullingMode cullingMode = AnimatorCullingMode.AlwaysAnimate;
-        public bool applyRootMotion;
         public Avatar avatar;
         public bool fireEvents = true;
         public bool logWarnings = true;
         public bool keepAnimatorStateOnDisable;
-        public bool stabilizeFeet;
-        public bool linearVelocityBlending;
 
         // ---------------- runtime state (never copied by Instantiate) ----------------
         class Param
@@ -134,22 +126,10 @@ namespace UnityEngine
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
         public bool isInitialized { get { return m_Initialized && m_Controller != null && m_Layers != null; } }
-        public bool hasBoundPlayables { get { return isInitialized; } }
         public bool isHuman { get { return avatar != null && avatar.isHuman; } }
-        public bool hasRootMotion { get { return false; } }
-        public bool isOptimizable { get { return false; } }
-        public bool keepAnimatorControllerStateOnDisable { get { return keepAnimatorStateOnDisable; } set { keepAnimatorStateOnDisable = value; } }
         public int layerCount { get { AnimatorControllerAsset a = Asset; return a == null ? 0 : a.layers.Count; } }
-        public float humanScale { get { return 1f; } }
-        public Vector3 deltaPosition { get { return Vector3.zero; } }
-        public Quaternion deltaRotation { get { return Quaternion.identity; } }
         public Vector3 velocity { get { return Vector3.zero; } }
         public Vector3 angularVelocity { get { return Vector3.zero; } }
-        public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public Vector3 bodyPosition { get { return transform.position; } set { } }
-        public Quaternion bodyRotation { get { return transform.rotation; } set { } }
-        public float feetPivotActive { get; set; }
 
         AnimatorControllerAsset Asset { get { return m_Controller != null ? m_Controller.Asset : null; } }
 
@@ -221,10 +201,6 @@ namespace UnityEngine
                 m_Layers[i] = l;
             }
         }
-
-        public void WriteDefaultValues() { }
-        public void StartPlayback() { }
-        public void StopPlayback() { }
 
         /// <summary>An AnimatorOverrideController changed: animators using it restart their layers, keeping parameters.</summary>
         internal static void NotifyControllerChanged(RuntimeAnimatorController changed)
@@ -326,9 +302,6 @@ namespace UnityEngine
         public int GetInteger(string name) { var p = Find(StringToHash(name), name, AnimatorControllerParameterType.Int, false); return p == null ? 0 : (p.type == AnimatorControllerParameterType.Float ? (int)p.f : p.i); }
         public int GetInteger(int id) { var p = Find(id, null, AnimatorControllerParameterType.Int, false); return p == null ? 0 : (p.type == AnimatorControllerParameterType.Float ? (int)p.f : p.i); }
 
-        public bool IsParameterControlledByCurve(string name) { return false; }
-        public bool IsParameterControlledByCurve(int id) { return false; }
-
         public AnimatorControllerParameter[] parameters
         {
             get
@@ -338,18 +311,8 @@ namespace UnityEngine
                 return Params.Values.Select(p => new AnimatorControllerParameter { name = p.name, type = p.type }).ToArray();
             }
         }
-        public int parameterCount { get { return parameters.Length; } }
-        public AnimatorControllerParameter GetParameter(int index) { return parameters[index]; }
 
         // ---------------- layers ----------------
-        public string GetLayerName(int layerIndex) { var a = Asset; return a != null && layerIndex >= 0 && layerIndex < a.layers.Count ? a.layers[layerIndex].name : null; }
-        public int GetLayerIndex(string layerName) { var a = Asset; return a == null ? -1 : a.layers.FindIndex(l => l.name == layerName); }
-        public float GetLayerWeight(int layerIndex)
-        {
-            if (m_Layers != null && layerIndex >= 0 && layerIndex < m_Layers.Length) return m_Layers[layerIndex].weight;
-            var a = Asset;
-            return a != null && layerIndex >= 0 && layerIndex < a.layers.Count ? (layerIndex == 0 ? 1f : a.layers[layerIndex].defaultWeight) : 0f;
-        }
         public void SetLayerWeight(int layerIndex, float weight)
         {
             if (m_Layers != null && layerIndex >= 0 && layerIndex < m_Layers.Length) m_Layers[layerIndex].weight = weight;
@@ -379,30 +342,6 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { var l = LayerAt(layerIndex); return l == null ? default(AnimatorStateInfo) : Info(l, l.current); }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { var l = LayerAt(layerIndex); return l == null ? default(AnimatorStateInfo) : Info(l, l.next); }
-        public bool IsInTransition(int layerIndex) { var l = LayerAt(layerIndex); return l != null && l.next != null; }
-
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
-        {
-            var l = LayerAt(layerIndex);
-            if (l == null || l.current == null || l.current.clip == null) return new AnimatorClipInfo[0];
-            float w = l.next == null || l.transDuration <= 0f ? 1f : 1f - Mathf.Clamp01(l.transElapsed / l.transDuration);
-            return new[] { new AnimatorClipInfo { clip = l.current.clip, weight = w } };
-        }
-        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex)
-        {
-            var l = LayerAt(layerIndex);
-            if (l == null || l.next == null || l.next.clip == null) return new AnimatorClipInfo[0];
-            return new[] { new AnimatorClipInfo { clip = l.next.clip, weight = l.transDuration <= 0f ? 1f : Mathf.Clamp01(l.transElapsed / l.transDuration) } };
-        }
-        public int GetCurrentAnimatorClipInfoCount(int layerIndex) { return GetCurrentAnimatorClipInfo(layerIndex).Length; }
-
-        public bool HasState(int layerIndex, int stateID)
-        {
-            var a = Asset;
-            if (a == null || layerIndex < 0 || layerIndex >= a.layers.Count) return false;
-            return FindState(a.layers[layerIndex], stateID) != null;
-        }
 
         static AnimatorControllerAsset.State FindState(AnimatorControllerAsset.Layer layer, int hash)
         {
@@ -440,16 +379,10 @@ namespace UnityEngine
         // ---------------- Play / CrossFade ----------------
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Queue(StringToHash(stateName), stateName, layer, normalizedTime, false, 0f, false, false); }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Queue(stateNameHash, null, layer, normalizedTime, false, 0f, false, false); }
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) { Queue(StringToHash(stateName), stateName, layer, fixedTime, true, 0f, false, false); }
-        public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) { Queue(stateNameHash, null, layer, fixedTime, true, 0f, false, false); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
         { Queue(StringToHash(stateName), stateName, layer, normalizedTimeOffset, false, normalizedTransitionDuration, false, true); }
         public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
         { Queue(stateHashName, null, layer, normalizedTimeOffset, false, normalizedTransitionDuration, false, true); }
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
-        { Queue(StringToHash(stateName), stateName, layer, fixedTimeOffset, true, fixedTransitionDuration, true, true); }
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
-        { Queue(stateHashName, null, layer, fixedTimeOffset, true, fixedTransitionDuration, true, true); }
 
         void Queue(int hash, string name, int layer, float time, bool timeIsFixed, float duration, bool durationFixed, bool crossFade)
         {
@@ -690,14 +623,5 @@ namespace UnityEngine
         }
 
         // ---------------- look-at (nothing is posed) ----------------
-        public void SetLookAtPosition(Vector3 lookAtPosition) { }
-        public void SetLookAtWeight(float weight) { }
-        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f) { }
-    }
-
-    public struct AnimatorClipInfo
-    {
-        public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 }

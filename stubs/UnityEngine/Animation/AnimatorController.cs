@@ -141,8 +141,6 @@ namespace UnityEngine
             return AddState(stateName, new AnimationClip(stateName, clipLength, loop), tag, layer);
         }
 
-        public void SetDefaultState(string stateName, int layer = 0) { LayerAt(layer).defaultState = stateName; }
-
         /// <summary>A transition; from == null means Any State. exitTime &gt;= 0 turns on hasExitTime.</summary>
         public Transition AddTransition(string from, string to, float exitTime = -1f, float duration = 0f, int layer = 0)
         {
@@ -246,8 +244,6 @@ namespace UnityEngine
             set { if (clip != null) this[clip.name] = value; }
         }
 
-        public int overridesCount { get { return m_Controller == null ? 0 : m_Controller.animationClips.Length; } }
-
         public override AnimationClip[] animationClips
         {
             get { return m_Controller == null ? new AnimationClip[0] : m_Controller.animationClips.Select(c => Resolve(c)).ToArray(); }
@@ -260,10 +256,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
@@ -278,6 +270,5 @@ namespace UnityEngine
         public bool defaultBool;
         /// <summary>Not declared by the host but named by a condition; its type follows the first setter used.</summary>
         [NonSerialized] internal bool inferred;
-        public int nameHash { get { return Animator.StringToHash(name); } }
     }
 }

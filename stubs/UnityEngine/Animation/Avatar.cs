@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class Avatar : Object
     {
-        public bool isValid { get; set; } = true;
         public bool isHuman { get; set; }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 {
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-    public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
 
     public class AnimationState
     {
@@ -29,10 +27,6 @@ namespace UnityEngine
         public float weight { get; set; } = 1f;
         public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
-        public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
-        public void RemoveMixingTransform(Transform mix) { }
 
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float normalizedTime
@@ -72,8 +66,6 @@ namespace UnityEngine
         public bool playAutomatically = true;
         public WrapMode wrapMode = WrapMode.Default;
         public bool animatePhysics;
-        public AnimationCullingType cullingType = AnimationCullingType.AlwaysAnimate;
-        public Bounds localBounds;
 
         [NonSerialized] List<AnimationState> m_States;
         static readonly List<Animation> s_All = new List<Animation>();
@@ -238,10 +230,6 @@ namespace UnityEngine
             StartQueue(s, mode);
             return s;
         }
-        public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
 
         void StartQueue(AnimationState s, PlayMode mode)
         {
@@ -261,7 +249,6 @@ namespace UnityEngine
         public void Rewind() { foreach (var s in States) { s.time = 0f; s.m_Fresh = s.m_Enabled; } }
         public void Rewind(string name) { var s = GetState(name); if (s != null) { s.time = 0f; s.m_Fresh = s.m_Enabled; } }
         public void Sample() { }
-        public void SyncLayer(int layer) { }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -274,22 +261,6 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
         public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
 
-        public void RemoveClip(AnimationClip clip)
-        {
-            for (int i = m_Clips.Count - 1; i >= 0; i--) if (m_Clips[i] == clip) { m_Clips.RemoveAt(i); if (i < m_ClipNames.Count) m_ClipNames.RemoveAt(i); }
-            States.RemoveAll(s => s.clip == clip);
-        }
-        public void RemoveClip(string clipName)
-        {
-            var s = GetState(clipName);
-            if (s == null) return;
-            int i = m_ClipNames.IndexOf(clipName);
-            if (i < 0) i = m_Clips.FindIndex(c => c != null && c.name == clipName);
-            if (i >= 0) { m_Clips.RemoveAt(i); if (i < m_ClipNames.Count) m_ClipNames.RemoveAt(i); }
-            States.Remove(s);
-        }
-
         public AnimationClip GetClip(string name) { var s = GetState(name); return s != null ? s.clip : null; }
-        public int GetClipCount() { return States.Count; }
     }
 }

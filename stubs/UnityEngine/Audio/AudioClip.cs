@@ -4,9 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
     public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
-    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
 
     public sealed class AudioClip : Object
     {
@@ -15,7 +13,6 @@ namespace UnityEngine
         [SerializeField] int m_Frequency = 44100;
         [SerializeField] bool m_Stream;
         [NonSerialized] float[] m_Data;
-        [NonSerialized] AudioDataLoadState m_LoadState = AudioDataLoadState.Loaded;
 
         public delegate void PCMReaderCallback(float[] data);
         public delegate void PCMSetPositionCallback(int position);
@@ -62,15 +59,7 @@ namespace UnityEngine
         public int samples { get { return m_Samples; } }
         public int channels { get { return m_Channels; } }
         public int frequency { get { return m_Frequency; } }
-        public bool isReadyToPlay { get { return m_LoadState == AudioDataLoadState.Loaded; } }
         public AudioClipLoadType loadType { get { return m_Stream ? AudioClipLoadType.Streaming : AudioClipLoadType.DecompressOnLoad; } }
-        public bool preloadAudioData { get; set; } = true;
-        public bool loadInBackground { get; set; }
-        public bool ambisonic { get; set; }
-        public AudioDataLoadState loadState { get { return m_LoadState; } }
-
-        public bool LoadAudioData() { m_LoadState = AudioDataLoadState.Loaded; return true; }
-        public bool UnloadAudioData() { m_LoadState = AudioDataLoadState.Unloaded; return true; }
 
         public bool GetData(float[] data, int offsetSamples)
         {
@@ -78,15 +67,6 @@ namespace UnityEngine
             if (m_Data == null) { Array.Clear(data, 0, data.Length); return true; }
             int start = offsetSamples * m_Channels;
             for (int i = 0; i < data.Length; i++) data[i] = start + i < m_Data.Length ? m_Data[start + i] : 0f;
-            return true;
-        }
-
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            if (data == null) return false;
-            if (m_Data == null) m_Data = new float[m_Samples * m_Channels];
-            int start = offsetSamples * m_Channels;
-            for (int i = 0; i < data.Length && start + i < m_Data.Length; i++) m_Data[start + i] = data[i];
             return true;
         }
     }

@@ -15,7 +15,6 @@ namespace UnityEngine.Audio
         [SerializeField] List<float> m_ParamDefaults = new List<float>();
         [SerializeField] List<AudioMixerSnapshot> m_Snapshots = new List<AudioMixerSnapshot>();
         [SerializeField] List<AudioMixerGroup> m_Groups = new List<AudioMixerGroup>();
-        public AudioMixerGroup outputAudioMixerGroup;
         public AudioMixerUpdateMode updateMode = AudioMixerUpdateMode.Normal;
 
         [NonSerialized] Dictionary<string, float> m_Overrides;
@@ -77,14 +76,6 @@ namespace UnityEngine.Audio
             return true;
         }
 
-        public AudioMixerSnapshot FindSnapshot(string name) { return m_Snapshots.FirstOrDefault(s => s != null && s.name == name); }
-
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            if (string.IsNullOrEmpty(subPath)) return m_Groups.ToArray();
-            return m_Groups.Where(g => g.m_Path.IndexOf(subPath, StringComparison.OrdinalIgnoreCase) >= 0).ToArray();
-        }
-
         public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
         {
             if (snapshots == null || weights == null || snapshots.Length != weights.Length) throw new ArgumentException("snapshots and weights must have the same length");
@@ -126,7 +117,6 @@ namespace UnityEngine.Audio
     {
         [NonSerialized] internal AudioMixer m_Mixer;
         [NonSerialized] internal string m_Path = "";
-        public AudioMixer audioMixer { get { return m_Mixer; } }
     }
 
     public class AudioMixerSnapshot : Object
@@ -134,8 +124,6 @@ namespace UnityEngine.Audio
         [NonSerialized] internal AudioMixer m_Mixer;
         [SerializeField] List<string> m_Names = new List<string>();
         [SerializeField] List<float> m_Values = new List<float>();
-
-        public AudioMixer audioMixer { get { return m_Mixer; } }
 
         /// <summary>Host side: the value this snapshot gives an exposed parameter.</summary>
         public AudioMixerSnapshot SetValue(string parameter, float value)

@@ -7,15 +7,10 @@ using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-    public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
-    public enum AudioSourceCurveType { CustomRolloff = 0, SpatialBlend = 1, ReverbZoneMix = 2, Spread = 3 }
-
     public static class AudioSettings
     {
         /// <summary>The audio clock in seconds: real time since start-up.</summary>
         public static double dspTime { get { return Time.realtimeSinceStartup; } }
-        public static int outputSampleRate { get; set; } = 48000;
     }
 
     public class AudioSource : Behaviour
@@ -27,23 +22,10 @@ namespace UnityEngine
         public bool mute;
         public bool playOnAwake = true;
         public float spatialBlend;
-        public AudioMixerGroup outputAudioMixerGroup;
         public int priority = 128;
-        public float minDistance = 1f;
         public float maxDistance = 500f;
-        public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
-        public float dopplerLevel = 1f;
         public float spread;
-        public float panStereo;
-        public float reverbZoneMix = 1f;
-        public bool spatialize;
-        public bool spatializePostEffects;
         public bool ignoreListenerPause;
-        public bool ignoreListenerVolume;
-        public bool bypassEffects;
-        public bool bypassListenerEffects;
-        public bool bypassReverbZones;
-        public AudioVelocityUpdateMode velocityUpdateMode;
 
         class OneShot { public AudioClip clip; public float left; }
 
@@ -63,7 +45,6 @@ namespace UnityEngine
         public float pitch { get { return m_Pitch; } set { m_Pitch = Mathf.Clamp(value, -3f, 3f); } }
 
         public bool isPlaying { get { return !m_Paused && (m_Playing || m_Scheduled || (m_OneShots != null && m_OneShots.Count > 0)); } }
-        public bool isVirtual { get { return false; } }
 
         /// <summary>Playback position in seconds within the clip (seek by setting it).</summary>
         public float time
@@ -153,8 +134,6 @@ namespace UnityEngine
         }
 
         public void PlayScheduled(double time) { PlayDelayed((float)(time - AudioSettings.dspTime)); }
-        public void SetScheduledStartTime(double time) { if (m_Scheduled) m_Delay = (float)(time - AudioSettings.dspTime); }
-        public void SetScheduledEndTime(double time) { }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -235,13 +214,5 @@ namespace UnityEngine
             src.Play();
             Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
         }
-
-        public void GetOutputData(float[] samples, int channel) { if (samples != null) Array.Clear(samples, 0, samples.Length); }
-        public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { if (samples != null) Array.Clear(samples, 0, samples.Length); }
-        public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) { }
-        public AnimationCurve GetCustomCurve(AudioSourceCurveType type) { return null; }
     }
-
-    public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
-
 }

@@ -126,8 +126,5 @@ namespace UnityEngine
             r.Complete();
             return r;
         }
-
-        public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 }

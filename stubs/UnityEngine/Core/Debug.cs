@@ -7,9 +7,6 @@ namespace UnityEngine
 
     public static partial class Debug
     {
-        public static bool isDebugBuild { get { return false; } }
-        public static bool developerConsoleVisible { get; set; }
-
         private static void Write(LogType type, string prefix, object message)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -19,8 +16,6 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, "log: ", message); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogFormat(Object context, string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, "warning: ", message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }

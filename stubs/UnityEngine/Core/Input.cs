@@ -33,10 +33,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta { get; set; }
-        public static int touchCount { get { return 0; } }
-        public static bool multiTouchEnabled { get; set; }
-        public static string inputString { get { return ""; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }
 
         internal static void ResetAll() { s_Keys.Clear(); s_Axes.Clear(); mousePosition = Vector3.zero; }
@@ -92,24 +88,15 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return Held(Name(key)); }
         public static bool GetKeyDown(KeyCode key) { return Down(Name(key)); }
-        public static bool GetKeyUp(KeyCode key) { return Up(Name(key)); }
         public static bool GetKey(string name) { return Held(KeyName(name)); }
         public static bool GetKeyDown(string name) { return Down(KeyName(name)); }
-        public static bool GetKeyUp(string name) { return Up(KeyName(name)); }
         public static bool GetButton(string buttonName) { return Held(buttonName); }
         public static bool GetButtonDown(string buttonName) { return Down(buttonName); }
         public static bool GetButtonUp(string buttonName) { return Up(buttonName); }
-        public static bool GetMouseButton(int button) { return Held("Mouse" + button); }
-        public static bool GetMouseButtonDown(int button) { return Down("Mouse" + button); }
-        public static bool GetMouseButtonUp(int button) { return Up("Mouse" + button); }
 
         public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out var v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { var v = GetAxis(axisName); return v > 0 ? 1f : v < 0 ? -1f : 0f; }
 
         public static bool anyKey { get { foreach (var s in s_Keys.Values) if (s.held) return true; return false; } }
-        public static bool anyKeyDown { get { foreach (var s in s_Keys.Values) if (s.downFrame == Time.frameCount) return true; return false; } }
-
-        public static string[] GetJoystickNames() { return new string[0]; }
-        public static void ResetInputAxes() { s_Axes.Clear(); }
     }
 }

@@ -19,15 +19,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { return m_BuildIndex; } }
         public int handle { get { return m_Handle; } }
         public string path { get { return "Assets/Scenes/" + m_Name + ".unity"; } }
-        public bool isLoaded { get { int h = m_Handle; return SceneManager.s_Loaded.Any(s => s.m_Handle == h); } }
         public bool IsValid() { return m_Handle != 0; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = m_Handle;
-            return EngineLoop.LiveObjects().Where(g => g.transform.parent == null && g.m_Scene.m_Handle == h && !g.m_DontDestroy).ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
@@ -70,11 +62,7 @@ namespace UnityEngine.SceneManagement
 
         internal static Scene SceneForNewObjects() { return s_Building ?? s_Active; }
 
-        public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_Builders.Count; } }
         public static Scene GetActiveScene() { return s_Active; }
-        public static bool SetActiveScene(Scene scene) { var old = s_Active; s_Active = scene; activeSceneChanged?.Invoke(old, scene); return true; }
-        public static Scene GetSceneAt(int index) { return s_Loaded[index]; }
         public static Scene GetSceneByName(string name) { return s_Loaded.FirstOrDefault(s => s.m_Name == name); }
         public static Scene GetSceneByBuildIndex(int index) { return s_Loaded.FirstOrDefault(s => s.m_BuildIndex == index); }
 

@@ -11,18 +11,12 @@ namespace UnityEngine
         public static float unscaledTime { get { return s_Unscaled; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
         public static float realtimeSinceStartup { get { return s_Unscaled; } }
-        public static double realtimeSinceStartupAsDouble { get { return s_Unscaled; } }
         public static float fixedTime { get { return s_FixedTime; } }
-        public static float fixedUnscaledTime { get { return s_FixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-        public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep { get { return s_InFixed; } }
 
         internal static void Reset()
         {

@@ -57,8 +57,6 @@ namespace UnityEngine
         public float inWeight { get => m_InWeight; set => m_InWeight = value; }
         public float outWeight { get => m_OutWeight; set => m_OutWeight = value; }
         public WeightedMode weightedMode { get => (WeightedMode)m_WeightedMode; set => m_WeightedMode = (int)value; }
-        [Obsolete("Use AnimationUtility.SetKeyLeftTangentMode, AnimationUtility.SetKeyRightTangentMode, AnimationUtility.GetKeyLeftTangentMode or AnimationUtility.GetKeyRightTangentMode instead.")]
-        public int tangentMode { get => m_TangentMode; set => m_TangentMode = value; }
     }
 
     [Serializable]
@@ -97,12 +95,6 @@ namespace UnityEngine
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
         }
 
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
         // Adds a key with automatically smoothed tangents; returns its index, or -1 if a key already exists at that time.
         public int AddKey(float time, float value)
         {
@@ -120,17 +112,6 @@ namespace UnityEngine
             m_Keys.Insert(index, key);
             return index;
         }
-
-        // Replaces the key at index and returns its new index after re-sorting (-1 if another key has that time).
-        public int MoveKey(int index, Keyframe key)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-                if (i != index && m_Keys[i].time == key.time) return -1;
-            m_Keys.RemoveAt(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
 
         // Sets in/out tangents from neighbouring keys; weight in [-1, 1] biases towards the incoming (+) or outgoing (-) slope.
         public void SmoothTangents(int index, float weight)

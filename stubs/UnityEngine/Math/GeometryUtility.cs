@@ -53,14 +53,5 @@ namespace UnityEngine
             }
             return true;
         }
-
-        public static Bounds CalculateBounds(Vector3[] positions, Matrix4x4 transform)
-        {
-            if (positions == null) throw new ArgumentNullException(nameof(positions));
-            if (positions.Length == 0) throw new ArgumentException("Zero-sized array is not allowed.", nameof(positions));
-            var b = new Bounds(transform.MultiplyPoint(positions[0]), Vector3.zero);
-            for (int i = 1; i < positions.Length; i++) b.Encapsulate(transform.MultiplyPoint(positions[i]));
-            return b;
-        }
     }
 }

@@ -78,8 +78,6 @@ namespace UnityEngine.Playables
         }
 
         public void Evaluate() { }
-        public void RebuildGraph() { }
-        public void DeferredEvaluate() { }
 
         void Update()
         {

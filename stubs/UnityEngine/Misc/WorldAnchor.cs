@@ -8,9 +8,6 @@ namespace UnityEngine.XR.WSA
     {
         public delegate void OnTrackingChangedDelegate(WorldAnchor worldAnchor, bool located);
         public event OnTrackingChangedDelegate OnTrackingChanged;
-        public bool isLocated { get { return false; } }
         internal void RaiseTrackingChanged(bool located) { OnTrackingChanged?.Invoke(this, located); }
     }
-
-    public enum PositionalLocatorState { Unavailable = 0, OrientationOnly = 1, Activating = 2, Active = 3, Inhibited = 4 }
 }

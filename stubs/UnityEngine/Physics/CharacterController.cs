@@ -9,20 +9,15 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
         public float height = 2f;
-        public float slopeLimit = 45f;
-        public float stepOffset = 0.3f;
         public float skinWidth = 0.08f;
         public float minMoveDistance = 0.001f;
         public bool detectCollisions = true;
-        public bool enableOverlapRecovery = true;
 
         [NonSerialized] private Vector3 m_Velocity;
         [NonSerialized] private CollisionFlags m_Flags;
-        [NonSerialized] private float m_FallSpeed;
 
         public Vector3 velocity { get { return m_Velocity; } }
         public bool isGrounded { get { return (m_Flags & CollisionFlags.Below) != 0; } }
-        public CollisionFlags collisionFlags { get { return m_Flags; } }
 
         internal override bool TryGetShape(out PShape shape)
         {
@@ -65,17 +60,6 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             m_Velocity = dt > 0f ? (t.position - start) / dt : Vector3.zero;
             return m_Flags;
-        }
-
-        /// <summary>Moves at speed (m/s) horizontally with gravity applied; returns isGrounded.</summary>
-        public bool SimpleMove(Vector3 speed)
-        {
-            float dt = Time.deltaTime;
-            m_FallSpeed = isGrounded ? 0f : m_FallSpeed + Physics.gravity.y * dt;
-            var motion = new Vector3(speed.x, 0f, speed.z) * dt + new Vector3(0f, m_FallSpeed * dt, 0f);
-            Move(motion);
-            if (isGrounded) m_FallSpeed = 0f;
-            return isGrounded;
         }
 
         private bool TouchesGround()

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-        public float contactOffset { get; set; } = 0.01f;
-        public bool hasModifiableContacts { get; set; }
 
         public PhysicMaterial sharedMaterial
         {
@@ -160,8 +158,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
-        public MeshColliderCookingOptions cookingOptions = MeshColliderCookingOptions.None;
 
         void Awake()
         {
@@ -183,7 +179,4 @@ namespace UnityEngine
             return true;
         }
     }
-
-    [Flags]
-    public enum MeshColliderCookingOptions { None = 0, CookForFasterSimulation = 2, EnableMeshCleaning = 4, WeldColocatedVertices = 8, UseFastMidphase = 16 }
 }

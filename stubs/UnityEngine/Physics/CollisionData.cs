@@ -26,9 +26,6 @@ namespace UnityEngine
                 return rb != null ? rb.transform : m_Collider.transform;
             }
         }
-        public int triangleIndex { get { return -1; } }
-        public Vector2 textureCoord { get { return Vector2.zero; } }
-        public Vector3 barycentricCoordinate { get { return Vector3.zero; } }
     }
 
     public struct ContactPoint
@@ -42,9 +39,7 @@ namespace UnityEngine
         public Vector3 point { get { return m_Point; } }
         /// <summary>Points away from the other collider, toward the receiving one.</summary>
         public Vector3 normal { get { return m_Normal; } }
-        public Collider thisCollider { get { return m_ThisCollider; } }
         public Collider otherCollider { get { return m_OtherCollider; } }
-        public float separation { get { return m_Separation; } }
     }
 
     public class Collision
@@ -64,21 +59,5 @@ namespace UnityEngine
         public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
         public Vector3 impulse { get { return m_Impulse; } }
         public ContactPoint[] contacts { get { return (ContactPoint[])m_Contacts.Clone(); } }
-        public int contactCount { get { return m_Contacts.Length; } }
-        public ContactPoint GetContact(int index) { return m_Contacts[index]; }
-
-        public int GetContacts(ContactPoint[] contacts)
-        {
-            int n = Mathf.Min(contacts.Length, m_Contacts.Length);
-            for (int i = 0; i < n; i++) contacts[i] = m_Contacts[i];
-            return n;
-        }
-
-        public int GetContacts(List<ContactPoint> contacts)
-        {
-            contacts.Clear();
-            contacts.AddRange(m_Contacts);
-            return m_Contacts.Length;
-        }
     }
 }

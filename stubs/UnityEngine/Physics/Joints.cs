@@ -14,12 +14,6 @@ namespace UnityEngine
         public Vector3 connectedAnchor = Vector3.zero;
         public Vector3 axis = Vector3.right;
         public bool autoConfigureConnectedAnchor = true;
-        public float breakForce = float.PositiveInfinity;
-        public float breakTorque = float.PositiveInfinity;
-        public bool enableCollision;
-        public bool enablePreprocessing = true;
-        public float massScale = 1f;
-        public float connectedMassScale = 1f;
 
         [NonSerialized] internal bool m_Registered;
         [NonSerialized] internal bool m_Configured;
@@ -27,9 +21,6 @@ namespace UnityEngine
         [NonSerialized] internal Quaternion m_RelativeRotation;
 
         public Joint() { PhysicsWorld.Register(this); }
-
-        public Vector3 currentForce { get { return Vector3.zero; } }
-        public Vector3 currentTorque { get { return Vector3.zero; } }
 
         /// <summary>Which joint-frame axes (x, y, z) keep the anchors together.</summary>
         internal virtual bool[] LockedLinear() { return new[] { true, true, true }; }
@@ -46,11 +37,8 @@ namespace UnityEngine
 
     public class HingeJoint : Joint
     {
-        public bool useSpring;
         public JointSpring spring;
-        public bool useMotor;
         public JointMotor motor;
-        public bool useLimits;
         public JointLimits limits;
         public float angle { get { return 0f; } }
         public float velocity { get { return 0f; } }
@@ -60,16 +48,10 @@ namespace UnityEngine
     {
         public float spring = 10f;
         public float damper = 0.2f;
-        public float minDistance;
         public float maxDistance;
         public float tolerance = 0.025f;
 
         internal override bool[] LockedLinear() { return new[] { false, false, false }; }
-    }
-
-    public class CharacterJoint : Joint
-    {
-        public Vector3 swingAxis = Vector3.up;
     }
 
     public class ConfigurableJoint : Joint
@@ -81,18 +63,7 @@ namespace UnityEngine
         public ConfigurableJointMotion angularXMotion = ConfigurableJointMotion.Free;
         public ConfigurableJointMotion angularYMotion = ConfigurableJointMotion.Free;
         public ConfigurableJointMotion angularZMotion = ConfigurableJointMotion.Free;
-        public SoftJointLimit linearLimit;
-        public SoftJointLimit lowAngularXLimit, highAngularXLimit, angularYLimit, angularZLimit;
-        public SoftJointLimitSpring linearLimitSpring, angularXLimitSpring, angularYZLimitSpring;
-        public JointDrive xDrive, yDrive, zDrive, angularXDrive, angularYZDrive, slerpDrive;
-        public RotationDriveMode rotationDriveMode;
-        public Vector3 targetPosition, targetVelocity, targetAngularVelocity;
         public Quaternion targetRotation = Quaternion.identity;
-        public bool configuredInWorldSpace;
-        public bool swapBodies;
-        public JointProjectionMode projectionMode;
-        public float projectionDistance = 0.1f;
-        public float projectionAngle = 180f;
 
         internal override bool[] LockedLinear()
         {
@@ -107,8 +78,6 @@ namespace UnityEngine
         internal override Vector3 SecondaryAxis { get { return secondaryAxis; } }
     }
 
-    public enum JointProjectionMode { None = 0, PositionAndRotation = 1, PositionOnly = 2 }
-
     public struct JointSpring { public float spring; public float damper; public float targetPosition; }
 
     public struct JointMotor { public float targetVelocity; public float force; public bool freeSpin; }
@@ -116,12 +85,5 @@ namespace UnityEngine
     public struct JointLimits
     {
         public float min; public float max; public float bounciness;
-        public float bounceMinVelocity; public float contactDistance;
     }
-
-    public struct SoftJointLimit { public float limit; public float bounciness; public float contactDistance; }
-
-    public struct SoftJointLimitSpring { public float spring; public float damper; }
-
-    public struct JointDrive { public float positionSpring; public float positionDamper; public float maximumForce; }
 }

@@ -8,24 +8,12 @@ namespace UnityEngine
 {
     public static partial class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesHitBackfaces { get; set; }
         public static float bounceThreshold { get; set; } = 2f;
-        public static float defaultContactOffset { get; set; } = 0.01f;
-        public static float sleepThreshold { get; set; } = 0.005f;
-        public static int defaultSolverIterations { get; set; } = 6;
-        public static int defaultSolverVelocityIterations { get; set; } = 1;
-        public static float defaultMaxAngularSpeed { get; set; } = 7f;
-        public static bool autoSimulation { get; set; } = true;
-        public static bool autoSyncTransforms { get; set; }
-        public static bool reuseCollisionCallbacks { get; set; }
-
-        public static void SyncTransforms() { }
 
         // ---------------- collision filtering ----------------
         public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
@@ -36,11 +24,6 @@ namespace UnityEngine
             PhysicsWorld.SetIgnore(collider1, collider2, ignore);
         }
 
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-        {
-            return collider1 != null && collider2 != null && PhysicsWorld.GetIgnore(collider1, collider2);
-        }
-
         public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
@@ -49,12 +32,6 @@ namespace UnityEngine
                 throw new ArgumentException("layer numbers must be between 0 and 31");
             PhysicsWorld.s_IgnoreLayers[layer1 * 32 + layer2] = ignore;
             PhysicsWorld.s_IgnoreLayers[layer2 * 32 + layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31) return false;
-            return PhysicsWorld.s_IgnoreLayers[layer1 * 32 + layer2];
         }
 
         // ---------------- query core ----------------
@@ -211,11 +188,6 @@ namespace UnityEngine
             return SweepHits(PShape.Sphere(ray.origin, radius), ray.direction, maxDistance, layerMask, queryTriggerInteraction).ToArray();
         }
 
-        public static int SphereCastNonAlloc(Ray ray, float radius, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Fill(SweepHits(PShape.Sphere(ray.origin, radius), ray.direction, maxDistance, layerMask, queryTriggerInteraction), results);
-        }
-
         // ---------------- BoxCast / CapsuleCast ----------------
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -257,11 +229,6 @@ namespace UnityEngine
             return SweepHits(CapsuleQuery(point1, point2, radius), direction, maxDistance, layerMask, queryTriggerInteraction).Count > 0;
         }
 
-        public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return SweepHits(CapsuleQuery(point1, point2, radius), direction, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-        }
-
         // ---------------- overlaps ----------------
         static List<Collider> Overlapping(PShape query, int layerMask, QueryTriggerInteraction q)
         {
@@ -283,11 +250,6 @@ namespace UnityEngine
             return Overlapping(PShape.Sphere(position, radius), layerMask, queryTriggerInteraction).ToArray();
         }
 
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Fill(Overlapping(PShape.Sphere(position, radius), layerMask, queryTriggerInteraction), results);
-        }
-
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Overlapping(PShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction).ToArray();
@@ -296,16 +258,6 @@ namespace UnityEngine
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
         {
             return OverlapBox(center, halfExtents, Quaternion.identity);
-        }
-
-        public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Fill(Overlapping(PShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction), results);
-        }
-
-        public static Collider[] OverlapCapsule(Vector3 point0, Vector3 point1, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Overlapping(CapsuleQuery(point0, point1, radius), layerMask, queryTriggerInteraction).ToArray();
         }
 
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -321,11 +273,6 @@ namespace UnityEngine
         public static bool CheckBox(Vector3 center, Vector3 halfExtents)
         {
             return CheckBox(center, halfExtents, Quaternion.identity);
-        }
-
-        public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Overlapping(CapsuleQuery(start, end, radius), layerMask, queryTriggerInteraction).Count > 0;
         }
     }
 }

@@ -28,6 +28,4 @@ namespace UnityEngine
     public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
 
     public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
-
-    public enum RotationDriveMode { XYAndZ = 0, Slerp = 1 }
 }

@@ -64,8 +64,6 @@ namespace UnityEngine
         }
 
         public Vector3 ToWorld(Vector3 l) { return center + ax * l.x + ay * l.y + az * l.z; }
-
-        public Vector3 ToWorldDir(Vector3 l) { return ax * l.x + ay * l.y + az * l.z; }
     }
 
     internal static class Geometry

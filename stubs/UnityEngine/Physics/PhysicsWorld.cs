@@ -97,8 +97,6 @@ namespace UnityEngine
             if (ignore) s_IgnorePairs.Add(PairKey(a, b)); else s_IgnorePairs.Remove(PairKey(a, b));
         }
 
-        public static bool GetIgnore(Collider a, Collider b) { return s_IgnorePairs.Contains(PairKey(a, b)); }
-
         /// <summary>Whether two colliders may touch at all (layer matrix, IgnoreCollision, same body, detectCollisions).</summary>
         public static bool CanCollide(Collider a, Collider b) { return CanCollide(a, a.attachedRigidbody, b, b.attachedRigidbody); }
 

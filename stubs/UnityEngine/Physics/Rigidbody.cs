@@ -13,13 +13,8 @@ namespace UnityEngine
         private bool m_IsKinematic;
         public RigidbodyConstraints constraints = RigidbodyConstraints.None;
         public RigidbodyInterpolation interpolation = RigidbodyInterpolation.None;
-        public CollisionDetectionMode collisionDetectionMode = CollisionDetectionMode.Discrete;
         public float maxAngularVelocity = 7f;
-        public float maxDepenetrationVelocity = 1e32f;
         public bool detectCollisions = true;
-        public float sleepThreshold = 0.005f;
-        public int solverIterations = 6;
-        public int solverVelocityIterations = 1;
 
         [NonSerialized] internal Vector3 m_Velocity;
         [NonSerialized] internal Vector3 m_AngularVelocity;
@@ -84,8 +79,6 @@ namespace UnityEngine
 
         public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
-        public void ResetCenterOfMass() { m_HasCenterOfMass = false; }
-
         /// <summary>Diagonal inertia; by default a solid box the size of the colliders' bounds.</summary>
         public Vector3 inertiaTensor
         {
@@ -101,8 +94,6 @@ namespace UnityEngine
         }
 
         public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
-
-        public void ResetInertiaTensor() { m_HasInertia = false; }
 
         // ---- forces ----
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -184,9 +175,6 @@ namespace UnityEngine
             dir = dir.sqrMagnitude > 1e-10f ? dir.normalized : Vector3.up;
             AddForceAtPosition(dir * (explosionForce * scale), nearest, mode);
         }
-
-        public Vector3 GetPointVelocity(Vector3 worldPoint) { return m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass); }
-        public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(transform.TransformPoint(relativePoint)); }
 
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {

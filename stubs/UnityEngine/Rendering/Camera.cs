@@ -7,9 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum OpaqueSortMode { Default = 0, FrontToBack = 1, NoDistanceSort = 2 }
-    public enum StereoTargetEyeMask { None = 0, Left = 1, Right = 2, Both = 3 }
 
     public class Camera : Behaviour
     {
@@ -26,19 +23,10 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool allowHDR { get; set; } = true;
-        public bool allowMSAA { get; set; } = true;
-        public bool stereoEnabled { get { return false; } }
-        public StereoTargetEyeMask stereoTargetEye { get; set; } = StereoTargetEyeMask.Both;
-        public DepthTextureMode depthTextureMode { get; set; }
-        public OpaqueSortMode opaqueSortMode { get; set; }
-        public int targetDisplay { get; set; }
 
         public static Camera current { get; private set; }
 
@@ -62,25 +50,11 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
-        public static int GetAllCameras(Camera[] cameras)
-        {
-            var all = allCameras;
-            int n = Math.Min(all.Length, cameras.Length);
-            Array.Copy(all, cameras, n);
-            return n;
-        }
-
         void OnEnable() { if (!s_Enabled.Contains(this)) s_Enabled.Add(this); }
         void OnDisable() { s_Enabled.Remove(this); }
         void OnDestroy() { s_Enabled.Remove(this); }
 
         // ---- sizes ----
-        public int pixelWidth { get { return Mathf.RoundToInt(pixelRect.width); } }
-        public int pixelHeight { get { return Mathf.RoundToInt(pixelRect.height); } }
-        public int scaledPixelWidth { get { return pixelWidth; } }
-        public int scaledPixelHeight { get { return pixelHeight; } }
 
         float TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         float TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -102,8 +76,6 @@ namespace UnityEngine
             }
             set { m_Aspect = value; }
         }
-
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // ---- matrices (OpenGL convention, as Unity: camera space looks down -z) ----
         public Matrix4x4 worldToCameraMatrix
@@ -133,12 +105,6 @@ namespace UnityEngine
             }
             set { m_Projection = value; m_HasProjection = true; }
         }
-
-        public Matrix4x4 nonJitteredProjectionMatrix { get { return projectionMatrix; } set { projectionMatrix = value; } }
-        public Matrix4x4 previousViewProjectionMatrix { get { return projectionMatrix * worldToCameraMatrix; } }
-
-        public void ResetWorldToCameraMatrix() { m_HasWorldToCamera = false; }
-        public void ResetProjectionMatrix() { m_HasProjection = false; }
 
         // ---- projections ----
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -181,7 +147,6 @@ namespace UnityEngine
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
         /// <summary>A ray from the near plane through the viewport point.</summary>
         public Ray ViewportPointToRay(Vector3 position)
@@ -206,11 +171,8 @@ namespace UnityEngine
             finally { current = prev; }
         }
 
-        public void RenderWithShader(Shader shader, string replacementTag) { Render(); }
         public bool RenderToCubemap(RenderTexture rt) { return RenderToCubemap(rt, 63); }
         public bool RenderToCubemap(RenderTexture rt, int faceMask) { return rt != null; }
-        public void SetReplacementShader(Shader shader, string replacementTag) { }
-        public void ResetReplacementShader() { }
         public void CopyFrom(Camera other)
         {
             fieldOfView = other.fieldOfView; orthographic = other.orthographic; orthographicSize = other.orthographicSize;

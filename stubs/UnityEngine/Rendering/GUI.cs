@@ -27,8 +27,6 @@ namespace UnityEngine
         public Texture2D background { get; set; }
     }
 
-    public enum ImagePosition { ImageLeft = 0, ImageAbove = 1, ImageOnly = 2, TextOnly = 3 }
-
     public class GUIStyle
     {
         public static GUIStyle none { get { return new GUIStyle(); } }
@@ -36,17 +34,11 @@ namespace UnityEngine
         public GUIStyleState normal { get; set; } = new GUIStyleState();
         public GUIStyleState hover { get; set; } = new GUIStyleState();
         public GUIStyleState active { get; set; } = new GUIStyleState();
-        public GUIStyleState focused { get; set; } = new GUIStyleState();
         public int fontSize { get; set; }
         public bool wordWrap { get; set; }
         public bool richText { get; set; } = true;
-        public bool stretchWidth { get; set; } = true;
-        public bool stretchHeight { get; set; }
         public float fixedWidth { get; set; }
         public float fixedHeight { get; set; }
-        public ImagePosition imagePosition { get; set; }
-        public Vector2 contentOffset { get; set; }
-        public bool clipping { get; set; }
 
         public GUIStyle() { }
         public GUIStyle(GUIStyle other)
@@ -79,36 +71,16 @@ namespace UnityEngine
                 count += wordWrap ? Math.Max(1, (l.Length + perLine - 1) / perLine) : 1;
             return count * lineHeight;
         }
-
-        public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth) { minWidth = maxWidth = CalcSize(content).x; }
     }
 
     public sealed class GUISkin : ScriptableObject
     {
         public GUIStyle box { get; set; } = new GUIStyle { name = "box" };
         public GUIStyle label { get; set; } = new GUIStyle { name = "label", wordWrap = true, normal = new GUIStyleState { textColor = new Color(0.9f, 0.9f, 0.9f, 1f) } };
-        public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
         public GUIStyle textArea { get; set; } = new GUIStyle { name = "textarea", wordWrap = true };
         public GUIStyle button { get; set; } = new GUIStyle { name = "button" };
         public GUIStyle toggle { get; set; } = new GUIStyle { name = "toggle" };
         public GUIStyle window { get; set; } = new GUIStyle { name = "window" };
-        public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
-        public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
-        public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
-        public GUIStyle GetStyle(string styleName)
-        {
-            switch (styleName?.ToLowerInvariant())
-            {
-                case "box": return box;
-                case "label": return label;
-                case "textfield": return textField;
-                case "textarea": return textArea;
-                case "button": return button;
-                case "toggle": return toggle;
-                case "window": return window;
-                default: return new GUIStyle { name = styleName };
-            }
-        }
     }
 
     /// <summary>Immediate-mode GUI: nothing is drawn and nothing is ever pressed (OnGUI is never run here).</summary>
@@ -118,7 +90,6 @@ namespace UnityEngine
         public static GUISkin skin { get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_Skin = value; } }
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
         public static bool changed { get; set; }
         public static int depth { get; set; }
@@ -137,27 +108,8 @@ namespace UnityEngine
         public static bool Button(Rect position, GUIContent content) { return false; }
         public static bool Button(Rect position, Texture image) { return false; }
         public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-        public static bool RepeatButton(Rect position, string text) { return false; }
         public static bool Toggle(Rect position, bool value, string text) { return value; }
-        public static string TextField(Rect position, string text) { return text; }
-        public static string TextField(Rect position, string text, int maxLength) { return text; }
         public static string TextArea(Rect position, string text) { return text; }
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return value; }
-        public static int Toolbar(Rect position, int selected, string[] texts) { return selected; }
-        public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
-        public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
-        public static void BeginGroup(Rect position) { }
-        public static void EndGroup() { }
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
-        public static void EndScrollView() { }
-        public static void FocusControl(string name) { }
-        public static void SetNextControlName(string name) { }
-        public static string GetNameOfFocusedControl() { return ""; }
-        public static void DragWindow() { }
-        public static void DragWindow(Rect position) { }
     }
 
     public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
@@ -179,18 +131,7 @@ namespace UnityEngine
         public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
         public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static void BeginArea(Rect screenRect) { }
-        public static void EndArea() { }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
-        public static void EndScrollView() { }
         public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
         public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption("MinWidth", w); }

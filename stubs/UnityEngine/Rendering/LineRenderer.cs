@@ -6,27 +6,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum LineAlignment { View = 0, TransformZ = 1 }
-    public enum LineTextureMode { Stretch = 0, Tile = 1, DistributePerSegment = 2, RepeatPerSegment = 3 }
-
     public sealed class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[2] { Vector3.zero, new Vector3(0f, 0f, 1f) };
         Gradient m_Gradient = new Gradient();
 
         public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; }
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public LineAlignment alignment { get; set; }
-        public LineTextureMode textureMode { get; set; }
 
-        public Color startColor { get { return m_Gradient.Evaluate(0f); } set { m_Gradient = LineColors.TwoColor(value, endColor); } }
-        public Color endColor { get { return m_Gradient.Evaluate(1f); } set { m_Gradient = LineColors.TwoColor(startColor, value); } }
         public Gradient colorGradient { get { return m_Gradient; } set { m_Gradient = value ?? new Gradient(); } }
 
         public int positionCount
@@ -35,10 +24,12 @@ namespace UnityEngine
             set { var a = new Vector3[Math.Max(0, value)]; Array.Copy(m_Positions, a, Math.Min(a.Length, m_Positions.Length)); m_Positions = a; }
         }
 
-        [Obsolete] public int numPositions { get { return positionCount; } set { positionCount = value; } }
-        [Obsolete] public void SetVertexCount(int count) { positionCount = count; }
-        [Obsolete] public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        [Obsolete] public void SetColors(Color start, Color end) { m_Gradient = LineColors.TwoColor(start, end); }
+        [Obsolete]
+        public void SetColors(Color start, Color end)
+        {
+            m_Gradient = new Gradient();
+            m_Gradient.SetKeys(new[] { new GradientColorKey(start, 0f), new GradientColorKey(end, 1f) }, new[] { new GradientAlphaKey(start.a, 0f), new GradientAlphaKey(end.a, 1f) });
+        }
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -55,37 +46,18 @@ namespace UnityEngine
         /// <summary>Copies as many points as positionCount holds (set positionCount first, as in Unity).</summary>
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
 
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Length);
-            Array.Copy(m_Positions, positions, n);
-            return n;
-        }
-
-        public void Simplify(float tolerance) { }
-
         internal override bool BoundsInWorldSpace { get { return useWorldSpace; } }
         internal override Bounds LocalBounds
         {
             get
             {
-                if (m_Positions.Length == 0) return new Bounds(useWorldSpace ? Vector3.zero : Vector3.zero, Vector3.zero);
+                if (m_Positions.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
                 var b = new Bounds(m_Positions[0], Vector3.zero);
                 foreach (var p in m_Positions) b.Encapsulate(p);
                 float w = Mathf.Max(startWidth, endWidth) * widthMultiplier;
                 b.Expand(w);
                 return b;
             }
-        }
-    }
-
-    internal static class LineColors
-    {
-        public static Gradient TwoColor(Color a, Color b)
-        {
-            var g = new Gradient();
-            g.SetKeys(new[] { new GradientColorKey(a, 0f), new GradientColorKey(b, 1f) }, new[] { new GradientAlphaKey(a.a, 0f), new GradientAlphaKey(b.a, 1f) });
-            return g;
         }
     }
 
@@ -102,26 +74,12 @@ namespace UnityEngine
         public float minVertexDistance { get; set; } = 0.1f;
         public bool autodestruct { get; set; }
         public bool emitting { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; }
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public LineAlignment alignment { get; set; }
-        public LineTextureMode textureMode { get; set; }
-        public Color startColor { get { return m_Gradient.Evaluate(0f); } set { m_Gradient = LineColors.TwoColor(value, endColor); } }
-        public Color endColor { get { return m_Gradient.Evaluate(1f); } set { m_Gradient = LineColors.TwoColor(startColor, value); } }
         public Gradient colorGradient { get { return m_Gradient; } set { m_Gradient = value ?? new Gradient(); } }
 
         List<Vector3> Points { get { return m_Points ?? (m_Points = new List<Vector3>()); } }
         List<float> Times { get { return m_Times ?? (m_Times = new List<float>()); } }
 
-        public int positionCount { get { Register(); return Points.Count; } }
-        public Vector3 GetPosition(int index) { return Points[index]; }
-        public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, Points.Count); Points.CopyTo(0, positions, 0, n); return n; }
         public void AddPosition(Vector3 position) { Points.Add(position); Times.Add(Time.time); }
-        public void Clear() { Points.Clear(); Times.Clear(); }
 
         void Awake() { Register(); }
 

@@ -10,16 +10,11 @@ namespace UnityEngine
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         static readonly List<string> s_Names = new List<string>();
-        static readonly Dictionary<string, float> s_GlobalFloats = new Dictionary<string, float>();
-        static readonly Dictionary<string, Vector4> s_GlobalVectors = new Dictionary<string, Vector4>();
-        static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
 
         public Shader() { }
         internal Shader(string n) { name = n; }
 
         public int renderQueue { get; set; } = 2000;
-        public bool isSupported { get { return true; } }
-        public int maximumLOD { get; set; } = -1;
 
         /// <summary>Shaders are known by name; asking for one by name always gives the same object.</summary>
         public static Shader Find(string name)
@@ -42,15 +37,6 @@ namespace UnityEngine
         }
 
         internal static string IdToName(int id) { lock (s_Ids) return id >= 0 && id < s_Names.Count ? s_Names[id] : "#" + id; }
-
-        public static void SetGlobalFloat(string name, float value) { s_GlobalFloats[name] = value; }
-        public static void SetGlobalFloat(int id, float value) { s_GlobalFloats[IdToName(id)] = value; }
-        public static float GetGlobalFloat(string name) { return s_GlobalFloats.TryGetValue(name, out var v) ? v : 0f; }
-        public static void SetGlobalColor(string name, Color value) { s_GlobalVectors[name] = value; }
-        public static void SetGlobalVector(string name, Vector4 value) { s_GlobalVectors[name] = value; }
-        public static Vector4 GetGlobalVector(string name) { return s_GlobalVectors.TryGetValue(name, out var v) ? v : Vector4.zero; }
-        public static void SetGlobalTexture(string name, Texture value) { s_GlobalTextures[name] = value; }
-        public static Texture GetGlobalTexture(string name) { return s_GlobalTextures.TryGetValue(name, out var v) ? v : null; }
     }
 
     /// <summary>Named shader properties shared by Material and MaterialPropertyBlock, kept in two parallel lists so
@@ -166,14 +152,10 @@ namespace UnityEngine
 
         public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
         public int renderQueue { get { return m_RenderQueue >= 0 ? m_RenderQueue : (m_Shader != null ? m_Shader.renderQueue : 2000); } set { m_RenderQueue = value; } }
-        public int passCount { get { return 1; } }
-        public bool enableInstancing { get; set; }
-        public MaterialGlobalIlluminationFlags globalIlluminationFlags { get; set; }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public string[] shaderKeywords
         {
@@ -182,8 +164,6 @@ namespace UnityEngine
         }
 
         public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 
         /// <summary>A property is known once it has been set (there are no shader sources to read defaults from).</summary>
         public bool HasProperty(string name) { return Props.Has(name) || Props.Has((name ?? "") + "_ST"); }
@@ -208,9 +188,6 @@ namespace UnityEngine
         public void SetVector(int nameID, Vector4 value) { SetVector(Shader.IdToName(nameID), value); }
         public Vector4 GetVector(string name) { return Props.GetVector(name); }
         public Vector4 GetVector(int nameID) { return GetVector(Shader.IdToName(nameID)); }
-
-        public void SetMatrix(string name, Matrix4x4 value) { Props.Set(name, value); }
-        public Matrix4x4 GetMatrix(string name) { return Props.Get(name, Matrix4x4.identity); }
 
         public void SetTexture(string name, Texture value) { Props.Set(name, value); }
         public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IdToName(nameID), value); }
@@ -251,8 +228,6 @@ namespace UnityEngine
             }
         }
 
-        public bool SetPass(int pass) { return true; }
-
         internal static Material s_Default;
         /// <summary>The shared material a renderer shows when the scene gave it none (Unity's Default-Material).</summary>
         internal static Material DefaultMaterial
@@ -265,9 +240,6 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
-    public enum MaterialGlobalIlluminationFlags { None = 0, RealtimeEmissive = 1, BakedEmissive = 2, EmissiveIsBlack = 4, AnyEmissive = 3 }
-
     public sealed class MaterialPropertyBlock
     {
         ShaderProperties m_Props = new ShaderProperties();
@@ -275,7 +247,6 @@ namespace UnityEngine
         internal ShaderProperties Props { get { return m_Props; } }
         internal void CopyFrom(MaterialPropertyBlock other) { if (other == null) m_Props.Clear(); else m_Props.CopyFrom(other.m_Props); }
 
-        public bool isEmpty { get { return m_Props.Count == 0; } }
         public void Clear() { m_Props.Clear(); }
 
         public void SetColor(string name, Color value) { m_Props.Set(name, value); }
@@ -294,6 +265,5 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { m_Props.Set(name, value); }
         public void SetTexture(int nameID, Texture value) { SetTexture(Shader.IdToName(nameID), value); }
         public Texture GetTexture(string name) { return m_Props.Get<Texture>(name, null); }
-        public void SetMatrix(string name, Matrix4x4 value) { m_Props.Set(name, value); }
     }
 }

@@ -36,13 +36,11 @@ namespace UnityEngine
 
         static T[] Copy<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
 
-        public bool isReadable { get { return true; } }
         public int vertexCount { get { return m_Vertices.Length; } }
         public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
         public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
         public Vector4[] tangents { get { return Copy(m_Tangents); } set { m_Tangents = Copy(value); } }
         public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
-        public Vector2[] uv2 { get { return Copy(m_UV2); } set { m_UV2 = Copy(value); } }
         public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
         public Color32[] colors32
         {
@@ -83,8 +81,6 @@ namespace UnityEngine
             return true;
         }
 
-        public int[] GetTriangles(int submesh) { return Copy(m_SubMeshes[submesh]); }
-        public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
         public void SetTriangles(int[] tris, int submesh) { SetTriangles(tris, submesh, true); }
         public void SetTriangles(int[] tris, int submesh, bool calculateBounds)
         {
@@ -97,15 +93,7 @@ namespace UnityEngine
         public void SetTriangles(List<int> tris, int submesh) { SetTriangles(tris.ToArray(), submesh, true); }
         public void SetTriangles(List<int> tris, int submesh, bool calculateBounds) { SetTriangles(tris.ToArray(), submesh, calculateBounds); }
 
-        public void SetVertices(List<Vector3> inVertices) { m_Vertices = inVertices.ToArray(); }
-        public void SetVertices(Vector3[] inVertices) { vertices = inVertices; }
-        public void GetVertices(List<Vector3> result) { result.Clear(); result.AddRange(m_Vertices); }
-        public void SetNormals(List<Vector3> inNormals) { m_Normals = inNormals.ToArray(); }
-        public void GetNormals(List<Vector3> result) { result.Clear(); result.AddRange(m_Normals); }
-        public void SetTangents(List<Vector4> inTangents) { m_Tangents = inTangents.ToArray(); }
         public void SetColors(List<Color> inColors) { m_Colors = inColors.ToArray(); }
-        public void SetUVs(int channel, List<Vector2> uvs) { if (channel == 0) m_UV = uvs.ToArray(); else if (channel == 1) m_UV2 = uvs.ToArray(); }
-        public void GetUVs(int channel, List<Vector2> uvs) { uvs.Clear(); uvs.AddRange(channel == 0 ? m_UV : channel == 1 ? m_UV2 : new Vector2[0]); }
 
         public void Clear() { Clear(true); }
         public void Clear(bool keepVertexLayout)
@@ -123,49 +111,6 @@ namespace UnityEngine
             foreach (var v in m_Vertices) { min = Vector3.Min(min, v); max = Vector3.Max(max, v); }
             m_Bounds = new Bounds((min + max) * 0.5f, max - min);
         }
-
-        /// <summary>Area-weighted face normals summed per vertex.</summary>
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_Vertices.Length];
-            foreach (var s in m_SubMeshes)
-                for (int i = 0; i + 2 < s.Length; i += 3)
-                {
-                    Vector3 a = m_Vertices[s[i]], b = m_Vertices[s[i + 1]], c = m_Vertices[s[i + 2]];
-                    var f = Vector3.Cross(b - a, c - a);
-                    n[s[i]] += f; n[s[i + 1]] += f; n[s[i + 2]] += f;
-                }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_Normals = n;
-        }
-
-        public void RecalculateTangents()
-        {
-            var tan = new Vector3[m_Vertices.Length];
-            if (m_UV.Length == m_Vertices.Length)
-                foreach (var s in m_SubMeshes)
-                    for (int i = 0; i + 2 < s.Length; i += 3)
-                    {
-                        int i0 = s[i], i1 = s[i + 1], i2 = s[i + 2];
-                        Vector3 e1 = m_Vertices[i1] - m_Vertices[i0], e2 = m_Vertices[i2] - m_Vertices[i0];
-                        Vector2 d1 = m_UV[i1] - m_UV[i0], d2 = m_UV[i2] - m_UV[i0];
-                        float r = d1.x * d2.y - d2.x * d1.y;
-                        if (Mathf.Abs(r) < 1e-12f) continue;
-                        var t = (e1 * d2.y - e2 * d1.y) / r;
-                        tan[i0] += t; tan[i1] += t; tan[i2] += t;
-                    }
-            m_Tangents = new Vector4[m_Vertices.Length];
-            for (int i = 0; i < tan.Length; i++)
-            {
-                var nrm = i < m_Normals.Length ? m_Normals[i] : Vector3.up;
-                var t = (tan[i] - nrm * Vector3.Dot(nrm, tan[i])).normalized;
-                m_Tangents[i] = new Vector4(t.x, t.y, t.z, 1f);
-            }
-        }
-
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
-        public void Optimize() { }
     }
 
     public sealed class MeshFilter : Component

@@ -9,13 +9,11 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
     public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
     public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
     public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
     public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, ConeVolume = 7, Circle = 10, SingleSidedEdge = 12, MeshRenderer = 13, SkinnedMeshRenderer = 14, BoxShell = 15, BoxEdge = 16, Donut = 17, Rectangle = 18, Sprite = 19, SpriteRenderer = 20 }
-    public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
 
     public sealed partial class ParticleSystem : Component
     {
@@ -34,10 +32,8 @@ namespace UnityEngine
         float m_SimulationSpeed = 1f;
         bool m_UseUnscaledTime;
         int m_MaxParticles = 1000;
-        ParticleSystemSimulationSpace m_SimulationSpace;
         ParticleSystemScalingMode m_ScalingMode = ParticleSystemScalingMode.Local;
         ParticleSystemStopAction m_StopAction;
-        Transform m_CustomSimulationSpace;
 
         bool m_EmissionEnabled = true;
         MinMaxCurve m_RateOverTime = 10f;
@@ -48,16 +44,6 @@ namespace UnityEngine
         ParticleSystemShapeType m_ShapeType = ParticleSystemShapeType.Cone;
         float m_ShapeRadius = 1f, m_ShapeAngle = 25f, m_ShapeArc = 360f, m_ShapeLength = 5f, m_ShapeRadiusThickness = 1f, m_ShapeRandomDirection;
         Vector3 m_ShapePosition, m_ShapeRotation, m_ShapeScale = Vector3.one;
-
-        bool m_VelEnabled;
-        MinMaxCurve m_VelX = 0f, m_VelY = 0f, m_VelZ = 0f;
-        ParticleSystemSimulationSpace m_VelSpace;
-
-        bool m_ColEnabled;
-        MinMaxGradient m_ColColor = Color.white;
-
-        bool m_SizeEnabled;
-        MinMaxCurve m_SizeCurve = 1f;
 
         uint m_RandomSeed;
         bool m_AutoRandomSeed = true;
@@ -239,7 +225,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { ResolveAutoPlay(); return m_Playing; } }
-        public bool isPaused { get { ResolveAutoPlay(); return m_Paused; } }
         public bool isStopped { get { ResolveAutoPlay(); return !m_Playing && !m_Paused; } }
         public bool isEmitting { get { ResolveAutoPlay(); return m_Emitting && m_Playing; } }
         public int particleCount { get { ResolveAutoPlay(); return Live.Count; } }
@@ -257,7 +242,6 @@ namespace UnityEngine
         }
 
         public uint randomSeed { get { return m_RandomSeed; } set { m_RandomSeed = value; m_Rng = null; } }
-        public bool useAutoRandomSeed { get { return m_AutoRandomSeed; } set { m_AutoRandomSeed = value; m_Rng = null; } }
 
         // Legacy properties that forward to the modules.
         public float duration { get { return m_Duration; } }
@@ -265,13 +249,8 @@ namespace UnityEngine
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
         public float startDelay { get { return m_StartDelay.constant; } set { m_StartDelay = value; } }
         public float startLifetime { get { return m_StartLifetime.constant; } set { m_StartLifetime = value; } }
-        public float startSpeed { get { return m_StartSpeed.constant; } set { m_StartSpeed = value; } }
         public float startSize { get { return m_StartSize.constant; } set { m_StartSize = value; } }
         public Color startColor { get { return m_StartColor.color; } set { m_StartColor = value; } }
-        public float playbackSpeed { get { return m_SimulationSpeed; } set { m_SimulationSpeed = value; } }
-        public int maxParticles { get { return m_MaxParticles; } set { m_MaxParticles = value; } }
-        public float emissionRate { get { return m_RateOverTime.constant; } set { m_RateOverTime = value; } }
-        public bool enableEmission { get { return m_EmissionEnabled; } set { m_EmissionEnabled = value; } }
 
         // ---- particles ----
         public int GetParticles(Particle[] particles) { return GetParticles(particles, particles.Length, 0); }
@@ -400,9 +379,7 @@ namespace UnityEngine
                 p.remainingLifetime -= dt;
                 if (p.remainingLifetime <= 0f) { l.RemoveAt(i); continue; }
                 p.velocity += gravity * m_GravityModifier.Evaluate(1f - p.remainingLifetime / Mathf.Max(p.startLifetime, 1e-6f), 0.5f) * dt;
-                var extra = m_VelEnabled ? new Vector3(m_VelX.constant, m_VelY.constant, m_VelZ.constant) : Vector3.zero;
-                if (m_VelEnabled && m_VelSpace == ParticleSystemSimulationSpace.Local) extra = transform.rotation * extra;
-                p.position += (p.velocity + extra) * dt;
+                p.position += p.velocity * dt;
                 p.rotation += p.angularVelocity * dt;
                 l[i] = p;
             }
@@ -487,9 +464,6 @@ namespace UnityEngine
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
-        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
-        public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule(this); } }
-        public SizeOverLifetimeModule sizeOverLifetime { get { return new SizeOverLifetimeModule(this); } }
 
         public struct MainModule
         {
@@ -497,27 +471,11 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { m_PS = ps; }
             public float duration { get { return m_PS.m_Duration; } set { m_PS.m_Duration = Mathf.Max(0.05f, value); } }
             public bool loop { get { return m_PS.m_Loop; } set { m_PS.m_Loop = value; } }
-            public bool prewarm { get { return m_PS.m_Prewarm; } set { m_PS.m_Prewarm = value; } }
             public bool playOnAwake { get { return m_PS.m_PlayOnAwake; } set { m_PS.m_PlayOnAwake = value; } }
             public MinMaxCurve startDelay { get { return m_PS.m_StartDelay; } set { m_PS.m_StartDelay = value; } }
-            public float startDelayMultiplier { get { return m_PS.m_StartDelay.constant; } set { m_PS.m_StartDelay.constant = value; } }
             public MinMaxCurve startLifetime { get { return m_PS.m_StartLifetime; } set { m_PS.m_StartLifetime = value; } }
-            public float startLifetimeMultiplier { get { return m_PS.m_StartLifetime.constant; } set { m_PS.m_StartLifetime.constant = value; } }
-            public MinMaxCurve startSpeed { get { return m_PS.m_StartSpeed; } set { m_PS.m_StartSpeed = value; } }
-            public float startSpeedMultiplier { get { return m_PS.m_StartSpeed.constant; } set { m_PS.m_StartSpeed.constant = value; } }
             public MinMaxCurve startSize { get { return m_PS.m_StartSize; } set { m_PS.m_StartSize = value; } }
-            public float startSizeMultiplier { get { return m_PS.m_StartSize.constant; } set { m_PS.m_StartSize.constant = value; } }
-            public MinMaxCurve startRotation { get { return m_PS.m_StartRotation; } set { m_PS.m_StartRotation = value; } }
             public MinMaxGradient startColor { get { return m_PS.m_StartColor; } set { m_PS.m_StartColor = value; } }
-            public MinMaxCurve gravityModifier { get { return m_PS.m_GravityModifier; } set { m_PS.m_GravityModifier = value; } }
-            public float gravityModifierMultiplier { get { return m_PS.m_GravityModifier.constant; } set { m_PS.m_GravityModifier.constant = value; } }
-            public float simulationSpeed { get { return m_PS.m_SimulationSpeed; } set { m_PS.m_SimulationSpeed = value; } }
-            public bool useUnscaledTime { get { return m_PS.m_UseUnscaledTime; } set { m_PS.m_UseUnscaledTime = value; } }
-            public int maxParticles { get { return m_PS.m_MaxParticles; } set { m_PS.m_MaxParticles = Math.Max(0, value); } }
-            public ParticleSystemSimulationSpace simulationSpace { get { return m_PS.m_SimulationSpace; } set { m_PS.m_SimulationSpace = value; } }
-            public Transform customSimulationSpace { get { return m_PS.m_CustomSimulationSpace; } set { m_PS.m_CustomSimulationSpace = value; } }
-            public ParticleSystemScalingMode scalingMode { get { return m_PS.m_ScalingMode; } set { m_PS.m_ScalingMode = value; } }
-            public ParticleSystemStopAction stopAction { get { return m_PS.m_StopAction; } set { m_PS.m_StopAction = value; } }
         }
 
         public struct EmissionModule
@@ -525,16 +483,8 @@ namespace UnityEngine
             readonly ParticleSystem m_PS;
             internal EmissionModule(ParticleSystem ps) { m_PS = ps; }
             public bool enabled { get { return m_PS.m_EmissionEnabled; } set { m_PS.m_EmissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return m_PS.m_RateOverTime; } set { m_PS.m_RateOverTime = value; } }
-            public float rateOverTimeMultiplier { get { return m_PS.m_RateOverTime.constant; } set { m_PS.m_RateOverTime.constant = value; } }
-            public MinMaxCurve rateOverDistance { get { return m_PS.m_RateOverDistance; } set { m_PS.m_RateOverDistance = value; } }
-            public float rateOverDistanceMultiplier { get { return m_PS.m_RateOverDistance.constant; } set { m_PS.m_RateOverDistance.constant = value; } }
-            public int burstCount { get { return m_PS.m_Bursts.Count; } set { while (m_PS.m_Bursts.Count > value) m_PS.m_Bursts.RemoveAt(m_PS.m_Bursts.Count - 1); while (m_PS.m_Bursts.Count < value) m_PS.m_Bursts.Add(new Burst(0f, 30)); } }
             public void SetBursts(Burst[] bursts) { SetBursts(bursts, bursts.Length); }
             public void SetBursts(Burst[] bursts, int size) { m_PS.m_Bursts.Clear(); for (int i = 0; i < size && i < bursts.Length; i++) m_PS.m_Bursts.Add(bursts[i]); }
-            public int GetBursts(Burst[] bursts) { int n = Math.Min(bursts.Length, m_PS.m_Bursts.Count); m_PS.m_Bursts.CopyTo(0, bursts, 0, n); return n; }
-            public void SetBurst(int index, Burst burst) { m_PS.m_Bursts[index] = burst; }
-            public Burst GetBurst(int index) { return m_PS.m_Bursts[index]; }
         }
 
         public struct ShapeModule
@@ -542,58 +492,13 @@ namespace UnityEngine
             readonly ParticleSystem m_PS;
             internal ShapeModule(ParticleSystem ps) { m_PS = ps; }
             public bool enabled { get { return m_PS.m_ShapeEnabled; } set { m_PS.m_ShapeEnabled = value; } }
-            public ParticleSystemShapeType shapeType { get { return m_PS.m_ShapeType; } set { m_PS.m_ShapeType = value; } }
             public float radius { get { return m_PS.m_ShapeRadius; } set { m_PS.m_ShapeRadius = value; } }
-            public float radiusThickness { get { return m_PS.m_ShapeRadiusThickness; } set { m_PS.m_ShapeRadiusThickness = value; } }
             public float angle { get { return m_PS.m_ShapeAngle; } set { m_PS.m_ShapeAngle = value; } }
             public float arc { get { return m_PS.m_ShapeArc; } set { m_PS.m_ShapeArc = value; } }
             public float length { get { return m_PS.m_ShapeLength; } set { m_PS.m_ShapeLength = value; } }
-            public float randomDirectionAmount { get { return m_PS.m_ShapeRandomDirection; } set { m_PS.m_ShapeRandomDirection = value; } }
             public Vector3 position { get { return m_PS.m_ShapePosition; } set { m_PS.m_ShapePosition = value; } }
             public Vector3 rotation { get { return m_PS.m_ShapeRotation; } set { m_PS.m_ShapeRotation = value; } }
             public Vector3 scale { get { return m_PS.m_ShapeScale; } set { m_PS.m_ShapeScale = value; } }
-        }
-
-        public struct VelocityOverLifetimeModule
-        {
-            readonly ParticleSystem m_PS;
-            internal VelocityOverLifetimeModule(ParticleSystem ps) { m_PS = ps; }
-            public bool enabled { get { return m_PS.m_VelEnabled; } set { m_PS.m_VelEnabled = value; } }
-            public MinMaxCurve x { get { return m_PS.m_VelX; } set { m_PS.m_VelX = value; } }
-            public MinMaxCurve y { get { return m_PS.m_VelY; } set { m_PS.m_VelY = value; } }
-            public MinMaxCurve z { get { return m_PS.m_VelZ; } set { m_PS.m_VelZ = value; } }
-            public ParticleSystemSimulationSpace space { get { return m_PS.m_VelSpace; } set { m_PS.m_VelSpace = value; } }
-        }
-
-        public struct ColorOverLifetimeModule
-        {
-            readonly ParticleSystem m_PS;
-            internal ColorOverLifetimeModule(ParticleSystem ps) { m_PS = ps; }
-            public bool enabled { get { return m_PS.m_ColEnabled; } set { m_PS.m_ColEnabled = value; } }
-            public MinMaxGradient color { get { return m_PS.m_ColColor; } set { m_PS.m_ColColor = value; } }
-        }
-
-        public struct SizeOverLifetimeModule
-        {
-            readonly ParticleSystem m_PS;
-            internal SizeOverLifetimeModule(ParticleSystem ps) { m_PS = ps; }
-            public bool enabled { get { return m_PS.m_SizeEnabled; } set { m_PS.m_SizeEnabled = value; } }
-            public MinMaxCurve size { get { return m_PS.m_SizeCurve; } set { m_PS.m_SizeCurve = value; } }
-            public float sizeMultiplier { get { return m_PS.m_SizeCurve.constant; } set { m_PS.m_SizeCurve.constant = value; } }
-        }
-
-        internal Color ColorAt(Particle p)
-        {
-            var c = (Color)p.startColor;
-            if (m_ColEnabled) c *= m_ColColor.Evaluate(1f - p.remainingLifetime / Mathf.Max(p.startLifetime, 1e-6f), 0.5f);
-            return c;
-        }
-
-        internal float SizeAt(Particle p)
-        {
-            float s = p.startSize;
-            if (m_SizeEnabled) s *= m_SizeCurve.Evaluate(1f - p.remainingLifetime / Mathf.Max(p.startLifetime, 1e-6f), 0.5f);
-            return s;
         }
 
         // ---- value types ----
@@ -613,10 +518,7 @@ namespace UnityEngine
             public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
             public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
             public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float curveMultiplier { get { return m_CurveMultiplier; } set { m_CurveMultiplier = value; } }
             public AnimationCurve curve { get { return m_CurveMax; } set { m_CurveMax = value; } }
-            public AnimationCurve curveMin { get { return m_CurveMin; } set { m_CurveMin = value; } }
-            public AnimationCurve curveMax { get { return m_CurveMax; } set { m_CurveMax = value; } }
 
             public float Evaluate(float time) { return Evaluate(time, 1f); }
             public float Evaluate(float time, float lerpFactor)
@@ -648,11 +550,7 @@ namespace UnityEngine
 
             public ParticleSystemGradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
             public Color color { get { return m_ColorMax; } set { m_ColorMax = value; } }
-            public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
-            public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
             public Gradient gradient { get { return m_GradientMax; } set { m_GradientMax = value; } }
-            public Gradient gradientMin { get { return m_GradientMin; } set { m_GradientMin = value; } }
-            public Gradient gradientMax { get { return m_GradientMax; } set { m_GradientMax = value; } }
 
             public Color Evaluate(float time) { return Evaluate(time, 1f); }
             public Color Evaluate(float time, float lerpFactor)
@@ -697,20 +595,13 @@ namespace UnityEngine
         {
             public Vector3 position { get; set; }
             public Vector3 velocity { get; set; }
-            public Vector3 angularVelocity3D { get; set; }
             public float angularVelocity { get; set; }
             public float rotation { get; set; }
-            public Vector3 rotation3D { get; set; }
-            public Vector3 axisOfRotation { get; set; }
             public float remainingLifetime { get; set; }
             public float startLifetime { get; set; }
             public Color32 startColor { get; set; }
             public float startSize { get; set; }
-            public Vector3 startSize3D { get { return new Vector3(startSize, startSize, startSize); } set { startSize = value.x; } }
             public uint randomSeed { get; set; }
-            public Vector3 totalVelocity { get { return velocity; } }
-            public Color32 GetCurrentColor(ParticleSystem system) { return system != null ? (Color32)system.ColorAt(this) : startColor; }
-            public float GetCurrentSize(ParticleSystem system) { return system != null ? system.SizeAt(this) : startSize; }
         }
 
         public struct EmitParams
@@ -723,36 +614,6 @@ namespace UnityEngine
             public float startLifetime { get { return m_Life ?? 0f; } set { m_Life = value; } }
             public float startSize { get { return m_Size ?? 0f; } set { m_Size = value; } }
             public Color32 startColor { get { return m_Color ?? new Color32(255, 255, 255, 255); } set { m_Color = value; } }
-            public void ResetPosition() { m_Pos = null; }
-            public void ResetVelocity() { m_Vel = null; }
-        }
-    }
-
-    public sealed class ParticleSystemRenderer : Renderer
-    {
-        public ParticleSystemRenderMode renderMode { get; set; }
-        public Mesh mesh { get; set; }
-        public Material trailMaterial { get; set; }
-        public float minParticleSize { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
-        public float sortingFudge { get; set; }
-        public float lengthScale { get; set; } = 2f;
-        public float velocityScale { get; set; }
-        public Vector3 pivot { get; set; }
-
-        internal override bool BoundsInWorldSpace { get { return true; } }
-        internal override Bounds LocalBounds
-        {
-            get
-            {
-                var ps = GetComponent<ParticleSystem>();
-                var b = new Bounds(transform.position, Vector3.zero);
-                if (ps == null) return b;
-                var arr = new ParticleSystem.Particle[ps.particleCount];
-                int n = ps.GetParticles(arr);
-                for (int i = 0; i < n; i++) b.Encapsulate(new Bounds(arr[i].position, Vector3.one * arr[i].startSize));
-                return b;
-            }
         }
     }
 

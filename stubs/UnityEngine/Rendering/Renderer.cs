@@ -7,10 +7,6 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2, CustomProvided = 4 }
-    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
-    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
 }
 
 namespace UnityEngine
@@ -23,18 +19,6 @@ namespace UnityEngine
         [NonSerialized] MaterialPropertyBlock m_Block;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
-        public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
-        public Transform probeAnchor { get; set; }
-        public int lightmapIndex { get; set; } = -1;
-        public bool allowOcclusionWhenDynamic { get; set; } = true;
-        public uint renderingLayerMask { get; set; } = 1;
-        public bool isPartOfStaticBatch { get { return false; } }
 
         Material[] Slots
         {
@@ -83,10 +67,6 @@ namespace UnityEngine
             set { sharedMaterials = value; }
         }
 
-        public void GetSharedMaterials(List<Material> m) { m.Clear(); m.AddRange(Slots); }
-        public void GetMaterials(List<Material> m) { m.Clear(); m.AddRange(materials); }
-
-        public bool HasPropertyBlock() { return m_Block != null && !m_Block.isEmpty; }
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
             if (properties == null) { m_Block = null; return; }
@@ -94,14 +74,10 @@ namespace UnityEngine
             m_Block.CopyFrom(properties);
         }
         public void SetPropertyBlock(MaterialPropertyBlock properties, int materialIndex) { SetPropertyBlock(properties); }
-        public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(m_Block); }
-        public void GetPropertyBlock(MaterialPropertyBlock dest, int materialIndex) { dest.CopyFrom(m_Block); }
 
         /// <summary>The renderer's extent in its own space; a unit cube unless a mesh/sprite/line says otherwise.</summary>
         internal virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
         internal virtual bool BoundsInWorldSpace { get { return false; } }
-
-        public Bounds localBounds { get { return LocalBounds; } }
 
         public Bounds bounds
         {
@@ -141,8 +117,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-        public Mesh additionalVertexStreams { get; set; }
-
         internal override Bounds LocalBounds
         {
             get
@@ -158,17 +132,11 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        Transform[] m_Bones = new Transform[0];
         [NonSerialized] List<float> m_BlendWeights;
 
         public Mesh sharedMesh { get; set; }
-        public Transform rootBone { get; set; }
-        public Transform[] bones { get { return (Transform[])(m_Bones ?? new Transform[0]).Clone(); } set { m_Bones = value == null ? new Transform[0] : (Transform[])value.Clone(); } }
-        public bool updateWhenOffscreen { get; set; }
         public SkinQuality quality { get; set; }
-        public bool skinnedMotionVectors { get; set; } = true;
         Bounds? m_LocalBounds;
-        public new Bounds localBounds { get { return LocalBounds; } set { m_LocalBounds = value; } }
 
         internal override Bounds LocalBounds
         {
@@ -180,13 +148,7 @@ namespace UnityEngine
         }
 
         List<float> Weights { get { return m_BlendWeights ?? (m_BlendWeights = new List<float>()); } }
-        public float GetBlendShapeWeight(int index) { return index < Weights.Count ? Weights[index] : 0f; }
-        public void SetBlendShapeWeight(int index, float value) { while (Weights.Count <= index) Weights.Add(0f); Weights[index] = value; }
-        public void BakeMesh(Mesh mesh) { }
     }
-
-    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-    public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
 
     public sealed class SpriteRenderer : Renderer
     {
@@ -194,9 +156,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
         public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
-        public SpriteMaskInteraction maskInteraction { get; set; }
 
         internal override Bounds LocalBounds
         {

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
     public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
     public sealed class TextMesh : Component
     {
@@ -12,11 +11,7 @@ namespace UnityEngine
         [SerializeField] Color m_Color = Color.white;
         public Font font;
         public int fontSize;
-        public FontStyle fontStyle = FontStyle.Normal;
-        public float characterSize = 1f;
         public float lineSpacing = 1f;
-        public float offsetZ;
-        public float tabSize = 4f;
         public bool richText = true;
         public TextAnchor anchor = TextAnchor.UpperLeft;
         public TextAlignment alignment = TextAlignment.Left;

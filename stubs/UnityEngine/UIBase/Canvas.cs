@@ -10,27 +10,9 @@ namespace UnityEngine
     {
         [SerializeField] RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         [SerializeField] Camera m_Camera;
-        [SerializeField] float m_PlaneDistance = 100f;
-        [SerializeField] float m_ScaleFactor = 1f;
-        [SerializeField] float m_ReferencePixelsPerUnit = 100f;
-        [SerializeField] bool m_OverrideSorting;
-        [SerializeField] int m_SortingOrder;
-        [SerializeField] string m_SortingLayerName = "Default";
-        [SerializeField] int m_SortingLayerID;
-        [SerializeField] bool m_PixelPerfect;
-        [SerializeField] int m_TargetDisplay;
 
         public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
         public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
-        public float planeDistance { get => m_PlaneDistance; set => m_PlaneDistance = value; }
-        public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = value; }
-        public float referencePixelsPerUnit { get => m_ReferencePixelsPerUnit; set => m_ReferencePixelsPerUnit = value; }
-        public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
-        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
-        public int sortingLayerID { get => m_SortingLayerID; set => m_SortingLayerID = value; }
-        public bool pixelPerfect { get => m_PixelPerfect; set => m_PixelPerfect = value; }
-        public int targetDisplay { get => m_TargetDisplay; set => m_TargetDisplay = value; }
 
         public bool isRootCanvas
         {
@@ -55,20 +37,16 @@ namespace UnityEngine
                 return root;
             }
         }
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] float m_Alpha = 1f;
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] bool m_BlocksRaycasts = true;
         [SerializeField] bool m_IgnoreParentGroups;
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
         public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
 
         /// <summary>Whether the enabled CanvasGroups above (and on) this object allow interaction.</summary>
@@ -93,25 +71,10 @@ namespace UnityEngine
         readonly List<Material> m_Materials = new List<Material>();
         Texture m_Texture;
 
-        public bool cull { get; set; }
-        public bool cullTransparentMesh { get; set; }
-        public bool hasMoved => false;
-        public int absoluteDepth => -1;
         public int materialCount { get => m_Materials.Count; set { while (m_Materials.Count < value) m_Materials.Add(null); if (m_Materials.Count > value) m_Materials.RemoveRange(value, m_Materials.Count - value); } }
 
         public Color GetColor() => m_Color;
         public void SetColor(Color color) => m_Color = color;
-        public float GetAlpha() => m_Color.a;
-        public void SetAlpha(float alpha) => m_Color.a = alpha;
-        public float GetInheritedAlpha()
-        {
-            float a = m_Color.a;
-            for (Transform t = transform; t != null; t = t.parent)
-                foreach (var g in t.GetComponents<CanvasGroup>()) { if (g.enabled) a *= g.alpha; }
-            return a;
-        }
-        public void SetMaterial(Material material, int index) { if (index >= m_Materials.Count) materialCount = index + 1; m_Materials[index] = material; }
-        public Material GetMaterial(int index = 0) => index < m_Materials.Count ? m_Materials[index] : null;
         public void SetTexture(Texture texture) => m_Texture = texture;
         public Texture GetTexture() => m_Texture;
         public void Clear() { m_Materials.Clear(); m_Texture = null; }

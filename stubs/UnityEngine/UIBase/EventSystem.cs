@@ -18,19 +18,16 @@ namespace UnityEngine.EventSystems
 
         [SerializeField] GameObject m_FirstSelected;
         [SerializeField] bool m_sendNavigationEvents = true;
-        [SerializeField] int m_DragThreshold = 10;
         [NonSerialized] GameObject m_CurrentSelected;
         [NonSerialized] BaseInputModule m_CurrentInputModule;
         [NonSerialized] bool m_SelectionGuard;
 
         public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
         public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
-        public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
         public GameObject currentSelectedGameObject => m_CurrentSelected;
         [Obsolete] public GameObject lastSelectedGameObject => null;
         public BaseInputModule currentInputModule => m_CurrentInputModule;
         public bool alreadySelecting => m_SelectionGuard;
-        public bool isFocused => true;
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 
@@ -52,13 +49,8 @@ namespace UnityEngine.EventSystems
             finally { m_SelectionGuard = false; }
         }
 
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
-
         /// <summary>No graphics are drawn, so nothing is hit.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
-
-        public void UpdateModules() { }
 
         protected override void OnEnable() { s_Systems.Add(this); }
 
@@ -103,7 +95,6 @@ namespace UnityEngine.EventSystems
         public virtual void ActivateModule() { }
         public virtual void DeactivateModule() { }
         public virtual void UpdateModule() { }
-        public virtual bool IsPointerOverGameObject(int pointerId) => false;
 
         protected virtual AxisEventData GetAxisEventData(float x, float y, float moveDeadZone)
         {
@@ -132,10 +123,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class PointerInputModule : BaseInputModule
     {
-        public const int kMouseLeftId = -1;
-        public const int kMouseRightId = -2;
-        public const int kMouseMiddleId = -3;
-        public const int kFakeTouchesId = -4;
     }
 
     public class StandaloneInputModule : PointerInputModule
@@ -146,18 +133,9 @@ namespace UnityEngine.EventSystems
         [SerializeField] string m_CancelButton = "Cancel";
         [SerializeField] float m_InputActionsPerSecond = 10;
         [SerializeField] float m_RepeatDelay = 0.5f;
-        [SerializeField] bool m_ForceModuleActive;
         [NonSerialized] float m_PrevActionTime;
         [NonSerialized] Vector2 m_LastMoveVector;
         [NonSerialized] int m_ConsecutiveMoveCount;
-
-        public string horizontalAxis { get => m_HorizontalAxis; set => m_HorizontalAxis = value; }
-        public string verticalAxis { get => m_VerticalAxis; set => m_VerticalAxis = value; }
-        public string submitButton { get => m_SubmitButton; set => m_SubmitButton = value; }
-        public string cancelButton { get => m_CancelButton; set => m_CancelButton = value; }
-        public float inputActionsPerSecond { get => m_InputActionsPerSecond; set => m_InputActionsPerSecond = value; }
-        public float repeatDelay { get => m_RepeatDelay; set => m_RepeatDelay = value; }
-        public bool forceModuleActive { get => m_ForceModuleActive; set => m_ForceModuleActive = value; }
 
         public override void ActivateModule()
         {
@@ -229,7 +207,5 @@ namespace UnityEngine.EventSystems
     {
         public abstract Camera eventCamera { get; }
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-        public virtual int sortOrderPriority => int.MinValue;
-        public virtual int renderOrderPriority => int.MinValue;
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public partial class RectTransform : Transform
     {
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
         public enum Axis { Horizontal = 0, Vertical = 1 }
 
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
@@ -94,29 +93,6 @@ namespace UnityEngine
             GetLocalCorners(fourCornersArray);
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - ParentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 keep = anchoredPosition;
-            Vector2 min = m_AnchorMin, max = m_AnchorMax, sd = m_SizeDelta;
-            min[axis] = anchor; max[axis] = anchor; sd[axis] = size;
-            m_AnchorMin = min; m_AnchorMax = max; m_SizeDelta = sd;
-            keep[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            anchoredPosition = keep;
-        }
-
-        public void ForceUpdateRectTransforms() { }
     }
 
     public static class RectTransformUtility

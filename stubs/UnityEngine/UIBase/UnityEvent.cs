@@ -55,18 +55,11 @@ namespace UnityEngine.Events
             return ev;
         }
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].target;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].methodName;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) => m_PersistentCalls[index].callState = state;
-
         /// <summary>Host hook: what the scene's inspector wiring would hold.</summary>
         public void AddPersistentListener(Object target, string methodName)
             => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
         public void AddPersistentListener(Object target, string methodName, object argument)
             => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
-
-        public void RemoveAllListeners() => Listeners.Clear();
 
         protected void AddDelegate(Delegate d) { if (d != null) Listeners.Add(d); }
         protected void RemoveDelegate(Delegate d)
@@ -122,7 +115,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
         public void Invoke() { foreach (UnityAction d in InvokePersistentAndSnapshot(Array.Empty<object>())) d(); }
     }
 
@@ -130,7 +122,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in InvokePersistentAndSnapshot(new object[] { arg0 })) d(arg0); }
     }
 
@@ -138,7 +129,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in InvokePersistentAndSnapshot(new object[] { arg0, arg1 })) d(arg0, arg1); }
     }
 
@@ -146,7 +136,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> d in InvokePersistentAndSnapshot(new object[] { arg0, arg1, arg2 })) d(arg0, arg1, arg2); }
     }
 
@@ -154,7 +143,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (UnityAction<T0, T1, T2, T3> d in InvokePersistentAndSnapshot(new object[] { arg0, arg1, arg2, arg3 })) d(arg0, arg1, arg2, arg3); }
     }
 }
