@@ -39,12 +39,13 @@ namespace Program.Tests
         public void TheSavedLookIsWhatTheAvatarWearsAndComesBackAfterARestart()
         {
             Load();
-            foreach (var item in new[] { "SkinTone_Dark", "Face_Woman", "Shirt_Tee:1", "Pants_Jeans:1", "Hat_Cap" }) Wardrobe.Wear(item);
+            foreach (var item in new[] { "SkinTone_Dark", "Face_Woman", "Shirt_Tee:1", "Pants_Jeans:1", "Hat_Cap:1" }) Wardrobe.Wear(item);
             Wardrobe.Save();
             var data = GameDirector.Instance.player.data;
             Assert.Equal("Shirt_Tee", data.GetEquippedItem("Shirt"));
             Assert.Equal(1, data.GetEquippedItemColor("Shirt"));
             Assert.Equal("Hat_Cap", data.GetEquippedItem("Hat"));
+            Assert.Equal(1, data.GetEquippedItemColor("Hat"));
             Assert.Equal("Hair_None", data.GetEquippedItem("Hair"));
 
             EngineLoop.Reset();
@@ -58,6 +59,7 @@ namespace Program.Tests
             Assert.Equal(Color.black, avatar.PantsColor);
             Assert.True(GameObject.Find("ShortSleeves").activeSelf);
             Assert.Equal("Hat_Cap(Clone)", Worn("HatPoint"));
+            Assert.Equal(Color.blue, GameObject.Find("HatPoint").GetComponentInChildren<Renderer>().material.GetColor("_ColorA"));
         }
 
         [Fact]

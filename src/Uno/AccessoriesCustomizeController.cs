@@ -13,12 +13,18 @@ namespace Uno
 
         private List<Material> m_materials = new List<Material>();
 
+        /// <summary>
+        /// The colour pair last applied; zero until one is.
+        /// </summary>
+        public int ColorIndex { get; private set; }
+
         public void SetColorIndex(int colorIndex)
         {
             if (m_accessoryDescriptor == null || m_accessoryDescriptor.Colors == null || colorIndex < 0 || colorIndex >= m_accessoryDescriptor.Colors.Length)
             {
                 return;
             }
+            ColorIndex = colorIndex;
             m_materials.Clear();
             foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
             {

@@ -31,7 +31,7 @@ namespace Uno
 				return ! avatar.HasAnythingEquipped(AccessoryType);
 			}
 
-			return avatar.HasAccessory(this);
+			return avatar.HasAccessory(this) && avatar.GetAccessoryColor(AccessoryType) == colorIndex;
 		}
 
 		/// <summary>

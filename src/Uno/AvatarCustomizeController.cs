@@ -417,6 +417,14 @@ namespace Uno
 		}
 
 		/// <summary>
+		/// The colour index worn in the slot, zero when the slot has no colourable accessory.
+		/// </summary>
+		public int GetAccessoryColor(CustomizeUtils.eAccessoryType type)
+		{
+			return m_accessoryControllers[(int)type] != null ? m_accessoryControllers[(int)type].ColorIndex : 0;
+		}
+
+		/// <summary>
 		/// Matches by CodeName rather than by reference, so an alternate-form instance still counts
 		/// as having its entry.
 		/// </summary>
