@@ -6,6 +6,7 @@
 // and goes back. The players and items are the session managers' on the globals (Sessions.cs).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using ControllerShim;
 using TMPro;
@@ -30,7 +31,6 @@ namespace Play
         public static void FrontEndMenus()
         {
             SessionGlobals();
-            MenuScene.AddDailyRewards();
             MenuScene.Build();
         }
 
@@ -87,13 +87,13 @@ namespace Play
             return go.AddComponent<Image>();
         }
 
-        /// <summary>The daily rewards on the globals' scene-wide rewards, as the editor links them: coins that grow
-        /// over a three-day streak; the birthday item has none, so it is never given.</summary>
-        public static void AddDailyRewards()
+        /// <summary>The front end's part of the globals, as the editor links it: on the scene-wide rewards the daily
+        /// rewards, coins that grow over a three-day streak (the birthday item has none, so it is never given), and the
+        /// prize zone's spinner, whose spins cost more each time and draw from the shipped economy items; and the
+        /// items of the shipped trophy previews.</summary>
+        public static void AddFrontEndRewards(GameObject globals)
         {
-            var manager = Resources.Load<GameObject>("Globals").GetComponent<OwnableItemManager>();
-            var rewards = (GameObject)Get(manager, "m_GlobalRewardObjects");
-            if (rewards.GetComponent<DailyRewards>() != null) return;
+            var rewards = (GameObject)Get(globals.GetComponent<OwnableItemManager>(), "m_GlobalRewardObjects");
             var poolType = typeof(DailyRewards).GetNestedType("DailyRewardPool", BindingFlags.NonPublic);
             var pools = Array.CreateInstance(poolType, 3);
             for (int i = 0; i < pools.Length; i++)
@@ -105,9 +105,11 @@ namespace Play
                 pools.SetValue(pool, i);
             }
             Add<DailyRewards>(rewards, ("m_DailyRewardPools", pools), ("m_BirthdayReward", new ItemReward()));
-            // Globals already up hold a copy made without them: theirs get the same.
-            if (GlobalRewardMaster.Current != null)
-                Add<DailyRewards>(GlobalRewardMaster.Current.gameObject, ("m_DailyRewardPools", pools), ("m_BirthdayReward", new ItemReward()));
+            var prizes = Resources.LoadAll<EconomyItemDefinition>("Uno/Data/EconomyItems").Select(item => new ItemReward { Item = item }).ToArray();
+            Add<PrizeZoneSpinner>(rewards, ("m_SpinCosts", new[] { 20, 40, 80 }), ("m_RewardPool", prizes));
+            var previews = Resources.Load<PreviewDataManifest>("Uno/Data/Previews/Trophies").AllData;
+            string[] trophies = { "TrophyCollector", "TumblyTowersTrophy", "Episode01Trophy", "Episode01Stars" };
+            for (int i = 0; i < trophies.Length; i++) Set(previews[i], "_Item", Resources.Load<TrophyDefinition>("Uno/Data/Trophies/" + trophies[i]));
         }
 
         public static void Build()
@@ -210,9 +212,28 @@ namespace Play
             Add<HostSpawner>(go, ("m_HostSpawnLocation", Obj("HostSpot", go.transform).transform), ("m_HostPrefab", HostPrefab("Host")),
                 ("m_CoHostSpawnLocation", Obj("CoHostSpot", go.transform).transform), ("m_CoHostPrefab", HostPrefab("CoHost")));
             Add<MainMenuUI>(go, ("m_MainMenuButtonHolder", buttons), ("m_NumberPlayersButtonHolder", Obj("NumberPlayers", go.transform, active: false)),
-                ("m_PrizesButtonHolder", Obj("Prizes", go.transform, active: false)), ("m_AvatarSpawnLocation", Obj("AvatarSpot", go.transform).transform),
+                ("m_PrizesButtonHolder", Prizes(go.transform)), ("m_AvatarSpawnLocation", Obj("AvatarSpot", go.transform).transform),
                 ("m_AvatarPrefab", Prefab("MenuAvatar")), ("m_TickerLabel", Label("Ticker", go.transform)), ("m_TickerRenderCamera", camera),
                 ("m_banterSoundGroup", "Host_Banter"), ("m_timeFirstBanter", 3f), ("m_minTimeBetweenBanter", 8f), ("m_maxTimeBetweenBanter", 12f));
+        }
+
+        /// <summary>The main menu's prizes: the prize zone's game cell (a game for sale and its price) and a gear cell
+        /// for each item a spin deals.</summary>
+        private static GameObject Prizes(Transform parent)
+        {
+            var go = Obj("Prizes", parent, active: false);
+            var game = Obj("Game", go.transform);
+            Add<PrizeZoneGameCell>(game, ("m_Screen", Screen("Screen", game.transform)), ("m_ScreenLoadingObject", Obj("Loading", game.transform)),
+                ("m_PriceLabel", Label("Price", game.transform)));
+            for (int i = 0; i < PrizeZoneSpinner.kNumberOfItemsPerSpin; i++)
+            {
+                var gear = Obj("Gear " + (i + 1), go.transform, new Vector3(-0.2f + 0.2f * i, -0.2f, 0));
+                var fx = Obj("Celebrate", gear.transform).AddComponent<ParticleSystem>();
+                var main = fx.main;
+                main.playOnAwake = false;
+                Add<PrizeZoneGearCell>(gear, ("m_ItemLabel", Label("Item", gear.transform)), ("m_CelebrateParticle", fx));
+            }
+            return go;
         }
 
         private static void Notifications(Transform parent)
@@ -494,6 +515,47 @@ namespace Play
         {
             DailyRewardUI.IsShowOnly = true;
             Open("DailyRewardUI");
+        }
+
+        /// <summary>The prizes' prize zone (its screen's script is absent from the project): the game cell shows the first
+        /// game the profile can buy and its price; the spin costs.</summary>
+        public void PrizeZone()
+        {
+            var prizes = GameObject.Find("MainMenuUI").transform.Find("Prizes");
+            prizes.gameObject.SetActive(true);
+            var game = OwnableItemManager.Instance.SortedGames.Find(g => g.GetData<MerchandiseData>() != null && g.GetData<MerchandiseData>().GetStatusForPlayer(Player) != MerchandiseData.eStatus.NotAvailable);
+            var cell = prizes.GetComponentInChildren<PrizeZoneGameCell>();
+            cell.gameObject.SetActive(game != null);
+            if (game != null) cell.m_PriceLabel.text = game.DisplayName + ": " + game.GetData<MerchandiseData>().Price;
+            print("Prize zone: a spin costs " + Spinner.GetSpinCost(Player.data.m_SpinIndex) + ", coins: " + Player.totalEconomy);
+        }
+
+        private static PrizeZoneSpinner Spinner { get { return GlobalRewardMaster.Current.GetComponent<PrizeZoneSpinner>(); } }
+
+        /// <summary>A spin: its cost is paid from the profile's coins, the spinner's items are dealt onto the gear cells and
+        /// the one the wheel stops on is given; too few coins, or nothing left to win, refuse it.</summary>
+        public void Spin()
+        {
+            int cost = Spinner.GetSpinCost(Player.data.m_SpinIndex);
+            if (Player.totalEconomy < cost || !Spinner.IsSpinAvailable(Player))
+            {
+                AudioManager.Instance.PlaySound("UI_Failed");
+                print("Spin refused: it costs " + cost + ", coins: " + Player.totalEconomy);
+                return;
+            }
+            Player.totalEconomy -= cost;
+            Player.data.m_SpinIndex++;
+            var items = Spinner.GetSpinItemsForPlayer(Player);
+            var cells = GameObject.Find("MainMenuUI").GetComponentsInChildren<PrizeZoneGearCell>();
+            for (int i = 0; i < cells.Length; i++)
+            {
+                cells[i].Gear = i < items.Count ? items[i] : null;
+                cells[i].m_ItemLabel.text = i < items.Count ? items[i].Item.DisplayName : "";
+            }
+            var won = cells[UnityEngine.Random.Range(0, items.Count)];
+            won.m_CelebrateParticle.Play();
+            won.Gear.GiveToPlayer(Player);
+            PlayerManager.Instance.Save();
         }
 
         public void Press(string button)

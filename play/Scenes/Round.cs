@@ -44,6 +44,7 @@ namespace Play
             var snapshots = new[] { mixer.AddSnapshot("Inactive"), mixer.AddSnapshot("Active"), mixer.AddSnapshot("Pause") };
             Add<AudioManager>(globals, ("m_audioMixer", mixer), ("m_audioSnapShots", snapshots));
             Scenes.AddSessionManagers(globals);
+            MenuScene.AddFrontEndRewards(globals);
             Resources.Register("Globals", globals);
         }
 

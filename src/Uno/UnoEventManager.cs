@@ -8,7 +8,7 @@ namespace Uno
 {
     /// <summary>
     /// Holds the daily login state read from the player's saved data, with inspector overrides for
-    /// testing on top.
+    /// testing on top, and keeps each new day's login in that data.
     /// </summary>
     public class UnoEventManager : MonoBehaviour
     {
@@ -44,7 +44,8 @@ namespace Uno
 
         /// <summary>
         /// Loads the login date, count and streak from saved player data, then applies any debug
-        /// overrides, so a set override always wins over the saved value.
+        /// overrides, so a set override always wins over the saved value; then decides whether this
+        /// is a new day's login.
         /// </summary>
         public void OnPlayerLogin(GamePlayer i_Player)
         {
@@ -70,8 +71,27 @@ namespace Uno
                 DailyLoginStreak = m_UnoDebugOptions.m_ForceDailyLoginStreak;
             }
 
-            // Tells the main menu this is a fresh login.
+            // A login on a later day than the last one is a new daily login: the streak goes on
+            // from yesterday, else starts again, and the player's data keeps the new login.
+            DateTime now = DateTime.UtcNow;
+            DisplayDailyLogin = now.Date > LastLoginDateTime.Date;
+            if (DisplayDailyLogin)
+            {
+                DailyLoginStreak = LastLoginDateTime.Date == now.Date.AddDays(-1) ? DailyLoginStreak + 1 : 1;
+                DailyLoginCount++;
+                LastLoginDateTime = now;
+                i_Player.data.m_LastLoginDate = now.ToBinary();
+                i_Player.data.m_DailyLoginCount = DailyLoginCount;
+                i_Player.data.m_ConsecutiveLoginDays = DailyLoginStreak;
+                PlayerManager.Instance.Save();
+            }
+
+            // Tells the main menu this is a fresh login, and the daily reward which day of the
+            // streak it is (day one at index 0).
             MainMenuUI.IsNewLogin = true;
+            MainMenuUI.IsNewDailyLogin = DisplayDailyLogin;
+            DailyRewardUI.StreakCount = DailyLoginStreak - 1;
+            DailyRewardUI.TimeSinceCreation = now - DateTime.FromBinary(i_Player.data.m_CreationDate);
         }
     }
 }

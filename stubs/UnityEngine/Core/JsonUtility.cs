@@ -119,7 +119,9 @@ namespace UnityEngine
                 return arr;
             }
             if (e.ValueKind != JsonValueKind.Object) return existing;
-            var target = existing ?? Activator.CreateInstance(t, true);
+            // A class without a parameterless constructor is made without running one, as Unity's serializer does.
+            var target = existing ?? (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
             return ReadInto(e, target);
         }
     }
