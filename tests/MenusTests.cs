@@ -49,7 +49,6 @@ namespace Program.Tests
         public void MainMenuShowsThePendingNotificationsOnceThenTheDailyReward()
         {
             Profile.data.pendingNotifications.Add("Welcome back!");
-            MainMenuUI.IsNewDailyLogin = true;
             Menu.Open("MainMenuUI");
             EngineLoop.RunFor(0.5f);
             Assert.Equal("Welcome back!", Text("NotificationUI/Notification"));
@@ -65,6 +64,44 @@ namespace Program.Tests
             Assert.True(Go("MainMenuUI/Buttons/Play").GetComponent<BoxCollider>().enabled);
             Assert.False(MainMenuUI.IsNewDailyLogin);
             Assert.Contains("sound: Host_Banter", Output.ToString());
+        }
+
+        [Fact]
+        public void ARestartTheSameDayShowsNoDailyRewardAndAfterTheDebugLoginDayStepTheNextStartShowsDayTwo()
+        {
+            Boot("FrontEnd");
+            Menu.Open("MainMenuUI");
+            EngineLoop.RunFor(3f);
+            Assert.DoesNotContain("Day 1 of your streak", Output.ToString());
+            Assert.Equal(0, Profile.totalEconomy);
+            Menu.Open("DebugMenuUI");
+            Menu.Press("Debug_IncLoginDay");
+
+            Boot("FrontEnd");
+            Menu.Open("MainMenuUI");
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal("Day 2 of your streak: coins!", Text("DailyRewardUI/Message"));
+            Assert.Equal(20, Profile.totalEconomy);
+            Assert.Equal(2, Profile.data.m_DailyLoginCount);
+        }
+
+        [Fact]
+        public void APrizeZoneSpinIsRefusedWithTooFewCoinsElsePaysAndGivesAnItemFromThePool()
+        {
+            Menu.Open("MainMenuUI");
+            EngineLoop.RunFor(3f);
+            Menu.PrizeZone();
+            Assert.Equal("Stack Attack: 30", Text("MainMenuUI/Prizes/Game/Price"));
+            Menu.Spin();
+            Assert.Equal(10, Profile.totalEconomy);
+            Assert.Contains("sound: UI_Failed", Output.ToString());
+
+            Profile.totalEconomy += 100;
+            Menu.Spin();
+            var won = System.Array.Find(Resources.LoadAll<EconomyItemDefinition>("Uno/Data/EconomyItems"), i => i.GetStateForPlayer(Profile) == OwnableItem.eState.Owned);
+            Assert.Equal(110 - 20 + ((EconomyReward)Build.Get(won, "m_EconomyReward")).Amount, Profile.totalEconomy);
+            Assert.Contains(won.DisplayName, new[] { Text("MainMenuUI/Prizes/Gear 1/Item"), Text("MainMenuUI/Prizes/Gear 2/Item"), Text("MainMenuUI/Prizes/Gear 3/Item") });
+            Assert.Equal(1, Profile.data.m_SpinIndex);
         }
 
         [Fact]
@@ -173,6 +210,9 @@ namespace Program.Tests
             Step("TrophyRoom_ButtonSelected:1");
             Assert.Equal("Tower Toppler", Text("TrophyRoomUI/Trophy 2/Name"));
             Assert.Equal("Trophy is Available...", Text("TrophyRoomUI/Description"));
+            trophies[0].SetStateForPlayer(Profile, OwnableItem.eState.Previewable);
+            Step("TrophyRoom_ButtonSelected:0");
+            Assert.Equal("Win any trophy to unlock the Trophy Collector", Text("TrophyRoomUI/Description"));
             Menu.Back();
 
             Menu.Open("EpisodeUI");

@@ -141,5 +141,20 @@ namespace Program.Tests
             Assert.Equal(4, events.DailyLoginStreak);
             Assert.Equal(12, events.DailyLoginCount);
         }
+
+        [Fact]
+        public void ALoginAfterAMissedDayStartsTheStreakAgainAndCountsIt()
+        {
+            Boot();
+            Profile.data.m_LastLoginDate = System.DateTime.UtcNow.AddDays(-2).ToBinary();
+            Profile.data.m_ConsecutiveLoginDays = 5;
+            PlayerManager.Instance.Save();
+
+            Boot();
+            Assert.True(MainMenuUI.IsNewDailyLogin);
+            Assert.Equal(0, DailyRewardUI.StreakCount);
+            Assert.Equal(1, Profile.data.m_ConsecutiveLoginDays);
+            Assert.Equal(2, Profile.data.m_DailyLoginCount);
+        }
     }
 }

@@ -45,13 +45,13 @@ namespace Program.Tests
             typeof(Uno.SignalManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
-        /// <summary>Starts (or restarts) the program on the Sessions screen, as a fresh run over the same data.</summary>
-        protected static void Boot()
+        /// <summary>Starts (or restarts) the program on the Sessions screen (or another), as a fresh run over the same data.</summary>
+        protected static void Boot(string scene = "Sessions")
         {
             EngineLoop.Reset();
             ResetSignals();
             Scenes.RegisterAll();
-            SceneManager.LoadNow("Sessions");
+            SceneManager.LoadNow(scene);
             Host.Connect(PlayerIndex.One);
             EngineLoop.RunFor(0.5f);
         }
