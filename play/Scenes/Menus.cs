@@ -1,9 +1,10 @@
 // The Uno menu screens in one FrontEnd scene, each held inactive until the menu framework (ControllerShim's
-// UIManager) shows it with the parameter it reads: the main menu with its hosts, avatar, ticker and banter; the
-// notification, game event, daily reward and reward pop-ups it opens; the free play browser over the shipped games;
-// the episode, trophy room and profile select screens; pause, loading tips, a leaderboard, instructions, help text
-// and the debug menu. MenuHost stands in for the front end's menu graph: it opens screens, presses their buttons
-// and goes back. The players and items are the session managers' on the globals (Sessions.cs).
+// UIManager) shows it with the parameter it reads: the main menu with its hosts, avatar, ticker, banter and prizes
+// (the prize zone's cells); the notification, game event, daily reward and reward pop-ups it opens; the free play
+// browser over the shipped games; the episode, trophy room and profile select screens; pause, loading tips, a
+// leaderboard, instructions, help text and the debug menu. MenuHost stands in for the front end's menu graph: it
+// opens screens, presses their buttons, spins the prize zone and goes back. The players and items are the session
+// managers' on the globals (Sessions.cs), with the front end's scene-wide rewards added (AddFrontEndRewards).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -518,7 +519,7 @@ namespace Play
         }
 
         /// <summary>The prizes' prize zone (its screen's script is absent from the project): the game cell shows the first
-        /// game the profile can buy and its price; the spin costs.</summary>
+        /// game the profile can buy and its price, and the next spin's cost is shown.</summary>
         public void PrizeZone()
         {
             var prizes = GameObject.Find("MainMenuUI").transform.Find("Prizes");
