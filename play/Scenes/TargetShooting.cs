@@ -1,5 +1,5 @@
 // The TargetShooting scene ("Tumbly Towers"): the round, the Flow, two tower spawners fed from the manifest's
-// pool, the wand launchers, the floating spline targets and the help.
+// pool, each player's wand launcher, the floating spline targets and the help.
 using SplineKitPro;
 using TargetShooting;
 using TargetShooter;
@@ -20,7 +20,7 @@ namespace Play
         [Scene("TargetShooting")]
         public static void TargetShooting()
         {
-            var round = Round.Add("TargetShooting", 60f, 1, TargetShootingSounds);
+            var round = Round.Add("TargetShooting", 60f, 2, TargetShootingSounds);
             var pointsText = round.PointsTextPrefab.GetComponent<PointsText>();
 
             var manifest = ScriptableObject.CreateInstance<TTManifest>();
@@ -45,11 +45,11 @@ namespace Play
             var projectile = Prefab("Projectile");
             projectile.tag = "Projectile";
             projectile.AddComponent<SphereCollider>().radius = 0.03f;
-            var body = projectile.AddComponent<Rigidbody>();
-            Add<DamageOnCollide>(projectile, ("m_Damage", 1), ("m_DamageOther", true), ("m_ObjectTag", ""));
+            projectile.AddComponent<Rigidbody>();
             Add<TimedDestroy>(projectile, ("m_Lifetime", 3f));
-            var launcher1 = Launcher("Launcher Player 1", round.Wands[0], body);
-            var launcher2 = Obj("Launcher Player 2");
+            var munition = Add<Munition>(projectile, ("m_damage", 1), ("m_reactions", new ReactProperties[0]));
+            var launcher1 = Launcher("Launcher Player 1", 1, round.Wands[0], munition);
+            var launcher2 = Launcher("Launcher Player 2", 2, round.Wands[1], munition);
 
             var splines = Obj("Splines", active: false);
             var spline = Obj("Spline", splines.transform).AddComponent<SKSpline>();
@@ -63,11 +63,13 @@ namespace Play
                 ("m_Splines", splines.transform), ("m_Help", help.transform), ("m_Manifest", manifest), ("instructions", round.Instructions));
         }
 
-        private static GameObject Launcher(string name, Transform wand, Rigidbody projectile)
+        /// <summary>A player's launcher: the trigger of that player's wand fires, and the shot's hits score for that player.</summary>
+        private static GameObject Launcher(string name, int player, Transform wand, Munition projectile)
         {
             var go = Obj(name);
-            Add<global::TargetShooting.Launcher>(go, ("m_LaunchOrigin", wand), ("m_ProjectilePrefab", projectile), ("m_UseTriggerToLaunch", true),
-                ("m_TriggerThreshold", 0.5f), ("m_LaunchSpeed", 6f), ("m_Cooldown", 0.25f));
+            Add<Uno.Launcher>(go, ("m_origin", wand), ("m_projectilePrefab", projectile), ("m_fireSpeed", 6f), ("m_cooldown", 0.25f), ("m_fireSound", "SE_Shoot"));
+            Add<WeaponInputMulti>(go, ("m_fireButton", InputEvent.eID.BUTTON_TRIGGER), ("m_secondaryFireButton", InputEvent.eID.BUTTON_TRIGGER),
+                ("m_reloadButton", InputEvent.eID.BUTTON_PRIMARY), ("m_type", WeaponInputMulti.eWeaponType.Automatic), ("PlayerNumber", player));
             return go;
         }
 
