@@ -71,5 +71,28 @@ namespace Program.Tests
             Assert.True(int.Parse(ScoreMeter.Instance.m_digits.text) >= 100);
             Assert.Contains("text Score: 00", Output.ToString());
         }
+
+        [Fact]
+        public void InATwoPlayerRoundEachPlayersTriggerFiresAndTheHitsScoreForThatPlayer()
+        {
+            MultiglassesLobby.desiredPlayerCount = 2;
+            Load("TargetShooting");
+            Host.Connect(PlayerIndex.Two);
+            Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(0, 0.2f, -0.8f), Quaternion.Euler(0, -11, 0));
+            Host.SetWandPose(PlayerIndex.Two, ControllerIndex.Right, new Vector3(0, 0.2f, -0.8f), Quaternion.Euler(0, 11, 0));
+            DismissInstructions();
+            EngineLoop.RunFor(6f);
+
+            Press(on => Host.SetTrigger(PlayerIndex.Two, on ? 1f : 0f), 0.2f);
+            EngineLoop.RunFor(3f);
+            Assert.Equal(0f, ScoreMeter.Instance.playerOneScore);
+            Assert.True(ScoreMeter.Instance.playerTwoScore >= 100);
+
+            float two = ScoreMeter.Instance.playerTwoScore;
+            Press(on => Host.SetTrigger(PlayerIndex.One, on ? 1f : 0f), 0.2f);
+            EngineLoop.RunFor(3f);
+            Assert.True(ScoreMeter.Instance.playerOneScore >= 100);
+            Assert.Equal(two, ScoreMeter.Instance.playerTwoScore);
+        }
     }
 }
