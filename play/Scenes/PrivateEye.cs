@@ -1,6 +1,6 @@
 // The PrivateEye scene (photo hunt): the round, the photo target manager with its levels, a turntable carrying
 // the spawners and their spawn points (point, parent, group and meta spawners), a sky with a spline-borne bird and
-// a skydiver, the target prefabs with their photo reactions, and the phone camera held on the wand.
+// a skydiver, the target prefabs with their photo reactions, and the phone camera held on each player's wand.
 using CustomLorvavioScript;
 using Framework;
 using PrivateEye;
@@ -32,7 +32,7 @@ namespace Play
 
         public static void Build()
         {
-            var round = Round.Add("PrivateEye", 60f, 1, Sounds);
+            var round = Round.Add("PrivateEye", 60f, 2, Sounds);
             // Built inactive and switched on at the end, so every Awake sees its serialized fields, as on a scene load.
             var root = Obj("PrivateEye", active: false);
 
@@ -78,20 +78,25 @@ namespace Play
                 Level("Kite", 15f, 1, kite), Level("Sky", 20f, 1, sky),
             });
 
-            var display = Obj("Display", root.transform, new Vector3(0.6f, 0.3f, 0.2f));
-            TextMeshPro Text(string name, float y) => Obj(name, display.transform, new Vector3(0, y, 0)).AddComponent<TextMeshPro>();
-            var holder = Add<FollowCamera>(Obj("PhoneHolder", root.transform), ("cameraTransform", round.Wands[0]), ("m_followType", FollowInput.eFollowType.Parent));
-            var phone = Phone(holder.transform, manager, turntable, round.PointsTextPrefab.GetComponent<PointsText>());
-            Set(manager, "m_players", new[]
+            // Each player's phone on their wand, with a display of the target and its timer; player two's when the lobby chose two players.
+            PhotoTargetManager.PlayerData Player(int p, Vector3 displayPosition)
             {
-                new PhotoTargetManager.PlayerData
+                string suffix = p == 1 ? "" : " " + p;
+                var display = Obj("Display" + suffix, root.transform, displayPosition);
+                TextMeshPro Text(string name, float y) => Obj(name + suffix, display.transform, new Vector3(0, y, 0)).AddComponent<TextMeshPro>();
+                var holder = Add<FollowCamera>(Obj("PhoneHolder" + suffix, root.transform), ("cameraTransform", round.Wands[p - 1]), ("m_followType", FollowInput.eFollowType.Parent));
+                var phone = Phone(holder.transform, manager, turntable, round.PointsTextPrefab.GetComponent<PointsText>(), (TiltFive.PlayerIndex)p, suffix);
+                return new PhotoTargetManager.PlayerData
                 {
-                    m_camera = phone, m_phoneHolder = holder, m_Turntable = turntable, m_previewDisplay = Shown(Obj("TargetDisplay", display.transform)),
+                    m_camera = phone, m_phoneHolder = holder, m_Turntable = turntable, m_previewDisplay = Shown(Obj("TargetDisplay" + suffix, display.transform)),
                     m_timerDisplay = Text("TargetTimer", -0.1f), m_tutorialText = Text("Tutorial", 0.2f), m_specialText = Text("Special", 0.1f),
-                    m_displayRoot = display.transform, pointer = Obj("Pointer", phone.transform, new Vector3(0, 0, 0.05f)),
+                    m_displayRoot = display.transform, pointer = Obj("Pointer", phone.transform, new Vector3(0, 0, 0.05f)), playerIndex = (TiltFive.PlayerIndex)p,
                     m_startOffset = new Vector3(0, 0.3f, 0), m_moveTime = 0.5f, instructions = round.Instructions, m_GameTimer = round.Timer,
-                },
-            });
+                };
+            }
+            Set(manager, "m_players", MultiglassesLobby.desiredPlayerCount > 1
+                ? new[] { Player(1, new Vector3(0.6f, 0.3f, 0.2f)), Player(2, new Vector3(-0.6f, 0.3f, 0.2f)) }
+                : new[] { Player(1, new Vector3(0.6f, 0.3f, 0.2f)) });
             root.SetActive(true);
         }
 
@@ -197,10 +202,10 @@ namespace Play
             return level;
         }
 
-        /// <summary>The phone on the wand: lens camera, live preview, border, overlay, texts, target preview and laser.</summary>
-        private static PhotoCamera Phone(Transform holder, PhotoTargetManager manager, Turntable turntable, PointsText pointsText)
+        /// <summary>A player's phone on their wand: lens camera, live preview, border, overlay, texts, target preview and laser.</summary>
+        private static PhotoCamera Phone(Transform holder, PhotoTargetManager manager, Turntable turntable, PointsText pointsText, TiltFive.PlayerIndex player, string suffix)
         {
-            var phone = Obj("Phone", holder);
+            var phone = Obj("Phone" + suffix, holder);
             var lens = Obj("Lens", phone.transform).AddComponent<Camera>();
             lens.fieldOfView = 32f;
             lens.nearClipPlane = 0.01f;
@@ -210,7 +215,7 @@ namespace Play
             preview.transform.localScale = new Vector3(0.012f, 1f, 0.008f);
             TextMesh Text(string name, string text, bool active = true)
             {
-                var t = Obj(name, phone.transform, new Vector3(0, 0.07f, -0.03f), active).AddComponent<TextMesh>();
+                var t = Obj(name + suffix, phone.transform, new Vector3(0, 0.07f, -0.03f), active).AddComponent<TextMesh>();
                 t.text = text;
                 return t;
             }
@@ -228,7 +233,7 @@ namespace Play
                 ("m_TransitionTime", 0.3f), ("shuttleCircle", Obj("ShutterCircle", phone.transform, active: false)), ("m_PhotoResolution", 256),
                 ("m_PointsTextPrefab", pointsText), ("m_FlashMaterial", new Material(Shader.Find("Standard")) { name = "Flash" }),
                 ("m_SnapshotTime", 0.3f), ("m_ReactTime", 1f), ("m_PerfectScore", 100), ("m_TargetSize", 0.03f), ("m_MinSize", 0.005f),
-                ("m_FramingPenalty", -25), ("m_MissPenalty", -50), ("m_TargetManager", manager), ("m_PlayerIndex", TiltFive.PlayerIndex.One));
+                ("m_FramingPenalty", -25), ("m_MissPenalty", -50), ("m_TargetManager", manager), ("m_PlayerIndex", player));
         }
     }
 }
