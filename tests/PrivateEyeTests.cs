@@ -32,10 +32,10 @@ namespace Program.Tests
         }
 
         /// <summary>Holds the wand at the given distance in front of and above the point, looking at it.</summary>
-        private static Vector3 Aim(Vector3 point, float distance)
+        private static Vector3 Aim(Vector3 point, float distance, PlayerIndex player = PlayerIndex.One)
         {
             var from = point + new Vector3(0, 0.5f, -0.85f).normalized * distance;
-            Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, from, Quaternion.LookRotation(point - from));
+            Host.SetWandPose(player, ControllerIndex.Right, from, Quaternion.LookRotation(point - from));
             EngineLoop.RunFor(0.1f);
             return from;
         }
@@ -43,11 +43,11 @@ namespace Program.Tests
         private static Vector3 Center(PhotoTarget target) { return target.GetComponentInChildren<Collider>().bounds.center; }
 
         /// <summary>Takes a photo and waits until its points reached the score and the camera is open again.</summary>
-        private static void Shoot()
+        private static void Shoot(PlayerIndex player = PlayerIndex.One)
         {
-            Host.SetTrigger(PlayerIndex.One, 1f);
+            Host.SetTrigger(player, 1f);
             EngineLoop.RunFor(0.1f);
-            Host.SetTrigger(PlayerIndex.One, 0f);
+            Host.SetTrigger(player, 0f);
             EngineLoop.RunFor(2.4f);
         }
 
@@ -75,6 +75,21 @@ namespace Program.Tests
             Assert.Contains("text PointsText(Clone): 100", Output.ToString());
             Assert.Contains("sound: VO_PerfectPhoto", Output.ToString());
             Assert.Contains("sound: PE_Meow", Output.ToString());
+        }
+
+        [Fact]
+        public void InATwoPlayerGamePlayerTwosPhoneShowsItsTimerAndItsPhotoScoresForPlayerTwo()
+        {
+            MultiglassesLobby.desiredPlayerCount = 2;
+            Host.Connect(PlayerIndex.Two);
+            Start();
+            Aim(Center(m_Manager.currentTarget), 0.5f, PlayerIndex.Two);
+            Shoot(PlayerIndex.Two);
+
+            Assert.Equal(new[] { 100 }, m_Points);
+            Assert.Equal(0f, ScoreMeter.Instance.playerOneScore);
+            Assert.True(ScoreMeter.Instance.playerTwoScore > 0f);
+            Assert.Contains("text PhoneTimer 2: 20", Output.ToString());
         }
 
         [Theory]
