@@ -54,6 +54,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void InATwoPlayerRoundPlayerTwosBlasterFiresAndItsKillScoresForPlayerTwo()
+        {
+            MultiglassesLobby.desiredPlayerCount = 2;
+            Host.Connect(PlayerIndex.Two);
+            Host.SetGlassesPose(PlayerIndex.Two, new Vector3(0.3f, 0.5f, -0.6f), Quaternion.identity);
+            Host.SetWandPose(PlayerIndex.Two, ControllerIndex.Right, new Vector3(0, 0.15f, -0.5f), Quaternion.identity);
+            StartRound();
+            EngineLoop.RunFor(1.2f);
+            Host.SetTrigger(PlayerIndex.Two, 1f);
+            EngineLoop.RunFor(0.1f);
+            Host.SetTrigger(PlayerIndex.Two, 0f);
+            EngineLoop.RunFor(3.1f);
+            Assert.Equal(0f, ScoreMeter.Instance.playerOneScore);
+            Assert.Equal(100f, ScoreMeter.Instance.playerTwoScore);
+        }
+
+        [Fact]
         public void AHitOnThePlayerCostsFiveSecondsAndACounter()
         {
             StartRound();

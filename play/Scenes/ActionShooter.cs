@@ -1,5 +1,5 @@
-// The ActionShooter scene ("ZyBorg Intruders"): the round, the Flow, the player's charge blaster on the wand with its
-// ammo display, the player's head (PlayerCollider, a visor that flashes on a hit) as the glasses' pose object, the
+// The ActionShooter scene ("ZyBorg Intruders"): the round, the Flow, each player's charge blaster on the wand with its
+// ammo display, each player's head (PlayerCollider, a visor that flashes on a hit) as the glasses' pose object, the
 // cyborg level (CyborgLevelReader with its CyborgLevelInfo: walkers and a shooter spawned at the despawners), the
 // behaviour-tree wave spawner prefab (a drone wave, then a boss that broadcasts BossDefeated) and their paths.
 // ActionShooterStages: the round with the stage shooting gallery (ActionShooter.Spawner) instead of the cyborgs.
@@ -25,7 +25,7 @@ namespace Play
         [Scene("ActionShooter")]
         public static void ActionShooter()
         {
-            var round = Round.Add("ActionShooter", 45f, 1, ActionShooterSounds);
+            var round = Round.Add("ActionShooter", 45f, 2, ActionShooterSounds);
             var pointsText = round.PointsTextPrefab.GetComponent<PointsText>();
             var flow = ShooterFlow(round, true);
 
@@ -111,25 +111,37 @@ namespace Play
                 ("m_bonusTextPrefab", pointsText), ("m_stages", stages), ("m_accuracyBonusScale", 50));
         }
 
-        /// <summary>The Flow, the player's head (the glasses' pose object, hit by enemy shots) and the charge blaster on the wand:
-        /// the cyborg game reads the trigger's axis (WeaponInputMulti: press, hold to charge, release), the gallery its button.</summary>
+        /// <summary>The Flow, and each player's head (the glasses' pose object, hit by enemy shots) and charge blaster on the wand:
+        /// the cyborg game reads the trigger's axis (WeaponInputMulti: press, hold to charge, release) for each player of its round, the gallery
+        /// player one's button.</summary>
         private static Flow ShooterFlow(RoundParts round, bool multi)
         {
-            var head = Obj("Player Head", null, new Vector3(0, 0.5f, -0.6f));
+            var weapon = ShooterPlayer(round, 1, multi);
+            if (round.Wands.Length > 1) ShooterPlayer(round, 2, multi);
+            return Add<Flow>(Obj("Flow"), ("m_weapon", weapon.transform), ("m_bonusTextPrefab", round.PointsTextPrefab.GetComponent<PointsText>()),
+                ("m_resultsDelay", 1f), ("instructions", round.Instructions));
+        }
+
+        private static GameObject ShooterPlayer(RoundParts round, int player, bool multi)
+        {
+            string suffix = player == 1 ? "" : " " + player;
+            var head = Obj("Player Head" + suffix, null, new Vector3(0, 0.5f, -0.6f));
             head.tag = "Player";
-            round.TiltFive.allPlayerSettings[0].glassesSettings.headPoseCamera = head.AddComponent<Camera>();
+            round.TiltFive.allPlayerSettings[player - 1].glassesSettings.headPoseCamera = head.AddComponent<Camera>();
             head.AddComponent<SphereCollider>().radius = 0.12f;
             head.GetComponent<SphereCollider>().isTrigger = true;
             head.AddComponent<Rigidbody>().isKinematic = true;
             head.AddComponent<PlayerCollider>();
+            // Player two's head is there only when the lobby chose two players (MultiglassesInit turns it on).
+            if (player == 2) round.Root.GetComponentInChildren<MultiglassesInit>().PlayerTwoObjects.Add(head);
             // The visor flashes red while a hit's penalty lasts.
-            var visor = Obj("HitFlash", head.transform, new Vector3(0, 0, 0.05f));
+            var visor = Obj("HitFlash" + suffix, head.transform, new Vector3(0, 0, 0.05f));
             var visorRenderer = visor.AddComponent<MeshRenderer>();
             visorRenderer.material = new Material(Shader.Find("Standard")) { name = "HitFlash", color = new Color(1, 0, 0, 0) };
             visorRenderer.enabled = false;
             Add<FlashOnPenalty>(visor, ("m_flashColor", new Color(1, 0, 0, 0.6f)), ("m_fadeToTime", 0.1f), ("m_waitTime", 0.3f), ("m_fadeBackTime", 0.3f), ("m_hidden", true));
 
-            var weapon = Obj("Blaster", round.Wands[0]);
+            var weapon = Obj("Blaster" + suffix, round.Wands[player - 1]);
             var muzzle = Obj("Muzzle", weapon.transform, new Vector3(-0.05f, 0, 0.05f));
             var muzzle2 = Obj("Muzzle 2", weapon.transform, new Vector3(0.05f, 0, 0.05f));
             var orb = Obj("ChargeOrb", weapon.transform, new Vector3(0, 0, 0.08f), active: false);
@@ -140,21 +152,19 @@ namespace Play
                 ("m_reloadSound", "SE_Reload"), ("m_projectilePrefab", Bolt("Bolt", 1, "PlayerMunition")), ("m_fireSpeed", 4f), ("m_ammoRequirement", 1f),
                 ("m_chargedProjectilePrefab", Bolt("ChargedBolt", 3, "PlayerMunition")), ("m_minChargeTime", 0.3f), ("m_timeToCharge", 1f), ("m_chargeParticles", particles),
                 ("m_chargeOrb", orb.transform), ("m_minOrbScale", 0.01f), ("m_maxOrbScale", 0.04f), ("m_chargeSound", "SE_Charge"), ("m_chargedFireSound", "SE_BlasterCharged"),
-                ("m_chargedAmmoRequirement", 3f), ("playerNumber", TiltFive.PlayerIndex.One));
+                ("m_chargedAmmoRequirement", 3f), ("playerNumber", (TiltFive.PlayerIndex)player));
             if (multi)
                 Add<WeaponInputMulti>(weapon, ("m_fireButton", InputEvent.eID.TRIGGER), ("m_secondaryFireButton", InputEvent.eID.TRIGGER), ("m_reloadButton", InputEvent.eID.BUTTON_X),
-                    ("m_type", WeaponInputMulti.eWeaponType.Charged), ("useFloatTrigger", true), ("triggerValue", 0.6f), ("PlayerNumber", 1));
+                    ("m_type", WeaponInputMulti.eWeaponType.Charged), ("useFloatTrigger", true), ("triggerValue", 0.6f), ("PlayerNumber", player));
             else
                 Add<WeaponInput>(weapon, ("m_fireButton", InputEvent.eID.BUTTON_TRIGGER), ("m_secondaryFireButton", InputEvent.eID.BUTTON_TRIGGER),
                     ("m_reloadButton", InputEvent.eID.BUTTON_X), ("m_type", WeaponInput.eWeaponType.Standard));
             // The desk build's debug keys: F tries to fire, R reloads.
-            Add<RCDebugFire>(weapon, ("weapon", (Weapon)blaster), ("tryToFireKey", KeyCode.F), ("reloadKey", KeyCode.R));
-            var ammo = Obj("AmmoDisplay", weapon.transform, new Vector3(0, 0.05f, 0));
-            Obj("Ammo", ammo.transform).AddComponent<TMPro.TextMeshPro>();
+            if (player == 1) Add<RCDebugFire>(weapon, ("weapon", (Weapon)blaster), ("tryToFireKey", KeyCode.F), ("reloadKey", KeyCode.R));
+            var ammo = Obj("AmmoDisplay" + suffix, weapon.transform, new Vector3(0, 0.05f, 0));
+            Obj("Ammo" + suffix, ammo.transform).AddComponent<TMPro.TextMeshPro>();
             Add<AmmoDisplay>(ammo, ("m_weapon", (Weapon)blaster));
-
-            return Add<Flow>(Obj("Flow"), ("m_weapon", weapon.transform), ("m_bonusTextPrefab", round.PointsTextPrefab.GetComponent<PointsText>()),
-                ("m_resultsDelay", 1f), ("instructions", round.Instructions));
+            return weapon;
         }
 
         private static CyborgDespawner Despawner(string name, Vector3 position)
@@ -180,7 +190,7 @@ namespace Play
             go.AddComponent<BoxCollider>().size = new Vector3(size, 0.3f, size);
             go.AddComponent<Rigidbody>().isKinematic = true;
             Add<Health>(go, ("m_MaxHP", hp), ("m_DestroyOnDeath", true), ("m_DestroyWaitTime", 0.2f), ("m_CallerTag", ""), ("m_InvincibleTime", 0f));
-            Add<ScoreTarget>(go, ("m_ScoreMode", ScoreTarget.eScoreMode.OnDestroy), ("m_PointsTextPrefab", pointsText), ("m_Points", points), ("m_CallerTag", ""));
+            Add<ScoreTarget>(go, ("m_ScoreMode", ScoreTarget.eScoreMode.OnDeath), ("m_PointsTextPrefab", pointsText), ("m_Points", points), ("m_CallerTag", ""));
             Add<AudioReaction>(go, ("m_origin", go.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any),
                 ("m_reactSounds", new[] { new AudioReaction.ReactSound { name = "SE_CyborgHit", volume = 1f } }));
             Obj("Label", go.transform, new Vector3(0, 0.2f, 0)).AddComponent<TMPro.TextMeshPro>().text = name;
