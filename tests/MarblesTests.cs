@@ -46,6 +46,9 @@ namespace Program.Tests
             Assert.Equal(0f, Avatar(2).transform.position.z, 1);
             Assert.Contains("text P1 Coins: Coins: 3", Output.ToString());
             Assert.Contains("sound: Fireworks", Output.ToString());
+            // The race reports no player's score: player one's win is not called a draw on the end panel.
+            Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
+            Assert.DoesNotContain("text GameResult", Output.ToString());
 
             Key(KeyCode.F12);
             string output = Output.ToString();

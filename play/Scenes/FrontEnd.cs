@@ -146,14 +146,18 @@ namespace Play
         /// on their head facing the other player, player two's head marker); the board sides the rotator turns
         /// the panels to and the hinge turns the score and timer to; a wand arc with a photo on it; the board
         /// configuration with its button-1 calibration.</summary>
-        public static void AddMultiglasses(RoundParts round)
+        public static void AddMultiglasses(RoundParts round, bool scoredResult)
         {
             var go = Obj("Multiglasses", round.Root.transform);
             var t5 = round.TiltFive;
             Add<MultiglassesMonitor>(go, ("TiltFiveManager2", t5));
-            var result = Obj("GameResult", round.EndPanel.transform).AddComponent<TextMeshProUGUI>();
-            Add<GameResultMessage>(go, ("messageText", result));
-            Add<LookAtTransform>(result.gameObject, ("objective", round.Camera.transform), ("offset", new Vector3(0, 180, 0)));
+            // The result names the winner by the players' scores, so only a game that reports them has it.
+            if (scoredResult)
+            {
+                var result = Obj("GameResult", round.EndPanel.transform).AddComponent<TextMeshProUGUI>();
+                Add<GameResultMessage>(go, ("messageText", result));
+                Add<LookAtTransform>(result.gameObject, ("objective", round.Camera.transform), ("offset", new Vector3(0, 180, 0)));
+            }
 
             LayerMask.Define("PlayerOneTag", PlayerOneTagLayer);
             LayerMask.Define("PlayerTwoTag", PlayerTwoTagLayer);

@@ -44,7 +44,8 @@ namespace Play
         {
             // The race is laid out for the two players the lobby chose.
             MultiglassesLobby.desiredPlayerCount = 2;
-            var round = Round.Add("Marbles", 90f, 2, MarblesSounds);
+            // The race reports no player's score (its end screens show who finished), so its end panel names no winner.
+            var round = Round.Add("Marbles", 90f, 2, false, MarblesSounds);
 
             var ejectedCoin = MarbleCoin(Prefab("EjectedCoin"), 0);
             ejectedCoin.GetComponent<Rigidbody>().isKinematic = false;

@@ -48,7 +48,11 @@ namespace Play
         }
 
         /// <summary>Builds the shared round objects of a game scene with a timer of the given length.</summary>
-        public static RoundParts Add(string gameName, float roundSeconds, int players = 1, params string[] sounds)
+        public static RoundParts Add(string gameName, float roundSeconds, int players = 1, params string[] sounds) => Add(gameName, roundSeconds, players, true, sounds);
+
+        /// <summary>The same, with the end panel's two-player result (the winner by the players' scores) only where
+        /// the game's own code reports each player's score.</summary>
+        public static RoundParts Add(string gameName, float roundSeconds, int players, bool scoredResult, params string[] sounds)
         {
             SoundGroups(1f, SharedSounds);
             SoundGroups(1.5f, sounds);
@@ -85,7 +89,7 @@ namespace Play
             parts.PausePanel = BuildPause(root.transform);
             Obj("ExitGamePrematurely", root.transform).AddComponent<ExitGamePrematurely>();
             parts.EndPanel = BuildEndPanel(root.transform, parts.ScoreMeter);
-            Scenes.AddMultiglasses(parts);
+            Scenes.AddMultiglasses(parts, scoredResult);
             return parts;
         }
 
