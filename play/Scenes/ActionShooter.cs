@@ -125,7 +125,7 @@ namespace Play
         private static GameObject ShooterPlayer(RoundParts round, int player, bool multi)
         {
             string suffix = player == 1 ? "" : " " + player;
-            var head = Obj("Player Head" + suffix, null, new Vector3(0, 0.5f, -0.6f));
+            var head = Obj("Player Head" + suffix, null, new Vector3(player == 1 ? 0 : 0.3f, 0.5f, -0.6f));
             head.tag = "Player";
             round.TiltFive.allPlayerSettings[player - 1].glassesSettings.headPoseCamera = head.AddComponent<Camera>();
             head.AddComponent<SphereCollider>().radius = 0.12f;
