@@ -45,11 +45,24 @@ namespace Play
             var projectile = Prefab("Projectile");
             projectile.tag = "Projectile";
             projectile.AddComponent<SphereCollider>().radius = 0.03f;
-            projectile.AddComponent<Rigidbody>();
+            var body = projectile.AddComponent<Rigidbody>();
             Add<TimedDestroy>(projectile, ("m_Lifetime", 3f));
-            var munition = Add<Munition>(projectile, ("m_damage", 1), ("m_reactions", new ReactProperties[0]));
-            var launcher1 = Launcher("Launcher Player 1", 1, round.Wands[0], munition);
-            var launcher2 = Launcher("Launcher Player 2", 2, round.Wands[1], munition);
+            // One player fires the game's own launcher; two players each fire their own wand's, whose shots score for them.
+            GameObject launcher1, launcher2;
+            if (MultiglassesLobby.desiredPlayerCount > 1)
+            {
+                var munition = Add<Munition>(projectile, ("m_damage", 1), ("m_reactions", new ReactProperties[0]));
+                launcher1 = Launcher("Launcher Player 1", 1, round.Wands[0], munition);
+                launcher2 = Launcher("Launcher Player 2", 2, round.Wands[1], munition);
+            }
+            else
+            {
+                Add<DamageOnCollide>(projectile, ("m_Damage", 1), ("m_DamageOther", true), ("m_ObjectTag", ""));
+                launcher1 = Obj("Launcher Player 1");
+                Add<global::TargetShooting.Launcher>(launcher1, ("m_LaunchOrigin", round.Wands[0]), ("m_ProjectilePrefab", body), ("m_UseTriggerToLaunch", true),
+                    ("m_TriggerThreshold", 0.5f), ("m_LaunchSpeed", 6f), ("m_Cooldown", 0.25f));
+                launcher2 = Obj("Launcher Player 2");
+            }
 
             var splines = Obj("Splines", active: false);
             var spline = Obj("Spline", splines.transform).AddComponent<SKSpline>();
