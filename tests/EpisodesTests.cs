@@ -52,14 +52,15 @@ namespace Program.Tests
             Assert.Contains("scene: Episode01Outro", Output.ToString());
             EngineLoop.RunFor(20f);
 
-            // Beating both NPCs pays first place's 100 coins with the three stars' 70, and both episode trophies.
+            // Beating both NPCs pays first place's 100 coins with each game's three stars' 70, both episode trophies, the
+            // trophies for three stars in two games and for 150 coins.
             string output = Output.ToString();
             Assert.True(output.LastIndexOf("scene: Sessions") > output.IndexOf("scene: Episode01Outro"));
             Assert.Null(EpisodeRewardMaster.Current);
             Boot();
-            Assert.Equal(170, Profile.totalEconomy);
-            Assert.Equal(OwnableItem.eState.Owned, State("Episode01Trophy"));
-            Assert.Equal(OwnableItem.eState.Owned, State("Episode01Stars"));
+            Assert.Equal(240, Profile.totalEconomy);
+            foreach (var trophy in new[] { "Episode01Trophy", "Episode01Stars", "StarPlayer", "GoldHoarder" })
+                Assert.Equal(OwnableItem.eState.Owned, State(trophy));
         }
 
         [Fact]

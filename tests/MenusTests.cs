@@ -165,11 +165,13 @@ namespace Program.Tests
             var trophies = OwnableItemManager.Instance.SortedTrophies;
             Menu.Open("TrophyRoomUI");
             Assert.Equal("Tower Toppler", Text("TrophyRoomUI/Trophy 2/Name"));
+            // Three trophies a page.
+            int pages = (trophies.Count - 1) / 3;
+            for (int i = 0; i < pages; i++) Step("TrophyRoom_PageRight");
+            Assert.Equal(trophies[pages * 3].DisplayName, Text("TrophyRoomUI/Trophy 1/Name"));
             Step("TrophyRoom_PageRight");
-            Assert.Equal(trophies[3].DisplayName, Text("TrophyRoomUI/Trophy 1/Name"));
-            Step("TrophyRoom_PageRight");
-            Assert.Equal(trophies[3].DisplayName, Text("TrophyRoomUI/Trophy 1/Name"));
-            Step("TrophyRoom_PageLeft");
+            Assert.Equal(trophies[pages * 3].DisplayName, Text("TrophyRoomUI/Trophy 1/Name"));
+            for (int i = 0; i < pages; i++) Step("TrophyRoom_PageLeft");
             Step("TrophyRoom_ButtonSelected:1");
             Assert.Equal("Tower Toppler", Text("TrophyRoomUI/Trophy 2/Name"));
             Assert.Equal("Trophy is Available...", Text("TrophyRoomUI/Description"));

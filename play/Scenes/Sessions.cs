@@ -47,17 +47,19 @@ namespace Play
             Set(price, "_Price", 30);
             Set(merchandise, "_MerchandiseData", new[] { price });
             Resources.Register("Uno/Data/Merchandise/Games", merchandise);
-            Set(Resources.Load<GameDefinition>("Uno/Data/Games/TargetShooting"), "_GameRewardObject", TargetShootingRewards());
+            foreach (var game in Resources.LoadAll<GameDefinition>("Uno/Data/Games"))
+                Set(game, "_GameRewardObject", GameRewards(game));
             LinkEpisodeRewards();
         }
 
-        /// <summary>The Game Director's graph: a free play or quick play starts a session, each step's scene is loaded,
-        /// a GameOver (forwarded by FSMGameEvents) moves the session on after the ending plays, a replay re-activates the
-        /// game for the next player, and the end saves the profiles and returns to the front end.</summary>
+        /// <summary>The Game Director's graph: a free play or quick play starts a session, each step's scene is loaded
+        /// (a player's turn at a game first logs the Director's player number, the results first log the game whose
+        /// results they are), a GameOver (forwarded by FSMGameEvents) moves the session on after the ending plays, a
+        /// replay re-activates the game for the next player, and the end saves the profiles and returns to the front end.</summary>
         private static void GameDirectorGraph(Fsm fsm)
         {
             fsm.Name = "GameDirector";
-            foreach (var v in new[] { "GameName", "GamePath", "GameSceneName", "GameModeName", "GameScoreboardName", "GameOverName" })
+            foreach (var v in new[] { "GameName", "GamePath", "GameSceneName", "GameModeName", "GameScoreboardName", "GameOverName", "PlayerNum" })
                 fsm.AddVariable(new FsmString(v));
             fsm.AddVariable(new FsmInt("PlayerCount"));
             fsm.AddState("Idle");
@@ -65,6 +67,12 @@ namespace Play
             fsm.AddState("QuickPlay", new QuickPlayFsm());
             fsm.AddState("LoadStep", new GameDirectorVariables { gameObject = new FsmOwnerDefault(), fsmName = "" },
                 new LoadLevel { levelName = new FsmString("GameSceneName") });
+            fsm.AddState("Turn", new GameDirectorVariables { gameObject = new FsmOwnerDefault(), fsmName = "" },
+                new GameDirectorPlayerNum { gameObject = new FsmOwnerDefault(), fsmName = "", variableString = new FsmString("PlayerNum") },
+                new DebugLog { text = new FsmString("PlayerNum") }, new LoadLevel { levelName = new FsmString("GameSceneName") });
+            fsm.AddState("Results", new GameDirectorVariables { gameObject = new FsmOwnerDefault(), fsmName = "" },
+                new GameDirectorResultsGame { gameVariable = new FsmString("GameName"), gamePathVariable = new FsmString("GamePath") },
+                new DebugLog { text = new FsmString("GameName") }, new LoadLevel { levelName = new FsmString("GameSceneName") });
             fsm.AddState("Playing");
             fsm.AddState("Ending", new Wait { time = 3f });
             fsm.AddState("Next", new SessionNext());
@@ -72,15 +80,17 @@ namespace Play
             fsm.AddState("Done", new SaveProfiles(), new LoadLevel { levelName = FrontEndScene });
             fsm.AddGlobalTransition("FreePlay", "FreePlay");
             fsm.AddGlobalTransition("QuickPlay", "QuickPlay");
-            fsm.AddTransition("FreePlay", "FINISHED", "LoadStep");
+            fsm.AddTransition("FreePlay", "FINISHED", "Turn");
             fsm.AddTransition("QuickPlay", "FINISHED", "LoadStep");
-            fsm.AddTransition("LoadStep", "FINISHED", "Playing");
+            foreach (var load in new[] { "LoadStep", "Turn", "Results" }) fsm.AddTransition(load, "FINISHED", "Playing");
             fsm.AddTransition("Playing", "GameOver", "Ending");
             fsm.AddTransition("Ending", "FINISHED", "Next");
             fsm.AddTransition("Next", "FINISHED", "LoadStep");
+            fsm.AddTransition("Next", "Turn", "Turn");
+            fsm.AddTransition("Next", "Results", "Results");
             fsm.AddTransition("Next", "Replay", "Replay");
             fsm.AddTransition("Next", "Done", "Done");
-            fsm.AddTransition("Replay", "FINISHED", "LoadStep");
+            fsm.AddTransition("Replay", "FINISHED", "Turn");
             fsm.AddTransition("Done", "FINISHED", "Idle");
         }
 
@@ -93,36 +103,62 @@ namespace Play
 
         private static EconomyReward Coins(int amount) { return new EconomyReward { Amount = amount }; }
 
-        /// <summary>Tumbly Towers' rewards: coins per star, and its trophy for 1000 points.</summary>
-        private static GameObject TargetShootingRewards()
+        /// <summary>One tier of a reward rule (its nested tier class, or the given type itself): the tier's thresholds and
+        /// the trophy it grants, as a one-element array of that type.</summary>
+        private static Array Tier(Type owner, string nested, string trophy, params (string field, object value)[] fields)
         {
-            var go = Prefab("TargetShootingRewards");
-            Add<GameRewardMaster>(go, ("_GameDefinition", Resources.Load<GameDefinition>("Uno/Data/Games/TargetShooting")));
+            var tierType = nested == null ? owner : owner.GetNestedType(nested, BindingFlags.NonPublic);
+            var tier = Activator.CreateInstance(tierType);
+            foreach (var (field, value) in fields) Set(tier, field, value);
+            Set(tier, "m_Rewards", Trophy(trophy));
+            var tiers = Array.CreateInstance(tierType, 1);
+            tiers.SetValue(tier, 0);
+            return tiers;
+        }
+
+        private static ItemReward[] Trophy(string name) { return new[] { Item("Uno/Data/Trophies/" + name) }; }
+
+        /// <summary>A game's reward object, as its prefab holds it: coins per star (the amounts its score goals show) and
+        /// the trophy rules on the games whose signals they listen to.</summary>
+        private static GameObject GameRewards(GameDefinition game)
+        {
+            var go = Prefab(game.CodeName + "Rewards");
+            Add<GameRewardMaster>(go, ("_GameDefinition", game));
+            var goals = game.ScoreMeterGoalData;
             Add<StarsInGameReward>(go, ("m_PlayedInEpisodeReward", new ItemReward()),
-                ("m_1StarFreeplayReward", Coins(10)), ("m_2StarFreeplayReward", Coins(20)), ("m_3StarFreeplayReward", Coins(40)), ("m_3StarFreeplayItemRewards", new ItemReward[0]),
-                ("m_1StarEpisodeReward", Coins(10)), ("m_2StarEpisodeReward", Coins(20)), ("m_3StarEpisodeReward", Coins(40)), ("m_3StarEpisodeItemRewards", new ItemReward[0]));
-            var requirementType = typeof(Score_Reward).GetNestedType("ScoreRequirement", BindingFlags.NonPublic);
-            var requirement = Activator.CreateInstance(requirementType);
-            Set(requirement, "Score_Requirement", 1000);
-            Set(requirement, "m_Rewards", new[] { Item("Uno/Data/Trophies/TumblyTowersTrophy") });
-            var requirements = Array.CreateInstance(requirementType, 1);
-            requirements.SetValue(requirement, 0);
-            Add<Score_Reward>(go, ("requirements", requirements));
+                ("m_1StarFreeplayReward", Coins(goals[0].reward)), ("m_2StarFreeplayReward", Coins(goals[1].reward)), ("m_3StarFreeplayReward", Coins(goals[2].reward)), ("m_3StarFreeplayItemRewards", new ItemReward[0]),
+                ("m_1StarEpisodeReward", Coins(goals[0].reward)), ("m_2StarEpisodeReward", Coins(goals[1].reward)), ("m_3StarEpisodeReward", Coins(goals[2].reward)), ("m_3StarEpisodeItemRewards", new ItemReward[0]));
+            switch (game.CodeName)
+            {
+                case "TargetShooting":
+                    Add<Score_Reward>(go, ("requirements", Tier(typeof(Score_Reward), "ScoreRequirement", "TumblyTowersTrophy", ("Score_Requirement", 1000))));
+                    Add<NoPenaltyReward>(go, ("m_rewards", Trophy("NoPenaltyRun")), ("m_targetScore", 500));
+                    break;
+                case "Chopper":
+                    Add<ComboReward>(go, ("m_rewards", Trophy("ChopperCombo")), ("m_targetCombo", 7));
+                    break;
+                case "Golf":
+                    Add<Uno.Golf.GolfTrophy>(go, ("m_earnedGolfReward", Trophy("HoleInOneStreak")));
+                    break;
+                case "CopterCapture":
+                    Add<ChainReactionTrophy>(go, ("m_ZombiesToExplode", 3), ("m_earnedLaunchReward", Trophy("ChainReaction")));
+                    break;
+            }
             return go;
         }
 
-        /// <summary>The scene-wide rewards: the Trophy Collector trophy for the first trophy won.</summary>
+        /// <summary>The scene-wide rewards: the Trophy Collector trophy for the first trophy won, and a trophy each for 150
+        /// coins, a customized avatar, a star in two games, a first purchase and a two-player game.</summary>
         private static GameObject GlobalRewardObjects()
         {
             var go = Prefab("GlobalRewards");
             go.AddComponent<GlobalRewardMaster>();
-            var tierType = typeof(TrophyCountRewards).GetNestedType("TrophyCountReward", BindingFlags.NonPublic);
-            var tier = Activator.CreateInstance(tierType);
-            Set(tier, "m_TrophiesRequired", 1);
-            Set(tier, "m_Rewards", new[] { Item("Uno/Data/Trophies/TrophyCollector") });
-            var tiers = Array.CreateInstance(tierType, 1);
-            tiers.SetValue(tier, 0);
-            Add<TrophyCountRewards>(go, ("m_TrophyCountRewards", tiers));
+            Add<TrophyCountRewards>(go, ("m_TrophyCountRewards", Tier(typeof(TrophyCountRewards), "TrophyCountReward", "TrophyCollector", ("m_TrophiesRequired", 1))));
+            Add<AccumulateGoldRewards>(go, ("m_EconomyGoals", Tier(typeof(AccumulateGoldRewards), "EconomyGoal", "GoldHoarder", ("m_GoalAmount", 150))));
+            Add<AllCategoriesCustomizedReward>(go, ("m_Rewards", Trophy("Fashionista")));
+            Add<GamesCompletedRewards>(go, ("m_GameCompleted", Tier(typeof(GamesCompletedData), null, "StarPlayer", ("m_RequiredStarCount", 1), ("m_RequiredGameCount", 2))));
+            Add<ItemsPurchasedRewards>(go, ("m_Data", Tier(typeof(ItemsPurchasedRewards), "Data", "FirstPurchase", ("m_RequiredItemsPurchasedCount", 1))));
+            Add<MultiPlayerGamePlayedRewards>(go, ("m_Data", Tier(typeof(MultiPlayerGamePlayedRewards), "Data", "PartyGame", ("m_RequiredPlayerCount", 2))));
             return go;
         }
 
@@ -177,7 +213,7 @@ namespace Play
         }
 
         /// <summary>The results after a game: score count-up, three star meters with their coins, the chest, the
-        /// high-score table, the previous player's score and the reactions.</summary>
+        /// high-score table, the previous player's score, the reactions and the dialog that shows the rewards given.</summary>
         [Scene("GameResults")]
         public static void GameResults()
         {
@@ -247,6 +283,7 @@ namespace Play
                 ("m_scoreText", Obj("Score", root.transform).AddComponent<TextMeshPro>()), ("m_economyText", Obj("Economy", root.transform).AddComponent<TextMeshPro>()),
                 ("m_highScore", highScore.AddComponent<MeshRenderer>()), ("m_previousScore", previous), ("m_chest", resultsChest),
                 ("m_stars", stars), ("m_leaderboards", rows), ("m_reactions", reactions));
+            RewardDialog();
         }
 
         /// <summary>The results of a multiplayer free play: an avatar per player on its spawn point, best first.</summary>
@@ -328,7 +365,7 @@ namespace Play
     }
 
     /// <summary>The graph's step on: the session moves to its next mode; "Replay" when the game is replayed for the
-    /// next player, "Done" when the session has ended.</summary>
+    /// next player, "Turn" for the next game, "Results" for a game's results, "Done" when the session has ended.</summary>
     public class SessionNext : FsmStateAction
     {
         public override void OnEnter()
@@ -337,6 +374,8 @@ namespace Play
             session.Next();
             if (session.mode == null) Fsm.Event("Done");
             else if (session.mode == session.gameMode) Fsm.Event("Replay");
+            else if (session.mode is GameResultsMode) Fsm.Event("Results");
+            else if (session.mode.sequenceStepData is GameDefinition) Fsm.Event("Turn");
             else Finish();
         }
     }
