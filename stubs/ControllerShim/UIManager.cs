@@ -1,7 +1,7 @@
 // Stand-in for ControllerShim (the menu framework that opens the game's UI screens and routes
 // controller buttons to them): keeps a stack of open screens, calls a screen's scripts' OnShow(parameter)
 // when shown and OnClose() when closed, and delivers button presses to the top screen's
-// OnUIButtonPressed(buttonType, parameter).
+// OnUIButtonPressed(buttonType, parameter) (a pop-up without one does not take them).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -53,12 +53,14 @@ namespace ControllerShim
             return true;
         }
 
-        /// <summary>Sends a button press to the top screen. False when no screen is open or none of
-        /// its scripts handles OnUIButtonPressed.</summary>
+        /// <summary>Sends a button press to the top screen that takes buttons (a pop-up whose scripts have no
+        /// OnUIButtonPressed lies over the screens without taking them). False when no open screen handles it.</summary>
         public static bool PressButton(string buttonType, object parameter = null)
         {
-            var screen = Current;
-            return screen != null && Call(screen, "OnUIButtonPressed", buttonType, parameter);
+            open.RemoveAll(s => s == null);
+            for (int i = open.Count - 1; i >= 0; i--)
+                if (Call(open[i], "OnUIButtonPressed", buttonType, parameter)) return true;
+            return false;
         }
 
         /// <summary>Calls every method of that name (any visibility) on the object's scripts whose
