@@ -37,12 +37,57 @@ namespace Program.Tests
             int[] coins = { 0, 10, 30, 70 };
             Assert.Equal(coins[stars], Profile.totalEconomy);
             Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>("TumblyTowersTrophy").GetStateForPlayer(Profile));
+            // The results reward dialog shows the trophy won.
+            Assert.True(output.IndexOf("text Name: Tower Toppler") > output.IndexOf("scene: GameResults"));
 
             Boot();
             Assert.Equal(coins[stars], Profile.totalEconomy);
             Assert.Equal(stars, Item<GameDefinition>("TargetShooting").GetStarCountForPlayer(Profile));
             Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>("TumblyTowersTrophy").GetStateForPlayer(Profile));
             Assert.Equal(score, GameScoreManager.Instance.scores["TargetShooting"].scores[0].score);
+        }
+
+        [Fact]
+        public void AChopperFreePlayPaysTheCoinsItsResultsShowAndKeepsTheStar()
+        {
+            Boot();
+            Menu.FreePlay("Chopper");
+            EngineLoop.RunFor(2f);
+            SignalManager.Instance.EmitSignal("SetScore", 770);
+            SignalManager.Instance.EmitSignal("GameOver");
+            EngineLoop.RunFor(16f);
+
+            Assert.Contains("text Coins: $10", Output.ToString());
+            Assert.Contains("text Amount: 10", Output.ToString());
+            Boot();
+            Assert.Equal(10, Profile.totalEconomy);
+            Assert.Equal(1, Item<GameDefinition>("Chopper").GetStarCountForPlayer(Profile));
+        }
+
+        /// <summary>A free play of the game in which the game's own parts meet its trophy rule, then its end.</summary>
+        private static void PlayAndEnd(string game, System.Action meetRule)
+        {
+            Menu.FreePlay(game);
+            EngineLoop.RunFor(2f);
+            meetRule();
+            EngineLoop.RunFor(2f);
+            SignalManager.Instance.EmitSignal("GameOver");
+            EngineLoop.RunFor(16f);
+        }
+
+        [Fact]
+        public void EachGamesTrophyRuleGrantsItsTrophyWhenAFreePlayMeetsIt()
+        {
+            Boot();
+            // Three holes in one in a row are not yet a streak above three; the fourth is.
+            PlayAndEnd("Golf", () => { for (int i = 1; i <= 3; i++) Uno.Golf.GolfSignal.Instance.EmitSignal(Uno.Golf.GolfSignal.kUpdateHoleInOneStreak, i); });
+            Assert.Equal(OwnableItem.eState.Available, Item<TrophyDefinition>("HoleInOneStreak").GetStateForPlayer(Profile));
+            PlayAndEnd("Golf", () => { for (int i = 1; i <= 4; i++) Uno.Golf.GolfSignal.Instance.EmitSignal(Uno.Golf.GolfSignal.kUpdateHoleInOneStreak, i); });
+            PlayAndEnd("CopterCapture", () => { for (int i = 0; i < 3; i++) BombExplosionTracker.s_Instance.AddExplosion(0); });
+            PlayAndEnd("Chopper", () => { for (int i = 0; i < 5; i++) PointsTextController.Instance.Create(100, Vector3.zero); });
+
+            foreach (var trophy in new[] { "HoleInOneStreak", "ChainReaction", "ChopperCombo" })
+                Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>(trophy).GetStateForPlayer(Profile));
         }
 
         [Fact]
@@ -65,6 +110,11 @@ namespace Program.Tests
             Assert.Contains("text PreviousScore: Previous:", output);
             Assert.Contains("scene: FreePlayResults", output);
             Assert.Equal(new[] { 2 }, completed);
+            Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>("PartyGame").GetStateForPlayer(Profile));
+            // The Director's graph logs the player whose turn it is and the game whose results follow.
+            foreach (var log in new[] { "log: GameDirector: 0", "log: GameDirector: 1", "log: GameDirector: TargetShooting" })
+                Assert.Contains(log, output);
+            Assert.True(output.IndexOf("log: GameDirector: 1") > output.IndexOf("scene: GameResults"));
             Assert.Equal(2, Object.FindObjectsOfType<AvatarCustomizeController>().Length);
             Click();
             EngineLoop.RunFor(4f);
@@ -88,6 +138,7 @@ namespace Program.Tests
             Menu.Buy("StackAttack");
             Assert.Equal(10, Profile.totalEconomy);
             Assert.Equal(1, Profile.data.m_PurchaseCount);
+            Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>("FirstPurchase").GetStateForPlayer(Profile));
 
             Boot();
             Assert.Equal(OwnableItem.eState.Owned, Item<GameDefinition>("StackAttack").GetStateForPlayer(Profile));
@@ -109,6 +160,14 @@ namespace Program.Tests
             // The first trophy makes the Trophy Collector trophy (TrophyCountRewards) owned as well.
             Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>("TrophyCollector").GetStateForPlayer(Profile));
             Assert.Equal(2, changes);
+        }
+
+        [Fact]
+        public void DressingTheProfilesAvatarWinsTheCustomizeTrophy()
+        {
+            Boot();
+            Profile.data.SetEquippedItem("Hat", "Hat_Crown");
+            Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>("Fashionista").GetStateForPlayer(Profile));
         }
 
         [Fact]

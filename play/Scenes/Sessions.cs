@@ -135,7 +135,7 @@ namespace Play
                     Add<NoPenaltyReward>(go, ("m_rewards", Trophy("NoPenaltyRun")), ("m_targetScore", 500));
                     break;
                 case "Chopper":
-                    Add<ComboReward>(go, ("m_rewards", Trophy("ChopperCombo")), ("m_targetCombo", 7));
+                    Add<ComboReward>(go, ("m_rewards", Trophy("ChopperCombo")), ("m_targetCombo", 5));
                     break;
                 case "Golf":
                     Add<Uno.Golf.GolfTrophy>(go, ("m_earnedGolfReward", Trophy("HoleInOneStreak")));
@@ -147,14 +147,14 @@ namespace Play
             return go;
         }
 
-        /// <summary>The scene-wide rewards: the Trophy Collector trophy for the first trophy won, and a trophy each for 150
+        /// <summary>The scene-wide rewards: the Trophy Collector trophy for the first trophy won, and a trophy each for 40
         /// coins, a customized avatar, a star in two games, a first purchase and a two-player game.</summary>
         private static GameObject GlobalRewardObjects()
         {
             var go = Prefab("GlobalRewards");
             go.AddComponent<GlobalRewardMaster>();
             Add<TrophyCountRewards>(go, ("m_TrophyCountRewards", Tier(typeof(TrophyCountRewards), "TrophyCountReward", "TrophyCollector", ("m_TrophiesRequired", 1))));
-            Add<AccumulateGoldRewards>(go, ("m_EconomyGoals", Tier(typeof(AccumulateGoldRewards), "EconomyGoal", "GoldHoarder", ("m_GoalAmount", 150))));
+            Add<AccumulateGoldRewards>(go, ("m_EconomyGoals", Tier(typeof(AccumulateGoldRewards), "EconomyGoal", "GoldHoarder", ("m_GoalAmount", 40))));
             Add<AllCategoriesCustomizedReward>(go, ("m_Rewards", Trophy("Fashionista")));
             Add<GamesCompletedRewards>(go, ("m_GameCompleted", Tier(typeof(GamesCompletedData), null, "StarPlayer", ("m_RequiredStarCount", 1), ("m_RequiredGameCount", 2))));
             Add<ItemsPurchasedRewards>(go, ("m_Data", Tier(typeof(ItemsPurchasedRewards), "Data", "FirstPurchase", ("m_RequiredItemsPurchasedCount", 1))));
