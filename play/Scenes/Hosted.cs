@@ -178,7 +178,7 @@ namespace Play
             Obj("SimpleExample").AddComponent<SimpleExample>();
         }
 
-        /// <summary>PellaRen's UDP link on this machine: the link host sends and receives on loopback.</summary>
+        /// <summary>PellaRen's UDP link on this machine: the link host sends on loopback and receives.</summary>
         [Scene("HostedPellaRen")]
         public static void HostedPellaRen()
         {
@@ -286,8 +286,8 @@ namespace Play
         }
     }
 
-    /// <summary>The far end of PellaRen's link, on this machine only: receives on loopback at the port from the
-    /// PELLAREN_PORT setting (default 47655) and sends there from the same machine. SendHost sends a game's host
+    /// <summary>The far end of PellaRen's link, on this machine only: receives at the port from the PELLAREN_PORT
+    /// setting (default 47655) and sends there on loopback from the same machine. SendHost sends a game's host
     /// data as JSON, SendColor a colour; each datagram received is parsed and printed.</summary>
     public class PellaRenLink : MonoBehaviour
     {

@@ -64,9 +64,9 @@ namespace Framework
                         m_audioSource.Pause();
                     break;
                 case eState.STOP:
-                    // Steps once per frame without deltaTime and uses m_fadeInTime, e.g. 0.5 s
-                    // drops by 2 and clamps to zero at once.
-                    m_volume -= (1 / m_fadeInTime);
+                    // Ramps from full to 0 over m_fadeOutTime seconds, e.g. 1 s takes 1 per
+                    // second.
+                    m_volume -= (1 / m_fadeOutTime) * Time.deltaTime;
                     m_volume = Mathf.Clamp01(m_volume);
                     m_audioSource.volume = m_volume * m_maxVolume;
                     // Returns to INACTIVE once silent so Update stops touching the source.

@@ -46,7 +46,7 @@ namespace PellaRen {
         private AsyncCallback m_RecieveCallback;
 
         public void Init(int port) {
-            m_Endpoint = new IPEndPoint(IPAddress.Loopback, port);
+            m_Endpoint = new IPEndPoint(IPAddress.Any, port);
             m_UdpClient = new UdpClient(m_Endpoint);
             m_RecieveCallback = new AsyncCallback(ReceiveCallback);
             m_UdpClient.BeginReceive(m_RecieveCallback, this);
