@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using TiltFive;
 using UnityEngine;
 
@@ -80,7 +82,7 @@ namespace Play
                         }
                     case "connect": case "disconnect": return Args.Length == 1 && Player(Args[0], out _) ? null : "expected: " + Name + " <player 1-4>";
                     case "pose": case "wandpose": return (Args.Length == 4 || Args.Length == 7) && Player(Args[0], out _) && Nums(1, Args.Length - 1) ? null : "expected: " + Name + " <p> <x> <y> <z> [<pitch> <yaw> <roll>]";
-                    case "call": return Args.Length >= 2 && Args.Length <= 3 ? null : "expected: call <ObjectName> <Method> [arg]";
+                    case "call": return Args.Length >= 2 ? null : "expected: call <ObjectName> <Method> [args]";
                     case "dump": return Args.Length <= 1 ? null : "expected: dump [ObjectName]";
                     case "quit": return Args.Length == 0 ? null : "expected: quit";
                     default: return "unknown command '" + Name + "'";
@@ -107,7 +109,7 @@ namespace Play
                         var rot = Args.Length == 7 ? Quaternion.Euler(F(4), F(5), F(6)) : Quaternion.identity;
                         if (Name == "pose") Host.SetGlassesPose(pp, pos, rot); else Host.SetWandPose(pp, ControllerIndex.Right, pos, rot);
                         break;
-                    case "call": CallOn(Args[0], Args[1], Args.Length > 2 ? Args[2] : null); break;
+                    case "call": CallOn(Args[0], Args[1], Regex.Matches(string.Join(" ", Args.Skip(2)), "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray()); break;
                     case "dump": Dump.Print(Args.Length > 0 ? Args[0] : null); break;
                     case "quit": Application.Quit(); break;
                 }
@@ -115,18 +117,74 @@ namespace Play
 
             private float F(int i) { Num(Args[i], out var v); return v; }
 
-            private static void CallOn(string objectName, string method, string arg)
+            private static GameObject Named(string name)
             {
-                var all = Dump.LiveObjects().Where(g => g.name == objectName).ToList();
-                var go = all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+                var all = Dump.LiveObjects().Where(g => g.name == name).ToList();
+                return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+            }
+
+            /// <summary>Calls the method on each behaviour of the object that has it, with the arguments converted to its
+            /// parameters; no argument, or one that fits no parameter, goes as a message does (EngineLoop.Call).</summary>
+            private static void CallOn(string objectName, string method, string[] args)
+            {
+                var go = Named(objectName);
                 if (go == null) { EngineLoop.Print("call: no object named '" + objectName + "'"); return; }
-                object value = null;
-                if (arg != null)
-                    value = int.TryParse(arg, out var i) ? i : Num(arg, out var f) ? f : bool.TryParse(arg, out var b) ? (object)b : arg;
                 bool any = false;
                 foreach (var c in go.GetComponents<Component>())
-                    if (c is Behaviour) any |= value == null ? EngineLoop.Call(c, method) : EngineLoop.Call(c, method, value);
+                    if (c is Behaviour) any |= Invoke(c, method, args) || args.Length == 0 && EngineLoop.Call(c, method) || args.Length == 1 && EngineLoop.Call(c, method, Loose(args[0]));
                 if (!any) EngineLoop.Print("call: '" + objectName + "' has no method " + method);
+            }
+
+            private static object Loose(string arg) { return int.TryParse(arg, out var i) ? i : Num(arg, out var f) ? f : bool.TryParse(arg, out var b) ? (object)b : arg; }
+
+            /// <summary>Calls the first method of that name whose parameters the arguments convert to, as a message is
+            /// called (a coroutine is started, an exception logged), and prints what it returns.</summary>
+            private static bool Invoke(Component c, string method, string[] args)
+            {
+                for (var t = c.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                    foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        var ps = m.GetParameters();
+                        if (m.Name != method || m.IsGenericMethodDefinition || ps.Length != args.Length) continue;
+                        var values = new object[args.Length];
+                        int n = 0;
+                        while (n < args.Length && Convert(args[n], ps[n].ParameterType, out values[n])) n++;
+                        if (n < args.Length) continue;
+                        object result;
+                        try { result = m.Invoke(c, values); }
+                        catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); return true; }
+                        if (result is System.Collections.IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
+                        else if (m.ReturnType != typeof(void))
+                            EngineLoop.Print("call: " + c.gameObject.name + " " + method + " = " + (result is GameObject g ? g.name : result is Component rc ? rc.gameObject.name : result ?? "null"));
+                        return true;
+                    }
+                return false;
+            }
+
+            /// <summary>An argument as the parameter's type: a number, true/false, a string, a vector "x,y" or "x,y,z" (a
+            /// rotation as "pitch,yaw,roll"), or a scene object (or its component) by name.</summary>
+            private static bool Convert(string arg, Type type, out object value)
+            {
+                value = null;
+                if (type == typeof(string)) value = arg;
+                else if (type == typeof(int) && int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i)) value = i;
+                else if (type == typeof(float) && Num(arg, out var f)) value = f;
+                else if (type == typeof(bool) && bool.TryParse(arg, out var b)) value = b;
+                else if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Quaternion))
+                {
+                    var parts = arg.Trim('(', ')').Split(',');
+                    var v = new float[parts.Length];
+                    for (int k = 0; k < parts.Length; k++) if (!Num(parts[k], out v[k])) return false;
+                    if (type == typeof(Vector2) && v.Length == 2) value = new Vector2(v[0], v[1]);
+                    else if (type == typeof(Vector3) && v.Length == 3) value = new Vector3(v[0], v[1], v[2]);
+                    else if (type == typeof(Quaternion) && v.Length == 3) value = Quaternion.Euler(v[0], v[1], v[2]);
+                }
+                else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+                {
+                    var go = Named(arg);
+                    value = go == null ? null : type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+                }
+                return value != null;
             }
         }
     }

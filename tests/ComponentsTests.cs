@@ -175,7 +175,9 @@ namespace Program.Tests
             var source = Get<AudioSource>("Music");
             Assert.InRange(source.volume, 0.35f, 0.45f);
             Get<MusicPlayer>("Music").Stop();
-            EngineLoop.RunFor(0.1f);
+            EngineLoop.RunFor(0.25f);
+            Assert.InRange(source.volume, 0.15f, 0.25f);
+            EngineLoop.RunFor(0.3f);
             Assert.Equal(0f, source.volume);
             Assert.Equal(MusicPlayer.eState.INACTIVE, Get<MusicPlayer>("Music").state);
         }

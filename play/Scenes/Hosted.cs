@@ -185,7 +185,8 @@ namespace Play
             Obj("PellaRen").AddComponent<PellaRenLink>();
         }
 
-        /// <summary>The camera filters and the debug tools, each moved by the wand's stick and buttons.</summary>
+        /// <summary>The camera filters and the debug tools, each moved by the wand's stick and buttons, and the OnGUI
+        /// tools: the host's animation overlays and the log overlay with the frame-rate tracker's reports.</summary>
         [Scene("HostedDebug")]
         public static void HostedDebug()
         {
@@ -211,6 +212,14 @@ namespace Play
             Add<ControlDebugger>(ui, ("axisText", Obj("AxisText", ui.transform).AddComponent<Text>()), ("triggerText", Obj("TriggerText", ui.transform).AddComponent<Text>()));
             Add<InputMain>(Obj("InputReadout", ui.transform), ("m_text", Obj("InputText", ui.transform).AddComponent<Text>()));
             Obj("BuildVersion").AddComponent<TextMeshPro>().gameObject.AddComponent<BuildVersionDisplay>();
+
+            // The OnGUI tools: the host's animation overlays (ticked on) and the log overlay, which the frame-rate
+            // tracker's reports fill.
+            var host = EpisodeHost();
+            Add<AnimationControllerDebug>(host, ("m_active", true));
+            Add<AnimationAnimatorDebug>(host, ("m_active", true));
+            Obj("LogOverlay").AddComponent<LogOverlay>();
+            Obj("FrameRate").AddComponent<FrameRateTracker>();
         }
 
         /// <summary>The SK signal demo (timed light switching, animation-event signals to the cube and the light) and the

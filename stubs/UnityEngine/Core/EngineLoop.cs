@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (Unity engine): the frame loop that a host drives. It keeps the live objects,
-// runs Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnDisable/OnDestroy in Unity's order, pumps coroutines,
+// runs Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnGUI/OnDisable/OnDestroy in Unity's order, pumps coroutines,
 // Invoke, physics and hooks, performs deferred destroys and scene loads, and prints what a player sees.
 using System;
 using System.Collections.Generic;
@@ -52,6 +52,7 @@ namespace UnityEngine
             Coroutines.Clear();
             s_Building = 0;
             s_BuiltObjects.Clear();
+            s_GUIShown.Clear();
             QuitRequested = false;
             OnFixedUpdate = null; OnUpdate = null; OnLateUpdate = null;
             Time.Reset();
@@ -428,9 +429,43 @@ namespace UnityEngine
             Hook(OnUpdate);
             CallAll("LateUpdate");
             Hook(OnLateUpdate);
+            RunGUI();
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             RunDestroys();
             SceneManager.ProcessPending();
+        }
+
+        // ---- OnGUI: one call per key pressed this frame (a KeyDown event), then the repaint, whose drawing is printed
+        // as `gui <objectname> <Component>: <what is drawn>` when it changes, as text is ----
+        private static readonly Dictionary<Behaviour, string> s_GUIShown = new Dictionary<Behaviour, string>();
+
+        private static void RunGUI()
+        {
+            var drawing = ActiveBehaviours().Where(b => b.m_Started && Has(b.GetType(), "OnGUI")).ToList();
+            foreach (var gone in s_GUIShown.Keys.Where(b => !drawing.Contains(b)).ToList()) s_GUIShown.Remove(gone);
+            if (drawing.Count == 0) return;
+            foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)))
+                if (Input.GetKeyDown(key))
+                    foreach (var b in drawing) CallGUI(b, new Event { type = EventType.KeyDown, keyCode = key });
+            foreach (var b in drawing)
+            {
+                GUI.s_Drawn = new List<string>();
+                CallGUI(b, new Event { type = EventType.Repaint });
+                string shown = string.Join(" | ", GUI.s_Drawn);
+                GUI.s_Drawn = null;
+                if (s_GUIShown.TryGetValue(b, out var last) ? last == shown : shown.Length == 0) continue;
+                s_GUIShown[b] = shown;
+                Print("gui " + b.gameObject.name + " " + b.GetType().Name + ": " + shown);
+            }
+        }
+
+        private static void CallGUI(Behaviour b, Event e)
+        {
+            if (!b.isActiveAndEnabled) return;
+            Event.current = e;
+            GUI.color = Color.white;
+            Call(b, "OnGUI");
+            Event.current = null;
         }
 
         /// <summary>Runs frames until the given span of unscaled time has passed, or the application quits.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) and the legacy GUITexture/
-// GUIText components (Unity engine): plain value holders. OnGUI is never called here, so nothing is shown or clicked;
+// GUIText components (Unity engine). The frame loop calls OnGUI; what GUI's labels, boxes, buttons and text areas draw in
+// the repaint is gathered (text and GUI.color) and printed when it changes; nothing is ever clicked.
 // GUIStyle.CalcHeight/CalcSize estimate text size from the font size.
 using System;
 
@@ -83,9 +84,21 @@ namespace UnityEngine
         public GUIStyle window { get; set; } = new GUIStyle { name = "window" };
     }
 
-    /// <summary>Immediate-mode GUI: nothing is drawn and nothing is ever pressed (OnGUI is never run here).</summary>
+    /// <summary>Immediate-mode GUI: what is drawn in a repaint is gathered for printing; nothing is ever pressed.</summary>
     public class GUI
     {
+        /// <summary>What the running OnGUI has drawn in this repaint (null outside a repaint).</summary>
+        internal static System.Collections.Generic.List<string> s_Drawn;
+
+        static readonly (Color color, string name)[] s_ColorNames = { (Color.white, "white"), (Color.gray, "gray"), (Color.yellow, "yellow"), (Color.red, "red"), (Color.magenta, "magenta") };
+
+        static void Draw(string kind, string text)
+        {
+            if (s_Drawn == null) return;
+            string tint = Array.Find(s_ColorNames, n => n.color == color).name ?? color.ToString();
+            s_Drawn.Add(kind + " \"" + (text ?? "").Replace("\r", "").Replace("\n", "\\n") + "\" " + tint);
+        }
+
         static GUISkin s_Skin;
         public static GUISkin skin { get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_Skin = value; } }
         public static Color color { get; set; } = Color.white;
@@ -96,20 +109,20 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static string tooltip { get; set; } = "";
 
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, GUIContent content) { }
-        public static void Label(Rect position, Texture image) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
-        public static void Box(Rect position, string text) { }
-        public static void Box(Rect position, GUIContent content) { }
-        public static void Box(Rect position, string text, GUIStyle style) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static bool Button(Rect position, GUIContent content) { return false; }
-        public static bool Button(Rect position, Texture image) { return false; }
-        public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-        public static bool Toggle(Rect position, bool value, string text) { return value; }
-        public static string TextArea(Rect position, string text) { return text; }
+        public static void Label(Rect position, string text) { Draw("label", text); }
+        public static void Label(Rect position, GUIContent content) { Draw("label", content?.text); }
+        public static void Label(Rect position, Texture image) { Draw("label", image?.name); }
+        public static void Label(Rect position, string text, GUIStyle style) { Draw("label", text); }
+        public static void Label(Rect position, GUIContent content, GUIStyle style) { Draw("label", content?.text); }
+        public static void Box(Rect position, string text) { Draw("box", text); }
+        public static void Box(Rect position, GUIContent content) { Draw("box", content?.text); }
+        public static void Box(Rect position, string text, GUIStyle style) { Draw("box", text); }
+        public static bool Button(Rect position, string text) { Draw("button", text); return false; }
+        public static bool Button(Rect position, GUIContent content) { Draw("button", content?.text); return false; }
+        public static bool Button(Rect position, Texture image) { Draw("button", image?.name); return false; }
+        public static bool Button(Rect position, string text, GUIStyle style) { Draw("button", text); return false; }
+        public static bool Toggle(Rect position, bool value, string text) { Draw(value ? "toggle on" : "toggle off", text); return value; }
+        public static string TextArea(Rect position, string text) { Draw("textarea", text); return text; }
     }
 
     public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
