@@ -1,6 +1,9 @@
 // The `dump` input command: prints the live objects (or one object's subtree) with their active state,
-// world position and components.
+// world position (to the thousandth where it needs it) and components: a disabled Behaviour or Renderer marked
+// "(off)", a renderer's picture, material colour, texture offset and float properties, an AudioSource's volume
+// (each where it differs from the default).
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -25,16 +28,34 @@ namespace Play
         private static void Write(Transform t, int depth)
         {
             var go = t.gameObject;
-            var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? "(off)" : "") + Picture(c)));
-            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + " " + t.eulerAngles + (comps.Length > 0 ? " {" + comps + "}" : ""));
+            var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled || c is Renderer r && !r.enabled ? "(off)" : "") + Picture(c) + Values(c)));
+            var p = t.position;
+            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " (" + N(p.x) + ", " + N(p.y) + ", " + N(p.z) + ") " + t.eulerAngles + (comps.Length > 0 ? " {" + comps + "}" : ""));
             foreach (Transform child in t) Write(child, depth + 1);
         }
+
+        private static string N(float v) { return v.ToString("0.0##", CultureInfo.InvariantCulture); }
 
         /// <summary>The named picture a renderer shows, as "(name)"; empty when it shows none.</summary>
         private static string Picture(Component c)
         {
             var texture = c is Renderer r && r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;
             return texture != null && !string.IsNullOrEmpty(texture.name) ? "(" + texture.name + ")" : "";
+        }
+
+        /// <summary>What a renderer's material and an AudioSource set away from their defaults, as "[...]".</summary>
+        private static string Values(Component c)
+        {
+            var values = new List<string>();
+            var m = c is Renderer r ? r.sharedMaterial : null;
+            if (m != null)
+            {
+                if (m.color != Color.white) values.Add("colour " + m.color);
+                if (m.mainTextureOffset != Vector2.zero) values.Add("offset " + m.mainTextureOffset.ToString("0.00"));
+                values.AddRange(m.GetPropertyNames(MaterialPropertyType.Float).Select(n => n + " " + m.GetFloat(n).ToString("0.###", CultureInfo.InvariantCulture)));
+            }
+            if (c is AudioSource a && a.volume != 1f) values.Add("volume " + a.volume.ToString("0.###", CultureInfo.InvariantCulture));
+            return values.Count > 0 ? "[" + string.Join(", ", values) + "]" : "";
         }
     }
 }

@@ -132,7 +132,7 @@ namespace Play
                 bool any = false;
                 foreach (var c in go.GetComponents<Component>())
                     if (c is Behaviour) any |= Invoke(c, method, args) || args.Length == 0 && EngineLoop.Call(c, method) || args.Length == 1 && EngineLoop.Call(c, method, Loose(args[0]));
-                if (!any) EngineLoop.Print("call: '" + objectName + "' has no method " + method);
+                if (!any) EngineLoop.Print("call: '" + objectName + "' has no method " + method + (args.Length > 0 ? " taking " + string.Join(" ", args) : ""));
             }
 
             private static object Loose(string arg) { return int.TryParse(arg, out var i) ? i : Num(arg, out var f) ? f : bool.TryParse(arg, out var b) ? (object)b : arg; }

@@ -38,7 +38,8 @@ namespace Play
             t5.allPlayerSettings[1].rightWandSettings.aimPoint = wand2;
             var cam = Obj("Main Camera", null, new Vector3(0, 1.2f, -1.2f));
             cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
+            // Player one's glasses carry the camera, so the player's pose moves it round the board.
+            t5.allPlayerSettings[0].glassesSettings.headPoseCamera = cam.AddComponent<Camera>();
             cam.AddComponent<AudioListener>();
             cam.AddComponent<FindCamera>();
             Add<Uno.InputManager>(Obj("InputManager 1"), ("PlayerIndex", PlayerIndex.One), ("ControllerIndex", ControllerIndex.Right));
