@@ -109,7 +109,7 @@ namespace Play
                         var rot = Args.Length == 7 ? Quaternion.Euler(F(4), F(5), F(6)) : Quaternion.identity;
                         if (Name == "pose") Host.SetGlassesPose(pp, pos, rot); else Host.SetWandPose(pp, ControllerIndex.Right, pos, rot);
                         break;
-                    case "call": CallOn(Args[0], Args[1], Regex.Matches(string.Join(" ", Args.Skip(2)), "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray()); break;
+                    case "call": CallOn(Args[0], Args[1], string.Join(" ", Args.Skip(2))); break;
                     case "dump": Dump.Print(Args.Length > 0 ? Args[0] : null); break;
                     case "quit": Application.Quit(); break;
                 }
@@ -123,10 +123,12 @@ namespace Play
                 return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
             }
 
-            /// <summary>Calls the method on each behaviour of the object that has it, with the arguments converted to its
-            /// parameters; no argument, or one that fits no parameter, goes as a message does (EngineLoop.Call).</summary>
-            private static void CallOn(string objectName, string method, string[] args)
+            /// <summary>Calls the method on each behaviour of the object that has it, with the arguments (split at spaces
+            /// outside "quotes") converted to its parameters; no argument, or one that fits no parameter, goes as a
+            /// message does (EngineLoop.Call).</summary>
+            private static void CallOn(string objectName, string method, string argText)
             {
+                var args = Regex.Matches(argText, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
                 var go = Named(objectName);
                 if (go == null) { EngineLoop.Print("call: no object named '" + objectName + "'"); return; }
                 bool any = false;
