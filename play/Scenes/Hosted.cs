@@ -178,14 +178,15 @@ namespace Play
             Obj("SimpleExample").AddComponent<SimpleExample>();
         }
 
-        /// <summary>PellaRen's UDP link on this machine: the link host sends and receives on loopback.</summary>
+        /// <summary>PellaRen's UDP link on this machine: the link host sends on loopback and receives.</summary>
         [Scene("HostedPellaRen")]
         public static void HostedPellaRen()
         {
             Obj("PellaRen").AddComponent<PellaRenLink>();
         }
 
-        /// <summary>The camera filters and the debug tools, each moved by the wand's stick and buttons.</summary>
+        /// <summary>The camera filters and the debug tools, each moved by the wand's stick and buttons, and the OnGUI
+        /// tools: the host's animation overlays and the log overlay with the frame-rate tracker's reports.</summary>
         [Scene("HostedDebug")]
         public static void HostedDebug()
         {
@@ -211,6 +212,14 @@ namespace Play
             Add<ControlDebugger>(ui, ("axisText", Obj("AxisText", ui.transform).AddComponent<Text>()), ("triggerText", Obj("TriggerText", ui.transform).AddComponent<Text>()));
             Add<InputMain>(Obj("InputReadout", ui.transform), ("m_text", Obj("InputText", ui.transform).AddComponent<Text>()));
             Obj("BuildVersion").AddComponent<TextMeshPro>().gameObject.AddComponent<BuildVersionDisplay>();
+
+            // The OnGUI tools: the host's animation overlays (ticked on) and the log overlay, which the frame-rate
+            // tracker's reports fill.
+            var host = EpisodeHost();
+            Add<AnimationControllerDebug>(host, ("m_active", true));
+            Add<AnimationAnimatorDebug>(host, ("m_active", true));
+            Obj("LogOverlay").AddComponent<LogOverlay>();
+            Obj("FrameRate").AddComponent<FrameRateTracker>();
         }
 
         /// <summary>The SK signal demo (timed light switching, animation-event signals to the cube and the light) and the
@@ -286,8 +295,8 @@ namespace Play
         }
     }
 
-    /// <summary>The far end of PellaRen's link, on this machine only: receives on loopback at the port from the
-    /// PELLAREN_PORT setting (default 47655) and sends there from the same machine. SendHost sends a game's host
+    /// <summary>The far end of PellaRen's link, on this machine only: receives at the port from the PELLAREN_PORT
+    /// setting (default 47655) and sends there on loopback from the same machine. SendHost sends a game's host
     /// data as JSON, SendColor a colour; each datagram received is parsed and printed.</summary>
     public class PellaRenLink : MonoBehaviour
     {
