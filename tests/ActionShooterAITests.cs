@@ -35,8 +35,8 @@ namespace Program.Tests
         public void TheTurretAimsAtTheHeadLocksThenShootsAndTheBoltCostsAPenalty()
         {
             var tree = StartTurret(8f);
-            Assert.IsType<Lock>(tree.ActiveTask);
             var gun = GameObject.Find("Gun").transform;
+            Assert.Equal(ShootingAI.eState.Locked, Build.Get(gun.GetComponent<ShootingAI>(), "m_state"));
             var head = GameObject.Find("Player Head").transform;
             Assert.True(Vector3.Angle(gun.forward, head.position - gun.position) < 3f);
             Assert.DoesNotContain("SE_Blaster", Output.ToString());

@@ -32,7 +32,6 @@ namespace BehaviorDesigner.Runtime
         public bool resetValuesOnRestart = false;
         public string behaviorName = "Behavior";
         [SerializeField] private BehaviorSource source = new BehaviorSource();
-        [SerializeField] private ExternalBehavior externalBehavior;
 
         // Runtime state of this instance.
         [NonSerialized] private Dictionary<string, SharedVariable> runtimeVars;
@@ -44,31 +43,10 @@ namespace BehaviorDesigner.Runtime
         [NonSerialized] private bool paused;
         [NonSerialized] private bool restartPending;
         [NonSerialized] private bool hasStarted;
-        [NonSerialized] private TaskStatus executionStatus = TaskStatus.Inactive;
 
         /// <summary>Raised when the tree runs to its end (Success or Failure) and does not restart. Parameterless: src's
         /// SpawnControl subscribes a void() method.</summary>
-        [field: NonSerialized] public event BehaviorHandler OnBehaviorStart;
-        [field: NonSerialized] public event BehaviorHandler OnBehaviorRestart;
         [field: NonSerialized] public event BehaviorHandler OnBehaviorEnd;
-
-        public TaskStatus ExecutionStatus { get { return executionStatus; } }
-        public bool IsRunning { get { return running && !paused; } }
-        public bool IsPaused { get { return paused; } }
-
-        /// <summary>Setting an external tree replaces this tree's tasks and variables with the asset's (restarting if running).</summary>
-        public ExternalBehavior ExternalBehavior
-        {
-            get { return externalBehavior; }
-            set
-            {
-                bool wasRunning = running;
-                if (running) DisableBehavior(false);
-                externalBehavior = value;
-                runtimeVars = null; runtimeTasks = null;
-                if (wasRunning) EnableBehavior();
-            }
-        }
 
         // ---- host API: what the tree asset would hold ----
 
@@ -78,13 +56,6 @@ namespace BehaviorDesigner.Runtime
             if (running) DisableBehavior(false);
             source = new BehaviorSource { tasks = new List<Task>(list), variables = source.variables };
             runtimeTasks = null;
-        }
-
-        public void AddTask(Task task)
-        {
-            var list = new List<Task>(TemplateTasks);
-            list.Add(task);
-            SetTasks(list.ToArray());
         }
 
         /// <summary>Adds or replaces a tree variable; its Name becomes <paramref name="name"/> and IsShared is set.</summary>
@@ -100,18 +71,6 @@ namespace BehaviorDesigner.Runtime
             source = new BehaviorSource { tasks = source.tasks, variables = vars };
         }
 
-        private List<Task> TemplateTasks { get { return externalBehavior != null && source.tasks.Count == 0 ? externalBehavior.Source.tasks : source.tasks; } }
-        private List<SharedVariable> TemplateVariables
-        {
-            get
-            {
-                if (externalBehavior == null) return source.variables;
-                var all = new List<SharedVariable>(externalBehavior.Source.variables);
-                all.AddRange(source.variables);
-                return all;
-            }
-        }
-
         // ---- variables ----
 
         private void EnsureVariables()
@@ -119,7 +78,7 @@ namespace BehaviorDesigner.Runtime
             if (runtimeVars != null) return;
             runtimeVars = new Dictionary<string, SharedVariable>();
             initialValues = new Dictionary<string, object>();
-            foreach (var v in TemplateVariables)
+            foreach (var v in source.variables)
             {
                 if (v == null || string.IsNullOrEmpty(v.Name)) continue;
                 var copy = v.CloneVariable();
@@ -134,12 +93,6 @@ namespace BehaviorDesigner.Runtime
             EnsureVariables();
             SharedVariable v;
             return runtimeVars.TryGetValue(name, out v) ? v : null;
-        }
-
-        public List<SharedVariable> GetAllVariables()
-        {
-            EnsureVariables();
-            return new List<SharedVariable>(runtimeVars.Values);
         }
 
         /// <summary>Sets the named variable's value; an unknown name gets a new untyped variable and a warning.</summary>
@@ -162,13 +115,11 @@ namespace BehaviorDesigner.Runtime
         {
             EnsureVariables();
             runtimeTasks = new List<Task>();
-            int id = 0;
-            foreach (var t in TemplateTasks)
+            foreach (var t in source.tasks)
             {
                 if (t == null) continue;
                 var copy = t.CloneTask();
                 copy.Attach(this);
-                copy.ID = id++;
                 BindVariables(copy);
                 runtimeTasks.Add(copy);
             }
@@ -215,23 +166,8 @@ namespace BehaviorDesigner.Runtime
             foreach (var t in runtimeTasks) BindVariables(t);
         }
 
-        public T FindTask<T>() where T : Task
-        {
-            if (runtimeTasks == null) BuildTasks();
-            foreach (var t in runtimeTasks) if (t is T found) return found;
-            return null;
-        }
-
-        public List<T> FindTasks<T>() where T : Task
-        {
-            if (runtimeTasks == null) BuildTasks();
-            var list = new List<T>();
-            foreach (var t in runtimeTasks) if (t is T found) list.Add(found);
-            return list;
-        }
-
         /// <summary>The task now running, or null.</summary>
-        public Task ActiveTask { get { return running && runtimeTasks != null && current < runtimeTasks.Count ? runtimeTasks[current] : null; } }
+        private Task ActiveTask { get { return running && runtimeTasks != null && current < runtimeTasks.Count ? runtimeTasks[current] : null; } }
 
         // ---- running ----
 
@@ -252,8 +188,6 @@ namespace BehaviorDesigner.Runtime
             restartPending = false;
             current = 0;
             currentStarted = false;
-            executionStatus = TaskStatus.Running;
-            if (OnBehaviorStart != null) OnBehaviorStart();
         }
 
         /// <summary>Stops the tree, or pauses it when pauseWhenDisabled is set.</summary>
@@ -275,7 +209,6 @@ namespace BehaviorDesigner.Runtime
             running = false;
             paused = false;
             currentStarted = false;
-            executionStatus = TaskStatus.Inactive;
         }
 
         private void Start()
@@ -313,16 +246,14 @@ namespace BehaviorDesigner.Runtime
                 if (status == TaskStatus.Running) return;
                 task.OnEnd();
                 currentStarted = false;
-                if (status == TaskStatus.Failure) { Complete(TaskStatus.Failure); return; }
+                if (status == TaskStatus.Failure) { Complete(); return; }
                 current++;
             }
-            if (running && !paused && current >= runtimeTasks.Count) Complete(TaskStatus.Success);
+            if (running && !paused && current >= runtimeTasks.Count) Complete();
         }
 
-        private void Complete(TaskStatus status)
+        private void Complete()
         {
-            executionStatus = status;
-            foreach (var t in runtimeTasks) t.OnBehaviorComplete();
             if (restartWhenComplete)
             {
                 restartPending = true;
@@ -337,20 +268,8 @@ namespace BehaviorDesigner.Runtime
             restartPending = false;
             if (resetValuesOnRestart && initialValues != null)
                 foreach (var kv in initialValues) runtimeVars[kv.Key].SetValue(kv.Value);
-            foreach (var t in runtimeTasks) t.OnBehaviorRestart();
-            if (OnBehaviorRestart != null) OnBehaviorRestart();
             current = 0;
             currentStarted = false;
-            executionStatus = TaskStatus.Running;
         }
-
-        private void FixedUpdate() { var t = StartedTask; if (t != null) t.OnFixedUpdate(); }
-        private void LateUpdate() { var t = StartedTask; if (t != null) t.OnLateUpdate(); }
-        private void OnTriggerEnter(Collider other) { var t = StartedTask; if (t != null) t.OnTriggerEnter(other); }
-        private void OnTriggerExit(Collider other) { var t = StartedTask; if (t != null) t.OnTriggerExit(other); }
-        private void OnCollisionEnter(Collision collision) { var t = StartedTask; if (t != null) t.OnCollisionEnter(collision); }
-        private void OnCollisionExit(Collision collision) { var t = StartedTask; if (t != null) t.OnCollisionExit(collision); }
-
-        private Task StartedTask { get { return !paused && currentStarted && !restartPending ? ActiveTask : null; } }
     }
 }
