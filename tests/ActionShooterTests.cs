@@ -57,8 +57,6 @@ namespace Program.Tests
         public void AHitOnThePlayerCostsFiveSecondsAndACounter()
         {
             StartRound();
-            float counter = 0;
-            SignalManager.Instance.SubscribeToSignal<float>("AddCounter", v => counter += v);
             EngineLoop.RunFor(1f);
             float before = global::Timer.Instance.time;
             var shot = new GameObject("Shot");
@@ -66,7 +64,7 @@ namespace Program.Tests
             shot.AddComponent<Rigidbody>().useGravity = false;
             shot.transform.position = new Vector3(0, 0.5f, -0.6f);
             EngineLoop.RunFor(0.5f);
-            Assert.Equal(-1f, counter);
+            Assert.Contains("text Hits: -1", Output.ToString());
             Assert.InRange(before - global::Timer.Instance.time, 5.4f, 5.6f);
             Assert.Contains("sound: ZyBorgIntruders_Commentary_Penalty", Output.ToString());
         }

@@ -1,6 +1,6 @@
 // The ActionShooter scene ("ZyBorg Intruders"): the round, the Flow, the player's charge blaster on the wand with its
-// ammo display, the player's head (PlayerCollider, a visor that flashes on a hit) as the glasses' pose object, the
-// cyborg level (CyborgLevelReader with its CyborgLevelInfo: walkers and a shooter spawned at the despawners), the
+// ammo display, the player's head (PlayerCollider, a visor that flashes on a hit) as the glasses' pose object, the hits
+// counter, the cyborg level (CyborgLevelReader with its CyborgLevelInfo: walkers and a shooter spawned at the despawners), the
 // behaviour-tree wave spawner prefab (a drone wave, then a boss that broadcasts BossDefeated) and their paths.
 // ActionShooterStages: the round with the stage shooting gallery (ActionShooter.Spawner) instead of the cyborgs.
 using ActionShooter;
@@ -128,6 +128,14 @@ namespace Play
             visorRenderer.material = new Material(Shader.Find("Standard")) { name = "HitFlash", color = new Color(1, 0, 0, 0) };
             visorRenderer.enabled = false;
             Add<FlashOnPenalty>(visor, ("m_flashColor", new Color(1, 0, 0, 0.6f)), ("m_fadeToTime", 0.1f), ("m_waitTime", 0.3f), ("m_fadeBackTime", 0.3f), ("m_hidden", true));
+
+            // The hits counter beside the clock takes the hit's AddCounter -1 (red for a second after each).
+            var hits = Obj("HitCounter", round.Root.transform, new Vector3(0.6f, 0.3f, 0.5f));
+            var digits = Obj("Hits", hits.transform).AddComponent<TMPro.TextMeshPro>();
+            var info = new Counter.TypeInfo[(int)Counter.eType.TIMER + 1];
+            info[(int)Counter.eType.COUNTER] = new Counter.TypeInfo { type = Counter.eType.COUNTER, text = digits };
+            Add<Counter>(hits, ("m_data", new Counter.Data { type = Counter.eType.COUNTER, start = 0, end = -99, endSFX = "", warningLimit = 0, warningSFX = "" }),
+                ("m_typeInfo", info), ("m_digits", digits), ("m_textColor", Color.white), ("m_textWarningColor", Color.red));
 
             var weapon = Obj("Blaster", round.Wands[0]);
             var muzzle = Obj("Muzzle", weapon.transform, new Vector3(-0.05f, 0, 0.05f));
