@@ -1,5 +1,5 @@
 // The `dump` input command: prints the live objects (or one object's subtree) with their active state,
-// world position and components.
+// world position, scale (when not 1) and components (a renderer's picture, colour and texture offset when set).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -26,15 +26,20 @@ namespace Play
         {
             var go = t.gameObject;
             var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? "(off)" : "") + Picture(c)));
-            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + " " + t.eulerAngles + (comps.Length > 0 ? " {" + comps + "}" : ""));
+            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + " " + t.eulerAngles
+                + (t.localScale != Vector3.one ? " x" + t.localScale : "") + (comps.Length > 0 ? " {" + comps + "}" : ""));
             foreach (Transform child in t) Write(child, depth + 1);
         }
 
         /// <summary>The named picture a renderer shows, as "(name)"; empty when it shows none.</summary>
         private static string Picture(Component c)
         {
-            var texture = c is Renderer r && r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;
-            return texture != null && !string.IsNullOrEmpty(texture.name) ? "(" + texture.name + ")" : "";
+            var material = c is Renderer r ? r.sharedMaterial : null;
+            if (material == null) return "";
+            var texture = material.mainTexture;
+            return (texture != null && !string.IsNullOrEmpty(texture.name) ? "(" + texture.name + ")" : "")
+                + (material.color != Color.white ? "(" + material.name + " " + material.color + ")" : "")
+                + (material.mainTextureOffset != Vector2.zero ? "(offset " + material.mainTextureOffset + ")" : "");
         }
     }
 }

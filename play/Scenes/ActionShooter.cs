@@ -20,6 +20,7 @@ namespace Play
         {
             "Instructions", "ZyBorgIntruders_Commentary_General", "ZyBorgIntruders_Commentary_Penalty", "ZyBorgIntruders_Commentary_Wave",
             "AU_Sigh", "SE_CyborgHit", "SE_Blaster", "SE_BlasterCharged", "SE_Charge", "SE_NoAmmo", "SE_Reload", "SFX_TimerUp",
+            "SE_Mortar", "SE_Repeater", "SE_Zap", "SE_LaserFlash", "SE_TimerCycle", "SE_TimerHit", "ZyBorgIntruders_Commentary_ShooterDown",
         };
 
         [Scene("ActionShooter")]
@@ -37,11 +38,37 @@ namespace Play
             var walk = PulseController("Walker");
             walk.AddParameter("ActionState", AnimatorControllerParameterType.Int);
             Add<CyborgWalker>(walker, ("animator", Animator(Obj("Model", walker.transform), walk)));
+            // A hit punches the walker, flashes its body and throws sparks; its death leaves tinted scrap, and one walker in two
+            // drops a time pickup.
+            walker.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "Walker" };
+            Add<PunchReaction>(walker, ("m_origin", walker.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_duration", 0.2f),
+                ("m_punchScaleStrength", new Vector3(0.3f, 0.3f, 0.3f)));
+            Add<FlashReaction>(walker, ("m_origin", walker.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any),
+                ("m_flashMaterial", new Material(Shader.Find("Standard")) { name = "HitFlash", color = Color.white }), ("m_flashTime", 0.1f));
+            Add<SpawnReaction>(walker, ("m_origin", walker.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_spawnPrefab", Effect("HitSparks", 0.5f)));
+            Add<SpawnOnDeath>(walker, ("m_SpawnPrefab", Effect("Scrap", 1f)));
+            Add<ParticleSpawnModifier>(walker, ("m_ParticleColor", new Color(1f, 0.5f, 0f)));
+            Add<RandomSpawnOnDestroy>(walker, ("m_SpawnPrefab", TimePickup()), ("m_CallerTag", ""), ("m_chance", 2));
             var shooter = Cyborg("CyborgShooter", pointsText, 4, 250, 0.2f);
             var gun = Obj("Gun", shooter.transform, new Vector3(0, 0.1f, 0));
             var enemyBolt = Bolt("EnemyBolt", 1, "Untagged");
             var helper = Add<CyborgShooterHelper>(gun, ("ammo", enemyBolt.gameObject), ("spawnDistance", 0.15f), ("fireSpeed", 1.5f));
             Add<CyborgShooter>(shooter, ("aimingPart", helper), ("timeWaitingToShoot", 3f), ("dotProduct", 0.999f));
+            // The shooter warps in (untouchable meanwhile); a hit shakes it and lights its glow, a damaged one sparks, and its
+            // fall gets a line from the commentator.
+            Add<SpawnedObject>(shooter, ("m_spawnEffect", Effect("ShooterWarp", 1f)), ("m_spawnTime", 0.5f), ("m_toggledBehaviours", new MonoBehaviour[0]),
+                ("m_colliders", new Collider[] { shooter.GetComponent<BoxCollider>() }), ("m_toggledObjects", new[] { shooter.transform.Find("Label") }));
+            var shooterHealth = shooter.GetComponent<Health>();
+            Add<ShakeReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_duration", 0.3f), ("m_shakePosStrength", new Vector3(0.03f, 0, 0.03f)));
+            shooter.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "Shooter" };
+            Add<ShaderReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_colorProperty", "_EmissionColor"),
+                ("m_reactColor", Color.red), ("m_floatProperty", ""), ("m_flashTime", 0.2f));
+            var sparks = Obj("Sparks", shooter.transform, new Vector3(0, 0.15f, 0)).AddComponent<MuzzleFlashAnimate>();
+            sparks.enabled = false;
+            Add<EnableReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.LessThan), ("m_HPTarget", 3),
+                ("m_states", new[] { new EnableReaction.ComponentStates { component = sparks, enabled = true } }));
+            Add<VOReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.EqualTo), ("m_HPTarget", 0),
+                ("m_name", "ZyBorgIntruders_Commentary_ShooterDown"), ("m_channel", AudioManager.eChannel.VO), ("m_priority", AudioManager.ePriority.FORCE));
 
             SpawnableCyborgEnemy Enemy(GameObject prefab, CyborgDespawner from, CyborgDespawner to, float after, float speed) =>
                 new SpawnableCyborgEnemy { spawningObject = prefab, spawnOrigin = from.transform.position, spawnDestination = to.transform.position, timeToSpawn = after, speedMovement = speed };
@@ -51,6 +78,8 @@ namespace Play
             {
                 new SpawnableCyborgGroupEnemy { timeSpawning = 1f, enemy = new[] { Enemy(walker, despawners[2], despawners[3], 0f, 0.25f), Enemy(walker, despawners[0], despawners[1], 3f, 0.25f) } },
                 new SpawnableCyborgGroupEnemy { timeSpawning = 3f, enemy = new[] { Enemy(shooter, despawners[4], despawners[4], 0f, 3f), Enemy(walker, despawners[2], despawners[3], 6f, 0.3f) } },
+                // The level's last entry ends the round if the boss still stands.
+                new SpawnableCyborgGroupEnemy { timeSpawning = 18f, enemy = new[] { Enemy(Prefab("GameEnder").AddComponent<CyborgGameEnder>().gameObject, despawners[2], despawners[2], 0f, 0f) } },
             };
             var reader = Add<CyborgLevelReader>(Obj("CyborgLevelReader"), ("levelInfo", level), ("spawnerPlaces", despawners));
 
@@ -68,7 +97,30 @@ namespace Play
             var spawnControl = Prefab("SpawnControl");
             var waves = Obj("Waves", spawnControl.transform);
             Wave(waves.transform, "Wave 1", Drone("Drone", pointsText, 1, 150, false), high, 2f);
-            Wave(waves.transform, "Wave 2 Boss", Drone("Boss", pointsText, 3, 500, true), bossPath, 1f);
+            // A hit on the boss holds its flight for a moment.
+            var boss = Drone("Boss", pointsText, 3, 500, true);
+            Add<TweenReaction>(boss, ("m_origin", boss.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_waitTime", 1f));
+            Wave(waves.transform, "Wave 2 Boss", boss, bossPath, 1f);
+
+            // The table, and two fuel barrels by the centre lane: a shot shoves one, a second bursts it, and the blast throws and
+            // hurts what stands near (the other barrel too). Both blow away when the boss falls.
+            Obj("Table", null, new Vector3(0, -0.05f, 0.3f)).AddComponent<BoxCollider>().size = new Vector3(2f, 0.1f, 1.6f);
+            var explosion = Effect("Explosion", 1f);
+            Add<global::Explosion>(explosion, ("m_Radius", 0.35f), ("m_ExplosionForce", 1.5f), ("m_DamageDelay", 0.1f), ("m_Damage", 2), ("m_LayerMask", (LayerMask)~0));
+            var blast = Obj("Blast", explosion.transform);
+            blast.AddComponent<SphereCollider>().isTrigger = true;
+            Add<Munition>(blast, ("m_damage", 0), ("m_reactions", new ReactProperties[0]));
+            var puff = Effect("BarrelPuff", 1f);
+            for (int i = 0; i < 2; i++)
+            {
+                var barrel = Obj("Barrel" + (i + 1), null, new Vector3(0.18f + i * 0.14f, 0.06f, 0.45f));
+                barrel.AddComponent<BoxCollider>().size = new Vector3(0.08f, 0.12f, 0.08f);
+                barrel.AddComponent<Rigidbody>();
+                var health = Add<Health>(barrel, ("m_MaxHP", 2), ("m_DestroyOnDeath", true), ("m_DestroyWaitTime", 0.1f), ("m_CallerTag", ""), ("m_InvincibleTime", 0f));
+                Add<PhysicsReaction>(barrel, ("m_origin", health), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_reactionIndex", 0));
+                Add<SpawnOnDestroy>(barrel, ("m_SpawnPrefab", explosion), ("m_CallerTag", ""));
+                Add<DestroyOnSignal>(barrel, ("m_destroyEffect", puff), ("m_signal", "BossDefeated"), ("m_delay", 0.5f));
+            }
             Set(flow, "m_spawnControlPrefab", Add<SpawnControl>(spawnControl, ("m_playerOrigin", round.Wands[0]), ("m_waveRoot", waves.transform), ("m_transitionTime", 1f),
                 ("m_commentarySound", "ZyBorgIntruders_Commentary_Wave"), ("m_commentaryProbability", 100f)));
             Set(flow, "cyborgLevelReader", reader);
@@ -92,9 +144,6 @@ namespace Play
             Set(flow, "cyborgLevelReader", Add<CyborgLevelReader>(Obj("CyborgLevelReader"), ("levelInfo", level), ("spawnerPlaces", new CyborgDespawner[0])));
 
             Obj("Table", null, new Vector3(0, -0.05f, 0.3f)).AddComponent<BoxCollider>().size = new Vector3(2f, 0.1f, 1.6f);
-            var timerUp = Prefab("TimerUpText");
-            timerUp.AddComponent<TMPro.TextMeshPro>();
-            Add<TimerUpText>(timerUp, ("m_RiseTime", 0.5f), ("m_WaitTime", 0.3f), ("m_AbsorbTime", 0.3f), ("m_TimerUpSound", "SFX_TimerUp"));
             var stages = new StageSpawner.Stage[2];
             for (int s = 0; s < stages.Length; s++)
             {
@@ -107,7 +156,7 @@ namespace Play
                 stages[s] = new StageSpawner.Stage { root = root.transform, par = 2 + s };
             }
             Add<StageSpawner>(Obj("Stage Spawner", null, new Vector3(0, 0, 0.5f)), ("m_resetDelay", 0.5f), ("m_spawnDelay", 0.2f), ("m_moveSpeed", 2f),
-                ("m_startOffset", new Vector3(0, -1f, 0)), ("m_endOffset", new Vector3(0, -1f, 0)), ("m_timerUpTextPrefab", timerUp.GetComponent<TimerUpText>()),
+                ("m_startOffset", new Vector3(0, -1f, 0)), ("m_endOffset", new Vector3(0, -1f, 0)), ("m_timerUpTextPrefab", TimerUpTextPrefab()),
                 ("m_bonusTextPrefab", pointsText), ("m_stages", stages), ("m_accuracyBonusScale", 50));
         }
 
@@ -148,7 +197,7 @@ namespace Play
                 ("m_reloadSound", "SE_Reload"), ("m_projectilePrefab", Bolt("Bolt", 1, "PlayerMunition")), ("m_fireSpeed", 4f), ("m_ammoRequirement", 1f),
                 ("m_chargedProjectilePrefab", Bolt("ChargedBolt", 3, "PlayerMunition")), ("m_minChargeTime", 0.3f), ("m_timeToCharge", 1f), ("m_chargeParticles", particles),
                 ("m_chargeOrb", orb.transform), ("m_minOrbScale", 0.01f), ("m_maxOrbScale", 0.04f), ("m_chargeSound", "SE_Charge"), ("m_chargedFireSound", "SE_BlasterCharged"),
-                ("m_chargedAmmoRequirement", 3f), ("playerNumber", TiltFive.PlayerIndex.One));
+                ("m_chargedAmmoRequirement", 3f), ("playerNumber", TiltFive.PlayerIndex.One), ("m_muzzleFlash", MuzzleFlash(muzzle.transform)), ("m_muzzleFlashTime", 0.1f));
             if (multi)
                 Add<WeaponInputMulti>(weapon, ("m_fireButton", InputEvent.eID.TRIGGER), ("m_secondaryFireButton", InputEvent.eID.TRIGGER), ("m_reloadButton", InputEvent.eID.BUTTON_X),
                     ("m_type", WeaponInputMulti.eWeaponType.Charged), ("useFloatTrigger", true), ("triggerValue", 0.6f), ("PlayerNumber", 1));
@@ -160,14 +209,132 @@ namespace Play
             var ammo = Obj("AmmoDisplay", weapon.transform, new Vector3(0, 0.05f, 0));
             Obj("Ammo", ammo.transform).AddComponent<TMPro.TextMeshPro>();
             Add<AmmoDisplay>(ammo, ("m_weapon", (Weapon)blaster));
+            // The blaster's meters (the ammo strip scrolls, the charge lamp lights when full) and its aiming laser.
+            Add<AmmoMeter>(Meter("AmmoMeter", weapon.transform), ("m_weapon", (Weapon)blaster), ("m_meterMin", 0f), ("m_meterMax", 0.5f), ("m_fireTweenTime", 0.1f),
+                ("m_reloadTweenTime", 0.5f));
+            Add<ChargeMeter>(Meter("ChargeMeter", weapon.transform), ("m_weapon", blaster), ("m_unchargedColor", Color.gray), ("m_chargedColor", Color.cyan),
+                ("m_chargeTweenTime", 0.2f), ("m_fireTweenTime", 0.2f));
+            Laser(weapon.transform, blaster, "");
+
+            // The wand's other weapons, each on its button (X reloads them all): A lobs mortar shells (K too), B fires the
+            // repeater (held: automatic) whose arc shows where its pellets land, Y zaps what the beam touches at once.
+            var mortar = Obj("Mortar", round.Wands[0], new Vector3(0.06f, 0, 0));
+            Add<ArcLauncher>(mortar, ("m_cooldown", 0.5f), ("m_origin", Obj("Muzzle", mortar.transform, new Vector3(0, 0, 0.05f)).transform), ("m_ammoCapacity", 6f),
+                ("m_reloadTime", 1f), ("m_fireSound", "SE_Mortar"), ("m_errorSound", "SE_NoAmmo"), ("m_reloadSound", "SE_Reload"), ("m_reticleTransform", reticle.transform),
+                ("m_projectilePrefab", Shell()), ("m_fireSpeedY", 1.5f), ("m_fireSpeedZ", 2.2f), ("m_ammoRequirement", 1f));
+            WandInput(mortar, InputEvent.eID.BUTTON_A, WeaponInput.eWeaponType.Standard);
+            var repeater = Obj("Repeater", round.Wands[0], new Vector3(-0.06f, 0, 0));
+            var repeaterMuzzle = Obj("Muzzle", repeater.transform, new Vector3(0, 0, 0.05f));
+            var pellet = Bolt("Pellet", 1, "PlayerMunition");
+            pellet.GetComponent<Rigidbody>().useGravity = true;
+            var launcher = Add<RampingLauncher>(repeater, ("m_cooldown", 0.6f), ("m_origin", repeaterMuzzle.transform), ("m_ammoCapacity", 30f), ("m_reloadTime", 1f),
+                ("m_fireSound", "SE_Repeater"), ("m_errorSound", "SE_NoAmmo"), ("m_reloadSound", "SE_Reload"), ("m_reticleTransform", reticle.transform),
+                ("m_projectilePrefab", pellet), ("m_fireSpeed", 2.5f), ("m_ammoRequirement", 1f), ("m_upgradeCount", 2), ("m_minCooldown", 0.2f),
+                ("m_rampingCurve", AnimationCurve.Linear(0, 0, 1, 1)));
+            WandInput(repeater, InputEvent.eID.BUTTON_B, WeaponInput.eWeaponType.Automatic);
+            var arc = Obj("Arc", repeater.transform);
+            Add<ProjectileArc>(arc, ("m_Launcher", (Launcher)launcher), ("m_LineRenderer", arc.AddComponent<LineRenderer>()), ("m_HitReticle", Obj("ArcReticle", arc.transform).transform),
+                ("m_SegmentCount", 20), ("m_SegmentScale", 3), ("m_HitMask", (LayerMask)1), ("m_LaserOrigin", repeaterMuzzle.transform));
+            var zapper = Obj("Zapper", round.Wands[0], new Vector3(0, -0.04f, 0));
+            var zap = Prefab("Zap");
+            zap.AddComponent<SphereCollider>().isTrigger = true;
+            zap.GetComponent<SphereCollider>().radius = 0.05f;
+            zap.AddComponent<Rigidbody>().isKinematic = true;
+            Add<Munition>(zap, ("m_damage", 1), ("m_reactions", Shove));
+            Add<TimedDestroy>(zap, ("m_Lifetime", 0.1f));
+            Add<RaycastGun>(zapper, ("m_cooldown", 0.4f), ("m_origin", zapper.transform), ("m_ammoCapacity", 10f), ("m_fireSound", "SE_Zap"), ("m_reticleTransform", reticle.transform),
+                ("m_range", 3f), ("m_layerMask", (LayerMask)1), ("m_castRadius", 0.05f), ("m_munition", zap.GetComponent<Munition>()), ("m_hitEffect", Effect("ZapSpark", 0.5f)),
+                ("m_muzzleFlash", MuzzleFlash(zapper.transform)), ("m_muzzleFlashTime", 0.1f));
+            WandInput(zapper, InputEvent.eID.BUTTON_Y, WeaponInput.eWeaponType.Standard);
+            // The hint under the visor goes once the player has dodged: head raised or pulled back.
+            var dodge = Obj("DodgeText", head.transform, new Vector3(0, -0.05f, 0.1f));
+            dodge.AddComponent<TMPro.TextMeshPro>().text = "Dodge the shots!";
+            Add<DodgeText>(dodge, ("m_upperY", 0.65f), ("m_lowerZ", -0.75f));
 
             return Add<Flow>(Obj("Flow"), ("m_weapon", weapon.transform), ("m_bonusTextPrefab", round.PointsTextPrefab.GetComponent<PointsText>()),
                 ("m_resultsDelay", 1f), ("instructions", round.Instructions));
         }
 
+        /// <summary>A time pickup: it puffs in, cycles its bonus seconds until shot, and the shot sends that many to the clock.</summary>
+        private static GameObject TimePickup()
+        {
+            var pickup = Prefab("TimePickup");
+            pickup.AddComponent<BoxCollider>().size = new Vector3(0.08f, 0.08f, 0.08f);
+            pickup.AddComponent<Rigidbody>().isKinematic = true;
+            Add<Health>(pickup, ("m_MaxHP", 1), ("m_DestroyOnDeath", true), ("m_DestroyWaitTime", 0f), ("m_CallerTag", ""), ("m_InvincibleTime", 0f));
+            Obj("Value", pickup.transform, new Vector3(0, 0.06f, 0)).AddComponent<TMPro.TextMeshPro>();
+            Add<TimerUp>(pickup, ("m_TimerUpTextPrefab", TimerUpTextPrefab()), ("m_TimerValues", new[] { 3, 5, 10 }), ("m_CycleRate", 0.5f), ("m_CycleSound", "SE_TimerCycle"),
+                ("m_DestroySound", "SE_TimerHit"));
+            var effect = Prefab("PickupPuff");
+            effect.AddComponent<ParticleSystem>();
+            Add<PlaySpawnEffect>(pickup, ("m_spawnEffect", Add<SpawnEffect>(effect, ("m_lifetime", 1f))), ("m_appearDelay", 0.3f));
+            Add<TimedDestroy>(pickup, ("m_Lifetime", 6f));
+            return pickup;
+        }
+
+        private static TimerUpText TimerUpTextPrefab()
+        {
+            var timerUp = Prefab("TimerUpText");
+            timerUp.AddComponent<TMPro.TextMeshPro>();
+            return Add<TimerUpText>(timerUp, ("m_RiseTime", 0.5f), ("m_WaitTime", 0.3f), ("m_AbsorbTime", 0.3f), ("m_TimerUpSound", "SFX_TimerUp"));
+        }
+
+        private static void WandInput(GameObject weapon, InputEvent.eID button, WeaponInput.eWeaponType type)
+        {
+            Add<WeaponInput>(weapon, ("m_fireButton", button), ("m_secondaryFireButton", button), ("m_reloadButton", InputEvent.eID.BUTTON_X), ("m_type", type));
+        }
+
+        /// <summary>A muzzle flash, off until its weapon fires; it flickers while shown.</summary>
+        private static Transform MuzzleFlash(Transform muzzle)
+        {
+            var flash = Obj("MuzzleFlash", muzzle, new Vector3(0, 0, 0.02f), active: false);
+            flash.AddComponent<MuzzleFlashAnimate>();
+            return flash.transform;
+        }
+
+        private static GameObject Meter(string name, Transform weapon)
+        {
+            var go = Obj(name, weapon, new Vector3(0, 0.03f, -0.03f));
+            go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = name };
+            return go;
+        }
+
+        /// <summary>An aiming laser: its beam, the hit reticle (grows on a target, turns when charged) and the reload prompt.</summary>
+        private static Laser Laser(Transform parent, ChargeLauncher launcher, string flashSound)
+        {
+            var go = Obj("Laser", parent, new Vector3(0, 0, 0.05f));
+            var hit = Obj("LaserHit", go.transform);
+            Obj("Ring", hit.transform).AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "Reticle", color = Color.white };
+            return Add<Laser>(go, ("m_castRadius", 0.02f), ("m_maxDistance", 3f), ("m_layerMask", (LayerMask)1), ("m_laserBeam", go.AddComponent<LineRenderer>()),
+                ("m_laserHit", hit.transform), ("m_hitColor", Color.red), ("m_hitExpandScale", 1.5f), ("m_chargeExpandScale", 1.5f), ("m_expandTime", 0.1f),
+                ("m_chargeLauncher", launcher), ("m_reloadPrompt", Obj("ReloadPrompt", go.transform, active: false).transform), ("m_flashSound", flashSound));
+        }
+
+        /// <summary>An effect prefab: particles that remove themselves after their lifetime.</summary>
+        private static GameObject Effect(string name, float lifetime)
+        {
+            var effect = Prefab(name);
+            effect.AddComponent<ParticleSystem>();
+            Add<TimedDestroy>(effect, ("m_Lifetime", lifetime));
+            return effect;
+        }
+
+        /// <summary>The mortar's shell: it falls, bursts where it lands and leaves its trail behind.</summary>
+        private static Munition Shell()
+        {
+            var shell = Bolt("MortarShell", 2, "PlayerMunition");
+            shell.GetComponent<Rigidbody>().useGravity = true;
+            Add<SpawnOnCollide>(shell.gameObject, ("m_spawnPrefab", Effect("ShellBurst", 1f)), ("m_requiredImpact", 0.5f));
+            Obj("Trail", shell.transform).AddComponent<TrailRenderer>().time = 0.5f;
+            // DetachTrailOnDestroy is internal to the game's assembly; the scene attaches it all the same.
+            shell.gameObject.AddComponent(typeof(Munition).Assembly.GetType("Uno.DetachTrailOnDestroy"));
+            return shell;
+        }
+
         private static CyborgDespawner Despawner(string name, Vector3 position)
         {
             var go = Obj(name, null, position);
+            go.layer = 2; // Ignore Raycast: aims and beams pass through the despawners' trigger boxes
             var box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.size = new Vector3(0.1f, 0.1f, 0.1f);
@@ -195,6 +362,10 @@ namespace Play
             return go;
         }
 
+        /// <summary>What the player's shots do to a body they hit that reacts with physics: a shove along the shot.</summary>
+        private static ReactProperties[] Shove => new[] { new ReactProperties { label = "Shove", force = new Vector3(0, 0.2f, 0.3f),
+            velocityAlignment = ReactProperties.AlignmentType.AlignWithMunition } };
+
         private static Munition Bolt(string name, int damage, string tag)
         {
             var bolt = Prefab(name);
@@ -203,7 +374,7 @@ namespace Play
             bolt.AddComponent<Rigidbody>().useGravity = false;
             Add<DestroyOnCollide>(bolt, ("m_delay", 0f), ("m_callerTag", ""));
             Add<TimedDestroy>(bolt, ("m_Lifetime", 2f));
-            return Add<Munition>(bolt, ("m_damage", damage), ("m_reactions", new ReactProperties[0]));
+            return Add<Munition>(bolt, ("m_damage", damage), ("m_reactions", Shove));
         }
 
         /// <summary>A push-pop drone whose tree walks it along its path: next waypoint, move there, twice.</summary>
@@ -244,10 +415,7 @@ namespace Play
 
         private static void Wave(Transform waves, string name, GameObject prefab, SpawnPath path, float startDelay)
         {
-            var spawnEffect = Prefab(name + " Effect");
-            spawnEffect.AddComponent<ParticleSystem>();
-            Add<TimedDestroy>(spawnEffect, ("m_Lifetime", 1f));
-            Add<SpawnAction>(Obj(name, waves), ("m_prefab", prefab), ("m_spawnEffect", spawnEffect), ("m_spawnTime", 0.5f), ("m_startDelay", startDelay),
+            Add<SpawnAction>(Obj(name, waves), ("m_prefab", prefab), ("m_spawnEffect", Effect(name + " Effect", 1f)), ("m_spawnTime", 0.5f), ("m_startDelay", startDelay),
                 ("m_type", SpawnAction.eActionType.NewGroup), ("m_possiblePaths", new[] { path }), ("m_commands", new AICommand[0]));
         }
     }
