@@ -44,7 +44,7 @@ namespace Play
             Add<PunchReaction>(walker, ("m_origin", walker.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_duration", 0.2f),
                 ("m_punchScaleStrength", new Vector3(0.3f, 0.3f, 0.3f)));
             Add<FlashReaction>(walker, ("m_origin", walker.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any),
-                ("m_flashMaterial", new Material(Shader.Find("Standard")) { name = "HitFlash", color = Color.white }), ("m_flashTime", 0.1f));
+                ("m_flashMaterial", new Material(Shader.Find("Standard")) { name = "HitFlash", color = new Color(1f, 1f, 0.6f) }), ("m_flashTime", 0.1f));
             Add<SpawnReaction>(walker, ("m_origin", walker.GetComponent<Health>()), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_spawnPrefab", Effect("HitSparks", 0.5f)));
             Add<SpawnOnDeath>(walker, ("m_SpawnPrefab", Effect("Scrap", 1f)));
             Add<ParticleSpawnModifier>(walker, ("m_ParticleColor", new Color(1f, 0.5f, 0f)));
@@ -59,9 +59,9 @@ namespace Play
             Add<SpawnedObject>(shooter, ("m_spawnEffect", Effect("ShooterWarp", 1f)), ("m_spawnTime", 0.5f), ("m_toggledBehaviours", new MonoBehaviour[0]),
                 ("m_colliders", new Collider[] { shooter.GetComponent<BoxCollider>() }), ("m_toggledObjects", new[] { shooter.transform.Find("Label") }));
             var shooterHealth = shooter.GetComponent<Health>();
-            Add<ShakeReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_duration", 0.3f), ("m_shakePosStrength", new Vector3(0.03f, 0, 0.03f)));
+            Add<ShakeReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_duration", 0.3f), ("m_shakeRotStrength", new Vector3(0, 30f, 0)));
             shooter.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "Shooter" };
-            Add<ShaderReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_colorProperty", "_EmissionColor"),
+            Add<ShaderReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_colorProperty", "_Color"),
                 ("m_reactColor", Color.red), ("m_floatProperty", ""), ("m_flashTime", 0.2f));
             var sparks = Obj("Sparks", shooter.transform, new Vector3(0, 0.15f, 0)).AddComponent<MuzzleFlashAnimate>();
             sparks.enabled = false;
@@ -155,6 +155,19 @@ namespace Play
                 }
                 stages[s] = new StageSpawner.Stage { root = root.transform, par = 2 + s };
             }
+            // A saucer loops over the gallery; a hit stops it on its track for a second.
+            var loop = Obj("Saucer Path").AddComponent<SplineKitPro.SKSpline>();
+            Obj("Point 0", loop.transform, new Vector3(-0.4f, 0.5f, 0.9f));
+            Obj("Point 1", loop.transform, new Vector3(0.4f, 0.5f, 0.9f));
+            var saucer = Obj("Saucer", null, new Vector3(-0.4f, 0.5f, 0.9f));
+            saucer.AddComponent<BoxCollider>().size = new Vector3(0.15f, 0.05f, 0.15f);
+            saucer.AddComponent<Rigidbody>().isKinematic = true;
+            var track = saucer.AddComponent<SplineKitPro.SKSplineAnimator>();
+            track.SplineGameObject = loop.gameObject;
+            track.Speed = 0.2f;
+            track.LoopMode = SplineKitPro.SKSplineAnimator.eLoopMode.PingPong;
+            Add<SplineReaction>(saucer, ("m_origin", Add<Health>(saucer, ("m_MaxHP", 3), ("m_DestroyOnDeath", true), ("m_CallerTag", ""))),
+                ("m_HPComparison", DamageReaction.eComparison.Any), ("m_waitTime", 1f));
             Add<StageSpawner>(Obj("Stage Spawner", null, new Vector3(0, 0, 0.5f)), ("m_resetDelay", 0.5f), ("m_spawnDelay", 0.2f), ("m_moveSpeed", 2f),
                 ("m_startOffset", new Vector3(0, -1f, 0)), ("m_endOffset", new Vector3(0, -1f, 0)), ("m_timerUpTextPrefab", TimerUpTextPrefab()),
                 ("m_bonusTextPrefab", pointsText), ("m_stages", stages), ("m_accuracyBonusScale", 50));
@@ -195,7 +208,7 @@ namespace Play
             var blaster = Add<ChargeLauncher>(weapon, ("m_cooldown", 0.2f), ("m_origin", muzzle.transform), ("m_extraOrigin", muzzle2.transform), ("m_spawnDistance", 0.05f),
                 ("m_reticleTransform", reticle.transform), ("m_ammoCapacity", 20f), ("m_reloadTime", 1f), ("m_fireSound", "SE_Blaster"), ("m_errorSound", "SE_NoAmmo"),
                 ("m_reloadSound", "SE_Reload"), ("m_projectilePrefab", Bolt("Bolt", 1, "PlayerMunition")), ("m_fireSpeed", 4f), ("m_ammoRequirement", 1f),
-                ("m_chargedProjectilePrefab", Bolt("ChargedBolt", 3, "PlayerMunition")), ("m_minChargeTime", 0.3f), ("m_timeToCharge", 1f), ("m_chargeParticles", particles),
+                ("m_chargedProjectilePrefab", ChargedBolt()), ("m_minChargeTime", 0.3f), ("m_timeToCharge", 1f), ("m_chargeParticles", particles),
                 ("m_chargeOrb", orb.transform), ("m_minOrbScale", 0.01f), ("m_maxOrbScale", 0.04f), ("m_chargeSound", "SE_Charge"), ("m_chargedFireSound", "SE_BlasterCharged"),
                 ("m_chargedAmmoRequirement", 3f), ("playerNumber", TiltFive.PlayerIndex.One), ("m_muzzleFlash", MuzzleFlash(muzzle.transform)), ("m_muzzleFlashTime", 0.1f));
             if (multi)
@@ -242,14 +255,14 @@ namespace Play
             zap.AddComponent<Rigidbody>().isKinematic = true;
             Add<Munition>(zap, ("m_damage", 1), ("m_reactions", Shove));
             Add<TimedDestroy>(zap, ("m_Lifetime", 0.1f));
-            Add<RaycastGun>(zapper, ("m_cooldown", 0.4f), ("m_origin", zapper.transform), ("m_ammoCapacity", 10f), ("m_fireSound", "SE_Zap"), ("m_reticleTransform", reticle.transform),
+            Add<RaycastGun>(zapper, ("m_cooldown", 0.4f), ("m_origin", zapper.transform), ("m_ammoCapacity", 10f), ("m_fireSound", "SE_Zap"), ("m_reloadSound", "SE_Reload"), ("m_reticleTransform", reticle.transform),
                 ("m_range", 3f), ("m_layerMask", (LayerMask)1), ("m_castRadius", 0.05f), ("m_munition", zap.GetComponent<Munition>()), ("m_hitEffect", Effect("ZapSpark", 0.5f)),
                 ("m_muzzleFlash", MuzzleFlash(zapper.transform)), ("m_muzzleFlashTime", 0.1f));
             WandInput(zapper, InputEvent.eID.BUTTON_Y, WeaponInput.eWeaponType.Standard);
             // The hint under the visor goes once the player has dodged: head raised or pulled back.
             var dodge = Obj("DodgeText", head.transform, new Vector3(0, -0.05f, 0.1f));
             dodge.AddComponent<TMPro.TextMeshPro>().text = "Dodge the shots!";
-            Add<DodgeText>(dodge, ("m_upperY", 0.65f), ("m_lowerZ", -0.75f));
+            Add<DodgeText>(dodge, ("m_upperY", 0.55f), ("m_lowerZ", -0.6f));
 
             return Add<Flow>(Obj("Flow"), ("m_weapon", weapon.transform), ("m_bonusTextPrefab", round.PointsTextPrefab.GetComponent<PointsText>()),
                 ("m_resultsDelay", 1f), ("instructions", round.Instructions));
@@ -261,13 +274,14 @@ namespace Play
             var pickup = Prefab("TimePickup");
             pickup.AddComponent<BoxCollider>().size = new Vector3(0.08f, 0.08f, 0.08f);
             pickup.AddComponent<Rigidbody>().isKinematic = true;
+            // First, so it hides the pickup before the others start (a hidden Health would stay invincible).
+            var effect = Prefab("PickupPuff");
+            effect.AddComponent<ParticleSystem>();
+            Add<PlaySpawnEffect>(pickup, ("m_spawnEffect", Add<SpawnEffect>(effect, ("m_lifetime", 1f))), ("m_appearDelay", 0.3f));
             Add<Health>(pickup, ("m_MaxHP", 1), ("m_DestroyOnDeath", true), ("m_DestroyWaitTime", 0f), ("m_CallerTag", ""), ("m_InvincibleTime", 0f));
             Obj("Value", pickup.transform, new Vector3(0, 0.06f, 0)).AddComponent<TMPro.TextMeshPro>();
             Add<TimerUp>(pickup, ("m_TimerUpTextPrefab", TimerUpTextPrefab()), ("m_TimerValues", new[] { 3, 5, 10 }), ("m_CycleRate", 0.5f), ("m_CycleSound", "SE_TimerCycle"),
                 ("m_DestroySound", "SE_TimerHit"));
-            var effect = Prefab("PickupPuff");
-            effect.AddComponent<ParticleSystem>();
-            Add<PlaySpawnEffect>(pickup, ("m_spawnEffect", Add<SpawnEffect>(effect, ("m_lifetime", 1f))), ("m_appearDelay", 0.3f));
             Add<TimedDestroy>(pickup, ("m_Lifetime", 6f));
             return pickup;
         }
@@ -365,6 +379,15 @@ namespace Play
         /// <summary>What the player's shots do to a body they hit that reacts with physics: a shove along the shot.</summary>
         private static ReactProperties[] Shove => new[] { new ReactProperties { label = "Shove", force = new Vector3(0, 0.2f, 0.3f),
             velocityAlignment = ReactProperties.AlignmentType.AlignWithMunition } };
+
+        /// <summary>The charged shot sweeps its own way (a trigger that stops on what it meets), so no thin target is skipped.</summary>
+        private static Munition ChargedBolt()
+        {
+            var bolt = Bolt("ChargedBolt", 3, "PlayerMunition");
+            bolt.GetComponent<SphereCollider>().isTrigger = true;
+            Add<FastMovingObject>(bolt.gameObject, ("m_layerMask", (LayerMask)1), ("m_castRadius", 0.03f), ("m_stopOnHit", true));
+            return bolt;
+        }
 
         private static Munition Bolt(string name, int damage, string tag)
         {

@@ -34,10 +34,9 @@ namespace Play
                 new AICommand { type = AICommand.eCommandType.Attack, fVal = 3f, fVal2 = 2.5f, vVal = new Vector3(0, 0.01f, 0) },
                 new AICommand { type = AICommand.eCommandType.Attack, fVal = 3f, fVal2 = 1.5f, vVal = new Vector3(0, 0.01f, 0) },
             };
-            var spawnEffect = Prefab("Turret Effect");
-            spawnEffect.AddComponent<ParticleSystem>();
-            Add<TimedDestroy>(spawnEffect, ("m_Lifetime", 1f));
-            Add<SpawnAction>(Obj("Turret Wave", waves.transform), ("m_prefab", Turret(pointsText)), ("m_spawnEffect", spawnEffect), ("m_spawnTime", 0.5f),
+            var turret = Turret(pointsText);
+            Add<AIActionManager>(turret, ("actions", new System.Collections.Generic.List<AICommand>(commands)));
+            Add<SpawnAction>(Obj("Turret Wave", waves.transform), ("m_prefab", turret), ("m_spawnEffect", Effect("Turret Effect", 1f)), ("m_spawnTime", 0.5f),
                 ("m_startDelay", 1f), ("m_type", SpawnAction.eActionType.NewGroup), ("m_possiblePaths", new[] { Add<SpawnPath>(path, ("m_points", new[] { post.transform })) }),
                 ("m_commands", commands), ("m_loopCommands", true));
             Set(flow, "m_spawnControlPrefab", Add<SpawnControl>(spawnControl, ("m_waveRoot", waves.transform)));
@@ -50,10 +49,16 @@ namespace Play
             var turret = Cyborg("Turret", pointsText, 3, 400, 0.2f);
             var gun = Obj("Gun", turret.transform, new Vector3(0, 0.1f, 0));
             var muzzle = Obj("Muzzle", gun.transform, new Vector3(0, 0, 0.15f));
+            // Its bolts break only on the player; a zap turns one back at the turret.
+            var bolt = Bolt("TurretBolt", 1, "Untagged");
+            Set(bolt.GetComponent<DestroyOnCollide>(), "m_callerTag", "Player");
+            Add<DeflectReaction>(bolt.gameObject, ("m_origin", Add<Health>(bolt.gameObject, ("m_MaxHP", 1), ("m_CallerTag", ""))), ("m_HPComparison", DamageReaction.eComparison.Any),
+                ("m_speed", 2f));
             var launcher = Add<Launcher>(gun, ("m_cooldown", 0.5f), ("m_origin", muzzle.transform), ("m_spawnDistance", 0.05f), ("m_ammoCapacity", 100f),
-                ("m_fireSound", "SE_Blaster"), ("m_projectilePrefab", Bolt("TurretBolt", 1, "Untagged")), ("m_fireSpeed", 2f), ("m_ammoRequirement", 1f));
+                ("m_fireSound", "SE_Blaster"), ("m_projectilePrefab", bolt), ("m_fireSpeed", 2f), ("m_ammoRequirement", 1f));
+            // The aiming laser shows while it aims and flashes while it locks.
             Add<ShootingAI>(gun, ("m_aimJoint", gun.transform), ("m_weapon", (Weapon)launcher), ("m_health", turret.GetComponent<Health>()), ("m_maxDistance", 3f),
-                ("m_maxDamageReactHP", 1));
+                ("m_maxDamageReactHP", 1), ("m_laser", Laser(muzzle.transform, null, "SE_LaserFlash")));
             var model = Obj("Model", turret.transform);
             var anim = PulseController("Turret");
             anim.AddParameter("Action", AnimatorControllerParameterType.Int);

@@ -229,10 +229,12 @@ namespace UnityEngine
             if (Object.IsNull(obj)) return;
             if (obj is GameObject go)
             {
-                foreach (var ch in go.transform.m_Children.ToArray()) DestroyNow(ch.gameObject);
-                // As Unity: every component's OnDisable, then every OnDestroy; components are still found meanwhile.
+                // As Unity: every component's OnDisable, then every OnDestroy; components are still found meanwhile. The parent's
+                // OnDestroy runs before its children go (its Transform last), so a child it detaches there (a trail left behind) stays.
                 foreach (var c in go.m_Components.ToArray()) if (!c.m_Destroyed) Sleep(c);
-                foreach (var c in go.m_Components.ToArray()) DestroyComponent(c);
+                foreach (var c in go.m_Components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
+                foreach (var ch in go.transform.m_Children.ToArray()) DestroyNow(ch.gameObject);
+                DestroyComponent(go.transform);
                 if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
                 go.m_Destroyed = true;
                 s_Objects.Remove(go);
