@@ -62,5 +62,19 @@ namespace Program.Tests
             EngineLoop.RunFor(2.5f);
             Assert.Equal(1, Var(tree, "CommandIndex"));
         }
+
+        [Fact]
+        public void TheLaserFlashesAsTheTurretLocksAndAZappedBoltTurnsBackIntoTheTurret()
+        {
+            var tree = StartTurret(8f);
+            Assert.Contains("sound: SE_LaserFlash", Output.ToString());
+            EngineLoop.RunFor(12.2f - Time.time);
+            Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(0, 0.47f, -0.4f), Quaternion.Euler(4.7f, 0, 0));
+            EngineLoop.RunFor(0.1f);
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.Y, true);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(2, tree.GetComponent<Health>().HP);
+            Assert.DoesNotContain("text Hits: -2", Output.ToString());
+        }
     }
 }

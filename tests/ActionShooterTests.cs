@@ -169,5 +169,169 @@ namespace Program.Tests
             SignalManager.Instance.EmitSignal("Penalty");
             Assert.Equal(1f, ramp.cooldown, 3);
         }
+
+        private static void Zap() => Press(TiltFive.Input.WandButton.Y);
+
+        [Fact]
+        public void TheMortarShellBurstsWhereItLandsLeavingItsTrailAndTheRepeatersArcMarksWhereItsPelletsLand()
+        {
+            StartRound();
+            Press(TiltFive.Input.WandButton.A);
+            EngineLoop.RunFor(0.3f);
+            Assert.Contains("sound: SE_Mortar", Output.ToString());
+            Assert.Equal(0, Count("MortarShell(Clone)"));
+            Assert.Equal(1, Count("ShellBurst(Clone)"));
+            Assert.Null(GameObject.Find("Trail").transform.parent);
+            var landing = GameObject.Find("ArcReticle").transform.position;
+            Assert.Equal(0f, landing.y, 2);
+            Assert.InRange(landing.z, -0.15f, 0f);
+        }
+
+        [Fact]
+        public void TwoZapsShoveThenBurstABarrelWhoseBlastKillsTheWalkerAndBurstsTheOtherBarrel()
+        {
+            StartRound();
+            Aim(3f, 10.7f);
+            RunUntil(8.2f);
+            Zap();
+            var barrel = GameObject.Find("Barrel1");
+            Assert.Contains("sound: SE_Zap", Output.ToString());
+            Assert.InRange(barrel.transform.position.z, 0.46f, 0.6f);
+            RunUntil(8.65f);
+            Zap();
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(0, Count("Barrel1") + Count("Barrel2") + Count("CyborgWalker(Clone)"));
+            Assert.Equal(2, Count("Explosion(Clone)"));
+            Assert.Contains("text PointsText(Clone): 100", Output.ToString());
+            Assert.Equal(new Color(1f, 0.5f, 0f), GameObject.Find("Scrap(Clone)").GetComponent<ParticleSystem>().main.startColor.color);
+        }
+
+        [Fact]
+        public void AZappedWalkerPunchesFlashesAndSparksAndItsPickupPuffsInAndSendsTheSecondsShownToTheClock()
+        {
+            StartRound();
+            Aim(-1.6f, 0f);
+            RunUntil(7f);
+            Random.InitState(1);
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.Y, true);
+            EngineLoop.RunFor(0.05f);
+            var walker = GameObject.Find("CyborgWalker(Clone)");
+            Assert.Equal("HitFlash", walker.GetComponent<MeshRenderer>().sharedMaterial.name);
+            Assert.NotEqual(Vector3.one, walker.transform.localScale);
+            Assert.Equal(1, Count("HitSparks(Clone)"));
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.Y, false);
+            EngineLoop.RunFor(0.25f);
+            var pickup = Object.FindObjectOfType<TimerUp>(true).gameObject;
+            Assert.False(pickup.activeSelf);
+            Assert.Equal(1, Count("PickupPuff(Clone)"));
+            EngineLoop.RunFor(1f);
+            Assert.True(pickup.activeSelf);
+            Assert.Contains("sound: SE_TimerCycle", Output.ToString());
+            float before = global::Timer.Instance.time;
+            Aim(2.1f, 0f);
+            Zap();
+            int shown = Object.FindObjectOfType<TimerUpText>().TimerIncrease;
+            Assert.Contains("text TimerUpText(Clone): +" + shown, Output.ToString());
+            EngineLoop.RunFor(1.5f);
+            Assert.InRange(global::Timer.Instance.time - before, shown - 2f, shown);
+        }
+
+        [Fact]
+        public void TheShooterWarpsInThenAHitShakesItLightsItAndSetsItSparkingAndItsFallGetsTheCommentator()
+        {
+            StartRound();
+            RunUntil(12.7f);
+            var shooter = GameObject.Find("CyborgShooter(Clone)");
+            Assert.False(shooter.GetComponent<BoxCollider>().enabled);
+            Assert.False(shooter.transform.Find("Label").gameObject.activeSelf);
+            RunUntil(13.9f);
+            Assert.True(shooter.GetComponent<BoxCollider>().enabled);
+            Aim(0f, 14f);
+            Pull(0.1f);
+            EngineLoop.RunFor(0.25f);
+            Assert.Equal(Color.red, shooter.GetComponent<MeshRenderer>().sharedMaterial.color);
+            Assert.NotEqual(0f, shooter.transform.eulerAngles.y);
+            var sparks = shooter.transform.Find("Sparks");
+            Assert.True(sparks.GetComponent<MuzzleFlashAnimate>().enabled);
+            Assert.NotEqual(Vector3.one, sparks.localScale);
+            Pull(1.3f);
+            EngineLoop.RunFor(0.5f);
+            Assert.Contains("sound: ZyBorgIntruders_Commentary_ShooterDown", Output.ToString());
+        }
+
+        [Fact]
+        public void TheMetersFollowShotsAndChargeTheLaserReticleTurnsRedAndTheChargedShotSweepsItsWay()
+        {
+            StartRound();
+            var weapon = GameObject.Find("Blaster").transform;
+            Pull(0.1f);
+            EngineLoop.RunFor(0.3f);
+            Assert.InRange(weapon.Find("AmmoMeter").GetComponent<MeshRenderer>().sharedMaterial.mainTextureOffset.y, 0.47f, 0.48f);
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(1.2f);
+            Assert.Equal(Color.cyan, weapon.Find("ChargeMeter").GetComponent<MeshRenderer>().sharedMaterial.color);
+            Assert.Equal(Color.red, weapon.Find("Laser/LaserHit/Ring").GetComponent<MeshRenderer>().sharedMaterial.color);
+            Host.SetTrigger(PlayerIndex.One, 0f);
+            EngineLoop.RunFor(0.05f);
+            Assert.True(GameObject.Find("ChargedBolt(Clone)").GetComponent<Rigidbody>().isKinematic);
+        }
+
+        [Fact]
+        public void TheDodgeHintGoesOnceTheHeadRises()
+        {
+            StartRound();
+            Assert.True(GameObject.Find("DodgeText").activeSelf);
+            Host.SetGlassesPose(PlayerIndex.One, new Vector3(0, 0.7f, -0.6f), Quaternion.identity);
+            EngineLoop.RunFor(0.1f);
+            Assert.Equal(0, Count("DodgeText"));
+            Assert.True(DodgeText.hasDodged);
+        }
+
+        [Fact]
+        public void AHitHoldsTheBossTheLevelsGameEnderEndsTheRoundAndTheBossesFallBlowsTheBarrelsAway()
+        {
+            StartRound();
+            RunUntil(14f);
+            GameObject.Find("Drone(Clone)").GetComponent<Health>().Destroy(0f, new GameObject("Caller"));
+            GameObject.Find("CyborgShooter(Clone)").GetComponent<Health>().Destroy(0f, new GameObject("Caller"));
+            Aim(-13.8f, 0f);
+            RunUntil(17.6f);
+            Zap();
+            var boss = GameObject.Find("Boss(Clone)").transform;
+            var held = boss.position;
+            EngineLoop.RunFor(0.6f);
+            Assert.Equal(held, boss.position);
+            EngineLoop.RunFor(0.6f);
+            Assert.NotEqual(held, boss.position);
+
+            RunUntil(38f);
+            Assert.Equal(1, Count("GameEnder(Clone)"));
+            Assert.Contains("sound: PostGame", Output.ToString());
+            Assert.DoesNotContain("TIME'S", Output.ToString());
+            boss.GetComponent<Health>().Destroy(0f, new GameObject("Caller"));
+            EngineLoop.RunFor(1f);
+            Assert.Equal(2, Count("BarrelPuff(Clone)"));
+            Assert.Equal(0, Count("Barrel1") + Count("Barrel2"));
+        }
+
+        [Fact]
+        public void AHitStopsTheGallerysSaucerOnItsTrackForASecond()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("ActionShooterStages");
+            Host.Connect(PlayerIndex.One);
+            Host.SetGlassesPose(PlayerIndex.One, new Vector3(0, 0.5f, -0.6f), Quaternion.identity);
+            Aim(0, 0);
+            EngineLoop.RunFor(1f);
+            Pull(0.2f);
+            Aim(-14f, 0f);
+            RunUntil(13.64f);
+            Pull(0.15f);
+            EngineLoop.RunFor(0.4f);
+            var track = GameObject.Find("Saucer").GetComponent<SplineKitPro.SKSplineAnimator>();
+            Assert.False(track.enabled);
+            EngineLoop.RunFor(1f);
+            Assert.True(track.enabled);
+        }
     }
 }

@@ -1,8 +1,10 @@
 // The ActionShooter scene ("ZyBorg Intruders"): the round, the Flow, the player's charge blaster on the wand with its
-// ammo display, the player's head (PlayerCollider, a visor that flashes on a hit) as the glasses' pose object, the hits
-// counter, the cyborg level (CyborgLevelReader with its CyborgLevelInfo: walkers and a shooter spawned at the despawners), the
-// behaviour-tree wave spawner prefab (a drone wave, then a boss that broadcasts BossDefeated) and their paths.
-// ActionShooterStages: the round with the stage shooting gallery (ActionShooter.Spawner) instead of the cyborgs.
+// ammo display, meters, laser and muzzle flash, the wand's mortar, repeater and zapper, the player's head (PlayerCollider,
+// a visor that flashes on a hit, the dodge hint) as the glasses' pose object, the hits counter, the cyborg level
+// (CyborgLevelReader with its CyborgLevelInfo: walkers and a shooter spawned at the despawners, then the game ender),
+// their hit reactions and spawners, the fuel barrels, the behaviour-tree wave spawner prefab (a drone wave, then a boss
+// that broadcasts BossDefeated) and their paths.
+// ActionShooterStages: the round with the stage shooting gallery (ActionShooter.Spawner) and a saucer instead of the cyborgs.
 using ActionShooter;
 using StageSpawner = ActionShooter.Spawner;
 using BehaviorDesigner.Runtime;
@@ -59,13 +61,14 @@ namespace Play
             Add<SpawnedObject>(shooter, ("m_spawnEffect", Effect("ShooterWarp", 1f)), ("m_spawnTime", 0.5f), ("m_toggledBehaviours", new MonoBehaviour[0]),
                 ("m_colliders", new Collider[] { shooter.GetComponent<BoxCollider>() }), ("m_toggledObjects", new[] { shooter.transform.Find("Label") }));
             var shooterHealth = shooter.GetComponent<Health>();
-            Add<ShakeReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_duration", 0.3f), ("m_shakeRotStrength", new Vector3(0, 30f, 0)));
+            Add<ShakeReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_duration", 0.3f),
+                ("m_shakeRotStrength", new Vector3(0, 30f, 0)));
             shooter.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "Shooter" };
             Add<ShaderReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.Any), ("m_colorProperty", "_Color"),
                 ("m_reactColor", Color.red), ("m_floatProperty", ""), ("m_flashTime", 0.2f));
             var sparks = Obj("Sparks", shooter.transform, new Vector3(0, 0.15f, 0)).AddComponent<MuzzleFlashAnimate>();
             sparks.enabled = false;
-            Add<EnableReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.LessThan), ("m_HPTarget", 3),
+            Add<EnableReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.LessThan), ("m_HPTarget", 4),
                 ("m_states", new[] { new EnableReaction.ComponentStates { component = sparks, enabled = true } }));
             Add<VOReaction>(shooter, ("m_origin", shooterHealth), ("m_HPComparison", DamageReaction.eComparison.EqualTo), ("m_HPTarget", 0),
                 ("m_name", "ZyBorgIntruders_Commentary_ShooterDown"), ("m_channel", AudioManager.eChannel.VO), ("m_priority", AudioManager.ePriority.FORCE));
@@ -246,8 +249,8 @@ namespace Play
                 ("m_rampingCurve", AnimationCurve.Linear(0, 0, 1, 1)));
             WandInput(repeater, InputEvent.eID.BUTTON_B, WeaponInput.eWeaponType.Automatic);
             var arc = Obj("Arc", repeater.transform);
-            Add<ProjectileArc>(arc, ("m_Launcher", (Launcher)launcher), ("m_LineRenderer", arc.AddComponent<LineRenderer>()), ("m_HitReticle", Obj("ArcReticle", arc.transform).transform),
-                ("m_SegmentCount", 20), ("m_SegmentScale", 3), ("m_HitMask", (LayerMask)1), ("m_LaserOrigin", repeaterMuzzle.transform));
+            Add<ProjectileArc>(arc, ("m_Launcher", (Launcher)launcher), ("m_LineRenderer", arc.AddComponent<LineRenderer>()),
+                ("m_HitReticle", Obj("ArcReticle", arc.transform).transform), ("m_SegmentCount", 20), ("m_SegmentScale", 3), ("m_HitMask", (LayerMask)1), ("m_LaserOrigin", repeaterMuzzle.transform));
             var zapper = Obj("Zapper", round.Wands[0], new Vector3(0, -0.04f, 0));
             var zap = Prefab("Zap");
             zap.AddComponent<SphereCollider>().isTrigger = true;
@@ -255,8 +258,8 @@ namespace Play
             zap.AddComponent<Rigidbody>().isKinematic = true;
             Add<Munition>(zap, ("m_damage", 1), ("m_reactions", Shove));
             Add<TimedDestroy>(zap, ("m_Lifetime", 0.1f));
-            Add<RaycastGun>(zapper, ("m_cooldown", 0.4f), ("m_origin", zapper.transform), ("m_ammoCapacity", 10f), ("m_fireSound", "SE_Zap"), ("m_reloadSound", "SE_Reload"), ("m_reticleTransform", reticle.transform),
-                ("m_range", 3f), ("m_layerMask", (LayerMask)1), ("m_castRadius", 0.05f), ("m_munition", zap.GetComponent<Munition>()), ("m_hitEffect", Effect("ZapSpark", 0.5f)),
+            Add<RaycastGun>(zapper, ("m_cooldown", 0.4f), ("m_origin", zapper.transform), ("m_ammoCapacity", 10f), ("m_fireSound", "SE_Zap"), ("m_reloadSound", "SE_Reload"),
+                ("m_reticleTransform", reticle.transform), ("m_range", 3f), ("m_layerMask", (LayerMask)1), ("m_castRadius", 0.05f), ("m_munition", zap.GetComponent<Munition>()), ("m_hitEffect", Effect("ZapSpark", 0.5f)),
                 ("m_muzzleFlash", MuzzleFlash(zapper.transform)), ("m_muzzleFlashTime", 0.1f));
             WandInput(zapper, InputEvent.eID.BUTTON_Y, WeaponInput.eWeaponType.Standard);
             // The hint under the visor goes once the player has dodged: head raised or pulled back.

@@ -2,7 +2,8 @@
 // turret spawned by SpawnAction with Attack commands. Its tree (the task list the asset would hold, run in sequence and
 // restarted when complete) reads the next command, aims its ShootingAI gun at a target picked from its Targets, locks,
 // shoots, leaves aim and plays its fire animation: GetOwner, Alive, GetHP, GetCommandData, AddInt/AddFloat/Add,
-// CommandEquals, GetRandomArrayElement, Aim, Lock, Shoot, ExitAim, PlayAnimation.
+// CommandEquals, GetRandomArrayElement, Aim, Lock, Shoot, ExitAim, PlayAnimation. The gun's laser shows while it aims
+// and flashes as it locks; its bolts turn back when zapped; the turret keeps its command list (AIActionManager).
 using ActionShooter;
 using BehaviorDesigner.Runtime;
 using CustomLorvavioScript;
