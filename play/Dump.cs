@@ -31,9 +31,11 @@ namespace Play
             foreach (Transform child in t) Write(child, depth + 1);
         }
 
-        /// <summary>The named picture a renderer shows, as "(name)"; empty when it shows none.</summary>
+        /// <summary>What a renderer shows: "(picture)", "(material colour)" and "(offset ...)" when set; a particle system's start
+        /// colour when not white; empty otherwise.</summary>
         private static string Picture(Component c)
         {
+            if (c is ParticleSystem ps) return ps.main.startColor.color != Color.white ? "(" + ps.main.startColor.color + ")" : "";
             var material = c is Renderer r ? r.sharedMaterial : null;
             if (material == null) return "";
             var texture = material.mainTexture;
