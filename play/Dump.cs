@@ -1,7 +1,7 @@
 // The `dump` input command: prints the live objects (or one object's subtree) with their active state,
-// world position (to the thousandth where it needs it) and components: a disabled Behaviour or Renderer marked
-// "(off)", a renderer's picture, material colour, texture offset and float properties, an AudioSource's volume
-// (each where it differs from the default).
+// world position (to the thousandth where it needs it), scale (when not 1) and components: a disabled Behaviour or
+// Renderer marked "(off)", a renderer's picture, material colour, texture offset and float properties, a particle
+// system's start colour, an AudioSource's volume (each where it differs from the default).
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -30,15 +30,18 @@ namespace Play
             var go = t.gameObject;
             var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled || c is Renderer r && !r.enabled ? "(off)" : "") + Picture(c) + Values(c)));
             var p = t.position;
-            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " (" + N(p.x) + ", " + N(p.y) + ", " + N(p.z) + ") " + t.eulerAngles + (comps.Length > 0 ? " {" + comps + "}" : ""));
+            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " (" + N(p.x) + ", " + N(p.y) + ", " + N(p.z) + ") " + t.eulerAngles
+                + (t.localScale != Vector3.one ? " x" + t.localScale : "") + (comps.Length > 0 ? " {" + comps + "}" : ""));
             foreach (Transform child in t) Write(child, depth + 1);
         }
 
         private static string N(float v) { return v.ToString("0.0##", CultureInfo.InvariantCulture); }
 
-        /// <summary>The named picture a renderer shows, as "(name)"; empty when it shows none.</summary>
+        /// <summary>The named picture a renderer shows, as "(name)", or a particle system's start colour when not white;
+        /// empty otherwise.</summary>
         private static string Picture(Component c)
         {
+            if (c is ParticleSystem ps) return ps.main.startColor.color != Color.white ? "(" + ps.main.startColor.color + ")" : "";
             var texture = c is Renderer r && r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;
             return texture != null && !string.IsNullOrEmpty(texture.name) ? "(" + texture.name + ")" : "";
         }

@@ -35,8 +35,8 @@ namespace Program.Tests
         public void TheTurretAimsAtTheHeadLocksThenShootsAndTheBoltCostsAPenalty()
         {
             var tree = StartTurret(8f);
-            Assert.IsType<Lock>(tree.ActiveTask);
             var gun = GameObject.Find("Gun").transform;
+            Assert.Equal(ShootingAI.eState.Locked, Build.Get(gun.GetComponent<ShootingAI>(), "m_state"));
             var head = GameObject.Find("Player Head").transform;
             Assert.True(Vector3.Angle(gun.forward, head.position - gun.position) < 3f);
             Assert.DoesNotContain("SE_Blaster", Output.ToString());
@@ -61,6 +61,20 @@ namespace Program.Tests
             Assert.Equal(0.02f, ((Vector3)Var(tree, "AimOffset")).y, 4);
             EngineLoop.RunFor(2.5f);
             Assert.Equal(1, Var(tree, "CommandIndex"));
+        }
+
+        [Fact]
+        public void TheLaserFlashesAsTheTurretLocksAndAZappedBoltTurnsBackIntoTheTurret()
+        {
+            var tree = StartTurret(8f);
+            Assert.Contains("sound: SE_LaserFlash", Output.ToString());
+            EngineLoop.RunFor(12.2f - Time.time);
+            Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(0, 0.47f, -0.4f), Quaternion.Euler(4.7f, 0, 0));
+            EngineLoop.RunFor(0.1f);
+            Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.Y, true);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(2, tree.GetComponent<Health>().HP);
+            Assert.DoesNotContain("text Hits: -2", Output.ToString());
         }
     }
 }
