@@ -62,6 +62,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheClockStartsAtGoEvenAfterLongInstructionsAndTimesUpBringsTheEndPanel()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("Snow");
+            Host.Connect(PlayerIndex.One);
+            RunUntil(51f);
+            Assert.DoesNotContain("TIME'S", Output.ToString());
+            Trigger(true);
+            EngineLoop.RunFor(0.2f);
+            Trigger(false);
+            RunUntil(104f);
+            Assert.Equal(2f, global::Timer.Instance.time, 0);
+            RunUntil(110f);
+            Assert.Contains("text Time: TIME'S", Output.ToString());
+            Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
+        }
+
+        [Fact]
         public void AJumpLandsBackToSkiingButAFlipLandedPastTheThresholdCrashes()
         {
             Load();

@@ -34,10 +34,6 @@ namespace Play
         {
             LayerMask.Define("Ground", SnowGroundLayer);
             var round = Round.Add("Snow", 50f, 1, SnowSounds);
-            // Nothing in the Snow flow sends StartTimer: the scene's timer runs from the start.
-            var timer = (global::Timer.Data)Get(round.Timer, "m_data");
-            timer.startOnActive = true;
-            Set(round.Timer, "m_data", timer);
             // The scene starts with the fade and the instructions up; the countdown after them starts the game.
             round.Instructions.SetActive(true);
             Obj("ManualGameHandler").AddComponent<CustomLorvavioScript.ManualGameHandler>();

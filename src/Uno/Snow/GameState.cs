@@ -44,8 +44,9 @@ namespace Uno.Snow
 
         public override void Enter()
         {
-            // Starts the skier, then completes straight away so the game moves on.
+            // Starts the skier and the round's timer, then completes straight away so the game moves on.
             owner.playerController.stateMachine.HandleEvent("Start");    
+            SignalManager.Instance.EmitSignal("StartTimer");
         }
         
         public override eResult Update()
