@@ -182,6 +182,10 @@ namespace Program.Tests
         {
             Load("CopterCapturePops", PlayerIndex.One);
             At(10f);
+            Assert.True(global::Timer.Instance.isActive);
+            // the thud, the doors and the grinder sound only when the game plays them
+            Assert.DoesNotContain("sound: Grinder", Output.ToString());
+            Assert.Equal(3, Output.ToString().Split('\n').Count(l => l.EndsWith("sound: DoorSlide")));
             var pops = Pops();
             Assert.Contains(pops, p => p.GetComponent<HatController>().m_Color != 0);
             Pin(pops[0], new Vector3(0, 0, -10));
@@ -196,9 +200,9 @@ namespace Program.Tests
             Load("CopterCaptureBombs", PlayerIndex.One);
             At(8f);
             Pops()[0].Explodered(false, PlayerIndex.One);
-            EngineLoop.RunFor(4f);
-            SignalManager.Instance.EmitSignal("GameOver");
-            EngineLoop.RunFor(2f);
+            // the mode's own start runs the 60 s clock, whose time's up ends the game
+            At(68f);
+            Assert.Contains("text Time: TIME'S", Output.ToString());
             Assert.Equal(5, Output.ToString().Split('\n').Count(l => l.EndsWith("text PointsText(Clone): 50")));
         }
     }

@@ -118,6 +118,7 @@ namespace Play
             var spawns = new List<Transform>();
             foreach (var x in new[] { -6f, 0f, 6f }) spawns.Add(Obj("PopSpawn", game.transform, new Vector3(x, 0, 10)).transform);
             var grinder = Obj("Grinder", game.transform).AddComponent<AudioSource>();
+            grinder.playOnAwake = false;
             grinder.clip = new AudioClip("Grinder", 3f);
             Add<global::CopterCapture.GameController>(game, ("m_DoorA", Door("Door A", new Vector3(-6, 0, 11)).gameObject), ("m_DoorB", Door("Door B", new Vector3(6, 0, 11)).gameObject),
                 ("m_DoorC", Door("Door C", new Vector3(-12, 0, 6)).gameObject), ("m_DoorCenter", Door("Door Center", new Vector3(0, 0, 0)).gameObject),
@@ -198,6 +199,7 @@ namespace Play
             var floor = Obj("Floor", null, new Vector3(0, -0.5f, 0));
             floor.AddComponent<BoxCollider>().size = new Vector3(32, 1, 30);
             var thud = floor.AddComponent<AudioSource>();
+            thud.playOnAwake = false;
             thud.clip = new AudioClip("Thud", 0.3f);
             Add<SoundOnCollide>(floor, ("m_HitSound", thud.clip), ("m_HitAudio", thud));
         }
@@ -220,7 +222,9 @@ namespace Play
         private static DoorOpener Door(string name, Vector3 position)
         {
             var go = Obj(name, null, position);
-            go.AddComponent<AudioSource>().clip = new AudioClip("DoorSlide", 0.5f);
+            var slide = go.AddComponent<AudioSource>();
+            slide.playOnAwake = false;
+            slide.clip = new AudioClip("DoorSlide", 0.5f);
             var c = new AnimatorControllerAsset("Door");
             c.AddState("Closed", 1f, true);
             c.AddState("Open", 1f, true);

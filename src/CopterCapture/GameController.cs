@@ -71,6 +71,7 @@ namespace CopterCapture
         {
             m_GameTime = true;
             m_Copter.GameReady();
+            SignalManager.Instance.EmitSignal("StartTimer");
             // The game opens with eight pop-ups in one go. After that, GameFlow adds one every 5
             // seconds until there are 25.
             SpawnPushPop();

@@ -91,6 +91,7 @@ namespace CopterCapture
         {
             m_GameTime = true;
             m_Copter.GameReady();
+            SignalManager.Instance.EmitSignal("StartTimer");
             SpawnBomb();
         }
 
