@@ -95,21 +95,25 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ABullseyeLandingCountsForTheTrophyWhichIsEarnedAtGameOver()
+        public void AFreePlayFromSessionsTracksTheBullseyeAndGrantsItsTrophyAfterTheGame()
         {
-            StartRound();
-            var master = Object.FindObjectOfType<GameRewardMaster>();
-            SignalManager.Instance.EmitSignal("StartTrackingGame", master.Game);
-            EngineLoop.RunFor(5.33f);
+            Boot();
+            Object.FindObjectOfType<SessionsMenu>().FreePlay("TheDrop");
+            Host.SetWandPose(PlayerIndex.One, ControllerIndex.Right, new Vector3(-2.5f, 5.2f, -3f), Quaternion.identity);
+            EngineLoop.RunFor(1f);
+            Pull(PlayerIndex.One);
+            EngineLoop.RunFor(4.5f + 5.33f);
             Pull(PlayerIndex.One);
             EngineLoop.RunFor(0.9f);
             Steer(PlayerIndex.One, 1f, 0.7f);
             EngineLoop.RunFor(3f);
             Assert.Contains("text PointsText(Clone): 300", Output.ToString());
             Assert.Equal(1, Trophy_Tracker.TrophyCount);
-            Assert.Empty(master.EarnedRewards);
-            SignalManager.Instance.EmitSignal("GameOver");
-            Assert.Single(master.EarnedRewards);
+            var trophy = OwnableItemManager.Instance.GetItem<TrophyDefinition>("TheDropBullseye");
+            Assert.Equal(OwnableItem.eState.Available, trophy.GetStateForPlayer(GameDirector.Instance.player));
+            EngineLoop.RunFor(70f);
+            Assert.Contains("scene: GameResults", Output.ToString());
+            Assert.Equal(OwnableItem.eState.Owned, trophy.GetStateForPlayer(GameDirector.Instance.player));
         }
     }
 }

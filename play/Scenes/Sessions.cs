@@ -48,6 +48,7 @@ namespace Play
             Set(merchandise, "_MerchandiseData", new[] { price });
             Resources.Register("Uno/Data/Merchandise/Games", merchandise);
             Set(Resources.Load<GameDefinition>("Uno/Data/Games/TargetShooting"), "_GameRewardObject", TargetShootingRewards());
+            Set(Resources.Load<GameDefinition>("Uno/Data/Games/TheDrop"), "_GameRewardObject", TheDropRewards());
             LinkEpisodeRewards();
         }
 

@@ -1,7 +1,8 @@
 // The TheDrop scene: the round for two players, the GameController with its manifest (spawn list, ground
 // material, scroll speed, splines), a wand launcher per player throwing parachuting pop characters, the
 // scrolling ground and scenery, the target spawner (ring targets with a bullseye, a crate that explodes, a
-// target flying on a spline), the balloons that fly in with a hanging pop, and the bullseye trophy tracker.
+// target flying on a spline), the balloons that fly in with a hanging pop, and the bullseye trophy tracker (on the
+// game's definition, so the session tracks it).
 using SplineKitPro;
 using TheDrop;
 using TMPro;
@@ -85,12 +86,16 @@ namespace Play
                 ("Balloon3", Balloon("Green Balloon", pointsText)), ("BalloonSpawnLocationLeft", Obj("Balloons Left", null, new Vector3(-4f, 3f, 5f)).transform),
                 ("BalloonSpawnLocationRight", Obj("Balloons Right", null, new Vector3(4f, 3f, 5f)).transform));
             balloons.enabled = false;
+        }
 
-            var rewards = Obj("Rewards");
-            var game = ScriptableObject.CreateInstance<GameDefinition>();
-            game.name = "TheDrop";
-            Add<GameRewardMaster>(rewards, ("_GameDefinition", game));
-            Add<Trophy_Tracker>(rewards, ("TrophyRequirment", 1), ("Rewards", new[] { new ItemReward() }));
+        /// <summary>The Drop's rewards, on its game definition as the editor links them (the session tracks them from
+        /// the globals): the bullseye trophy for one bullseye landing.</summary>
+        public static GameObject TheDropRewards()
+        {
+            var go = Prefab("TheDropRewards");
+            Add<GameRewardMaster>(go, ("_GameDefinition", Resources.Load<GameDefinition>("Uno/Data/Games/TheDrop")));
+            Add<Trophy_Tracker>(go, ("TrophyRequirment", 1), ("Rewards", new[] { Item("Uno/Data/Trophies/TheDropBullseye") }));
+            return go;
         }
 
         private static global::TheDrop.Launcher DropLauncher(string name, int player, Transform wand, GameObject dropGuy)
