@@ -145,6 +145,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ABonusLedgesCupThatStopsTheBallIsScoredNotTheGreenItCrossed()
+        {
+            Start();
+            Cup("golf_finalHole").ShowScore(Vector3.zero);
+            EngineLoop.RunFor(2f);
+            Strike(new Vector3(-0.03f, 1f, 1f), 24.5f);
+            Assert.Contains("text Text: Doing Good!\\n+200 Points", Output.ToString());
+            Assert.DoesNotContain("Good Shot!", Output.ToString());
+        }
+
+        [Fact]
         public void ALandingOnTheLastSlotClearsTheStripRefillsItAndTheTeeTakesTheLandedTarget()
         {
             Start();

@@ -153,8 +153,9 @@ namespace Uno.Golf
                 DisableRigidBody();
                 print("Autohole in one: " + m_autoHoleInOne);
                 m_autoHoleInOne = false;
-                // m_currentCollider is only set by OnCollisionStay (and to the tee at the first
-                // tee); if the ball touched nothing this shot, as in water, it holds the previous surface.
+                // m_currentCollider is only set by OnCollisionStay, by a cup's contact (and to the
+                // tee at the first tee); if the ball touched nothing this shot, as in water, it
+                // holds the previous surface.
                 GolfTargetValue val = m_currentCollider.GetComponent<GolfTargetValue>();
                 // Stopping on a surface with no GolfTargetValue ends the polling without resetting
                 // the state, leaving the ball in eInAir.
@@ -286,8 +287,10 @@ namespace Uno.Golf
             }
             else if (collision.gameObject.layer == 29)
             {
-                // Forces the next stop check to treat the ball as stopped regardless of movement.
+                // Forces the next stop check to treat the ball as stopped regardless of movement,
+                // on this surface.
                 m_autoHoleInOne = true;
+                m_currentCollider = collision.gameObject;
             }
         }
 
