@@ -20,6 +20,7 @@ namespace Program.Tests
         private void Load(params string[] watched)
         {
             Scenes.RegisterAll();
+            Start.Boot();
             SceneManager.LoadNow("SpaceFling");
             foreach (var s in watched) SignalManager.Instance.SubscribeToSignal(s, () => m_Signals.Add(s));
             Host.Connect(PlayerIndex.One);
@@ -75,7 +76,7 @@ namespace Program.Tests
         public void ASpunSmashThroughAMeteorScoresAndCountsForTheRingTrophyJudgedAtGameOver()
         {
             Load();
-            SignalManager.Instance.EmitSignal("StartTrackingGame", Object.FindObjectOfType<GameRewardMaster>().Game);
+            SignalManager.Instance.EmitSignal("StartTrackingGame", Resources.Load<GameDefinition>("Uno/Data/Games/SpaceFling"));
             RunUntil(8.3f);
             Pull(1f);
 

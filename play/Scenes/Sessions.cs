@@ -49,6 +49,7 @@ namespace Play
             Resources.Register("Uno/Data/Merchandise/Games", merchandise);
             Set(Resources.Load<GameDefinition>("Uno/Data/Games/TargetShooting"), "_GameRewardObject", TargetShootingRewards());
             Set(Resources.Load<GameDefinition>("Uno/Data/Games/TheDrop"), "_GameRewardObject", TheDropRewards());
+            Set(Resources.Load<GameDefinition>("Uno/Data/Games/SpaceFling"), "_GameRewardObject", SpaceFlingRewards());
             LinkEpisodeRewards();
         }
 

@@ -1,7 +1,7 @@
 // The SpaceFling scene: the round, the GameManager, four planets in a row (each with its gravity field and the
 // slingshot that launches to the next one along a path through that hop's obstacle set), the player's figure
 // starting on the first planet with the radar that reveals rings, the planets counter that ends the game, and the ring
-// trophy with its reward master. The second hop's gate may send a comet across; the third has a meteor orbiting the last planet.
+// trophy with its reward master (on the game's definition). The second hop's gate may send a comet across; the third has a meteor orbiting the last planet.
 using System.Collections.Generic;
 using SpaceFling;
 using TMPro;
@@ -24,6 +24,18 @@ namespace Play
         /// <summary>The animation states the figures play, one int parameter "Pose" (AnimationController data).</summary>
         private static readonly string[] SpaceFlingPoses = { "Idle", "Fly", "FlySpin", "FlyHit", "FlyLand", "FlyCrouch", "FlyIdle", "FlyFloat" };
 
+        /// <summary>SpaceFling's rewards, on its game definition as the editor links them (the session tracks them from
+        /// the globals): the ring trophy with its reward.</summary>
+        public static GameObject SpaceFlingRewards()
+        {
+            var go = Prefab("SpaceFlingRewards");
+            Add<GameRewardMaster>(go, ("_GameDefinition", Resources.Load<GameDefinition>("Uno/Data/Games/SpaceFling")));
+            var badge = new ItemReward();
+            Set(badge, "_Name", "Ring Master");
+            Add<PutARingOnItTrophy>(go, ("m_RingsToPickupForReward", 1), ("m_earnedLaunchReward", new[] { badge }));
+            return go;
+        }
+
         [Scene("SpaceFling")]
         public static void SpaceFling()
         {
@@ -36,13 +48,6 @@ namespace Play
             round.Instructions.SetActive(true);
             Obj("ManualGameHandler").AddComponent<CustomLorvavioScript.ManualGameHandler>();
 
-            var rewards = Obj("GameRewards");
-            var game = ScriptableObject.CreateInstance<GameDefinition>();
-            game.name = "SpaceFling";
-            Add<GameRewardMaster>(rewards, ("_GameDefinition", game));
-            var badge = new ItemReward();
-            Set(badge, "_Name", "Ring Master");
-            Add<PutARingOnItTrophy>(rewards, ("m_RingsToPickupForReward", 1), ("m_earnedLaunchReward", new[] { badge }));
             PlanetsCounter(round.Root.transform, 3);
 
             // Planets 100 apart along z; every hop climbs over the gap and comes down on the next planet's top.
