@@ -20,6 +20,7 @@ namespace Program.Tests
         private void Load(params string[] watched)
         {
             Scenes.RegisterAll();
+            Start.Boot();
             SceneManager.LoadNow("SpaceFling");
             foreach (var s in watched) SignalManager.Instance.SubscribeToSignal(s, () => m_Signals.Add(s));
             Host.Connect(PlayerIndex.One);
@@ -74,9 +75,14 @@ namespace Program.Tests
         [Fact]
         public void ASpunSmashThroughAMeteorScoresAndCountsForTheRingTrophyJudgedAtGameOver()
         {
-            Load();
-            SignalManager.Instance.EmitSignal("StartTrackingGame", Object.FindObjectOfType<GameRewardMaster>().Game);
-            RunUntil(8.3f);
+            // A free play from Sessions tracks the game's rewards, as the session does.
+            Boot();
+            Object.FindObjectOfType<SessionsMenu>().FreePlay("SpaceFling");
+            EngineLoop.RunFor(0.1f);
+            float start = Time.time;
+            RunUntil(start + 1f);
+            Pull(1 / 60f);
+            RunUntil(start + 8.3f);
             Pull(1f);
 
             Assert.Equal(1, Count("sound: SE_MeteorExplodeSuccess"));

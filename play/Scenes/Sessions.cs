@@ -143,6 +143,14 @@ namespace Play
                 case "CopterCapture":
                     Add<ChainReactionTrophy>(go, ("m_ZombiesToExplode", 3), ("m_earnedLaunchReward", Trophy("ChainReaction")));
                     break;
+                case "TheDrop":
+                    Add<Uno.TheDrop.Trophy_Tracker>(go, ("TrophyRequirment", 1), ("Rewards", Trophy("TheDropBullseye")));
+                    break;
+                case "SpaceFling":
+                    var badge = new ItemReward();
+                    Set(badge, "_Name", "Ring Master");
+                    Add<PutARingOnItTrophy>(go, ("m_RingsToPickupForReward", 1), ("m_earnedLaunchReward", new[] { badge }));
+                    break;
             }
             return go;
         }

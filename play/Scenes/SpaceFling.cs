@@ -1,7 +1,7 @@
 // The SpaceFling scene: the round, the GameManager, four planets in a row (each with its gravity field and the
 // slingshot that launches to the next one along a path through that hop's obstacle set), the player's figure
 // starting on the first planet with the radar that reveals rings, the planets counter that ends the game, and the ring
-// trophy with its reward master. The second hop's gate may send a comet across; the third has a meteor orbiting the last planet.
+// trophy with its reward master (on the game's definition). The second hop's gate may send a comet across; the third has a meteor orbiting the last planet.
 using System.Collections.Generic;
 using SpaceFling;
 using TMPro;
@@ -36,13 +36,6 @@ namespace Play
             round.Instructions.SetActive(true);
             Obj("ManualGameHandler").AddComponent<CustomLorvavioScript.ManualGameHandler>();
 
-            var rewards = Obj("GameRewards");
-            var game = ScriptableObject.CreateInstance<GameDefinition>();
-            game.name = "SpaceFling";
-            Add<GameRewardMaster>(rewards, ("_GameDefinition", game));
-            var badge = new ItemReward();
-            Set(badge, "_Name", "Ring Master");
-            Add<PutARingOnItTrophy>(rewards, ("m_RingsToPickupForReward", 1), ("m_earnedLaunchReward", new[] { badge }));
             PlanetsCounter(round.Root.transform, 3);
 
             // Planets 100 apart along z; every hop climbs over the gap and comes down on the next planet's top.

@@ -1,7 +1,8 @@
 // The TheDrop scene: the round for two players, the GameController with its manifest (spawn list, ground
 // material, scroll speed, splines), a wand launcher per player throwing parachuting pop characters, the
 // scrolling ground and scenery, the target spawner (ring targets with a bullseye, a crate that explodes, a
-// target flying on a spline), the balloons that fly in with a hanging pop, and the bullseye trophy tracker.
+// target flying on a spline), the balloons that fly in with a hanging pop, and the bullseye trophy tracker (on the
+// game's definition, so the session tracks it).
 using SplineKitPro;
 using TheDrop;
 using TMPro;
@@ -85,12 +86,6 @@ namespace Play
                 ("Balloon3", Balloon("Green Balloon", pointsText)), ("BalloonSpawnLocationLeft", Obj("Balloons Left", null, new Vector3(-4f, 3f, 5f)).transform),
                 ("BalloonSpawnLocationRight", Obj("Balloons Right", null, new Vector3(4f, 3f, 5f)).transform));
             balloons.enabled = false;
-
-            var rewards = Obj("Rewards");
-            var game = ScriptableObject.CreateInstance<GameDefinition>();
-            game.name = "TheDrop";
-            Add<GameRewardMaster>(rewards, ("_GameDefinition", game));
-            Add<Trophy_Tracker>(rewards, ("TrophyRequirment", 1), ("Rewards", new[] { new ItemReward() }));
         }
 
         private static global::TheDrop.Launcher DropLauncher(string name, int player, Transform wand, GameObject dropGuy)
