@@ -36,6 +36,7 @@ public class MultiglassesLobby : MonoBehaviour
 
     private Coroutine WaitForPlayersCoroutine;
     private bool configured;
+    private MoveDirection lastMoveDir = MoveDirection.None;
 
     void OnEnable()
     {
@@ -120,8 +121,8 @@ public class MultiglassesLobby : MonoBehaviour
     }
 
     /// <summary>
-    /// Forwards a stick or arrow direction to the selected UI element as a move event. Does nothing
-    /// without an EventSystem.
+    /// Forwards a stick or arrow direction to the selected UI element as a move event, once per
+    /// push (the stick is read every frame). Does nothing without an EventSystem.
     /// </summary>
     public void MoveMenu(Vector2 direction)
     {
@@ -129,6 +130,13 @@ public class MultiglassesLobby : MonoBehaviour
 
         AxisEventData eventData = new AxisEventData(EventSystem.current);
         eventData.moveVector = direction;
+        // The stick's main axis past half a tilt gives the direction the selection moves in.
+        eventData.moveDir = direction.magnitude < 0.5f ? MoveDirection.None
+            : Mathf.Abs(direction.x) > Mathf.Abs(direction.y) ? (direction.x > 0 ? MoveDirection.Right : MoveDirection.Left)
+            : (direction.y > 0 ? MoveDirection.Up : MoveDirection.Down);
+        if (eventData.moveDir == lastMoveDir) return;
+        lastMoveDir = eventData.moveDir;
+        if (lastMoveDir == MoveDirection.None) return;
         eventData.selectedObject = EventSystem.current.currentSelectedGameObject;
         ExecuteEvents.Execute(eventData.selectedObject, eventData, ExecuteEvents.moveHandler);
     }

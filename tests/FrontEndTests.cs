@@ -61,7 +61,9 @@ namespace Program.Tests
             OpenMenu();
             Stick(-1f);
             Trigger();
-            GameObject.Find("TwoPlayerButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            // A push of the stick moves the selection one button down, to "2 Players", which Submit takes.
+            Press(on => Host.SetStick(PlayerIndex.One, new Vector2(0f, on ? -1f : 0f)));
+            Press(on => UnityEngine.Input.SetKey("Submit", on));
             EngineLoop.RunFor(2f);
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
             Assert.Contains("text WaitMessage: Waiting for Player Two's glasses and wand...", Output.ToString());

@@ -58,6 +58,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ButtonTwoOnThePausePanelFadesOutToAMainMenuThatRuns()
+        {
+            Load("TargetShooting");
+            DismissInstructions();
+            EngineLoop.RunFor(6f);
+            Press(on => Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.T5, on));
+            Press(on => Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.Two, on));
+            EngineLoop.RunFor(1f);
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void ButtonOneTurnsTheInstructionsPage()
+        {
+            Load("TargetShooting");
+            EngineLoop.RunFor(2f);
+            Press(on => Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, on));
+            Assert.Equal(1, Object.FindObjectOfType<InstructionsInset>().index);
+        }
+
+        [Fact]
         public void AShotThatHitsATowerRaisesTheScoreShown()
         {
             Load("TargetShooting");

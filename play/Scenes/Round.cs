@@ -109,7 +109,13 @@ namespace Play
             c.AddTransition(null, "Exit").When("Exit");
             c.AddTransition("Exit", "Hidden", exitTime: 1f);
             Animator(go, c);
-            Add<Uno.Instructions>(go, ("m_instructionInsetLocation", go.transform));
+            // The inset: the directions page and the controls page, back to back, that button 1 or the stick turns.
+            var inset = Prefab("InstructionsInset");
+            var pages = new[] { Obj("Directions", inset.transform, active: false), Obj("Controls", inset.transform, active: false) };
+            pages[0].AddComponent<TextMeshPro>().text = "Directions";
+            pages[1].AddComponent<TextMeshPro>().text = "Controls";
+            Add<InstructionsInset>(inset, ("pages", pages));
+            Add<Uno.Instructions>(go, ("m_instructionInsetLocation", go.transform), ("insetPrefab", inset));
             Obj("Text", go.transform).AddComponent<TextMeshPro>().text = "Pull the trigger to play";
             return go;
         }

@@ -57,12 +57,12 @@ namespace CustomLorvavioScript {
         }
 
         /// <summary>
-        /// Emits signalName after timeWaiting seconds of scaled time; a zero timeScale delays it
-        /// indefinitely.
+        /// Emits signalName after timeWaiting seconds of real time, so a fade started while paused
+        /// (timeScale 0) completes too.
         /// </summary>
         private IEnumerator SendMessage(float timeWaiting, string signalName) {
 
-            yield return new WaitForSeconds(timeWaiting);
+            yield return new WaitForSecondsRealtime(timeWaiting);
 
             SignalManager.Instance.EmitSignal(signalName);
         }

@@ -64,6 +64,8 @@ namespace CustomLorvavioScript
             // not load it.
             if (!_enableInput)
                 return;
+            // The pause (timeScale 0) is lifted first, so it does not carry into MainMenu.
+            SignalManager.Instance.EmitSignal("UnpauseGame");
             SceneManager.LoadScene("MainMenu");
         }
 
