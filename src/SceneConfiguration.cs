@@ -62,9 +62,9 @@ public class SceneConfiguration : MonoBehaviour
         // Emulator corrupts playspace pose if applied in Awake...
         yield return null; // wait a frame
 
-        // Only one SceneCamera is created, and it holds no camera reference, so Update and Restore
-        // here act on that single entry.
-        SceneConfiguration.SceneCamera sceneCamera = new SceneCamera();
+        // One SceneCamera: it moves this object (the board the view is seen from) and clips the main
+        // camera, and keeps their initial parameters for Restore.
+        SceneConfiguration.SceneCamera sceneCamera = new SceneCamera(this);
         m_sceneCameras.Add(sceneCamera);
 
         // Update now as everything is in place
@@ -223,18 +223,58 @@ public class SceneConfiguration : MonoBehaviour
         /// </summary>
         private Parameters m_initialParameters;
 
+        public SceneCamera(SceneConfiguration owner)
+        {
+            m_owner = owner;
+            Camera camera = Camera.main;
+            m_initialParameters = new Parameters
+            {
+                near = camera != null ? camera.nearClipPlane : owner.m_nearClip,
+                far = camera != null ? camera.farClipPlane : owner.m_farClip,
+                position = owner.transform.position,
+                rotation = owner.transform.rotation,
+            };
+        }
+
         /// <summary>
         /// Restores the camera to its initial parameters.
         /// </summary>
         public void Restore()
         {
+            Apply(m_initialParameters);
         }
 
         /// <summary>
-        /// Updates the camera with the current configuration parameters.
+        /// Updates the camera with the current configuration parameters: the world translation (plus
+        /// the origin's position when used) and the world rotation (plus the origin's rotation about
+        /// each chosen axis) place the owner; the clip planes apply when m_useClip is set.
         /// </summary>
         public void Update()
         {
+            Parameters p = new Parameters
+            {
+                near = m_owner.m_nearClip, far = m_owner.m_farClip, worldScale = m_owner.m_worldScale,
+                worldTranslation = m_owner.m_worldTranslation, worldRotation = m_owner.m_worldRotation,
+                originTransform = m_owner.m_originTransform, useOriginTranslation = m_owner.m_useOriginTranslation,
+                useOriginRotationX = m_owner.m_useOriginRotationX, useOriginRotationY = m_owner.m_useOriginRotationY,
+                useOriginRotationZ = m_owner.m_useOriginRotationZ,
+            };
+            Vector3 originAngles = p.originTransform != null ? p.originTransform.eulerAngles : Vector3.zero;
+            p.position = p.worldTranslation + ((p.useOriginTranslation && p.originTransform != null) ? p.originTransform.position : Vector3.zero);
+            p.rotation = Quaternion.Euler(p.worldRotation + new Vector3(p.useOriginRotationX ? originAngles.x : 0f,
+                p.useOriginRotationY ? originAngles.y : 0f, p.useOriginRotationZ ? originAngles.z : 0f));
+            Apply(p);
+        }
+
+        private void Apply(Parameters p)
+        {
+            m_owner.transform.position = p.position;
+            m_owner.transform.rotation = p.rotation;
+            if (m_owner.m_useClip && Camera.main != null)
+            {
+                Camera.main.nearClipPlane = p.near;
+                Camera.main.farClipPlane = p.far;
+            }
         }
     }
 

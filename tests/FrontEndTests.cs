@@ -144,12 +144,17 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ButtonOneSnapsTheBoardRotationToTheViewsNextQuarterTurn()
+        public void ButtonOneTurnsTheBoardByTheViewsNextQuarterTurnAndRestorePutsItBack()
         {
-            PlayRound(new Vector3(0, 0.5f, -0.8f));
-            Camera.main.transform.rotation = Quaternion.Euler(40, 100, 0);
+            var board = PlayRound(new Vector3(0.8f, 0.5f, 0f)).playerOneSettings.gameboardSettings.currentGameBoard.transform;
+            // Player one at the board's east side looks west, 10 degrees past it: the main camera is that view.
+            Host.SetGlassesPose(PlayerIndex.One, new Vector3(0.8f, 0.5f, 0f), Quaternion.Euler(0, -100, 0));
             Press(on => Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, on));
-            Assert.Equal(-180f, Object.FindObjectOfType<SceneConfiguration>().m_worldRotation.y, 2);
+            var configuration = Object.FindObjectOfType<SceneConfiguration>();
+            Assert.Equal(-270f, configuration.m_worldRotation.y, 2);
+            Assert.Equal(90f, board.eulerAngles.y, 2);
+            configuration.Restore();
+            Assert.Equal(0f, board.eulerAngles.y, 2);
         }
     }
 }

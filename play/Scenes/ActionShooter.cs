@@ -111,13 +111,13 @@ namespace Play
                 ("m_bonusTextPrefab", pointsText), ("m_stages", stages), ("m_accuracyBonusScale", 50));
         }
 
-        /// <summary>The Flow, the player's head (the glasses' pose object, hit by enemy shots) and the charge blaster on the wand:
+        /// <summary>The Flow, the player's head (on the main camera, player one's glasses view; hit by enemy shots) and the charge blaster on the wand:
         /// the cyborg game reads the trigger's axis (WeaponInputMulti: press, hold to charge, release), the gallery its button.</summary>
         private static Flow ShooterFlow(RoundParts round, bool multi)
         {
-            var head = Obj("Player Head", null, new Vector3(0, 0.5f, -0.6f));
+            round.Camera.transform.position = new Vector3(0, 0.5f, -0.6f);
+            var head = Obj("Player Head", round.Camera.transform);
             head.tag = "Player";
-            round.TiltFive.allPlayerSettings[0].glassesSettings.headPoseCamera = head.AddComponent<Camera>();
             head.AddComponent<SphereCollider>().radius = 0.12f;
             head.GetComponent<SphereCollider>().isTrigger = true;
             head.AddComponent<Rigidbody>().isKinematic = true;

@@ -157,7 +157,7 @@ namespace Play
 
             LayerMask.Define("PlayerOneTag", PlayerOneTagLayer);
             LayerMask.Define("PlayerTwoTag", PlayerTwoTagLayer);
-            t5.playerOneSettings.gameboardSettings.currentGameBoard = Obj("Game Board", round.Root.transform).AddComponent<GameBoard>();
+            var board = t5.playerOneSettings.gameboardSettings.currentGameBoard = Obj("GameBoard", round.Root.transform).AddComponent<GameBoard>();
             var tags = new GameObject[2];
             for (int p = 1; p <= 2; p++)
             {
@@ -195,9 +195,9 @@ namespace Play
             var pointer = Add<TiltFiveDemos.WandPointer>(arc, ("line", arc.AddComponent<LineRenderer>()), ("aim", round.Wands[0]), ("maxPoints", 40));
             Add<PhotoFollowArc>(Obj("Photo", go.transform), ("arc", pointer), ("point", 25));
 
-            var configuration = Obj("SceneConfiguration", go.transform);
-            Add<SceneConfiguration>(configuration);
-            configuration.AddComponent<SceneCalibration>();
+            // The board's configuration, updated live so that button 1's calibration turns the board.
+            Add<SceneConfiguration>(board.gameObject, ("m_liveUpdate", true));
+            board.gameObject.AddComponent<SceneCalibration>();
         }
 
         [Scene("IntermediateScene")]

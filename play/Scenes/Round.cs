@@ -67,7 +67,8 @@ namespace Play
             var cam = Obj("Main Camera", root.transform, new Vector3(0, 1.2f, -1.2f));
             cam.tag = "MainCamera";
             cam.transform.rotation = Quaternion.Euler(40, 0, 0);
-            parts.Camera = cam.AddComponent<Camera>();
+            // The main camera is player one's glasses view, as the Tilt Five camera is.
+            parts.Camera = t5.playerOneSettings.glassesSettings.headPoseCamera = cam.AddComponent<Camera>();
             for (int p = 1; p <= players; p++)
                 Add<Uno.InputManager>(Obj("InputManager " + p, root.transform), ("PlayerIndex", (PlayerIndex)p), ("ControllerIndex", ControllerIndex.Right));
 

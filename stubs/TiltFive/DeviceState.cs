@@ -141,7 +141,12 @@ namespace TiltFive
             if (state == null) return null;
             var settings = SettingsFor(player);
             var camera = settings?.glassesSettings?.headPoseCamera;
-            if (camera != null) return camera.gameObject;
+            if (camera != null)
+            {
+                // A scene's camera already stands at the glasses' pose when first asked for.
+                ApplyGlasses(state, settings);
+                return camera.gameObject;
+            }
             if (state.createdPoseRoot == null)
             {
                 state.createdPoseRoot = new GameObject("Tilt Five Glasses (Player " + player + ")");
