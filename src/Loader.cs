@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections;
 
 public class Loader : MonoBehaviour
@@ -25,10 +26,12 @@ public class Loader : MonoBehaviour
     }
 
     /// <summary>
-    /// Returning IEnumerator makes Unity run Start as a coroutine.
+    /// Returning IEnumerator makes Unity run Start as a coroutine: a frame after the initial scene
+    /// starts, m_SceneName is loaded in its place (asset bundles aside, it is part of the build).
     /// </summary>
     IEnumerator Start()
     {
         yield return null;
+        yield return SceneManager.LoadSceneAsync(m_SceneName);
     }
 }

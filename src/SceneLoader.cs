@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Uno;
 
 public class SceneLoader : MonoBehaviour
@@ -24,11 +25,12 @@ public class SceneLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// This yields immediately and loads nothing; the timestamp and arguments are unused.
+    /// Loads the named scene (added to the open ones when isAdditive) and waits until it is loaded;
+    /// asset bundles aside, the scene is part of the build. The timestamp is unused.
     /// </summary>
     protected IEnumerator InitializeLevelAsync(string levelName, bool isAdditive)
     {
         float timeStamp = Time.realtimeSinceStartup;
-        yield break;
+        yield return SceneManager.LoadSceneAsync(levelName, isAdditive ? LoadSceneMode.Additive : LoadSceneMode.Single);
     }
 }

@@ -56,6 +56,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheLoadersLoadTheirScenesByName()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("Boot");
+            Build.Add<Loader>(new GameObject("Loader"), ("m_SceneName", "Intro"));
+            EngineLoop.RunFor(0.1f);
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+
+            Build.Add<SceneLoader>(new GameObject("SceneLoader"), ("sceneName", "MainMenu"));
+            EngineLoop.RunFor(0.1f);
+            // The scene loader's scene is added to the open one.
+            Assert.True(SceneManager.GetSceneByName("MainMenu").IsValid());
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void ATwoPlayerChoiceWaitsForTheSecondPlayersGlassesAndWand()
         {
             OpenMenu();
