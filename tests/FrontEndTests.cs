@@ -56,12 +56,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheLoadersLoadTheirScenesByName()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("Boot");
+            Build.Add<Loader>(new GameObject("Loader"), ("m_SceneName", "Intro"));
+            EngineLoop.RunFor(0.1f);
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+
+            Build.Add<SceneLoader>(new GameObject("SceneLoader"), ("sceneName", "MainMenu"));
+            EngineLoop.RunFor(0.1f);
+            // The scene loader's scene is added to the open one.
+            Assert.True(SceneManager.GetSceneByName("MainMenu").IsValid());
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void ATwoPlayerChoiceWaitsForTheSecondPlayersGlassesAndWand()
         {
             OpenMenu();
             Stick(-1f);
             Trigger();
-            GameObject.Find("TwoPlayerButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            // A push of the stick moves the selection one button down, to "2 Players", which Submit takes.
+            Press(on => Host.SetStick(PlayerIndex.One, new Vector2(0f, on ? -1f : 0f)));
+            Press(on => UnityEngine.Input.SetKey("Submit", on));
             EngineLoop.RunFor(2f);
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
             Assert.Contains("text WaitMessage: Waiting for Player Two's glasses and wand...", Output.ToString());
@@ -142,12 +160,17 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ButtonOneSnapsTheBoardRotationToTheViewsNextQuarterTurn()
+        public void ButtonOneTurnsTheBoardByTheViewsNextQuarterTurnAndRestorePutsItBack()
         {
-            PlayRound(new Vector3(0, 0.5f, -0.8f));
-            Camera.main.transform.rotation = Quaternion.Euler(40, 100, 0);
+            var board = PlayRound(new Vector3(0.8f, 0.5f, 0f)).playerOneSettings.gameboardSettings.currentGameBoard.transform;
+            // Player one at the board's east side looks west, 10 degrees past it: the main camera is that view.
+            Host.SetGlassesPose(PlayerIndex.One, new Vector3(0.8f, 0.5f, 0f), Quaternion.Euler(0, -100, 0));
             Press(on => Host.SetButton(PlayerIndex.One, TiltFive.Input.WandButton.One, on));
-            Assert.Equal(-180f, Object.FindObjectOfType<SceneConfiguration>().m_worldRotation.y, 2);
+            var configuration = Object.FindObjectOfType<SceneConfiguration>();
+            Assert.Equal(-270f, configuration.m_worldRotation.y, 2);
+            Assert.Equal(90f, board.eulerAngles.y, 2);
+            configuration.Restore();
+            Assert.Equal(0f, board.eulerAngles.y, 2);
         }
     }
 }

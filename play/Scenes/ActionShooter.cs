@@ -176,7 +176,7 @@ namespace Play
                 ("m_bonusTextPrefab", pointsText), ("m_stages", stages), ("m_accuracyBonusScale", 50));
         }
 
-        /// <summary>The Flow, and each player's head (the glasses' pose object, hit by enemy shots) and charge blaster on the wand:
+        /// <summary>The Flow, and each player's head (the glasses' pose object, hit by enemy shots; player one's on the main camera, its glasses view) and charge blaster on the wand:
         /// the cyborg game reads the trigger's axis (WeaponInputMulti: press, hold to charge, release) for each player of its round, the gallery
         /// player one's button.</summary>
         private static Flow ShooterFlow(RoundParts round, bool multi)
@@ -197,9 +197,18 @@ namespace Play
         private static GameObject ShooterPlayer(RoundParts round, int player, bool multi)
         {
             string suffix = player == 1 ? "" : " " + player;
-            var head = Obj("Player Head" + suffix, null, new Vector3(player == 1 ? 0 : 0.3f, 0.5f, -0.6f));
+            GameObject head;
+            if (player == 1)
+            {
+                round.Camera.transform.position = new Vector3(0, 0.5f, -0.6f);
+                head = Obj("Player Head", round.Camera.transform);
+            }
+            else
+            {
+                head = Obj("Player Head" + suffix, null, new Vector3(0.3f, 0.5f, -0.6f));
+                round.TiltFive.allPlayerSettings[player - 1].glassesSettings.headPoseCamera = head.AddComponent<Camera>();
+            }
             head.tag = "Player";
-            round.TiltFive.allPlayerSettings[player - 1].glassesSettings.headPoseCamera = head.AddComponent<Camera>();
             head.AddComponent<SphereCollider>().radius = 0.12f;
             head.GetComponent<SphereCollider>().isTrigger = true;
             head.AddComponent<Rigidbody>().isKinematic = true;

@@ -72,7 +72,8 @@ namespace Play
             var cam = Obj("Main Camera", root.transform, new Vector3(0, 1.2f, -1.2f));
             cam.tag = "MainCamera";
             cam.transform.rotation = Quaternion.Euler(40, 0, 0);
-            parts.Camera = cam.AddComponent<Camera>();
+            // The main camera is player one's glasses view, as the Tilt Five camera is.
+            parts.Camera = t5.playerOneSettings.glassesSettings.headPoseCamera = cam.AddComponent<Camera>();
             for (int p = 1; p <= players; p++)
                 Add<Uno.InputManager>(Obj("InputManager " + p, root.transform), ("PlayerIndex", (PlayerIndex)p), ("ControllerIndex", ControllerIndex.Right));
 
@@ -114,7 +115,13 @@ namespace Play
             c.AddTransition(null, "Exit").When("Exit");
             c.AddTransition("Exit", "Hidden", exitTime: 1f);
             Animator(go, c);
-            Add<Uno.Instructions>(go, ("m_instructionInsetLocation", go.transform));
+            // The inset: the directions page and the controls page, back to back, that button 1 or the stick turns.
+            var inset = Prefab("InstructionsInset");
+            var pages = new[] { Obj("Directions", inset.transform, active: false), Obj("Controls", inset.transform, active: false) };
+            pages[0].AddComponent<TextMeshPro>().text = "Directions";
+            pages[1].AddComponent<TextMeshPro>().text = "Controls";
+            Add<InstructionsInset>(inset, ("pages", pages));
+            Add<Uno.Instructions>(go, ("m_instructionInsetLocation", go.transform), ("insetPrefab", inset));
             Obj("Text", go.transform).AddComponent<TextMeshPro>().text = "Pull the trigger to play";
             return go;
         }
