@@ -104,6 +104,19 @@ namespace Program.Tests
             Assert.Contains("text FancyText: +0 Carp!", output);
             Assert.Contains("sound: AU_Laugh", output);
             Assert.Equal(10f, ScoreMeter.Instance.score);
+
+            // The carp reel-in left the hook empty: the next first bite is Karl's, and an empty reel is booed.
+            Output.GetStringBuilder().Clear();
+            Click();
+            EngineLoop.RunFor(1f);
+            Bite(Color.kRed);
+            Assert.Contains("log: Karl: Bite", Output.ToString());
+            Click();
+            EngineLoop.RunFor(6f);
+            Click();
+            EngineLoop.RunFor(1f);
+            Click();
+            Assert.Contains("AU_Boo", Output.ToString());
         }
 
         [Fact]

@@ -503,7 +503,9 @@ namespace Uno
 			// after we've caught a fish, reset the timer for calling
 			// out to the player if they're taking too long to catch a fish
 			ResetNoFishCaughtTimer();
-			FishCaughtCount++;
+			// A carp hand has already reeled the hook in (FishingHand hears this signal first) and scored this fish.
+			if (CanFishBeCaught())
+				FishCaughtCount++;
 
 			// Auto hook if the luck ammount has been reached
 			if (FishCaughtCount == 15)
