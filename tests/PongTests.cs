@@ -103,9 +103,6 @@ namespace Program.Tests
         [Fact]
         public void BallpaloozaLaunchesFourBallsOnceAndLosingThemAllCostsThreeLives()
         {
-            var manifest = ScriptableObject.CreateInstance<Baqball_Manifest>();
-            manifest.ballpalooza = true;
-            SceneManager.RegisterBuilder("PongPalooza", () => Scenes.PongTable(manifest));
             Load("PongPalooza");
             Stick(0f, -1f, 2.5f, 0.1f);
             EngineLoop.RunFor(2.3f);
@@ -117,6 +114,7 @@ namespace Program.Tests
             EngineLoop.RunFor(0.5f);
             Assert.Single(Output.ToString().Split('\n'), l => l.Contains("log: Lost a life Event"));
             Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
+            Assert.DoesNotContain("text Lives: -1", Output.ToString());
         }
     }
 }

@@ -33,20 +33,26 @@ namespace Play
         private static Material[] s_PongLevelMaterials;
 
         [Scene("Pong")]
-        public static void Pong() { PongTable(null); }
+        public static void Pong() { PongTable(); }
 
         /// <summary>The table with the board pieces of the other SmorgasBall boards (see PongBoard.cs).</summary>
         [Scene("PongBoard")]
-        public static void PongBoardScene() { PongTable(null, true); }
+        public static void PongBoardScene() { PongTable(false, true); }
 
-        /// <summary>Builds the table; a manifest (ballpalooza) may be handed in, as the scene's asset would be.</summary>
-        public static void PongTable(Baqball_Manifest manifest, bool boardPieces = false)
+        /// <summary>The table whose manifest asset turns ballpalooza on: one pull launches four balls.</summary>
+        [Scene("PongPalooza")]
+        public static void PongPalooza() { PongTable(true); }
+
+        /// <summary>Builds the table with its manifest asset, as the scene holds it.</summary>
+        public static void PongTable(bool ballpalooza = false, bool boardPieces = false)
         {
             LayerMask.Define("PongPaddle", PongPaddleLayer);
             Physics.IgnoreLayerCollision(PongPaddleLayer, PongPaddleLayer);
             var round = Round.Add("Pong", 120f, 1, PongSounds);
             var pointsText = round.PointsTextPrefab.GetComponent<PointsText>();
-            if (manifest == null) { manifest = ScriptableObject.CreateInstance<Baqball_Manifest>(); manifest.name = "Game Manifest"; }
+            var manifest = ScriptableObject.CreateInstance<Baqball_Manifest>();
+            manifest.name = "Game Manifest";
+            manifest.ballpalooza = ballpalooza;
             LivesCounter(round.Root.transform, 3);
             s_PongLevelMaterials = new Material[5];
             for (int i = 0; i < 5; i++) s_PongLevelMaterials[i] = new Material(Shader.Find("Standard")) { name = "Level" + (i + 1) + "Ball" };

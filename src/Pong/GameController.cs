@@ -75,13 +75,14 @@ namespace Pong
 
             // These statics outlive this object, so they must be reset before the next game.
             Score_Multiplier.AllLettersHit = 0;
-            Pong_Player_Controls.BallPalooza = false;
 
             SignalManager.Instance.EmitSignal("ExitGame");
         }
         
         void OnDestroy()
         {
+            // Reset only with the scene: the death triggers destroyed at the end still run this frame.
+            Pong_Player_Controls.BallPalooza = false;
             SignalManager.Instance.UnsubscribeToSignal("StartGame", StartFlow);
             SignalManager.Instance.UnsubscribeToSignal("GameOver", EndGame);
         }
