@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the TI state machines. A subclass fills m_States (indexed by its StateNames enumeration)
-/// in InitStateMachine, which runs when the component starts; the current state is processed every
+/// in InitStateMachine, which runs when its player is spawned (the spawn sends PostAwake once the
+/// player controller is registered, so the states can fetch it); the current state is processed every
 /// frame, and messages go to the handlers the current state registered.
 /// </summary>
 public abstract class TIFSM : MonoBehaviour
@@ -15,7 +16,7 @@ public abstract class TIFSM : MonoBehaviour
 
     protected abstract void InitStateMachine();
 
-    protected virtual void Start()
+    protected virtual void PostAwake()
     {
         InitStateMachine();
     }

@@ -180,16 +180,18 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheServerSyncsPlayersAndCoinsThenStartsTheClockAndTheLocalMarbleRolls()
+        public void TheServerSyncsPlayersAndCoinsThenStartsTheClockAndTheLocalMarbleRollsWithOnePairOfGlasses()
         {
             Scenes.RegisterAll();
             try
             {
                 Host.Connect(PlayerIndex.One);
-                Host.Connect(PlayerIndex.Two);
                 SceneManager.LoadNow("MarblesNetworked");
-                EngineLoop.RunFor(7.5f);
-                Assert.True(PlayerController.Fetch(0) != null);
+                EngineLoop.RunFor(4.5f);
+                // The start screen entered once the player sync made the local controller; a key closes it.
+                Assert.True(GameObject.Find("StartScreen").activeInHierarchy);
+                Key(KeyCode.Return);
+                EngineLoop.RunFor(3f);
                 Assert.True(Object.FindObjectOfType<Coin>().GetComponent<NetworkingShim.NetworkView>().enabled);
                 Assert.True(Object.FindObjectOfType<SpinnerSync>().GetComponent<NetworkingShim.NetworkView>().enabled);
                 Assert.InRange(Game_Marbles.time, 0f, 1f);
@@ -197,6 +199,9 @@ namespace Program.Tests
                 Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
                 EngineLoop.RunFor(2f);
                 Assert.Contains("text P1 Coins: Coins: 2", Output.ToString());
+                Key(KeyCode.F12);
+                Assert.Contains("text P1 Coins Total: 3\\n", Output.ToString());
+                Assert.DoesNotContain("exception", Output.ToString());
             }
             finally { NetworkingShim.Network.SetPeerType(NetworkingShim.NetworkPeerType.Disconnected); }
         }

@@ -4,7 +4,8 @@
 // a sliding platform that carries a marble, a pendulum and a piston, a death plane under it and the finish line with its
 // fireworks; beside it a cheering gate, a windmill, a turning sign, a flag, a ramp module, the race clock's score card
 // and a practice marble on the older controller.
-// MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call.
+// MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call; each machine plays its own
+// glasses.
 using CustomLorvavioScript;
 using NetworkingShim;
 using TiltFive;
@@ -21,7 +22,7 @@ namespace Play
         public static void Marbles()
         {
             Network.SetPeerType(NetworkPeerType.Disconnected);
-            MarblesScene(true);
+            MarblesScene(false);
         }
 
         /// <summary>The server's scene: the lobby hands Game_Marbles its config and view id once the scene is up.</summary>
@@ -29,8 +30,7 @@ namespace Play
         public static void MarblesNetworked()
         {
             Network.SetPeerType(NetworkPeerType.Server);
-            // Its players are made by the server sync, so their rigs have no start screen FSM to wait for them.
-            var game = MarblesScene(false);
+            var game = MarblesScene(true);
             System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> run = null;
             run = (scene, mode) =>
             {
@@ -40,10 +40,10 @@ namespace Play
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += run;
         }
 
-        private static Game_Marbles MarblesScene(bool startScreens)
+        private static Game_Marbles MarblesScene(bool networked)
         {
-            // The race is laid out for the two players the lobby chose.
-            MultiglassesLobby.desiredPlayerCount = 2;
+            // The race is laid out for the two players the lobby chose; a networked machine has one pair of glasses.
+            MultiglassesLobby.desiredPlayerCount = networked ? 1u : 2u;
             var round = Round.Add("Marbles", 90f, 2, MarblesSounds);
 
             var ejectedCoin = MarbleCoin(Prefab("EjectedCoin"), 0);
@@ -70,7 +70,7 @@ namespace Play
             for (int s = 0; s < sets.Length; s++)
                 for (int i = 0; i <= s; i++)
                     Add<global::SpawnPoint>(Obj("Spawn " + (i + 1), sets[s].transform, new Vector3(s == 0 ? 0 : i * 2 - 1, 1, 0)), ("m_PlayerIndex", i));
-            for (int p = 0; p < players.Length; p++) players[p] = MarbleRig(p, marble, startScreens);
+            for (int p = 0; p < players.Length; p++) players[p] = MarbleRig(p, marble);
 
             Add<CoinManager>(game, ("m_FxCoinCapturePrefab", MarbleFx("CoinCapture", "CoinPickup")));
             game.AddComponent<SpinnerManager>();
@@ -205,7 +205,7 @@ namespace Play
 
         /// <summary>A player model: controller, movement, camera basis, the start and end screen FSMs, the coin HUD,
         /// its HUD layers and follow camera, and the object that mirrors the avatar.</summary>
-        private static GameObject MarbleRig(int index, GameObject marble, bool startScreen)
+        private static GameObject MarbleRig(int index, GameObject marble)
         {
             string n = "P" + (index + 1);
             var go = Obj("Player " + (index + 1));
@@ -224,7 +224,7 @@ namespace Play
             var end = Obj("EndScreen", hudGo.transform, active: false);
             var title = MarbleText(n + " Results", end.transform);
             title.text = "Results";
-            var hud = Add<HUDLayers>(hudGo, ("m_HUDLayers", new[] { start, score, end }), ("m_DefaultEnable", startScreen ? "StartScreen" : "ScoreScreen"),
+            var hud = Add<HUDLayers>(hudGo, ("m_HUDLayers", new[] { start, score, end }), ("m_DefaultEnable", "StartScreen"),
                 ("m_HudCamera", Obj(n + " HUD Camera", hudGo.transform).AddComponent<Camera>()));
 
             var mirror = Obj(n + " Marker").AddComponent<MirrorTransformPos>();
@@ -232,7 +232,7 @@ namespace Play
             Add<MarbleMovement>(go, ("playerIndex", (PlayerIndex)(index + 1)), ("m_TopSpeed", 6f), ("m_ForceMagnitude", 20f),
                 ("m_ForceCurve", AnimationCurve.Linear(0, 1, 1, 0)));
             go.AddComponent<CameraBasis>();
-            if (startScreen) Add<StartGame_TIFSM>(go, ("m_HudLayers", hud), ("m_StartScreen", start), ("m_ScoreScreen", score));
+            Add<StartGame_TIFSM>(go, ("m_HudLayers", hud), ("m_StartScreen", start), ("m_ScoreScreen", score));
             Add<EndGame_TIFSM>(go, ("m_HudLayers", hud), ("m_EndScreen", end), ("m_Text", title), ("m_NameColumnText", MarbleText(n + " Name", end.transform)),
                 ("m_PointsColumnText", MarbleText(n + " Coins Total", end.transform)), ("m_TimeColumnText", MarbleText(n + " Time", end.transform)));
             Add<HUDScoreUpdate>(go, ("text3d", coins));
