@@ -45,6 +45,7 @@ namespace Program.Tests
             Assert.True(Avatar(1).transform.position.z > 59f);
             Assert.Equal(0f, Avatar(2).transform.position.z, 1);
             Assert.Contains("text P1 Coins: Coins: 3", Output.ToString());
+            Assert.Contains("text P1 CoinCounter: 3", Output.ToString());
             Assert.Contains("sound: Fireworks", Output.ToString());
 
             Key(KeyCode.F12);

@@ -203,7 +203,7 @@ namespace Play
             return fx;
         }
 
-        /// <summary>A player model: controller, movement, camera basis, the start and end screen FSMs, the coin HUD,
+        /// <summary>A player model: controller, movement, camera basis, the start and end screen FSMs, the coin HUD and counter,
         /// its HUD layers and follow camera, and the object that mirrors the avatar.</summary>
         private static GameObject MarbleRig(int index, GameObject marble)
         {
@@ -221,6 +221,10 @@ namespace Play
             MarbleText(n + " Start", start.transform).text = "Roll to the finish! Any key to start";
             var score = Obj("ScoreScreen", hudGo.transform, active: false);
             var coins = MarbleText(n + " Coins", score.transform);
+            // The race HUD's coin counter: it fades in a few seconds after the layer shows, then follows the count.
+            var counter = Obj(n + " CoinCounter", score.transform).AddComponent<TMPro.TextMeshProUGUI>();
+            Add<MarblesCoinhandler>(counter.gameObject, ("textContainer", counter), ("imageCoin", Obj(n + " CoinIcon", counter.transform).AddComponent<UnityEngine.UI.Image>()),
+                ("waitingTime", 3f), ("timeShowUI", 1f));
             var end = Obj("EndScreen", hudGo.transform, active: false);
             var title = MarbleText(n + " Results", end.transform);
             title.text = "Results";
