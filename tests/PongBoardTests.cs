@@ -1,5 +1,6 @@
 // The Pong table with the other boards' pieces (PongBoard): the pieces that take a ball and give a new one, the
-// cannon and twirly-wirly shows, the grand-prize pins, and the pieces that answer a ball and go back.
+// cannon and twirly-wirly shows, one launched ball going round them in turn, the grand-prize pins, and the pieces
+// that answer a ball and go back.
 using System.Linq;
 using Play;
 using TiltFive;
@@ -21,22 +22,39 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void OneLaunchedBallGoesRoundThePiecesEachGivingTheNextBall()
+        {
+            Click();
+            EngineLoop.RunFor(5f);
+            Stick(0f, -1f, 0.6f, 0.1f);
+            // Score pipe, glove, teleporter, cannon, twirly-wirly, then the ball swap's level-2 ball.
+            EngineLoop.RunFor(17.5f);
+            string output = Output.ToString();
+            Assert.True(output.IndexOf("log: Start the Cannon") < output.IndexOf("log: Start the twirl"));
+            Assert.Equal(2, output.Split('\n').Count(l => l.Contains("log: New Ball Spawned")));
+            Assert.Equal(1, Count("GPBall_L2(Clone)"));
+        }
+
+        [Fact]
         public void TeleporterGloveSwapAndScorePipeEachTakeTheBallAndGiveANewOne()
         {
             Score_Multiplier.AllLettersHit = 1;
+            // The teleporter's ball would roll on into the cannon.
+            GameObject.Find("Cannon").SetActive(false);
             Ball(new Vector3(-16, 0, -5), new Vector3(-30, 0, 0), trail: true);
-            Ball(new Vector3(15, 0, -5), new Vector3(30, 0, 0), trail: true);
+            Ball(new Vector3(-6, 0, 8), new Vector3(-30, 0, 0), trail: true);
             Ball(new Vector3(-12, 0, -18), new Vector3(0, 0, -30), trail: true);
             Ball(new Vector3(16, 0, 30), new Vector3(30, 0, 0), trail: true);
-            EngineLoop.RunFor(0.5f);
+            EngineLoop.RunFor(0.3f);
             Assert.Equal(0, Count("TestBall"));
-            Assert.Equal(1, Count("GPBall_L1(Clone)"));
-            Assert.Equal(2, Count("GPBall_L2(Clone)"));
+            Assert.Equal(1, Count("SEBall_L1(Clone)"));
+            Assert.Equal(1, Count("SWBall_L2(Clone)"));
+            Assert.Equal(1, Count("GPBall_L2(Clone)"));
             Assert.True(GameObject.Find("PipeBall_L2(Clone)").GetComponent<Animation>().IsPlaying("Ball Right Pipe"));
             Assert.Equal("ScorePipeLit", GameObject.Find("ScorePipe").GetComponent<Renderer>().sharedMaterial.name);
             var mouth = GameObject.Find("ScorePipeMouth").GetComponent<Collider>();
             Assert.False(mouth.isTrigger);
-            EngineLoop.RunFor(1f);
+            EngineLoop.RunFor(1.2f);
             Assert.Equal(0, Count("PipeBall_L2(Clone)"));
             Assert.True(mouth.isTrigger);
         }
@@ -44,6 +62,8 @@ namespace Program.Tests
         [Fact]
         public void CannonAndTwirlyWirlyPlayTheirShowThenGiveANewBallAndTheTwirlScores()
         {
+            // The twirl's new ball would go on round the board through the ball swap and back into the cannon.
+            GameObject.Find("BallSwap").SetActive(false);
             Ball(new Vector3(-17, 0, 20), new Vector3(0, 0, 30), trail: true);
             Ball(new Vector3(-17, 0, -21), new Vector3(0, 0, -30), trail: true);
             EngineLoop.RunFor(0.5f);

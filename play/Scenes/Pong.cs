@@ -192,7 +192,7 @@ namespace Play
                 ("CopterSphere", copterSphere), ("CenterSphere", shield), ("PipeBall", pipeBalls[0]),
                 ("ThumbstickDown", prompts[1]), ("ThumbstickLeftandRight", prompts[2]), ("TriggerHold", prompts[3]),
                 ("BallSpawnVFX", Obj("BallSpawnVFX", launcher.transform, active: false)), ("m_Manifest", manifest));
-            if (boardPieces) PongBoardPieces(table.transform, gpBalls, pipeBalls, pointsText, bounce);
+            if (boardPieces) PongBoardPieces(table.transform, gpBalls, swBalls, seBalls, pipeBalls, pointsText, bounce);
             round.Instructions.SetActive(true);
         }
 

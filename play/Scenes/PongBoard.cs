@@ -1,10 +1,13 @@
 // The PongBoard scene: the Pong table with the pieces of the other SmorgasBall boards. Along the top the three
 // grand-prize push-pop pins (three down drop the launch pipe's shield and raise them) and the AI paddle; on the walls
-// the teleporter, the boxing glove and the score pipe (a ball rides it and comes out at the top); in the corners the
-// cannon and the twirly-wirly (each takes the ball, plays its show and gives a new one); on the board a moving
-// push-pop, the push-pop cannon, a card spinner, the mountain walls that hold the ball, a ball-swap block, a block
-// that flashes green, the mountain lights, a scrolling light strip, the magnet portal and a patch that frees the
-// ball's axes; balloons fly in beside the paddle, which pops them.
+// the teleporter and the score pipe (a ball rides it); in the corners the cannon and the twirly-wirly (each takes the
+// ball, plays its show and gives a new one); on the board the boxing glove (it punches back a ball of another kind), a
+// moving push-pop, the push-pop cannon, a card spinner, the mountain walls that hold the ball, a ball-swap block, a
+// block that flashes green, the mountain lights, a scrolling light strip, the magnet portal and a patch that frees the
+// ball's axes; balloons fly in beside the paddle, which pops them. Every new ball rolls off down-left, so each piece
+// hands its ball to the next: the launched ball rides the score pipe, comes out towards the glove, the glove's ball
+// rolls into the teleporter, which sends it from the top left into the cannon; the cannon's ball rolls into the
+// twirly-wirly, the twirl's ball onto the ball swap, whose level-2 ball comes off the shield up into the pins.
 using UnityEngine;
 using Uno;
 using static Play.Build;
@@ -40,7 +43,7 @@ namespace Play
             return p;
         }
 
-        private static void PongBoardPieces(Transform table, PongBalls balls, PongBalls pipeBalls, PointsText pointsText, PhysicMaterial bounce)
+        private static void PongBoardPieces(Transform table, PongBalls balls, PongBalls gloveBalls, PongBalls teleportBalls, PongBalls pipeBalls, PointsText pointsText, PhysicMaterial bounce)
         {
             SoundGroups(1f, "SmorgasBall_Commentary_GrandPrize", "SmorgasBall_Commentary_PushPop");
             var pushPopFigure = PongShow("PushPopTarget");
@@ -69,16 +72,16 @@ namespace Play
             // On the walls: the teleporter, the boxing glove, the score pipe.
             var teleporter = PongPiece("Teleporter", table, new Vector3(-19.5f, 0, -5), new Vector3(1, 4, 4), false);
             teleporter.AddComponent<Rigidbody>().isKinematic = true;
-            Add<Teleporter>(teleporter, ("TeleportDestination", Obj("TeleportDestination", table, new Vector3(0, 0, 20)).transform),
-                ("CollidedObjTag", "Ball"), ("TeleportedBall", balls[0].GetComponent<Rigidbody>()));
-            var glove = PongPiece("BoxingGlove", table, new Vector3(19, 0, -5), new Vector3(2, 4, 4), true);
+            Add<Teleporter>(teleporter, ("TeleportDestination", Obj("TeleportDestination", table, new Vector3(-19.4f, 0, 27.2f)).transform),
+                ("CollidedObjTag", "Ball"), ("TeleportedBall", teleportBalls[0].GetComponent<Rigidbody>()));
+            var glove = PongPiece("BoxingGlove", table, new Vector3(-9.9f, 0, 8), new Vector3(2, 4, 4), true);
             PongAnimation(glove, ("Boxing Glove", 0.3f, WrapMode.Once));
-            Add<Boxing_Glove>(glove, ("Level1BallPrefab", balls[0]), ("Level2BallPrefab", balls[1]), ("Level3BallPrefab", balls[2]),
-                ("Level4BallPrefab", balls[3]), ("Level5BallPrefab", balls[4]));
+            Add<Boxing_Glove>(glove, ("Level1BallPrefab", gloveBalls[0]), ("Level2BallPrefab", gloveBalls[1]), ("Level3BallPrefab", gloveBalls[2]),
+                ("Level4BallPrefab", gloveBalls[3]), ("Level5BallPrefab", gloveBalls[4]));
             var pipe = Obj("ScorePipe", table, new Vector3(19, 0, 30));
             pipe.AddComponent<MeshRenderer>().material = PongMaterial("ScorePipeDark");
             var pipeMouth = PongPiece("ScorePipeMouth", pipe.transform, Vector3.zero, new Vector3(2, 4, 2), true);
-            Add<Ball_ScoreEvent>(pipeMouth, ("EndSpawnLocation", Obj("ScorePipeEnd", table, new Vector3(0, 0, 28)).transform), ("WaitTime", 1.3f),
+            Add<Ball_ScoreEvent>(pipeMouth, ("EndSpawnLocation", Obj("ScorePipeEnd", table, new Vector3(-6.5f, 0, 12.5f)).transform), ("WaitTime", 1.3f),
                 ("Level1PipeBallPrefab", pipeBalls[0]), ("Level2PipeBallPrefab", pipeBalls[1]), ("Level3PipeBallPrefab", pipeBalls[2]),
                 ("Level4PipeBallPrefab", pipeBalls[3]), ("Level5PipeBallPrefab", pipeBalls[4]), ("Level1BallPrefab", balls[0]), ("Level2BallPrefab", balls[1]),
                 ("Level3BallPrefab", balls[2]), ("Level4BallPrefab", balls[3]), ("Level5BallPrefab", balls[4]), ("AnimationName", "Ball Right Pipe"),
@@ -89,13 +92,13 @@ namespace Play
             Add<Cannon_Boom>(cannon, ("CannonGateCollider", Obj("CannonGate", cannon.transform, active: false)), ("CannonBallStart", PongShow("CannonBallStart")),
                 ("CannonBallFire", PongShow("CannonBallFire")), ("CannonBallEnd", PongShow("CannonBallEnd")), ("NewPongBall", balls[0]),
                 ("CannonFireTransform", Obj("CannonMuzzle", cannon.transform, new Vector3(2, 0, 0)).transform),
-                ("NewBallSpawnTransform", Obj("CannonLanding", table, new Vector3(0, 0, 15)).transform), ("ShooterExplosion", PongShow("CannonExplosion")),
+                ("NewBallSpawnTransform", Obj("CannonLanding", table, new Vector3(-8, 0, -13)).transform), ("ShooterExplosion", PongShow("CannonExplosion")),
                 ("PushPopAY", PongSound(cannon, "PushPopAY")));
             var twirly = PongPiece("TwirlyWirly", table, new Vector3(-17, 0, -25), new Vector3(3, 4, 3), true);
             var scoreSpawn = Prefab("TwirlyScore");
             Add<ScoreTarget>(scoreSpawn, ("m_ScoreMode", ScoreTarget.eScoreMode.OnStart), ("m_PointsTextPrefab", pointsText), ("m_Points", 50));
             Add<TwirlyWirly>(twirly, ("TwirlyBall", PongShow("TwirlyBall")), ("PongBall", balls[0].GetComponent<Rigidbody>()),
-                ("BallTwirlySpawnTransform", Obj("TwirlyExit", table, new Vector3(-12, 0, -18)).transform),
+                ("BallTwirlySpawnTransform", Obj("TwirlyExit", table, new Vector3(-2, 0, -9)).transform),
                 ("Confetti", Obj("TwirlyConfetti", twirly.transform).AddComponent<ParticleSystem>()), ("TwirlyGateCollider", Obj("TwirlyGate", twirly.transform, active: false)),
                 ("ScoreSpawn", scoreSpawn));
 
@@ -122,7 +125,7 @@ namespace Play
             Add<Ball_Holder>(holder, ("WaitTime", 2f), ("HolderAudio", PongSound(holder, "MountainRumble")), ("MountainWalls", walls),
                 ("Explosion", Obj("HolderExplosion", holder.transform).AddComponent<ParticleSystem>()));
             var swap = PongPiece("BallSwap", table, new Vector3(-12, 0, -22), new Vector3(3, 4, 1), false);
-            Add<Ball_Swap>(swap, ("NewBall", balls[1]), ("NewBallTransform", Obj("BallSwapOut", table, new Vector3(0, 0, 0)).transform));
+            Add<Ball_Swap>(swap, ("NewBall", balls[1]), ("NewBallTransform", Obj("BallSwapOut", table, new Vector3(10, 0, 25.35f)).transform));
             var flash = PongPiece("FlashBlock", table, new Vector3(5, 0, 3), new Vector3(2, 4, 1), false);
             Material red = PongMaterial("Red"), green = PongMaterial("Green");
             flash.AddComponent<MeshRenderer>().material = red;
@@ -139,7 +142,7 @@ namespace Play
             Add<Mountain_Lights>(mountain, lights.ToArray());
             var strip = PongPiece("LightStrip", table, new Vector3(-14, 0, -10), new Vector3(3, 4, 3), true);
             Add<Light_Scroller>(strip, ("UScrollSpeed", 0.5f), ("m_renderer", strip.AddComponent<MeshRenderer>()));
-            var portal = PongPiece("MagnetPortal", table, new Vector3(14, 0, -14), new Vector3(3, 4, 3), true);
+            var portal = PongPiece("MagnetPortal", table, new Vector3(5.5f, 0, 19.35f), new Vector3(3, 4, 3), true);
             Add<MagnetPortal>(portal, ("PortalEffectAudio", PongSound(portal, "PortalWhoosh")), ("PortalEffect", portal.AddComponent<ParticleSystem>()));
             PongPiece("LooseAxes", table, new Vector3(-5, 0, -8), new Vector3(3, 4, 3), true).AddComponent<disable_rigidbody>();
 
