@@ -100,7 +100,7 @@ namespace Program.Tests
         {
             var loose = Ball(new Vector3(-5, 0, -4), new Vector3(0, 0, -30), trail: true);
             loose.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
-            Ball(new Vector3(14, 0, 19), new Vector3(0, 0, 30), trail: true);
+            Ball(new Vector3(14, 0, 29), new Vector3(0, 0, -30), trail: true);
             Ball(new Vector3(5, 0, -1), new Vector3(0, 0, 30), trail: true);
             Ball(new Vector3(8, 0, -8), new Vector3(0, 0, -30), trail: true);
             Ball(new Vector3(-14, 0, 0), new Vector3(0, 0, 30), trail: true);

@@ -32,7 +32,7 @@ namespace Program.Tests
             Load();
             Stick(0f, -1f, 0.6f, 0.1f);
             Assert.Contains("log: Launching 1", Output.ToString());
-            EngineLoop.RunFor(8f);
+            EngineLoop.RunFor(10.5f);
             Assert.Contains("text PointsText(Clone): 100", Output.ToString());
             Assert.Contains("log: Lost a life", Output.ToString());
             Assert.Equal(2f, Counter.Instance.counter);
@@ -98,6 +98,19 @@ namespace Program.Tests
             EngineLoop.RunFor(7.5f);
             Assert.Contains("log: Spawning Level 1", Output.ToString());
             Assert.False(Active("ThreeLit"));
+        }
+
+        [Fact]
+        public void ABallThatHasScoredTurnsTheMinusBumperWhoseBurstTakesTheBallsColour()
+        {
+            Load();
+            Stick(0f, -1f, 0.6f, 0.1f);
+            // The launched ball scores on a bumper, then takes 100 on the minus bumper and turns it.
+            EngineLoop.RunFor(6.5f);
+            Assert.True(Output.ToString().IndexOf("text PointsText(Clone): 100") < Output.ToString().IndexOf("text PointsText(Clone): -100"));
+            var minus = GameObject.Find("Minus Bumper");
+            Assert.Equal(100, minus.GetComponent<ScoreTarget>().Points);
+            Assert.Equal(Color.green, GameObject.Find("MinusBumperBurst(Clone)").GetComponent<ParticleSystem>().main.startColor.color);
         }
 
         [Fact]

@@ -31,6 +31,7 @@ namespace Play
         }
 
         private static Material[] s_PongLevelMaterials;
+        private static Material s_PongSwitchedMaterial;
 
         [Scene("Pong")]
         public static void Pong() { PongTable(); }
@@ -56,6 +57,7 @@ namespace Play
             LivesCounter(round.Root.transform, 3);
             s_PongLevelMaterials = new Material[5];
             for (int i = 0; i < 5; i++) s_PongLevelMaterials[i] = new Material(Shader.Find("Standard")) { name = "Level" + (i + 1) + "Ball" };
+            s_PongSwitchedMaterial = new Material(Shader.Find("Standard")) { name = "SwitchedBall" };
 
             var bounce = new PhysicMaterial("Bounce") { bounciness = 1f, dynamicFriction = 0f, staticFriction = 0f, bounceCombine = PhysicMaterialCombine.Maximum, frictionCombine = PhysicMaterialCombine.Minimum };
             var hitEffect = Prefab("BallHitEffect");
@@ -157,9 +159,14 @@ namespace Play
                 ("RightSpinner", Obj("RightSpinner", table.transform, new Vector3(10, 0, 12)).transform),
                 ("MultiplierEarned", Sound(letters, "MultiplierEarned")), ("Spinner", shieldScript));
 
-            // Bumpers that score.
+            // Bumpers that score, and one that takes points until a switched ball turns it; its bump throws a burst.
             PongBumper("Bumper Left", table.transform, new Vector3(-12, 0, 0), pointsText, bounce);
             PongBumper("Bumper Right", table.transform, new Vector3(13, 0, 10), pointsText, bounce);
+            var burst = Prefab("MinusBumperBurst");
+            burst.AddComponent<ParticleSystem>();
+            var minus = PongBumper("Minus Bumper", table.transform, new Vector3(14f, 0, 20f), pointsText, bounce, -100, Event(0f, "Spawn"));
+            Add<Spawner>(minus, ("m_SpawnPrefab", burst));
+            Add<ParticleSpawnModifier>(minus, ("m_ParticleColor", Color.red));
 
             // The player: the paddle (stick), the launcher controls, the claw, the tutorial prompts.
             var player = PongPlayer(table.transform, paddleBalls, bounce, out var prompts);
@@ -214,7 +221,8 @@ namespace Play
             Add<Wall>(go, ("HitSounds", new[] { new AudioClip("WallHit1", 0.3f), new AudioClip("WallHit2", 0.3f) }), ("BallHitEffect", hitEffect), ("thrust", 10f));
         }
 
-        private static void PongBumper(string name, Transform parent, Vector3 position, PointsText pointsText, PhysicMaterial bounce)
+        private static GameObject PongBumper(string name, Transform parent, Vector3 position, PointsText pointsText, PhysicMaterial bounce,
+            int points = 100, params AnimationEvent[] bumpEvents)
         {
             var go = Obj(name, parent, position);
             var sphere = go.AddComponent<SphereCollider>();
@@ -222,10 +230,11 @@ namespace Play
             sphere.sharedMaterial = bounce;
             var c = new AnimatorControllerAsset("Bumper");
             c.AddState("Idle", 1f, true);
-            c.AddState("BumperBump", 0.3f);
+            c.AddState("BumperBump", Clip("BumperBump", 0.3f, bumpEvents));
             c.AddTransition("BumperBump", "Idle", exitTime: 1f);
             Add<Bumpers>(go, ("BumperAnimation", Animator(go, c)), ("Bumperlight", Obj("Bumperlight", go.transform, active: false)));
-            Add<ScoreTarget>(go, ("m_ScoreMode", ScoreTarget.eScoreMode.OnCollide), ("m_PointsTextPrefab", pointsText), ("m_Points", 100), ("m_CallerTag", "Ball"));
+            Add<ScoreTarget>(go, ("m_ScoreMode", ScoreTarget.eScoreMode.OnCollide), ("m_PointsTextPrefab", pointsText), ("m_Points", points), ("m_CallerTag", "Ball"));
+            return go;
         }
 
         /// <summary>A ball of each level: tagged Ball, bouncing on the table plane, its look following the multiplier.</summary>
@@ -244,6 +253,8 @@ namespace Play
                 rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
                 p.AddComponent<MeshRenderer>().material = s_PongLevelMaterials[i];
                 p.AddComponent<TrailRenderer>();
+                // A ball that has hit a scoring target takes the switched look and turns the minus bumper.
+                Add<SwitchBall>(p, ("m_ballMaterial", s_PongSwitchedMaterial), ("m_trailGradient", new Gradient()), ("m_particleColor", Color.green));
                 Add<Ball>(p, ("thrust", 30f), ("initialImpulse", impulse));
                 Add<Ball_Multiplier_Check>(p, ("Level2Ball", s_PongLevelMaterials[1]), ("Level3Ball", s_PongLevelMaterials[2]),
                     ("Level4Ball", s_PongLevelMaterials[3]), ("Level5Ball", s_PongLevelMaterials[4]));
