@@ -196,6 +196,7 @@ namespace Program.Tests
                 Assert.True(Object.FindObjectOfType<Coin>().GetComponent<NetworkingShim.NetworkView>().enabled);
                 Assert.True(Object.FindObjectOfType<SpinnerSync>().GetComponent<NetworkingShim.NetworkView>().enabled);
                 Assert.InRange(Game_Marbles.time, 0f, 1f);
+                Assert.Contains("log: OnServerInitialized()", Output.ToString());
                 Assert.Contains("log: ServerStartGame", Output.ToString());
                 Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
                 EngineLoop.RunFor(2f);

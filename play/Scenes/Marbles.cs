@@ -25,16 +25,17 @@ namespace Play
             MarblesScene(false);
         }
 
-        /// <summary>The server's scene: the lobby hands Game_Marbles its config and view id once the scene is up.</summary>
+        /// <summary>The server's scene: once the scene is up the lobby starts the server and hands Game_Marbles its config
+        /// and view id.</summary>
         [Scene("MarblesNetworked")]
         public static void MarblesNetworked()
         {
-            Network.SetPeerType(NetworkPeerType.Server);
             var game = MarblesScene(true);
             System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> run = null;
             run = (scene, mode) =>
             {
                 UnityEngine.SceneManagement.SceneManager.sceneLoaded -= run;
+                Network.SetPeerType(NetworkPeerType.Server);
                 game.RunGame(new object[] { SimpleJSON.JSON.Parse("{\"players\":2}"), Network.AllocateViewID() });
             };
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += run;
@@ -79,6 +80,7 @@ namespace Play
             Add<GameLifetime>(game, ("m_TotalGameTime", 90f));
             var marbles = Add<Game_Marbles>(game, ("instructions", round.Instructions));
             game.AddComponent<Game_TIFSM>();
+            if (networked) game.AddComponent<NetworkMessages>();
             Obj("GUIPanels").AddComponent<GUIPanels>().m_Panels = new GameObject[0];
 
             var ground = Obj("Track", null, new Vector3(0, -0.5f, 33));
