@@ -45,6 +45,7 @@ namespace Program.Tests
             Assert.True(Avatar(1).transform.position.z > 59f);
             Assert.Equal(0f, Avatar(2).transform.position.z, 1);
             Assert.Contains("text P1 Coins: Coins: 3", Output.ToString());
+            Assert.Contains("text P1 CoinCounter: 3", Output.ToString());
             Assert.Contains("sound: Fireworks", Output.ToString());
             // The race reports no player's score: player one's win is not called a draw on the end panel.
             Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
@@ -183,23 +184,29 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheServerSyncsPlayersAndCoinsThenStartsTheClockAndTheLocalMarbleRolls()
+        public void TheServerSyncsPlayersAndCoinsThenStartsTheClockAndTheLocalMarbleRollsWithOnePairOfGlasses()
         {
             Scenes.RegisterAll();
             try
             {
                 Host.Connect(PlayerIndex.One);
-                Host.Connect(PlayerIndex.Two);
                 SceneManager.LoadNow("MarblesNetworked");
-                EngineLoop.RunFor(7.5f);
-                Assert.True(PlayerController.Fetch(0) != null);
+                EngineLoop.RunFor(4.5f);
+                // The start screen entered once the player sync made the local controller; a key closes it.
+                Assert.True(GameObject.Find("StartScreen").activeInHierarchy);
+                Key(KeyCode.Return);
+                EngineLoop.RunFor(3f);
                 Assert.True(Object.FindObjectOfType<Coin>().GetComponent<NetworkingShim.NetworkView>().enabled);
                 Assert.True(Object.FindObjectOfType<SpinnerSync>().GetComponent<NetworkingShim.NetworkView>().enabled);
                 Assert.InRange(Game_Marbles.time, 0f, 1f);
+                Assert.Contains("log: OnServerInitialized()", Output.ToString());
                 Assert.Contains("log: ServerStartGame", Output.ToString());
                 Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
                 EngineLoop.RunFor(2f);
                 Assert.Contains("text P1 Coins: Coins: 2", Output.ToString());
+                Key(KeyCode.F12);
+                Assert.Contains("text P1 Coins Total: 3\\n", Output.ToString());
+                Assert.DoesNotContain("exception", Output.ToString());
             }
             finally { NetworkingShim.Network.SetPeerType(NetworkingShim.NetworkPeerType.Disconnected); }
         }

@@ -32,7 +32,7 @@ namespace Program.Tests
             Load();
             Stick(0f, -1f, 0.6f, 0.1f);
             Assert.Contains("log: Launching 1", Output.ToString());
-            EngineLoop.RunFor(8f);
+            EngineLoop.RunFor(10.5f);
             Assert.Contains("text PointsText(Clone): 100", Output.ToString());
             Assert.Contains("log: Lost a life", Output.ToString());
             Assert.Equal(2f, Counter.Instance.counter);
@@ -101,11 +101,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ABallThatHasScoredTurnsTheMinusBumperWhoseBurstTakesTheBallsColour()
+        {
+            Load();
+            Stick(0f, -1f, 0.6f, 0.1f);
+            // The launched ball scores on a bumper, then takes 100 on the minus bumper and turns it.
+            EngineLoop.RunFor(6.5f);
+            Assert.True(Output.ToString().IndexOf("text PointsText(Clone): 100") < Output.ToString().IndexOf("text PointsText(Clone): -100"));
+            var minus = GameObject.Find("Minus Bumper");
+            Assert.Equal(100, minus.GetComponent<ScoreTarget>().Points);
+            Assert.Equal(Color.green, GameObject.Find("MinusBumperBurst(Clone)").GetComponent<ParticleSystem>().main.startColor.color);
+        }
+
+        [Fact]
         public void BallpaloozaLaunchesFourBallsOnceAndLosingThemAllCostsThreeLives()
         {
-            var manifest = ScriptableObject.CreateInstance<Baqball_Manifest>();
-            manifest.ballpalooza = true;
-            SceneManager.RegisterBuilder("PongPalooza", () => Scenes.PongTable(manifest));
             Load("PongPalooza");
             Stick(0f, -1f, 2.5f, 0.1f);
             EngineLoop.RunFor(2.3f);
@@ -117,6 +127,7 @@ namespace Program.Tests
             EngineLoop.RunFor(0.5f);
             Assert.Single(Output.ToString().Split('\n'), l => l.Contains("log: Lost a life Event"));
             Assert.Contains("text Prompt: 1: play again   2: main menu", Output.ToString());
+            Assert.DoesNotContain("text Lives: -1", Output.ToString());
         }
     }
 }

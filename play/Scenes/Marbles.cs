@@ -4,7 +4,8 @@
 // a sliding platform that carries a marble, a pendulum and a piston, a death plane under it and the finish line with its
 // fireworks; beside it a cheering gate, a windmill, a turning sign, a flag, a ramp module, the race clock's score card
 // and a practice marble on the older controller.
-// MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call.
+// MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call; each machine plays its own
+// glasses.
 using CustomLorvavioScript;
 using NetworkingShim;
 using TiltFive;
@@ -21,29 +22,29 @@ namespace Play
         public static void Marbles()
         {
             Network.SetPeerType(NetworkPeerType.Disconnected);
-            MarblesScene(true);
+            MarblesScene(false);
         }
 
-        /// <summary>The server's scene: the lobby hands Game_Marbles its config and view id once the scene is up.</summary>
+        /// <summary>The server's scene: once the scene is up the lobby starts the server and hands Game_Marbles its config
+        /// and view id.</summary>
         [Scene("MarblesNetworked")]
         public static void MarblesNetworked()
         {
-            Network.SetPeerType(NetworkPeerType.Server);
-            // Its players are made by the server sync, so their rigs have no start screen FSM to wait for them.
-            var game = MarblesScene(false);
+            var game = MarblesScene(true);
             System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> run = null;
             run = (scene, mode) =>
             {
                 UnityEngine.SceneManagement.SceneManager.sceneLoaded -= run;
+                Network.SetPeerType(NetworkPeerType.Server);
                 game.RunGame(new object[] { SimpleJSON.JSON.Parse("{\"players\":2}"), Network.AllocateViewID() });
             };
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += run;
         }
 
-        private static Game_Marbles MarblesScene(bool startScreens)
+        private static Game_Marbles MarblesScene(bool networked)
         {
-            // The race is laid out for the two players the lobby chose.
-            MultiglassesLobby.desiredPlayerCount = 2;
+            // The race is laid out for the two players the lobby chose; a networked machine has one pair of glasses.
+            MultiglassesLobby.desiredPlayerCount = networked ? 1u : 2u;
             // The race reports no player's score (its end screens show who finished), so its end panel names no winner.
             var round = Round.Add("Marbles", 90f, 2, false, MarblesSounds);
 
@@ -71,7 +72,7 @@ namespace Play
             for (int s = 0; s < sets.Length; s++)
                 for (int i = 0; i <= s; i++)
                     Add<global::SpawnPoint>(Obj("Spawn " + (i + 1), sets[s].transform, new Vector3(s == 0 ? 0 : i * 2 - 1, 1, 0)), ("m_PlayerIndex", i));
-            for (int p = 0; p < players.Length; p++) players[p] = MarbleRig(p, marble, startScreens);
+            for (int p = 0; p < players.Length; p++) players[p] = MarbleRig(p, marble);
 
             Add<CoinManager>(game, ("m_FxCoinCapturePrefab", MarbleFx("CoinCapture", "CoinPickup")));
             game.AddComponent<SpinnerManager>();
@@ -80,6 +81,7 @@ namespace Play
             Add<GameLifetime>(game, ("m_TotalGameTime", 90f));
             var marbles = Add<Game_Marbles>(game, ("instructions", round.Instructions));
             game.AddComponent<Game_TIFSM>();
+            if (networked) game.AddComponent<NetworkMessages>();
             Obj("GUIPanels").AddComponent<GUIPanels>().m_Panels = new GameObject[0];
 
             var ground = Obj("Track", null, new Vector3(0, -0.5f, 33));
@@ -204,9 +206,9 @@ namespace Play
             return fx;
         }
 
-        /// <summary>A player model: controller, movement, camera basis, the start and end screen FSMs, the coin HUD,
+        /// <summary>A player model: controller, movement, camera basis, the start and end screen FSMs, the coin HUD and counter,
         /// its HUD layers and follow camera, and the object that mirrors the avatar.</summary>
-        private static GameObject MarbleRig(int index, GameObject marble, bool startScreen)
+        private static GameObject MarbleRig(int index, GameObject marble)
         {
             string n = "P" + (index + 1);
             var go = Obj("Player " + (index + 1));
@@ -222,10 +224,14 @@ namespace Play
             MarbleText(n + " Start", start.transform).text = "Roll to the finish! Any key to start";
             var score = Obj("ScoreScreen", hudGo.transform, active: false);
             var coins = MarbleText(n + " Coins", score.transform);
+            // The race HUD's coin counter: it fades in a few seconds after the layer shows, then follows the count.
+            var counter = Obj(n + " CoinCounter", score.transform).AddComponent<TMPro.TextMeshProUGUI>();
+            Add<MarblesCoinhandler>(counter.gameObject, ("textContainer", counter), ("imageCoin", Obj(n + " CoinIcon", counter.transform).AddComponent<UnityEngine.UI.Image>()),
+                ("waitingTime", 3f), ("timeShowUI", 1f));
             var end = Obj("EndScreen", hudGo.transform, active: false);
             var title = MarbleText(n + " Results", end.transform);
             title.text = "Results";
-            var hud = Add<HUDLayers>(hudGo, ("m_HUDLayers", new[] { start, score, end }), ("m_DefaultEnable", startScreen ? "StartScreen" : "ScoreScreen"),
+            var hud = Add<HUDLayers>(hudGo, ("m_HUDLayers", new[] { start, score, end }), ("m_DefaultEnable", "StartScreen"),
                 ("m_HudCamera", Obj(n + " HUD Camera", hudGo.transform).AddComponent<Camera>()));
 
             var mirror = Obj(n + " Marker").AddComponent<MirrorTransformPos>();
@@ -233,7 +239,7 @@ namespace Play
             Add<MarbleMovement>(go, ("playerIndex", (PlayerIndex)(index + 1)), ("m_TopSpeed", 6f), ("m_ForceMagnitude", 20f),
                 ("m_ForceCurve", AnimationCurve.Linear(0, 1, 1, 0)));
             go.AddComponent<CameraBasis>();
-            if (startScreen) Add<StartGame_TIFSM>(go, ("m_HudLayers", hud), ("m_StartScreen", start), ("m_ScoreScreen", score));
+            Add<StartGame_TIFSM>(go, ("m_HudLayers", hud), ("m_StartScreen", start), ("m_ScoreScreen", score));
             Add<EndGame_TIFSM>(go, ("m_HudLayers", hud), ("m_EndScreen", end), ("m_Text", title), ("m_NameColumnText", MarbleText(n + " Name", end.transform)),
                 ("m_PointsColumnText", MarbleText(n + " Coins Total", end.transform)), ("m_TimeColumnText", MarbleText(n + " Time", end.transform)));
             Add<HUDScoreUpdate>(go, ("text3d", coins));
