@@ -111,6 +111,8 @@ namespace Program.Tests
             Assert.Contains("scene: FreePlayResults", output);
             Assert.Equal(new[] { 2 }, completed);
             Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>("PartyGame").GetStateForPlayer(Profile));
+            // The multiplayer results' reward pop-up shows it.
+            Assert.True(output.IndexOf("text Name: Party Game") > output.IndexOf("scene: FreePlayResults"));
             // The Director's graph logs the player whose turn it is and the game whose results follow.
             foreach (var log in new[] { "log: GameDirector: 0", "log: GameDirector: 1", "log: GameDirector: TargetShooting" })
                 Assert.Contains(log, output);

@@ -301,7 +301,7 @@ namespace Play
                 ("m_BirthdayUIText", "Happy birthday!"), ("m_Dailyrewards", days));
         }
 
-        private static void RewardPopUps(Transform parent)
+        internal static void RewardPopUps(Transform parent)
         {
             var go = Obj("RewardPopUpUI", parent, active: false);
             var c = Controller("RewardPopUp", "Show");

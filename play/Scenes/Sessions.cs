@@ -286,7 +286,8 @@ namespace Play
             RewardDialog();
         }
 
-        /// <summary>The results of a multiplayer free play: an avatar per player on its spawn point, best first.</summary>
+        /// <summary>The results of a multiplayer free play: an avatar per player on its spawn point, best first, and the
+        /// reward pop-up that shows the trophy for the game's player count.</summary>
         [Scene("FreePlayResults")]
         public static void FreePlayResults()
         {
@@ -310,6 +311,7 @@ namespace Play
                 spawns[i] = spawn.transform;
             }
             Add<FreePlayResultsControl>(Obj("Results", root.transform), ("m_AvatarSpawnPoints", spawns), ("m_AvatarPrefab", avatar));
+            MenuScene.RewardPopUps(root.transform);
         }
     }
 
