@@ -84,7 +84,7 @@ namespace Program.Tests
             Assert.Equal(OwnableItem.eState.Available, Item<TrophyDefinition>("HoleInOneStreak").GetStateForPlayer(Profile));
             PlayAndEnd("Golf", () => { for (int i = 1; i <= 4; i++) Uno.Golf.GolfSignal.Instance.EmitSignal(Uno.Golf.GolfSignal.kUpdateHoleInOneStreak, i); });
             PlayAndEnd("CopterCapture", () => { for (int i = 0; i < 3; i++) BombExplosionTracker.s_Instance.AddExplosion(0); });
-            PlayAndEnd("Chopper", () => { for (int i = 0; i < 5; i++) PointsTextController.Instance.Create(100, Vector3.zero); });
+            PlayAndEnd("Chopper", () => { for (int i = 0; i < 3; i++) PointsTextController.Instance.Create(100, Vector3.zero); });
 
             foreach (var trophy in new[] { "HoleInOneStreak", "ChainReaction", "ChopperCombo" })
                 Assert.Equal(OwnableItem.eState.Owned, Item<TrophyDefinition>(trophy).GetStateForPlayer(Profile));

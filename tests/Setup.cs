@@ -34,6 +34,8 @@ namespace Program.Tests
             Score_Multiplier.AllLettersHit = 0;
             Pong_Player_Controls.BallPalooza = false;
             Uno.ScoreTarget.multiplier = 1;
+            // And the reward pop-up's dialog type, which a test may end while the episode rewards are shown.
+            Uno.RewardPopUpUI.DialogType = Uno.RewardPopUpUI.eDialogType.Default;
             // The same random draws on every run.
             UnityEngine.Random.InitState(1);
             EngineLoop.Output = Output;

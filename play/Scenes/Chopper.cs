@@ -250,10 +250,13 @@ namespace Play
             Add<Uno.Chopper.PushPopController>(go, ("m_Nav", nav), ("m_Points", 100));
         }
 
-        /// <summary>The points popup the PointsTextController copies.</summary>
+        /// <summary>The points popup the PointsTextController copies; a combo of three (the bunker's prisoners, picked up
+        /// together) is the smallest it signals.</summary>
         private static void ChopperPointsText()
         {
-            Add<PointsTextController>(Obj("PointsTextController"), ("m_pointsText", PointsTextNewPrefab("PointsTextNew", 5, 1f)));
+            var popup = PointsTextNewPrefab("PointsTextNew", 5, 1f);
+            Set(popup, "m_smallComboNumber", 3);
+            Add<PointsTextController>(Obj("PointsTextController"), ("m_pointsText", popup));
         }
 
         /// <summary>A PointsTextNew popup prefab: a display per kind, each with its text and animator.</summary>

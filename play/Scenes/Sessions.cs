@@ -135,7 +135,7 @@ namespace Play
                     Add<NoPenaltyReward>(go, ("m_rewards", Trophy("NoPenaltyRun")), ("m_targetScore", 500));
                     break;
                 case "Chopper":
-                    Add<ComboReward>(go, ("m_rewards", Trophy("ChopperCombo")), ("m_targetCombo", 5));
+                    Add<ComboReward>(go, ("m_rewards", Trophy("ChopperCombo")), ("m_targetCombo", 3));
                     break;
                 case "Golf":
                     Add<Uno.Golf.GolfTrophy>(go, ("m_earnedGolfReward", Trophy("HoleInOneStreak")));
