@@ -34,8 +34,11 @@ namespace Program.Tests
             Score_Multiplier.AllLettersHit = 0;
             Pong_Player_Controls.BallPalooza = false;
             Uno.ScoreTarget.multiplier = 1;
-            // And the reward pop-up's dialog type, which a test may end while the episode rewards are shown.
+            // And the reward pop-up's dialog type, open dialog and queue, which a test may end while rewards are shown.
             Uno.RewardPopUpUI.DialogType = Uno.RewardPopUpUI.eDialogType.Default;
+            typeof(Uno.RewardPopUpUI).GetProperty("CellImageLoader").SetValue(null, null);
+            var queue = typeof(Uno.RewardPopUpUI).GetField("s_InstantPopUps", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            ((System.Collections.Generic.List<string>)queue.GetValue(null)).Clear();
             // The same random draws on every run.
             UnityEngine.Random.InitState(1);
             EngineLoop.Output = Output;
