@@ -135,7 +135,7 @@ namespace Play
                     Add<NoPenaltyReward>(go, ("m_rewards", Trophy("NoPenaltyRun")), ("m_targetScore", 500));
                     break;
                 case "Chopper":
-                    Add<ComboReward>(go, ("m_rewards", Trophy("ChopperCombo")), ("m_targetCombo", 5));
+                    Add<ComboReward>(go, ("m_rewards", Trophy("ChopperCombo")), ("m_targetCombo", 3));
                     break;
                 case "Golf":
                     Add<Uno.Golf.GolfTrophy>(go, ("m_earnedGolfReward", Trophy("HoleInOneStreak")));
@@ -294,7 +294,8 @@ namespace Play
             RewardDialog();
         }
 
-        /// <summary>The results of a multiplayer free play: an avatar per player on its spawn point, best first.</summary>
+        /// <summary>The results of a multiplayer free play: an avatar per player on its spawn point, best first, and the
+        /// reward pop-up that shows the trophy for the game's player count.</summary>
         [Scene("FreePlayResults")]
         public static void FreePlayResults()
         {
@@ -318,6 +319,7 @@ namespace Play
                 spawns[i] = spawn.transform;
             }
             Add<FreePlayResultsControl>(Obj("Results", root.transform), ("m_AvatarSpawnPoints", spawns), ("m_AvatarPrefab", avatar));
+            MenuScene.RewardPopUps(root.transform);
         }
     }
 
