@@ -34,7 +34,7 @@ namespace Play
             ("Stack Attack", "StackAttack", false, 1, "Stack the pieces as high as you can"),
             ("Fishing", "Fishing", false, 1, "Cast, reel and land the fish"),
             ("SmorgasBall", "Pong", false, 1, "Pinball meets pong"),
-            ("Marbles", "Marbles", true, 4, "Race your marble to the finish"),
+            ("Marbles", "Marbles", true, 2, "Race your marble to the finish"),
         };
 
         private static void FrontEndCore(string name, Transform parent)
