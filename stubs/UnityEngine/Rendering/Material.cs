@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum MaterialPropertyType { Float = 0, Int = 1, Vector = 2, Matrix = 3, Texture = 4, ConstantBuffer = 5, ComputeBuffer = 6 }
+    public enum MaterialPropertyType { Float = 0 }
 
     public class Shader : Object
     {
@@ -171,17 +171,12 @@ namespace UnityEngine
         public bool HasProperty(string name) { return Props.Has(name) || Props.Has((name ?? "") + "_ST"); }
         public bool HasProperty(int nameID) { return HasProperty(Shader.IdToName(nameID)); }
 
-        /// <summary>The names of the properties of that type set on the material (ints are kept as floats; a texture's
-        /// offset and scale belong to its texture).</summary>
+        /// <summary>The names of the float properties set on the material (ints are kept as floats).</summary>
         public string[] GetPropertyNames(MaterialPropertyType type)
         {
             var names = new List<string>();
             for (int i = 0; i < m_PropKeys.Count; i++)
-            {
-                var v = m_PropValues[i];
-                if (type == MaterialPropertyType.Float ? v is float : type == MaterialPropertyType.Texture ? v is Texture
-                    : type == MaterialPropertyType.Vector && (v is Color || v is Vector4) && !m_PropKeys[i].EndsWith("_ST")) names.Add(m_PropKeys[i]);
-            }
+                if (type == MaterialPropertyType.Float && m_PropValues[i] is float) names.Add(m_PropKeys[i]);
             return names.ToArray();
         }
 
