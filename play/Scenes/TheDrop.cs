@@ -1,8 +1,9 @@
 // The TheDrop scene: the round for two players, the GameController with its manifest (spawn list, ground
-// material, scroll speed, splines), a wand launcher per player throwing parachuting pop characters, the
-// scrolling ground and scenery, the target spawner (ring targets with a bullseye, a crate that explodes, a
-// target flying on a spline) and the balloons that fly in with a hanging pop. The bullseye trophy tracker is on the
-// game's reward object (Sessions.cs), which the session tracks from the globals.
+// material, scroll speed, splines), a wand launcher per player throwing parachuting pop characters (its arrow
+// spinning), the scrolling ground and scenery (palm leaves swaying, a cloud bobbing as it scrolls), the target
+// spawner (ring targets with a bullseye, a crate that explodes, a target flying on a spline) and the balloons that
+// fly in with a hanging pop. The bullseye trophy tracker is on the game's reward object (Sessions.cs), which the
+// session tracks from the globals.
 using SplineKitPro;
 using TheDrop;
 using TMPro;
@@ -39,7 +40,12 @@ namespace Play
                 var tree = Obj("Palm Tree", null, new Vector3(x, 0f, 12f));
                 Add<Scroller>(tree, ("m_UseGlobalScroll", true), ("m_Direction", Vector3.back));
                 tree.AddComponent<Cleanup>();
+                Add<BounceRotation>(Obj("Leaves", tree.transform, new Vector3(0f, 3f, 0f)), ("m_RotateR", new Vector3(0f, 0f, -8f)), ("m_RotateL", new Vector3(0f, 0f, 8f)));
             }
+            var cloud = Obj("Cloud", null, new Vector3(0f, 7f, 16f));
+            Add<Scroller>(cloud, ("m_UseGlobalScroll", true), ("m_Direction", Vector3.back));
+            Add<FloatingMovement>(cloud, ("m_Speed", 1f), ("m_Amplitude", 0.6f));
+            cloud.AddComponent<Cleanup>();
 
             var splines = Prefab("Splines");
             var spline = Obj("Spline 0", splines.transform).AddComponent<SKSpline>();
@@ -99,6 +105,7 @@ namespace Play
             arrowController.AddTransition("Shown", "Hidden").When("hide", AnimatorConditionMode.If, 0f);
             arrowController.AddTransition("Hidden", "Shown").When("hide", AnimatorConditionMode.IfNot, 0f);
             var arrow = Animator(Obj("Arrow", go.transform), arrowController);
+            Add<RotateConstant>(arrow.gameObject, ("m_UseLocalAxis", true), ("m_RotationSpeed", new Vector3(0f, 90f, 0f)));
             var reticle = Prefab("Reticle");
             reticle.AddComponent<MeshRenderer>();
             var launcher = Add<global::TheDrop.Launcher>(go, ("m_Objects", new[] { dropGuy }), ("m_LaunchDistance", 2f), ("m_LaunchDelay", 0.5f), ("m_LaunchAngle", 45f),
