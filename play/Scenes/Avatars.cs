@@ -2,7 +2,9 @@
 // accessory attach points, the accessory table and the customisation items (skin tones, faces, shirts, pants,
 // hats, hair, glasses) on the globals' item manager as the editor links them, AvatarTester, an NPC, the host: a
 // character whose animations, gaze and VO cues come from its data under src/Resources/Uno/Data/Avatar, the co-host
-// (clip-swapped animations, unclamped gaze at a circling target) and a bystander that reacts to pokes.
+// (clip-swapped animations, unclamped gaze at a circling target) and a bystander that reacts to pokes. The avatar's
+// and the bystander's animator states carry the random idle, fidget and reaction pickers, the dazed face and the
+// event that turns the bystander's ragdoll limp.
 using System.Collections.Generic;
 using System.Linq;
 using DarkTonic.MasterAudio;
@@ -65,6 +67,13 @@ namespace Play
             entry.AltBlueprints = alts;
             if (!none) entry.Blueprint = AccessoryPrefab(codeName, entry);
             return entry;
+        }
+
+        private static T Behaviour<T>(params (string field, object value)[] fields) where T : StateMachineBehaviour
+        {
+            var b = ScriptableObject.CreateInstance<T>();
+            foreach (var (field, value) in fields) Set(b, field, value);
+            return b;
         }
 
         private static CustomizeCategories.Category Category(string id, params CustomizeItemEntry[] items)
@@ -162,13 +171,26 @@ namespace Play
             Set(shader, "m_mouth", Rend("Mouth", face, "Avatar_Face"));
             var points = new[] { "HatPoint", "HairPoint", "GlassesPoint", "BackPoint", "FacialHairPoint" }.Select(n => Obj(n, go.transform).transform).ToArray();
 
+            // Idle picks when to fidget, which fidget and how fast it plays; a reaction picks one of three ways to react.
             var c = new AnimatorControllerAsset("Avatar");
-            c.AddState("Idle", 1f, true);
-            var reset = ScriptableObject.CreateInstance<AnimationSetInt>();
-            Set(reset, "m_parameterName", "ActionState");
-            c.AddState("React", 0.8f).AddBehaviour(reset);
+            c.AddState("Idle", 1f, true).AddBehaviour(new ShowPlay { state = "Idle" })
+                .AddBehaviour(Behaviour<AnimationRandomTimer>(("m_Min", 1.5f), ("m_Max", 3f), ("m_ParameterName", "IdleTimer")))
+                .AddBehaviour(Behaviour<AnimationRandomSelector>(("m_numSelections", 3), ("m_parameterName", "Fidget")))
+                .AddBehaviour(Behaviour<AnimationRandomFloat>(("m_Min", 0.5f), ("m_Max", 2f), ("m_ParameterName", "FidgetSpeed")));
+            c.AddState("React", 0.8f).AddBehaviour(new ShowPlay { state = "React" }).AddBehaviour(Behaviour<AnimationSetInt>(("m_parameterName", "ActionState")))
+                .AddBehaviour(Behaviour<AnimationRandomInteger>(("m_Min", 1), ("m_Max", 4), ("m_ParameterName", "Reaction")));
             c.AddTransition(null, "React").When("ActionState", AnimatorConditionMode.Equals, 6).canTransitionToSelf = false;
-            c.AddTransition("React", "Idle", exitTime: 1f);
+            string[] fidgets = { "LookAround", "Stretch", "Yawn" }, reactions = { "Cheer", "Clap", "Nod" };
+            for (int i = 0; i < 3; i++)
+            {
+                // The idle loop checks its timer once a cycle, half-way through.
+                c.AddState(fidgets[i], 1f).AddBehaviour(new ShowPlay { state = fidgets[i] }).speedParameter = "FidgetSpeed";
+                c.AddTransition("Idle", fidgets[i], exitTime: 0.5f).When("IdleTimer", AnimatorConditionMode.Less, 0).When("Fidget", AnimatorConditionMode.Equals, i);
+                c.AddTransition(fidgets[i], "Idle", exitTime: 1f);
+                c.AddState(reactions[i], 0.4f).AddBehaviour(new ShowPlay { state = reactions[i] });
+                c.AddTransition("React", reactions[i], exitTime: 1f).When("Reaction", AnimatorConditionMode.Equals, i + 1);
+                c.AddTransition(reactions[i], "Idle", exitTime: 1f);
+            }
             Animator(go, c);
             return Add<AvatarCustomizeController>(go, ("m_loadOnStart", AvatarCustomizeController.LoadOnStartType.GameDirectorPlayer),
                 ("m_sleeveless", Part("Sleeveless")), ("m_shortSleeves", Part("ShortSleeves")), ("m_longSleeves", Part("LongSleeves")),
@@ -249,7 +271,7 @@ namespace Play
         }
 
         /// <summary>A bystander with the host's animation data: it waves when it starts; a poke that leaves it standing makes it
-        /// laugh (by its data), the one that takes its last hit point fires its animator's "Hit" trigger (it falls).</summary>
+        /// laugh (by its data), the one that takes its last hit point fires its animator's "Hit" trigger (it falls and goes limp).</summary>
         private static void BuildBystander(Transform parent)
         {
             var go = Obj("Bystander", parent, new Vector3(0.4f, 0, 0.6f));
@@ -261,10 +283,30 @@ namespace Play
                 for (int i = 0; i < states.Length; i++)
                     if (from != states[i]) c.AddTransition(from, states[i]).When("State", AnimatorConditionMode.Equals, i);
             c.AddParameter("State", AnimatorControllerParameterType.Int);
-            c.AddState("Fall", 1f).AddBehaviour(new ShowPlay { state = "Fall" });
+            // The fall shows the dazed face and, half-way, an event lets its ragdoll go limp onto the floor.
+            c.AddState("Fall", Clip("Fall", 1f, Event(0.5f, "Ragdoll"))).AddBehaviour(new ShowPlay { state = "Fall" })
+                .AddBehaviour(Behaviour<AnimationSetTexture>(("m_texture", new Texture2D(64, 64) { name = "BystanderDazed" })));
             c.AddTransition(null, "Fall").When("Hit");
             Animator(go, c);
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Bystander", mainTexture = new Texture2D(64, 64) { name = "BystanderFace" } };
             go.AddComponent<Rigidbody>().isKinematic = true;
+            var body = go.AddComponent<CapsuleCollider>();
+            body.center = new Vector3(0, 0.5f, 0);
+            body.radius = 0.15f;
+            body.height = 1f;
+            Obj("Floor", parent).AddComponent<BoxCollider>().size = new Vector3(2f, 0.02f, 2f);
+            Transform Joint(string name, Transform at, Vector3 position)
+            {
+                var joint = Obj(name, at, position);
+                joint.AddComponent<Rigidbody>().isKinematic = true;
+                var sphere = joint.AddComponent<SphereCollider>();
+                sphere.radius = 0.06f;
+                sphere.enabled = false;
+                return joint.transform;
+            }
+            var hips = Joint("Hips", go.transform, new Vector3(0, 0.4f, 0));
+            Joint("Head", Joint("Spine", hips, new Vector3(0, 0.2f, 0.05f)), new Vector3(0, 0.2f, 0.05f));
+            Add<RagdollController>(go, ("m_RagdollRoot", hips.GetComponent<Rigidbody>()));
             Add<AnimationController>(go, ("m_dataname", "Uno/Data/Avatar/HostAnimation"));
             Add<AnimateOnStart>(go, ("m_animation", "Wave"));
             var health = Add<Health>(go, ("m_MaxHP", 2), ("m_CallerTag", ""));
