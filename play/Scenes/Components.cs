@@ -54,6 +54,7 @@ namespace Play
             Settings(cam.transform);
             FrameworkParts(cam.transform, wand.transform);
             Followers(cam.transform, wand.transform, wand2.transform);
+            StarEffects();
             Visuals(wand.transform);
             TimedHelpers();
             AudioHelpers();
@@ -253,6 +254,29 @@ namespace Play
             Painted(beacon, "Beacon");
             Add<FlashRenderer>(beacon, ("m_timeOn", 0.5f), ("m_timeOff", 0.5f));
             Obj("ShaderSwitch").AddComponent<UnityStandardAssets.Utility.AutoMobileShaderSwitch>();
+        }
+
+        /// <summary>A star whose animation's events start and stop its sparkle and trail and set off its blast; each
+        /// effect turns itself off once its last particle has died.</summary>
+        private static void StarEffects()
+        {
+            var star = Obj("Star", null, new Vector3(-0.6f, 0.3f, 0.3f));
+            ParticleSystem Fx(string name, bool loop, float duration)
+            {
+                var ps = Obj(name, star.transform).AddComponent<ParticleSystem>();
+                var main = ps.main;
+                main.playOnAwake = false;
+                main.loop = loop;
+                main.duration = duration;
+                main.startLifetime = 0.3f;
+                main.stopAction = ParticleSystemStopAction.Disable;
+                return ps;
+            }
+            Add<Star>(star, ("m_blastFX", Fx("Blast", false, 0.2f)), ("m_trailFX", Fx("Trail", true, 1f)), ("m_sparkleFX", Fx("Sparkle", true, 1f)));
+            var c = new AnimatorControllerAsset("Star");
+            c.AddState("Shoot", Clip("StarShoot", 4f, Event(0.5f, "StartSparkleFX"), Event(1f, "StartTrailFX"), Event(2f, "StopTrailFX"),
+                Event(2.5f, "StartBlastFX"), Event(3.5f, "StopSparkleFX")));
+            Animator(star, c);
         }
 
         private static void TimedHelpers()

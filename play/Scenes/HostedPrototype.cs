@@ -1,6 +1,7 @@
 // The prototype tools on the shared round (HostedPrototype): ActionPrototype's number keys (help signals, sounds,
 // rumble, its own sound, the audience channel) and its wand A/B points pop-ups, TemplateMain's X button that ends
-// the game, and AddScoreByKeyDown's score keys (P adds 100, M takes 50).
+// the game, AddScoreByKeyDown's score keys (P adds 100, M takes 50), and the frame-rate tracker from game start to
+// game over.
 using UnityEngine;
 using Uno;
 using static Play.Build;
@@ -22,6 +23,7 @@ namespace Play
             Add<AddScoreByKeyDown>(keys, ("key", KeyCode.M), ("scoreChange", -50));
             Obj("TemplateMain").AddComponent<TemplateMain>();
             Obj("GameOverWatch").AddComponent<GameOverWatch>();
+            Obj("FrameRate").AddComponent<FrameRateTracker>();
             round.Instructions.SetActive(true);
         }
     }

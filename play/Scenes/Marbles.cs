@@ -140,6 +140,12 @@ namespace Play
             var fireworks = Prefab("Fireworks");
             fireworks.AddComponent<AudioSource>().clip = new AudioClip("Fireworks", 0.5f);
             Add<FxSpawner>(fireworks, ("m_Duration", 1.5f), ("m_Interval", 0.5f), ("m_FxPrefabs", new[] { spark }), ("m_BoxExtents", new Vector3(2, 1, 2)));
+            // And a quarter second in, a burst of confetti: each piece takes a colour from its list and flies off.
+            var piece = Prefab("ConfettiPiece");
+            piece.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            Add<Confetti>(piece, ("m_ColorList", new[] { Color.red, Color.green, Color.blue, Color.magenta }));
+            piece.AddComponent<FlyAway>().enabled = false;
+            Add<ParticleFX>(fireworks, ("m_ParticlePrefab", piece), ("m_ParticleCount", 6), ("m_Delay", 0.25f));
             Add<FinishLine>(finish, ("m_FxPrefab", fireworks), ("fireworksPosition", Obj("Fireworks Spot", finish.transform, new Vector3(0, 2, 0)).transform));
 
             // Track dressing: a cheering gate whose effects go under the dynamic entities root, a windmill turning at a
