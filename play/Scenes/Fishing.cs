@@ -146,8 +146,12 @@ namespace Play
             capsule.height = 0.6f;
             capsule.isTrigger = true;
             var bubbles = Obj("Bubbles", hook.transform).AddComponent<ParticleSystem>();
+            // The bad cast's animated effect: its clip's last event removes it.
             var badCast = Prefab("BadCastFx");
-            Add<TimedDestroy>(badCast, ("m_Lifetime", 1f));
+            var badCastAnim = new AnimatorControllerAsset("BadCastFx");
+            badCastAnim.AddState("BadCast", Clip("BadCast", 1f, Event(1f, "DestroyMe")));
+            Animator(badCast, badCastAnim);
+            badCast.AddComponent<DestroyFishObject>();
             Add<HookController>(hook, ("m_bubbles", bubbles), ("m_badcastBlueprint", badCast),
                 ("m_greenReticle", Obj("GreenReticle", hook.transform).transform), ("m_redReticle", Obj("RedReticle", hook.transform).transform));
             return hook;

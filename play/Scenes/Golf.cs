@@ -1,7 +1,8 @@
 // The Golf scene: the round, the golf manager with its theme (three course blocks loaded additively), the course
 // that follows the ball (tee, golfer, reticle, flags, shot markers), the target strip, the aim gizmo, the ball, the
 // popups and the strokes counter; and the three block scenes: the tee block (pond, windmill, balloon, clouds), the
-// holes block (hole picker with five courses) and the volcano block (final hole, bonus ledges, crater, bonus round).
+// holes block (hole picker with five courses) and the volcano block (final hole with its played state, bonus ledges,
+// crater, bonus round).
 using System.Collections.Generic;
 using SplineKitPro;
 using TMPro;
@@ -343,7 +344,14 @@ namespace Play
             var root = BlockRoot("GolfBlockVolcano", 30, out var t);
             var finalHole = Obj("golf_finalHole", t, new Vector3(0, 0, 4));
             var final = Obj("Hole", finalHole.transform);
-            Hole(final.transform, Vector3.zero, GolfFlagController.eFlagScore.k500, GolfTargetValue.eTargetType.kFinalHole, 4f, 0.02f);
+            // The final hole stays once played: its state controller swaps the green and cup for the played hole.
+            var open = Obj("Before", final.transform);
+            var (green, cup) = Hole(open.transform, Vector3.zero, GolfFlagController.eFlagScore.k500, GolfTargetValue.eTargetType.kFinalHole, 4f, 0.02f);
+            var played = Obj("After", final.transform);
+            Renderer(played, "PlayedHole");
+            var state = Add<GolfTargetStateController>(final, ("m_beforeState", open), ("m_afterState", played));
+            Set(green.GetComponent<GolfTargetValue>(), "m_stateController", state);
+            Set(cup.GetComponent<GolfTargetValue>(), "m_stateController", state);
             var linker = Add<GolfHoleLinker>(finalHole, ("m_myHole", new GameObject[] { final, null }));
             var course = new List<GolfHoleLinker> { linker };
             Add<GolfHolePicker>(Obj("HolePicker", t), ("m_course1", course), ("m_course2", course), ("m_course3", course), ("m_course4", course), ("m_course5", course));

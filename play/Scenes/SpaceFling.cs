@@ -176,6 +176,7 @@ namespace Play
             ring.AddComponent<MeshRenderer>().enabled = false;
             Add<PointsManager>(ring, ("m_PointsText", pointsText), ("m_Points", 25));
             Add<RingExplode>(ring, ("m_ExplosionParticles", Explosion("RingSparkle")));
+            ring.AddComponent<TargetRings>();
         }
 
         /// <summary>A stranded astronaut: picked up by the figure's touch, then tethered behind it.</summary>

@@ -1,5 +1,5 @@
 // The TargetShooting scene ("Tumbly Towers"): the round, the Flow, two tower spawners fed from the manifest's
-// pool, each player's wand launcher, the floating spline targets and the help.
+// pool, each player's wand launcher, the floating spline targets, the push-pop flying its spline and the help.
 using SplineKitPro;
 using TargetShooting;
 using TargetShooter;
@@ -68,6 +68,19 @@ namespace Play
             var spline = Obj("Spline", splines.transform).AddComponent<SKSpline>();
             foreach (var p in new[] { new Vector3(-0.6f, 0.4f, 0.6f), new Vector3(0f, 0.5f, 0.8f), new Vector3(0.6f, 0.4f, 0.6f) })
                 Obj("Point", spline.transform, p);
+            // A push-pop flying a loop over the towers on its own spline; its controller finds the rider's spline animator and Animator.
+            var flying = Obj("FlyingPushPop");
+            var path = Obj("FlightPath", flying.transform).AddComponent<SKSpline>();
+            path.Closed = true;
+            path.Points = new[] { new Vector3(-0.6f, 0.7f, 0.4f), new Vector3(0f, 0.8f, 0.9f), new Vector3(0.6f, 0.7f, 0.4f), new Vector3(0f, 0.6f, 0.1f) };
+            var rider = Obj("PushPop", flying.transform);
+            var ride = rider.AddComponent<SKSplineAnimator>();
+            ride.SetSpline(path);
+            ride.Speed = 0.3f;
+            var fly = new AnimatorControllerAsset("FlyingPushPop");
+            fly.AddState("Fly", 1f, true);
+            Animator(rider, fly);
+            flying.AddComponent<FlyingPushPopController>();
             var help = Obj("Help", active: false);
             help.AddComponent<TMPro.TextMeshPro>().text = "Shoot the blocks off the towers!";
 
