@@ -1,8 +1,8 @@
 // The Marbles scene: the round, the game object (Game_Marbles, the player manager, coin and spinner managers, the
 // time limit, a network view), two player rigs (controller, marble movement, camera basis, start and end screen
 // FSMs, HUD layers, camera), spawn sets, and a straight track with coins, a checkpoint, a boost pad, a spinner,
-// a sliding platform that carries a marble, a pendulum and a piston, a death plane under it and the finish line with its
-// fireworks; beside it a cheering gate, a windmill, a turning sign, a flag, a ramp module, the race clock's score card
+// a sliding platform that carries a marble, a pendulum, two pistons and a wave platform, a death plane under it and
+// the finish line with its fireworks; beside it a cheering gate, a windmill, a turning sign, a flag, a ramp module, the race clock's score card
 // and a practice marble on the older controller.
 // MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call; each machine plays its own
 // glasses.
@@ -118,6 +118,16 @@ namespace Play
             head.AddComponent<BoxCollider>().size = Vector3.one;
             head.AddComponent<Rigidbody>().isKinematic = true;
             Add<PistonLerp>(piston, ("m_PistonObject", head.GetComponent<Rigidbody>()));
+            // Further along, a piston sliding back and forth on a sine, and a wave platform of box sections.
+            var sinePiston = Obj("PistonSine", null, new Vector3(-6, 0, 55));
+            var sineHead = Obj("PistonSineHead", sinePiston.transform);
+            sineHead.AddComponent<BoxCollider>().size = Vector3.one;
+            sineHead.AddComponent<Rigidbody>().isKinematic = true;
+            Add<PistonSine>(sinePiston, ("m_PistonObject", sineHead), ("m_OffsetHigh", new Vector3(-1.5f, 0, 0)), ("m_Period", 2f));
+            var section = Prefab("WaveSection");
+            section.AddComponent<BoxCollider>().size = Vector3.one;
+            Add<Wave>(Obj("Wave", null, new Vector3(-16, 0, 35)), ("SectionPrefab", section), ("Frequency", 2f), ("Amplitude", 0.5f),
+                ("Length", 4f), ("Divisions", 4));
             var spinner = Obj("Spinner", null, new Vector3(-1, 0.5f, 50));
             var spinBox = spinner.AddComponent<BoxCollider>();
             spinBox.size = new Vector3(1.5f, 1, 0.5f);
