@@ -86,6 +86,17 @@ namespace Play
                 ("Balloon3", Balloon("Green Balloon", pointsText)), ("BalloonSpawnLocationLeft", Obj("Balloons Left", null, new Vector3(-4f, 3f, 5f)).transform),
                 ("BalloonSpawnLocationRight", Obj("Balloons Right", null, new Vector3(4f, 3f, 5f)).transform));
             balloons.enabled = false;
+            TheDropWalker();
+        }
+
+        /// <summary>A pop walking on a globe beside the beach: A and D turn it, W and S walk it round the globe.</summary>
+        private static void TheDropWalker()
+        {
+            var walker = Obj("Walker", Obj("Globe", null, new Vector3(6f, 1f, 8f)).transform, active: false);
+            walker.AddComponent<Animator>();
+            Add<AnimController>(walker, ("m_AnimController", Add<Uno.AnimationController>(walker, ("m_dataname", "Data/TheDrop/PushPopAnimations"))));
+            Add<SphericController>(walker, ("rotation", Quaternion.identity));
+            walker.SetActive(true);
         }
 
         private static global::TheDrop.Launcher DropLauncher(string name, int player, Transform wand, GameObject dropGuy)
