@@ -57,6 +57,20 @@ namespace Play
             Visuals(wand.transform);
             TimedHelpers();
             AudioHelpers();
+            Graybox();
+        }
+
+        /// <summary>A level block built in graybox: its box mesh with the size in its scale, its final mesh kept aside.</summary>
+        private static void Graybox()
+        {
+            var block = Obj("Graybox", null, new Vector3(0.8f, 0.15f, 1.2f), active: false);
+            block.transform.localScale = new Vector3(0.4f, 0.2f, 0.1f);
+            var grayboxMesh = new Mesh { name = "Graybox" };
+            block.AddComponent<MeshFilter>().sharedMesh = grayboxMesh;
+            block.AddComponent<BoxCollider>();
+            Painted(block, "Graybox");
+            Add<GrayboxToggle>(block, ("m_GrayboxMesh", grayboxMesh), ("m_FinalMesh", new Mesh { name = "Wall" }));
+            block.SetActive(true);
         }
 
         private static GameObject Marked(string name, Vector3 position, string marker = "Front", Vector3? markerOffset = null)
