@@ -31,6 +31,9 @@ namespace Play
             var round = Round.Add("ActionShooter", 45f, 2, ActionShooterSounds);
             var pointsText = round.PointsTextPrefab.GetComponent<PointsText>();
             var flow = ShooterFlow(round, true);
+            // When the game exits, the score meter moves onto the end panel at twice its size.
+            Add<MoveToPlaceAtEnd>(round.ScoreMeter.gameObject, ("parentReference", round.EndPanel.transform.parent), ("destination", new Vector3(0, 0.5f, 0.3f)),
+                ("FinalRotation", Vector3.zero), ("ChangeScale", true), ("ChangeScaleVector", new Vector3(2, 2, 2)));
 
             var despawners = new[] { Despawner("Despawner Left Far", new Vector3(-0.35f, 0.05f, 1f)), Despawner("Despawner Left Near", new Vector3(-0.35f, 0.05f, -0.3f)),
                 Despawner("Despawner Center Far", new Vector3(0f, 0.05f, 1f)), Despawner("Despawner Center Near", new Vector3(0f, 0.05f, -0.3f)),
