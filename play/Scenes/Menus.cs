@@ -117,7 +117,10 @@ namespace Play
         {
             SoundGroups(1f, Scenes.MenuSounds);
             var root = Obj("FrontEnd");
-            Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "FrontEnd"));
+            Obj("FrontEndInit", root.transform).AddComponent<FrontEndInit>();
+            var camera = Obj("Main Camera", root.transform, new Vector3(0, 0.3f, -1.5f));
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
             Add<Uno.InputManager>(Obj("InputManager 1", root.transform), ("PlayerIndex", TiltFive.PlayerIndex.One), ("ControllerIndex", TiltFive.ControllerIndex.Right));
             var events = Obj("EventSystem", root.transform);
             events.AddComponent<EventSystem>();
@@ -212,6 +215,23 @@ namespace Play
             var camera = Obj("TickerCamera", go.transform, active: false).AddComponent<Camera>();
             Add<HostSpawner>(go, ("m_HostSpawnLocation", Obj("HostSpot", go.transform).transform), ("m_HostPrefab", HostPrefab("Host")),
                 ("m_CoHostSpawnLocation", Obj("CoHostSpot", go.transform).transform), ("m_CoHostPrefab", HostPrefab("CoHost")));
+            // The menu graph's icon over the prizes, turned to the view; its pictures are under Resources "Textures".
+            foreach (var name in new[] { "Gift", "Coins", "Trophy" }) Resources.Register("Textures/" + name, new Texture2D(8, 8) { name = name });
+            var icon = Obj("PrizesIcon", go.transform, new Vector3(0.4f, 0.3f, 0));
+            icon.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "PrizesIcon" };
+            var iconAnimation = Controller("Icon", "Hidden");
+            iconAnimation.AddState("Enter", Clip("Enter", 0.3f, Event(0f, "SetTexture"), Event(0f, "PlaySound")));
+            iconAnimation.AddState("Shown", 1f, true);
+            iconAnimation.AddState("Exit", 0.3f);
+            iconAnimation.AddTransition(null, "Enter").When("Enter");
+            iconAnimation.AddTransition("Enter", "Shown", exitTime: 1f);
+            iconAnimation.AddTransition(null, "Exit").When("Exit");
+            iconAnimation.AddTransition("Exit", "Hidden", exitTime: 1f);
+            Animator(icon, iconAnimation);
+            var pop = icon.AddComponent<AudioSource>();
+            pop.playOnAwake = false;
+            pop.clip = new AudioClip("UI_IconPop", 0.3f);
+            icon.AddComponent<Icon>();
             Add<MainMenuUI>(go, ("m_MainMenuButtonHolder", buttons), ("m_NumberPlayersButtonHolder", Obj("NumberPlayers", go.transform, active: false)),
                 ("m_PrizesButtonHolder", Prizes(go.transform)), ("m_AvatarSpawnLocation", Obj("AvatarSpot", go.transform).transform),
                 ("m_AvatarPrefab", Prefab("MenuAvatar")), ("m_TickerLabel", Label("Ticker", go.transform)), ("m_TickerRenderCamera", camera),
@@ -355,9 +375,26 @@ namespace Play
                     ("m_Leaderboard", Leaderboard(Obj("Leaderboard", cell.transform, active: false), 3)));
             }
             var cells = new FreePlayCell[FreePlayCells];
-            for (int i = 0; i < cells.Length; i++) cells[i] = Cell("Cell " + (i + 1), new Vector3(-0.3f + 0.3f * (i % 3), 0.2f - 0.3f * (i / 3), 0));
+            for (int i = 0; i < cells.Length; i++)
+            {
+                cells[i] = Cell("Cell " + (i + 1), new Vector3(-0.3f + 0.3f * (i % 3), 0.2f - 0.3f * (i / 3), 0));
+                // Each card's holder deals it in as the screen opens, one after another, refreshing it on the way.
+                var holder = cells[i].transform.parent.gameObject;
+                var deal = new AnimatorControllerAsset("CellDeal");
+                deal.AddState("Deal", Clip("Deal", 0.2f + 0.05f * i, new AnimationEvent(0.1f + 0.05f * i, "RefreshCell") { intParameter = i }));
+                deal.AddState("Idle", 1f, true);
+                deal.AddTransition("Deal", "Idle", exitTime: 1f);
+                Animator(holder, deal);
+                holder.AddComponent<FreePlayButtonHolder>();
+            }
             var prompt = Obj("Prompt", go.transform);
             var toggle = Obj("TogglePrompt", prompt.transform, active: false);
+            // The toggle prompt's picture of the button that flips a card (button 2), one texture per button in the enum's order.
+            string[] buttons = { "Trigger", "ButtonA", "ButtonB", "ButtonX", "ButtonY", "Button1", "Button2" };
+            var button = Obj("ButtonIcon", toggle.transform);
+            button.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "ButtonIcon" };
+            Add<GameDisplayImage>(button, ("m_startOnAwake", true), ("m_image", GameDisplayImage.eImage.BUTTON_2),
+                ("m_textures", buttons.Select(b => (Texture)new Texture2D(8, 8) { name = b }).ToArray()));
             var play = Obj("PlayPrompt", prompt.transform, active: false);
             Add<FreePlayUI>(go, ("m_FreePlayCells", cells), ("m_FreePlayEventCell", Cell("EventCell", new Vector3(0.6f, 0, 0))),
                 ("m_ShowTweenTarget", Obj("CloseUp", go.transform, new Vector3(0, 0, -0.3f)).transform), ("m_LeftArrow", left), ("m_RightArrow", right),

@@ -33,6 +33,7 @@ namespace Uno
         public override void OnShow(object parameter = null)
         {
             base.OnShow(parameter);
+            Initialize();
         }
 
         protected override void Awake()
