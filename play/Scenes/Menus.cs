@@ -1,7 +1,8 @@
-// The Uno menu screens in one FrontEnd scene, each held inactive until the menu framework (ControllerShim's
-// UIManager) shows it with the parameter it reads: the main menu with its hosts, avatar, ticker, banter and prizes
-// (the prize zone's cells); the notification, game event, daily reward and reward pop-ups it opens; the free play
-// browser over the shipped games; the episode, trophy room and profile select screens; pause, loading tips, a
+// The Uno menu screens in one FrontEnd scene (its start-up check FrontEndInit, its main camera), each held inactive
+// until the menu framework (ControllerShim's UIManager) shows it with the parameter it reads: the main menu with its
+// hosts, avatar, ticker, banter and prizes (the prize zone's cells, an icon over them); the notification, game event,
+// daily reward and reward pop-ups it opens; the free play browser over the shipped games (each card's holder, the
+// toggle prompt's button picture); the episode, trophy room and profile select screens; pause, loading tips, a
 // leaderboard, instructions, help text and the debug menu. MenuHost stands in for the front end's menu graph: it
 // opens screens, presses their buttons, spins the prize zone and goes back. The players and items are the session
 // managers' on the globals (Sessions.cs), with the front end's scene-wide rewards added (AddFrontEndRewards).
@@ -216,7 +217,7 @@ namespace Play
             Add<HostSpawner>(go, ("m_HostSpawnLocation", Obj("HostSpot", go.transform).transform), ("m_HostPrefab", HostPrefab("Host")),
                 ("m_CoHostSpawnLocation", Obj("CoHostSpot", go.transform).transform), ("m_CoHostPrefab", HostPrefab("CoHost")));
             // The menu graph's icon over the prizes, turned to the view; its pictures are under Resources "Textures".
-            foreach (var name in new[] { "Gift", "Coins", "Trophy" }) Resources.Register("Textures/" + name, new Texture2D(8, 8) { name = name });
+            foreach (var name in new[] { "Gift", "Coins" }) Resources.Register("Textures/" + name, new Texture2D(8, 8) { name = name });
             var icon = Obj("PrizesIcon", go.transform, new Vector3(0.4f, 0.3f, 0));
             icon.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "PrizesIcon" };
             var iconAnimation = Controller("Icon", "Hidden");
@@ -389,7 +390,7 @@ namespace Play
             }
             var prompt = Obj("Prompt", go.transform);
             var toggle = Obj("TogglePrompt", prompt.transform, active: false);
-            // The toggle prompt's picture of the button that flips a card (button 2), one texture per button in the enum's order.
+            // The toggle prompt's picture of the button that flips a card (button 2); a texture per button, in enum order.
             string[] buttons = { "Trigger", "ButtonA", "ButtonB", "ButtonX", "ButtonY", "Button1", "Button2" };
             var button = Obj("ButtonIcon", toggle.transform);
             button.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "ButtonIcon" };
