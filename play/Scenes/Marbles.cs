@@ -2,8 +2,8 @@
 // time limit, a network view), two player rigs (controller, marble movement, camera basis, start and end screen
 // FSMs, HUD layers, camera), spawn sets, and a straight track with coins, a checkpoint, a boost pad, a spinner,
 // a sliding platform that carries a marble, a pendulum, two pistons and a wave platform, a death plane under it and
-// the finish line with its fireworks; beside it a cheering gate, a windmill, a turning sign, a flag, a ramp module, the race clock's score card
-// and a practice marble on the older controller.
+// the finish line with its fireworks (sparks and a confetti burst); beside it a cheering gate, a windmill, a turning
+// sign, a flag, a ramp module, the race clock's score card and a practice marble on the older controller.
 // MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call; each machine plays its own
 // glasses.
 using CustomLorvavioScript;
