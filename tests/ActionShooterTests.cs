@@ -324,7 +324,7 @@ namespace Program.Tests
             RunUntil(38f);
             Assert.Equal(1, Count("GameEnder(Clone)"));
             Assert.Contains("sound: PostGame", Output.ToString());
-            Assert.DoesNotContain("TIME'S", Output.ToString());
+            Assert.Contains("TIME'S", Output.ToString());
             boss.GetComponent<Health>().Destroy(0f, new GameObject("Caller"));
             EngineLoop.RunFor(1f);
             Assert.Equal(2, Count("BarrelPuff(Clone)"));

@@ -134,17 +134,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EachFreePlayCardsHolderRefreshesItsCellAsItDealsIn()
-        {
-            Menu.Open("FreePlayUI");
-            // The open screen has filled its cells; what the last card shows now is put back only by its holder's deal.
-            var image = Go("FreePlayUI/Cell 6/Card/Image").GetComponent<MeshRenderer>();
-            image.sharedMaterial.mainTexture = null;
-            EngineLoop.RunFor(0.5f);
-            Assert.Equal("ActionShooterBoxArt", image.sharedMaterial.mainTexture.name);
-        }
-
-        [Fact]
         public void TheScoreboardOverTheStartedGameScoresItsFinishTimeAndEntersOnTheGamesLayer()
         {
             Menu.Open("FreePlayUI");

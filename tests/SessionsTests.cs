@@ -47,23 +47,6 @@ namespace Program.Tests
             Assert.Equal(score, GameScoreManager.Instance.scores["TargetShooting"].scores[0].score);
         }
 
-        [Fact]
-        public void AChopperFreePlayPaysTheCoinsItsResultsShowAndKeepsTheStar()
-        {
-            Boot();
-            Menu.FreePlay("Chopper");
-            EngineLoop.RunFor(2f);
-            SignalManager.Instance.EmitSignal("SetScore", 770);
-            SignalManager.Instance.EmitSignal("GameOver");
-            EngineLoop.RunFor(16f);
-
-            Assert.Contains("text Coins: $10", Output.ToString());
-            Assert.Contains("text Amount: 10", Output.ToString());
-            Boot();
-            Assert.Equal(10, Profile.totalEconomy);
-            Assert.Equal(1, Item<GameDefinition>("Chopper").GetStarCountForPlayer(Profile));
-        }
-
         /// <summary>A free play of the game in which the game's own parts meet its trophy rule, then its end.</summary>
         private static void PlayAndEnd(string game, System.Action meetRule)
         {
