@@ -62,7 +62,7 @@ namespace Pong
 
         /// <summary>
         /// Stops player input, removes the death triggers so no further loss can fire, and clears
-        /// the static Pong state so a new round starts fresh.
+        /// the static letter count so a new round starts fresh.
         /// </summary>
         public void EndGame()
         {
