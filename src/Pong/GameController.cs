@@ -73,7 +73,7 @@ namespace Pong
             Destroy(DeathTrigger3);
             Destroy(DeathTrigger4);
 
-            // These statics outlive this object, so they must be reset before the next game.
+            // This static outlives this object, so it must be reset before the next game.
             Score_Multiplier.AllLettersHit = 0;
 
             SignalManager.Instance.EmitSignal("ExitGame");
