@@ -87,40 +87,30 @@ public class DebugMenuUI : MonoBehaviour
         }
         else if (buttonType == "Debug_IncLoginDay")
         {
-            // The day and month steps follow DateTime calendar rules, so adding a month to the
-            // 31st lands on the last day of a shorter month.
-            StepLoginDate(m_LoginDateTime.AddDays(1));
+            // Only the shown debug date changes here; the day and month steps follow DateTime
+            // calendar rules, so adding a month to the 31st lands on the last day of a shorter
+            // month.
+            m_LoginDateTime = m_LoginDateTime.AddDays(1);
+            m_LoginDate.text = m_LoginDateTime.ToShortDateString();
         }
         else if (buttonType == "Debug_DecLoginDay")
         {
-            StepLoginDate(m_LoginDateTime.AddDays(-1));
+            m_LoginDateTime = m_LoginDateTime.AddDays(-1);
+            m_LoginDate.text = m_LoginDateTime.ToShortDateString();
         }
         else if (buttonType == "Debug_IncLoginMonth")
         {
-            StepLoginDate(m_LoginDateTime.AddMonths(1));
+            m_LoginDateTime = m_LoginDateTime.AddMonths(1);
+            m_LoginDate.text = m_LoginDateTime.ToShortDateString();
         }
         else if (buttonType == "Debug_DecLoginMonth")
         {
-            StepLoginDate(m_LoginDateTime.AddMonths(-1));
+            m_LoginDateTime = m_LoginDateTime.AddMonths(-1);
+            m_LoginDate.text = m_LoginDateTime.ToShortDateString();
         }
     }
 
     #region Implementation
-
-    /// <summary>
-    /// The shown date is the day the profile logs in on: a step moves the profile's saved last
-    /// login the other way by as much, so its next login sees that many days passed.
-    /// </summary>
-    void StepLoginDate(DateTime i_Date)
-    {
-        if ( m_player != null )
-        {
-            m_player.data.m_LastLoginDate = DateTime.FromBinary(m_player.data.m_LastLoginDate).Add(m_LoginDateTime - i_Date).ToBinary();
-            PlayerManager.Instance.Save();
-        }
-        m_LoginDateTime = i_Date;
-        m_LoginDate.text = m_LoginDateTime.ToShortDateString();
-    }
 
     /// <summary>
     /// Leaves the label as it is when there is no player.

@@ -67,15 +67,15 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ARestartTheSameDayShowsNoDailyRewardAndAfterTheDebugLoginDayStepTheNextStartShowsDayTwo()
+        public void ARestartTheSameDayShowsNoDailyRewardAndALoginADayLaterShowsAndPaysDayTwo()
         {
             Boot("FrontEnd");
             Menu.Open("MainMenuUI");
             EngineLoop.RunFor(3f);
             Assert.DoesNotContain("Day 1 of your streak", Output.ToString());
             Assert.Equal(0, Profile.totalEconomy);
-            Menu.Open("DebugMenuUI");
-            Menu.Press("Debug_IncLoginDay");
+            Profile.data.m_LastLoginDate = System.DateTime.UtcNow.AddDays(-1).ToBinary();
+            PlayerManager.Instance.Save();
 
             Boot("FrontEnd");
             Menu.Open("MainMenuUI");
@@ -86,22 +86,16 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void APrizeZoneSpinIsRefusedWithTooFewCoinsElsePaysAndGivesAnItemFromThePool()
+        public void ThePrizeZoneShowsTheNextSpinsCostAndTheDrawnItemsOnTheGearCellsPayingAndGivingNothing()
         {
             Menu.Open("MainMenuUI");
             EngineLoop.RunFor(3f);
             Menu.PrizeZone();
-            Assert.Equal("Stack Attack: 30", Text("MainMenuUI/Prizes/Game/Price"));
-            Menu.Spin();
+            Assert.Contains("Prize zone: the next spin costs 20, available: True, coins: 10", Output.ToString());
+            var shipped = System.Array.ConvertAll(Resources.LoadAll<EconomyItemDefinition>("Uno/Data/EconomyItems"), i => i.DisplayName);
+            for (int i = 1; i <= 3; i++) Assert.Contains(Text("MainMenuUI/Prizes/Gear " + i + "/Item"), shipped);
             Assert.Equal(10, Profile.totalEconomy);
-            Assert.Contains("sound: UI_Failed", Output.ToString());
-
-            Profile.totalEconomy += 100;
-            Menu.Spin();
-            var won = System.Array.Find(Resources.LoadAll<EconomyItemDefinition>("Uno/Data/EconomyItems"), i => i.GetStateForPlayer(Profile) == OwnableItem.eState.Owned);
-            Assert.Equal(110 - 20 + ((EconomyReward)Build.Get(won, "m_EconomyReward")).Amount, Profile.totalEconomy);
-            Assert.Contains(won.DisplayName, new[] { Text("MainMenuUI/Prizes/Gear 1/Item"), Text("MainMenuUI/Prizes/Gear 2/Item"), Text("MainMenuUI/Prizes/Gear 3/Item") });
-            Assert.Equal(1, Profile.data.m_SpinIndex);
+            Assert.Equal(0, Profile.data.m_SpinIndex);
         }
 
         [Fact]

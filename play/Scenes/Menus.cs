@@ -4,7 +4,7 @@
 // daily reward and reward pop-ups it opens; the free play browser over the shipped games (each card's holder, the
 // toggle prompt's button picture); the episode, trophy room and profile select screens; pause, loading tips, a
 // leaderboard, instructions, help text and the debug menu. MenuHost stands in for the front end's menu graph: it
-// opens screens, presses their buttons, spins the prize zone and goes back. The players and items are the session
+// opens screens, presses their buttons, shows the prize zone and goes back. The players and items are the session
 // managers' on the globals (Sessions.cs), with the front end's scene-wide rewards added (AddFrontEndRewards).
 using System;
 using System.Collections.Generic;
@@ -239,21 +239,14 @@ namespace Play
                 ("m_banterSoundGroup", "Host_Banter"), ("m_timeFirstBanter", 3f), ("m_minTimeBetweenBanter", 8f), ("m_maxTimeBetweenBanter", 12f));
         }
 
-        /// <summary>The main menu's prizes: the prize zone's game cell (a game for sale and its price) and a gear cell
-        /// for each item a spin deals.</summary>
+        /// <summary>The main menu's prizes: a gear cell for each item a spin deals.</summary>
         private static GameObject Prizes(Transform parent)
         {
             var go = Obj("Prizes", parent, active: false);
-            var game = Obj("Game", go.transform);
-            Add<PrizeZoneGameCell>(game, ("m_Screen", Screen("Screen", game.transform)), ("m_ScreenLoadingObject", Obj("Loading", game.transform)),
-                ("m_PriceLabel", Label("Price", game.transform)));
             for (int i = 0; i < PrizeZoneSpinner.kNumberOfItemsPerSpin; i++)
             {
                 var gear = Obj("Gear " + (i + 1), go.transform, new Vector3(-0.2f + 0.2f * i, -0.2f, 0));
-                var fx = Obj("Celebrate", gear.transform).AddComponent<ParticleSystem>();
-                var main = fx.main;
-                main.playOnAwake = false;
-                Add<PrizeZoneGearCell>(gear, ("m_ItemLabel", Label("Item", gear.transform)), ("m_CelebrateParticle", fx));
+                Add<PrizeZoneGearCell>(gear, ("m_ItemLabel", Label("Item", gear.transform)));
             }
             return go;
         }
@@ -556,45 +549,17 @@ namespace Play
             Open("DailyRewardUI");
         }
 
-        /// <summary>The prizes' prize zone (its screen's script is absent from the project): the game cell shows the first
-        /// game the profile can buy and its price, and the next spin's cost is shown.</summary>
+        /// <summary>The prizes' prize zone (its screen's script is absent from the project): only what the spinner answers,
+        /// the cost of the profile's next spin, whether a spin is available, and the items it draws on the gear cells.</summary>
         public void PrizeZone()
         {
             var prizes = GameObject.Find("MainMenuUI").transform.Find("Prizes");
             prizes.gameObject.SetActive(true);
-            var game = OwnableItemManager.Instance.SortedGames.Find(g => g.GetData<MerchandiseData>() != null && g.GetData<MerchandiseData>().GetStatusForPlayer(Player) != MerchandiseData.eStatus.NotAvailable);
-            var cell = prizes.GetComponentInChildren<PrizeZoneGameCell>();
-            cell.gameObject.SetActive(game != null);
-            if (game != null) cell.m_PriceLabel.text = game.DisplayName + ": " + game.GetData<MerchandiseData>().Price;
-            print("Prize zone: a spin costs " + Spinner.GetSpinCost(Player.data.m_SpinIndex) + ", coins: " + Player.totalEconomy);
-        }
-
-        private static PrizeZoneSpinner Spinner { get { return GlobalRewardMaster.Current.GetComponent<PrizeZoneSpinner>(); } }
-
-        /// <summary>A spin: its cost is paid from the profile's coins, the spinner's items are dealt onto the gear cells and
-        /// the one the wheel stops on is given; too few coins, or nothing left to win, refuse it.</summary>
-        public void Spin()
-        {
-            int cost = Spinner.GetSpinCost(Player.data.m_SpinIndex);
-            if (Player.totalEconomy < cost || !Spinner.IsSpinAvailable(Player))
-            {
-                AudioManager.Instance.PlaySound("UI_Failed");
-                print("Spin refused: it costs " + cost + ", coins: " + Player.totalEconomy);
-                return;
-            }
-            Player.totalEconomy -= cost;
-            Player.data.m_SpinIndex++;
-            var items = Spinner.GetSpinItemsForPlayer(Player);
-            var cells = GameObject.Find("MainMenuUI").GetComponentsInChildren<PrizeZoneGearCell>();
-            for (int i = 0; i < cells.Length; i++)
-            {
-                cells[i].Gear = i < items.Count ? items[i] : null;
-                cells[i].m_ItemLabel.text = i < items.Count ? items[i].Item.DisplayName : "";
-            }
-            var won = cells[UnityEngine.Random.Range(0, items.Count)];
-            won.m_CelebrateParticle.Play();
-            won.Gear.GiveToPlayer(Player);
-            PlayerManager.Instance.Save();
+            var spinner = GlobalRewardMaster.Current.GetComponent<PrizeZoneSpinner>();
+            print("Prize zone: the next spin costs " + spinner.GetSpinCost(Player.data.m_SpinIndex) + ", available: " + spinner.IsSpinAvailable(Player) + ", coins: " + Player.totalEconomy);
+            var items = spinner.GetSpinItemsForPlayer(Player);
+            var cells = prizes.GetComponentsInChildren<PrizeZoneGearCell>();
+            for (int i = 0; i < cells.Length; i++) cells[i].m_ItemLabel.text = i < items.Count ? items[i].Item.DisplayName : "";
         }
 
         public void Press(string button)
