@@ -208,6 +208,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheTogglePromptsGestureHelpPutsUpItsStickPictureWhenShown()
+        {
+            Menu.Open("FreePlayUI");
+            var help = Go("FreePlayUI/Prompt/TogglePrompt/GestureIcon");
+            help.GetComponent<GameDisplayHelp>().OnShow();
+            Assert.Equal("THUMBSTICK_LEFTRIGHT", help.GetComponentInChildren<MeshRenderer>(true).sharedMaterial.mainTexture.name);
+        }
+
+        [Fact]
         public void TheTrophyRoomEpisodesAndProfilesShowSelectAndStopPagingAtTheEnds()
         {
             var trophies = OwnableItemManager.Instance.SortedTrophies;

@@ -148,6 +148,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ARingBobsDownAndBackUpAboutWhereItIsPlaced()
+        {
+            Load();
+            RunUntil(7f);
+            var ring = GameObject.Find("Ring").transform;
+            float low = ring.position.y;
+            Assert.InRange(low, 29.4f, 29.5f);
+            RunUntil(7.9f);
+            Assert.True(ring.position.y > low + 0.2f);
+        }
+
+        [Fact]
         public void WithoutAStickMoveOrASpinTheHelpPromptsComeTenAndFifteenSecondsIn()
         {
             Load("HelpStart01", "HelpStart02");

@@ -396,6 +396,15 @@ namespace Play
             button.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard")) { name = "ButtonIcon" };
             Add<GameDisplayImage>(button, ("m_startOnAwake", true), ("m_image", GameDisplayImage.eImage.BUTTON_2),
                 ("m_textures", buttons.Select(b => (Texture)new Texture2D(8, 8) { name = b }).ToArray()));
+            // Beside it the help's picture of a stick gesture (left/right pages the cards): a placeholder per gesture, in
+            // enum order, each blank art named for it.
+            Add<GameDisplayHelp>(Obj("GestureIcon", toggle.transform), ("m_help", GameDisplayHelp.eHelp.THUMBSTICK_LEFTRIGHT),
+                ("m_helpGameObjects", Enum.GetNames(typeof(GameDisplayHelp.eHelp)).Select(h =>
+                {
+                    var art = Prefab(h);
+                    Screen("Art", art.transform).sharedMaterial.mainTexture = new Texture2D(8, 8) { name = h };
+                    return art;
+                }).ToArray()));
             var play = Obj("PlayPrompt", prompt.transform, active: false);
             Add<FreePlayUI>(go, ("m_FreePlayCells", cells), ("m_FreePlayEventCell", Cell("EventCell", new Vector3(0.6f, 0, 0))),
                 ("m_ShowTweenTarget", Obj("CloseUp", go.transform, new Vector3(0, 0, -0.3f)).transform), ("m_LeftArrow", left), ("m_RightArrow", right),

@@ -177,6 +177,8 @@ namespace Play
             Add<PointsManager>(ring, ("m_PointsText", pointsText), ("m_Points", 25));
             Add<RingExplode>(ring, ("m_ExplosionParticles", Explosion("RingSparkle")));
             ring.AddComponent<TargetRings>();
+            // It bobs up and down: 0.01 a frame at the sine's peak, starting at 270 degrees so it swings about where it is placed.
+            Add<OscillateRings>(ring, ("m_MoveDirection", new Vector3(0, 0.01f, 0)), ("m_StartingPhaseDeg", 270));
         }
 
         /// <summary>A stranded astronaut: picked up by the figure's touch, then tethered behind it.</summary>
