@@ -1,6 +1,7 @@
 // The Marbles race, built by play/'s scene builder: start screens, rolling, coins, checkpoint and death plane,
 // finish, end screen and reset; the track dressing, the fireworks and race clock, the practice marble; the rules for hard hits, the time limit, a dropped player, a player connected before
-// the start screens close and the sliding platform; the networked start with its spinner sync and rolling marble.
+// the start screens close and the sliding platform; a one-player choice racing one marble, which the board follows; the
+// networked start with its spinner sync and rolling marble.
 using Play;
 using TiltFive;
 using UnityEngine;
@@ -11,10 +12,11 @@ namespace Program.Tests
 {
     public class MarblesTests : EngineTest
     {
-        /// <summary>Loads the race, closes the start screens with a key, connects both players, dismisses the
-        /// instructions and runs through the countdown.</summary>
-        private static void StartRace()
+        /// <summary>Loads the race for the players the lobby chose (two unless told), closes the start screens with a
+        /// key, connects both players, dismisses the instructions and runs through the countdown.</summary>
+        private static void StartRace(uint players = 2)
         {
+            MultiglassesLobby.desiredPlayerCount = players;
             // The round clock's start is a static that outlives a scene: a fresh program starts it at 0.
             typeof(Game_Marbles).GetField("s_StartTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
             Scenes.RegisterAll();
@@ -60,6 +62,18 @@ namespace Program.Tests
 
             Key(KeyCode.Space);
             Assert.Contains("text P1 Start: Roll to the finish! Any key to start", Output.ToString().Substring(output.Length));
+        }
+
+        [Fact]
+        public void AOnePlayerChoiceRacesOneMarbleAndTheBoardFollowsIt()
+        {
+            StartRace(1);
+            Host.SetStick(PlayerIndex.One, new Vector2(0, 1));
+            EngineLoop.RunFor(2f);
+            Assert.Null(Avatar(2));
+            Assert.False(Object.FindObjectOfType<PlayerManager_Marbles>().m_players[1].activeSelf);
+            Assert.True(Avatar(1).transform.position.z > 3f);
+            Assert.Equal(Avatar(1).transform.position, GameObject.Find("GameBoard").transform.position);
         }
 
         [Fact]

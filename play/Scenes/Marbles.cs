@@ -1,9 +1,10 @@
 // The Marbles scene: the round, the game object (Game_Marbles, the player manager, coin and spinner managers, the
 // time limit, a network view), two player rigs (controller, marble movement, camera basis, start and end screen
-// FSMs, HUD layers, camera), spawn sets, and a straight track with coins, a checkpoint, a boost pad, a spinner,
-// a sliding platform that carries a marble, a pendulum, two pistons and a wave platform, a death plane under it and
-// the finish line with its fireworks (sparks and a confetti burst); beside it a cheering gate, a windmill, a turning
-// sign, a flag, a ramp module, the race clock's score card and a practice marble on the older controller.
+// FSMs, HUD layers, camera; player two's only for two players), the board following player one's marble, spawn sets,
+// and a straight track with coins, a checkpoint, a boost pad, a spinner, a sliding platform that carries a marble, a
+// pendulum, two pistons and a wave platform, a death plane under it and the finish line with its fireworks (sparks
+// and a confetti burst); beside it a cheering gate, a windmill, a turning sign, a flag, a ramp module, the race
+// clock's score card and a practice marble on the older controller.
 // MarblesNetworked is the same scene on a server peer, started by the lobby's RunGame call; each machine plays its own
 // glasses.
 using CustomLorvavioScript;
@@ -43,8 +44,6 @@ namespace Play
 
         private static Game_Marbles MarblesScene(bool networked)
         {
-            // The race is laid out for the two players the lobby chose; a networked machine has one pair of glasses.
-            MultiglassesLobby.desiredPlayerCount = networked ? 1u : 2u;
             // The race reports no player's score (its end screens show who finished), so its end panel names no winner.
             var round = Round.Add("Marbles", 90f, 2, false, MarblesSounds);
 
@@ -69,10 +68,15 @@ namespace Play
             var players = new GameObject[2];
             var spawnRoot = Obj("Players");
             var sets = new[] { Obj("SpawnSet 1"), Obj("SpawnSet 2") };
+            // Player one starts on the left lane, alone or beside player two.
             for (int s = 0; s < sets.Length; s++)
                 for (int i = 0; i <= s; i++)
-                    Add<global::SpawnPoint>(Obj("Spawn " + (i + 1), sets[s].transform, new Vector3(s == 0 ? 0 : i * 2 - 1, 1, 0)), ("m_PlayerIndex", i));
+                    Add<global::SpawnPoint>(Obj("Spawn " + (i + 1), sets[s].transform, new Vector3(i * 2 - 1, 1, 0)), ("m_PlayerIndex", i));
             for (int p = 0; p < players.Length; p++) players[p] = MarbleRig(p, marble);
+            // Player two's rig is there only when the lobby chose two players (MultiglassesInit turns it on).
+            round.Root.GetComponentInChildren<MultiglassesInit>().PlayerTwoObjects.Add(players[1]);
+            // The board follows player one's marble once it spawns.
+            round.TiltFive.playerOneSettings.gameboardSettings.currentGameBoard.gameObject.AddComponent<boardfollow>();
 
             Add<CoinManager>(game, ("m_FxCoinCapturePrefab", MarbleFx("CoinCapture", "CoinPickup")));
             game.AddComponent<SpinnerManager>();
