@@ -1,7 +1,7 @@
 // The `dump` input command: prints the live objects (or one object's subtree) with their active state,
 // world position (to the thousandth where it needs it), scale (when not 1) and components: a disabled Behaviour or
 // Renderer marked "(off)", a renderer's picture, material colour, texture offset and float properties, a particle
-// system's start colour, an AudioSource's volume (each where it differs from the default).
+// system's start colour, an AudioSource's volume (each where it differs from the default), an Animator's state.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -46,7 +46,8 @@ namespace Play
             return texture != null && !string.IsNullOrEmpty(texture.name) ? "(" + texture.name + ")" : "";
         }
 
-        /// <summary>What a renderer's material and an AudioSource set away from their defaults, as "[...]".</summary>
+        /// <summary>What a renderer's material and an AudioSource set away from their defaults, and an Animator's state,
+        /// as "[...]".</summary>
         private static string Values(Component c)
         {
             var values = new List<string>();
@@ -58,6 +59,8 @@ namespace Play
                 values.AddRange(m.GetPropertyNames(MaterialPropertyType.Float).Select(n => n + " " + m.GetFloat(n).ToString("0.###", CultureInfo.InvariantCulture)));
             }
             if (c is AudioSource a && a.volume != 1f) values.Add("volume " + a.volume.ToString("0.###", CultureInfo.InvariantCulture));
+            if (c is Animator an && an.runtimeAnimatorController is AnimatorControllerAsset ac && ac.layers.Count > 0)
+                values.AddRange(ac.layers[0].states.Where(st => an.GetCurrentAnimatorStateInfo(0).IsName(st.name)).Select(st => "state " + st.name));
             return values.Count > 0 ? "[" + string.Join(", ", values) + "]" : "";
         }
     }

@@ -150,9 +150,8 @@ namespace Program.Tests
             Menu.Open("FreePlayUI");
             EngineLoop.RunFor(0.5f);
             Step("FreePlay_ButtonSelect:0");
+            // The Game Director's graph loads the game and, over it, the scoreboard its data names.
             Step("FreePlay_Submit");
-            // The Game Director's graph loads the scoreboard its variables name (GameScoreboardName) over the game.
-            SceneManager.LoadScene(((GameDefinition)GameDirector.Instance.session.mode.sequenceStepData).ScoreboardData.name, LoadSceneMode.Additive);
             EngineLoop.RunFor(1f);
             Host.SetTrigger(PlayerIndex.One, 1f);
             EngineLoop.RunFor(0.1f);

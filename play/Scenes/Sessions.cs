@@ -53,9 +53,10 @@ namespace Play
         }
 
         /// <summary>The Game Director's graph: a free play or quick play starts a session, each step's scene is loaded
-        /// (a player's turn at a game first logs the Director's player number, the results first log the game whose
-        /// results they are), a GameOver (forwarded by FSMGameEvents) moves the session on after the ending plays, a
-        /// replay re-activates the game for the next player, and the end saves the profiles and returns to the front end.</summary>
+        /// (a player's turn at a game first logs the Director's player number, then the game's scoreboard, when its data
+        /// names one, is loaded over the game; the results first log the game whose results they are), a GameOver
+        /// (forwarded by FSMGameEvents) moves the session on after the ending plays, a replay re-activates the game for
+        /// the next player, and the end saves the profiles and returns to the front end.</summary>
         private static void GameDirectorGraph(Fsm fsm)
         {
             fsm.Name = "GameDirector";
@@ -69,7 +70,9 @@ namespace Play
                 new LoadLevel { levelName = new FsmString("GameSceneName") });
             fsm.AddState("Turn", new GameDirectorVariables { gameObject = new FsmOwnerDefault(), fsmName = "" },
                 new GameDirectorPlayerNum { gameObject = new FsmOwnerDefault(), fsmName = "", variableString = new FsmString("PlayerNum") },
-                new DebugLog { text = new FsmString("PlayerNum") }, new LoadLevel { levelName = new FsmString("GameSceneName") });
+                new DebugLog { text = new FsmString("PlayerNum") }, new LoadLevel { levelName = new FsmString("GameSceneName") },
+                new StringCompare { stringVariable = new FsmString("GameScoreboardName"), compareTo = "", equalEvent = FsmEvent.GetFsmEvent("NoScoreboard") },
+                new LoadLevel { levelName = new FsmString("GameScoreboardName"), additive = true });
             fsm.AddState("Results", new GameDirectorVariables { gameObject = new FsmOwnerDefault(), fsmName = "" },
                 new GameDirectorResultsGame { gameVariable = new FsmString("GameName"), gamePathVariable = new FsmString("GamePath") },
                 new DebugLog { text = new FsmString("GameName") }, new LoadLevel { levelName = new FsmString("GameSceneName") });
@@ -83,6 +86,7 @@ namespace Play
             fsm.AddTransition("FreePlay", "FINISHED", "Turn");
             fsm.AddTransition("QuickPlay", "FINISHED", "LoadStep");
             foreach (var load in new[] { "LoadStep", "Turn", "Results" }) fsm.AddTransition(load, "FINISHED", "Playing");
+            fsm.AddTransition("Turn", "NoScoreboard", "Playing");
             fsm.AddTransition("Playing", "GameOver", "Ending");
             fsm.AddTransition("Ending", "FINISHED", "Next");
             fsm.AddTransition("Next", "FINISHED", "LoadStep");

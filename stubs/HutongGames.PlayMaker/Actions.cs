@@ -1,5 +1,6 @@
-// Stand-in for two of PlayMaker's own actions (HutongGames.PlayMaker.Actions, shipped with PlayMaker) that a host-built
-// graph uses: LoadLevel (loads a scene by name, then finishes) and Wait (sends finishEvent, or finishes, after a time).
+// Stand-in for three of PlayMaker's own actions (HutongGames.PlayMaker.Actions, shipped with PlayMaker) that a
+// host-built graph uses: LoadLevel (loads a scene by name, then finishes), Wait (sends finishEvent, or finishes, after a
+// time) and StringCompare (sends equalEvent or notEqualEvent by whether a string equals another; unset is empty).
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -15,6 +16,22 @@ namespace HutongGames.PlayMaker.Actions
         {
             SceneManager.LoadScene(levelName.Value, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
             Finish();
+        }
+    }
+
+    [ActionCategory(ActionCategory.String)]
+    public class StringCompare : FsmStateAction
+    {
+        [RequiredField] public FsmString stringVariable;
+        public FsmString compareTo;
+        public FsmEvent equalEvent;
+        public FsmEvent notEqualEvent;
+
+        public override void OnEnter()
+        {
+            Finish();
+            var e = (stringVariable.Value ?? "") == (compareTo.Value ?? "") ? equalEvent : notEqualEvent;
+            if (e != null) Fsm.Event(e);
         }
     }
 
