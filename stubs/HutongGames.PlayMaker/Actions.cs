@@ -1,6 +1,6 @@
 // Stand-in for three of PlayMaker's own actions (HutongGames.PlayMaker.Actions, shipped with PlayMaker) that a
 // host-built graph uses: LoadLevel (loads a scene by name, then finishes), Wait (sends finishEvent, or finishes, after a
-// time) and StringCompare (sends equalEvent or notEqualEvent by whether a string equals another; unset is empty).
+// time) and StringCompare (sends equalEvent when a string equals another; unset is empty).
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -25,13 +25,11 @@ namespace HutongGames.PlayMaker.Actions
         [RequiredField] public FsmString stringVariable;
         public FsmString compareTo;
         public FsmEvent equalEvent;
-        public FsmEvent notEqualEvent;
 
         public override void OnEnter()
         {
             Finish();
-            var e = (stringVariable.Value ?? "") == (compareTo.Value ?? "") ? equalEvent : notEqualEvent;
-            if (e != null) Fsm.Event(e);
+            if ((stringVariable.Value ?? "") == (compareTo.Value ?? "")) Fsm.Event(equalEvent);
         }
     }
 
