@@ -15,13 +15,13 @@ namespace Program.Tests
     {
         private Uno.Snow.PlayerController m_Skier;
 
-        private void Load()
+        private void Load(float instructionsUntil = 1f)
         {
             Scenes.RegisterAll();
             SceneManager.LoadNow("Snow");
             Host.Connect(PlayerIndex.One);
             m_Skier = Object.FindObjectOfType<Uno.Snow.PlayerController>();
-            RunUntil(1f);
+            RunUntil(instructionsUntil);
             Trigger(true);
             EngineLoop.RunFor(0.2f);
             Trigger(false);
@@ -64,14 +64,8 @@ namespace Program.Tests
         [Fact]
         public void TheClockStartsAtGoEvenAfterLongInstructionsAndTimesUpBringsTheEndPanel()
         {
-            Scenes.RegisterAll();
-            SceneManager.LoadNow("Snow");
-            Host.Connect(PlayerIndex.One);
-            RunUntil(51f);
+            Load(51f);
             Assert.DoesNotContain("TIME'S", Output.ToString());
-            Trigger(true);
-            EngineLoop.RunFor(0.2f);
-            Trigger(false);
             RunUntil(104f);
             Assert.Equal(2f, global::Timer.Instance.time, 0);
             RunUntil(110f);

@@ -1,7 +1,8 @@
 // The SpaceFling scene: the round, the GameManager, four planets in a row (each with its gravity field and the
 // slingshot that launches to the next one along a path through that hop's obstacle set), the player's figure
 // starting on the first planet with the radar that reveals rings and the planets counter that ends the game (the ring
-// trophy is on the game's reward object, Sessions.cs). The second hop's gate may send a comet across; the third has a meteor orbiting the last planet.
+// trophy is on the game's reward object, Sessions.cs). The second hop's gate may send a comet across; the third has a
+// meteor orbiting the last planet.
 using System.Collections.Generic;
 using SpaceFling;
 using TMPro;
