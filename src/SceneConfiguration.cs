@@ -251,19 +251,17 @@ public class SceneConfiguration : MonoBehaviour
         /// </summary>
         public void Update()
         {
-            Parameters p = new Parameters
+            Transform origin = m_owner.m_originTransform;
+            Vector3 originAngles = origin != null ? origin.eulerAngles : Vector3.zero;
+            Vector3 originPosition = m_owner.m_useOriginTranslation && origin != null ? origin.position : Vector3.zero;
+            Vector3 originRotation = new Vector3(m_owner.m_useOriginRotationX ? originAngles.x : 0f,
+                m_owner.m_useOriginRotationY ? originAngles.y : 0f, m_owner.m_useOriginRotationZ ? originAngles.z : 0f);
+            Apply(new Parameters
             {
-                near = m_owner.m_nearClip, far = m_owner.m_farClip, worldScale = m_owner.m_worldScale,
-                worldTranslation = m_owner.m_worldTranslation, worldRotation = m_owner.m_worldRotation,
-                originTransform = m_owner.m_originTransform, useOriginTranslation = m_owner.m_useOriginTranslation,
-                useOriginRotationX = m_owner.m_useOriginRotationX, useOriginRotationY = m_owner.m_useOriginRotationY,
-                useOriginRotationZ = m_owner.m_useOriginRotationZ,
-            };
-            Vector3 originAngles = p.originTransform != null ? p.originTransform.eulerAngles : Vector3.zero;
-            p.position = p.worldTranslation + ((p.useOriginTranslation && p.originTransform != null) ? p.originTransform.position : Vector3.zero);
-            p.rotation = Quaternion.Euler(p.worldRotation + new Vector3(p.useOriginRotationX ? originAngles.x : 0f,
-                p.useOriginRotationY ? originAngles.y : 0f, p.useOriginRotationZ ? originAngles.z : 0f));
-            Apply(p);
+                near = m_owner.m_nearClip, far = m_owner.m_farClip,
+                position = m_owner.m_worldTranslation + originPosition,
+                rotation = Quaternion.Euler(m_owner.m_worldRotation + originRotation),
+            });
         }
 
         private void Apply(Parameters p)

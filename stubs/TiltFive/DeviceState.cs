@@ -143,7 +143,7 @@ namespace TiltFive
             var camera = settings?.glassesSettings?.headPoseCamera;
             if (camera != null)
             {
-                // A scene's camera already stands at the glasses' pose when first asked for.
+                // A scene's camera stands at the glasses' pose whenever it is asked for.
                 ApplyGlasses(state, settings);
                 return camera.gameObject;
             }

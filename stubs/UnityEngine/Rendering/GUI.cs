@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin) and the legacy GUITexture/
-// GUIText components (Unity engine). The frame loop calls OnGUI; what GUI's labels, boxes, buttons and text areas draw in
-// the repaint is gathered (text and GUI.color) and printed when it changes; nothing is ever clicked.
+// GUIText components (Unity engine). The frame loop calls OnGUI; what GUI's labels and buttons draw in the repaint is
+// gathered (text and GUI.color) and printed when it changes; nothing is ever clicked.
 // GUIStyle.CalcHeight/CalcSize estimate text size from the font size.
 using System;
 
@@ -111,18 +111,7 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { Draw("label", text); }
         public static void Label(Rect position, GUIContent content) { Draw("label", content?.text); }
-        public static void Label(Rect position, Texture image) { Draw("label", image?.name); }
-        public static void Label(Rect position, string text, GUIStyle style) { Draw("label", text); }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { Draw("label", content?.text); }
-        public static void Box(Rect position, string text) { Draw("box", text); }
-        public static void Box(Rect position, GUIContent content) { Draw("box", content?.text); }
-        public static void Box(Rect position, string text, GUIStyle style) { Draw("box", text); }
         public static bool Button(Rect position, string text) { Draw("button", text); return false; }
-        public static bool Button(Rect position, GUIContent content) { Draw("button", content?.text); return false; }
-        public static bool Button(Rect position, Texture image) { Draw("button", image?.name); return false; }
-        public static bool Button(Rect position, string text, GUIStyle style) { Draw("button", text); return false; }
-        public static bool Toggle(Rect position, bool value, string text) { Draw(value ? "toggle on" : "toggle off", text); return value; }
-        public static string TextArea(Rect position, string text) { Draw("textarea", text); return text; }
     }
 
     public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
