@@ -34,7 +34,7 @@ namespace Program.Tests
         [Fact]
         public void TheTurretAimsAtTheHeadLocksThenShootsAndTheBoltCostsAPenalty()
         {
-            var tree = StartTurret(8f);
+            StartTurret(8f);
             var gun = GameObject.Find("Gun").transform;
             Assert.Equal(ShootingAI.eState.Locked, Build.Get(gun.GetComponent<ShootingAI>(), "m_state"));
             var head = GameObject.Find("Player Head").transform;

@@ -16,10 +16,10 @@ namespace Program.Tests
         private readonly List<string> m_Signals = new List<string>();
 
         /// <summary>Loads the scene, poses head and wand as the input file does and runs to StartGame (about 5.6 s).</summary>
-        private void StartRound(params string[] watched)
+        private void StartRound(string scene = "ActionShooter", params string[] watched)
         {
             Scenes.RegisterAll();
-            SceneManager.LoadNow("ActionShooter");
+            SceneManager.LoadNow(scene);
             foreach (var s in watched) SignalManager.Instance.SubscribeToSignal(s, () => m_Signals.Add(s));
             Host.Connect(PlayerIndex.One);
             Host.SetGlassesPose(PlayerIndex.One, new Vector3(0, 0.5f, -0.6f), Quaternion.identity);
@@ -109,7 +109,7 @@ namespace Program.Tests
         [Fact]
         public void TheNextWaveWaitsForTheTargetsAndTheBossEndsTheRoundEarly()
         {
-            StartRound("BossDefeated", "GameOver", "ExitGame");
+            StartRound("ActionShooter", "BossDefeated", "GameOver", "ExitGame");
             EngineLoop.RunFor(15f);
             Assert.Equal(0, Count("Boss(Clone)"));
             foreach (var h in Object.FindObjectsOfType<Health>()) h.Destroy(0f, h.gameObject);
@@ -334,13 +334,7 @@ namespace Program.Tests
         [Fact]
         public void AHitStopsTheGallerysSaucerOnItsTrackForASecond()
         {
-            Scenes.RegisterAll();
-            SceneManager.LoadNow("ActionShooterStages");
-            Host.Connect(PlayerIndex.One);
-            Host.SetGlassesPose(PlayerIndex.One, new Vector3(0, 0.5f, -0.6f), Quaternion.identity);
-            Aim(0, 0);
-            EngineLoop.RunFor(1f);
-            Pull(0.2f);
+            StartRound("ActionShooterStages");
             Aim(-14f, 0f);
             RunUntil(13.64f);
             Pull(0.15f);

@@ -4,7 +4,8 @@
 // counter, the cyborg level (CyborgLevelReader with its CyborgLevelInfo: walkers and a shooter spawned at the
 // despawners, then the game ender), their hit reactions and spawners, the fuel barrels, the behaviour-tree wave spawner
 // prefab (a drone wave, then a boss that broadcasts BossDefeated) and their paths.
-// ActionShooterStages: the round with the stage shooting gallery (ActionShooter.Spawner) and a saucer instead of the cyborgs.
+// ActionShooterStages: the round with the stage shooting gallery (ActionShooter.Spawner) and a saucer instead of the
+// cyborgs.
 using ActionShooter;
 using StageSpawner = ActionShooter.Spawner;
 using BehaviorDesigner.Runtime;
@@ -113,9 +114,6 @@ namespace Play
             Obj("Table", null, new Vector3(0, -0.05f, 0.3f)).AddComponent<BoxCollider>().size = new Vector3(2f, 0.1f, 1.6f);
             var explosion = Effect("Explosion", 1f);
             Add<global::Explosion>(explosion, ("m_Radius", 0.35f), ("m_ExplosionForce", 1.5f), ("m_DamageDelay", 0.1f), ("m_Damage", 2), ("m_LayerMask", (LayerMask)~0));
-            var blast = Obj("Blast", explosion.transform);
-            blast.AddComponent<SphereCollider>().isTrigger = true;
-            Add<Munition>(blast, ("m_damage", 0), ("m_reactions", new ReactProperties[0]));
             var puff = Effect("BarrelPuff", 1f);
             for (int i = 0; i < 2; i++)
             {
@@ -179,9 +177,9 @@ namespace Play
                 ("m_bonusTextPrefab", pointsText), ("m_stages", stages), ("m_accuracyBonusScale", 50));
         }
 
-        /// <summary>The Flow, and each player's head (the glasses' pose object, hit by enemy shots; player one's on the main camera, its glasses view) and charge blaster on the wand:
-        /// the cyborg game reads the trigger's axis (WeaponInputMulti: press, hold to charge, release) for each player of its round, the gallery
-        /// player one's button.</summary>
+        /// <summary>The Flow, and each player's head (the glasses' pose object, hit by enemy shots; player one's on the main
+        /// camera, its glasses view) and charge blaster on the wand: the cyborg game reads the trigger's axis (WeaponInputMulti:
+        /// press, hold to charge, release) for each player of its round, the gallery player one's button.</summary>
         private static Flow ShooterFlow(RoundParts round, bool multi)
         {
             var weapon = ShooterPlayer(round, 1, multi);

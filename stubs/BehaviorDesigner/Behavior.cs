@@ -26,21 +26,16 @@ namespace BehaviorDesigner.Runtime
         public delegate void BehaviorHandler();
 
         // Serialized settings and the host-given graph (shared with clones; never changed while running).
-        public bool startWhenEnabled = true;
-        public bool pauseWhenDisabled = false;
         public bool restartWhenComplete = false;
-        public bool resetValuesOnRestart = false;
         public string behaviorName = "Behavior";
         [SerializeField] private BehaviorSource source = new BehaviorSource();
 
         // Runtime state of this instance.
         [NonSerialized] private Dictionary<string, SharedVariable> runtimeVars;
-        [NonSerialized] private Dictionary<string, object> initialValues;
         [NonSerialized] private List<Task> runtimeTasks;
         [NonSerialized] private int current;
         [NonSerialized] private bool currentStarted;
         [NonSerialized] private bool running;
-        [NonSerialized] private bool paused;
         [NonSerialized] private bool restartPending;
         [NonSerialized] private bool hasStarted;
 
@@ -53,7 +48,7 @@ namespace BehaviorDesigner.Runtime
         /// <summary>Gives the tree its task list, run in order like a Sequence.</summary>
         public void SetTasks(params Task[] list)
         {
-            if (running) DisableBehavior(false);
+            if (running) DisableBehavior();
             source = new BehaviorSource { tasks = new List<Task>(list), variables = source.variables };
             runtimeTasks = null;
         }
@@ -77,14 +72,12 @@ namespace BehaviorDesigner.Runtime
         {
             if (runtimeVars != null) return;
             runtimeVars = new Dictionary<string, SharedVariable>();
-            initialValues = new Dictionary<string, object>();
             foreach (var v in source.variables)
             {
                 if (v == null || string.IsNullOrEmpty(v.Name)) continue;
                 var copy = v.CloneVariable();
                 copy.IsShared = true;
                 runtimeVars[v.Name] = copy;
-                initialValues[v.Name] = copy.GetValue();
             }
         }
 
@@ -146,7 +139,6 @@ namespace BehaviorDesigner.Runtime
                         {
                             treeVar = v.CloneVariable();
                             runtimeVars[v.Name] = treeVar;
-                            initialValues[v.Name] = treeVar.GetValue();
                         }
                         if (!f.FieldType.IsInstanceOfType(treeVar))
                             throw new InvalidCastException("Task " + task + " field '" + f.Name + "' is " + f.FieldType.Name + " but tree variable '" + v.Name + "' is " + treeVar.GetType().Name);
@@ -171,16 +163,9 @@ namespace BehaviorDesigner.Runtime
 
         // ---- running ----
 
-        /// <summary>Starts the tree from its first task, or resumes it when paused.</summary>
+        /// <summary>Starts the tree from its first task.</summary>
         public void EnableBehavior()
         {
-            if (paused)
-            {
-                paused = false;
-                var active = ActiveTask;
-                if (active != null && currentStarted) active.OnPause(false);
-                return;
-            }
             if (running) return;
             BuildTasks();
             foreach (var t in runtimeTasks) t.OnAwake();
@@ -190,37 +175,25 @@ namespace BehaviorDesigner.Runtime
             currentStarted = false;
         }
 
-        /// <summary>Stops the tree, or pauses it when pauseWhenDisabled is set.</summary>
-        public void DisableBehavior() { DisableBehavior(pauseWhenDisabled); }
-
-        public void DisableBehavior(bool pause)
+        /// <summary>Stops the tree.</summary>
+        public void DisableBehavior()
         {
             if (!running) return;
-            if (pause)
-            {
-                if (paused) return;
-                paused = true;
-                var active = ActiveTask;
-                if (active != null && currentStarted) active.OnPause(true);
-                return;
-            }
             var task = ActiveTask;
             if (task != null && currentStarted) task.OnEnd();
             running = false;
-            paused = false;
             currentStarted = false;
         }
 
         private void Start()
         {
             hasStarted = true;
-            if (startWhenEnabled && !running) EnableBehavior();
+            if (!running) EnableBehavior();
         }
 
         private void OnEnable()
         {
-            if (paused) { EnableBehavior(); return; }
-            if (hasStarted && startWhenEnabled && !running) EnableBehavior();
+            if (hasStarted && !running) EnableBehavior();
         }
 
         private void OnDisable()
@@ -230,26 +203,26 @@ namespace BehaviorDesigner.Runtime
 
         private void Update()
         {
-            if (restartPending && running && !paused) Restart();
+            if (restartPending && running) Restart();
             Tick();
         }
 
         private void Tick()
         {
-            if (!running || paused || restartPending) return;
-            while (running && !paused && current < runtimeTasks.Count)
+            if (!running || restartPending) return;
+            while (running && current < runtimeTasks.Count)
             {
                 var task = runtimeTasks[current];
-                if (!currentStarted) { currentStarted = true; task.OnStart(); if (!running || paused) return; }
+                if (!currentStarted) { currentStarted = true; task.OnStart(); if (!running) return; }
                 TaskStatus status = task.OnUpdate();
-                if (!running || paused || task != ActiveTask) return;
+                if (!running || task != ActiveTask) return;
                 if (status == TaskStatus.Running) return;
                 task.OnEnd();
                 currentStarted = false;
                 if (status == TaskStatus.Failure) { Complete(); return; }
                 current++;
             }
-            if (running && !paused && current >= runtimeTasks.Count) Complete();
+            if (running && current >= runtimeTasks.Count) Complete();
         }
 
         private void Complete()
@@ -266,8 +239,6 @@ namespace BehaviorDesigner.Runtime
         private void Restart()
         {
             restartPending = false;
-            if (resetValuesOnRestart && initialValues != null)
-                foreach (var kv in initialValues) runtimeVars[kv.Key].SetValue(kv.Value);
             current = 0;
             currentStarted = false;
         }

@@ -1,6 +1,7 @@
 // Stand-in for BehaviorDesigner.Runtime.Tasks (Behavior Designer's task classes): the task base with the messages a
-// tree sends (OnAwake/OnStart/OnUpdate/OnEnd/OnPause), its owner's gameObject/transform and GetComponent, the
-// Action and Conditional leaves, TaskStatus and the editor attributes src puts on its tasks.
+// tree sends (OnAwake/OnStart/OnUpdate/OnEnd; OnPause, which src's tasks override, is never sent: no tree here pauses),
+// its owner's gameObject/transform and GetComponent, the Action and Conditional leaves, TaskStatus and the editor
+// attributes src puts on its tasks.
 using System;
 using UnityEngine;
 
