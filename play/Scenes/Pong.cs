@@ -45,7 +45,7 @@ namespace Play
         public static void PongPalooza() { PongTable(true); }
 
         /// <summary>Builds the table with its manifest asset, as the scene holds it.</summary>
-        public static void PongTable(bool ballpalooza = false, bool boardPieces = false)
+        private static void PongTable(bool ballpalooza = false, bool boardPieces = false)
         {
             LayerMask.Define("PongPaddle", PongPaddleLayer);
             Physics.IgnoreLayerCollision(PongPaddleLayer, PongPaddleLayer);

@@ -69,7 +69,7 @@ namespace Play
             var ai = PongPiece("AIPaddle", table, new Vector3(-18, 0, 18), new Vector3(4, 4, 1), false);
             Add<Pong_AI>(ai, ("farEnd", Obj("AIPaddleFarEnd", table, new Vector3(-8, 0, 18)).transform));
 
-            // On the walls: the teleporter, the boxing glove, the score pipe.
+            // On the walls the teleporter and the score pipe, on the board the boxing glove.
             var teleporter = PongPiece("Teleporter", table, new Vector3(-19.5f, 0, -5), new Vector3(1, 4, 4), false);
             teleporter.AddComponent<Rigidbody>().isKinematic = true;
             Add<Teleporter>(teleporter, ("TeleportDestination", Obj("TeleportDestination", table, new Vector3(-19.4f, 0, 27.2f)).transform),

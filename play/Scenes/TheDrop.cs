@@ -1,9 +1,9 @@
 // The TheDrop scene: the round for two players, the GameController with its manifest (spawn list, ground
 // material, scroll speed, splines), a wand launcher per player throwing parachuting pop characters (its arrow
 // spinning), the scrolling ground and scenery (palm leaves swaying, a cloud bobbing as it scrolls), the target
-// spawner (ring targets with a bullseye, a crate that explodes, a target flying on a spline) and the balloons that
-// fly in with a hanging pop. The bullseye trophy tracker is on the game's reward object (Sessions.cs), which the
-// session tracks from the globals.
+// spawner (ring targets with a bullseye, a crate that explodes, a target flying on a spline), the balloons that
+// fly in with a hanging pop and a pop walking on a globe beside the beach. The bullseye trophy tracker is on the
+// game's reward object (Sessions.cs), which the session tracks from the globals.
 using SplineKitPro;
 using TheDrop;
 using TMPro;
