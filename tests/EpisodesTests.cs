@@ -53,7 +53,7 @@ namespace Program.Tests
             EngineLoop.RunFor(20f);
 
             // Beating both NPCs pays first place's 100 coins with each game's three stars' 70, both episode trophies, the
-            // trophies for three stars in two games and for 40 coins.
+            // trophies for a star in two games and for 40 coins.
             string output = Output.ToString();
             Assert.True(output.LastIndexOf("scene: Sessions") > output.IndexOf("scene: Episode01Outro"));
             Assert.Null(EpisodeRewardMaster.Current);

@@ -151,9 +151,7 @@ namespace Play
                     Add<Uno.TheDrop.Trophy_Tracker>(go, ("TrophyRequirment", 1), ("Rewards", Trophy("TheDropBullseye")));
                     break;
                 case "SpaceFling":
-                    var badge = new ItemReward();
-                    Set(badge, "_Name", "Ring Master");
-                    Add<PutARingOnItTrophy>(go, ("m_RingsToPickupForReward", 1), ("m_earnedLaunchReward", new[] { badge }));
+                    Add<PutARingOnItTrophy>(go, ("m_RingsToPickupForReward", 1), ("m_earnedLaunchReward", new[] { new ItemReward() }));
                     break;
             }
             return go;
