@@ -22,7 +22,6 @@ namespace Play
         public static void Avatar()
         {
             // The room needs the session managers on the globals: the profiles and the item manager with the items.
-            SessionGlobals();
             AvatarScene.Build();
         }
     }

@@ -24,11 +24,11 @@ namespace Play
             var none = new ItemReward[0];
             Add<EpisodePlacementReward>(go, ("m_FirstPlaceRewards", none), ("m_FirstPlaceEconomy", Coins(100)),
                 ("m_SecondPlaceRewards", none), ("m_SecondPlaceEconomy", Coins(50)), ("m_ThirdPlaceRewards", none), ("m_ThirdPlaceEconomy", Coins(25)),
-                ("m_AnyPlaceRewards", new[] { Item("Uno/Data/Trophies/Episode01Trophy") }));
+                ("m_AnyPlaceRewards", Trophy("Episode01Trophy")));
             var threeStars = new GamesCompletedData();
             Set(threeStars, "m_RequiredStarCount", 3);
             Set(threeStars, "m_RequiredGameCount", 1);
-            Set(threeStars, "m_Rewards", new[] { Item("Uno/Data/Trophies/Episode01Stars") });
+            Set(threeStars, "m_Rewards", Trophy("Episode01Stars"));
             Add<EpisodeGamesCompletedRewards>(go, ("m_GamesCompleted", new[] { threeStars }));
             Set(episode, "_EpisodeRewardObject", go);
         }

@@ -129,7 +129,6 @@ namespace Play
         [Scene("HostedSequence")]
         public static void HostedSequence()
         {
-            SessionGlobals();
             SoundGroups(3f, "VO_Cutscene_Intro", "SFX_Cutscene_Whoosh", "SFX_Cutscene_Wave", "VO_Cutscene_Outro");
             HostedBasics("HostedSequence");
             Add<AmbientLightAdjuster>(Obj("AmbientLight"), ("ambientLightColor", new Color(0.2f, 0.2f, 0.4f)));

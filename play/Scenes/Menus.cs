@@ -32,7 +32,6 @@ namespace Play
         [Scene("FrontEnd")]
         public static void FrontEndMenus()
         {
-            SessionGlobals();
             MenuScene.Build();
         }
 

@@ -172,23 +172,10 @@ namespace Play
             return go;
         }
 
-        /// <summary>Until the globals prefab carries the session managers (Round.RegisterGlobals), the session scenes add
-        /// them to it; globals made without them are dropped, so this scene's start-up check makes them again.</summary>
-        private static void SessionGlobals()
-        {
-            var globals = Resources.Load<GameObject>("Globals");
-            if (globals.GetComponent<GameDirector>() != null) return;
-            AddSessionManagers(globals);
-            if (ServiceLocator.Inst == null) return;
-            UnityEngine.Object.Destroy(ServiceLocator.Inst.gameObject);
-            ServiceLocator.Inst = null;
-        }
-
         /// <summary>The front-end screen that starts sessions: its menu stands in for the free-play and shop cards.</summary>
         [Scene("Sessions")]
         public static void Sessions()
         {
-            SessionGlobals();
             var root = Obj("Sessions");
             Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "Sessions"));
             Obj("Title", root.transform).AddComponent<TextMeshPro>().text = "Free play, episodes and the shop";
@@ -227,7 +214,6 @@ namespace Play
         [Scene("GameResults")]
         public static void GameResults()
         {
-            SessionGlobals();
             SoundGroups(1f, ResultsSounds);
             var root = Obj("GameResults");
             Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "GameResults"));
@@ -301,7 +287,6 @@ namespace Play
         [Scene("FreePlayResults")]
         public static void FreePlayResults()
         {
-            SessionGlobals();
             MasterAudio.RegisterGroup("AU_Cheer", 2f);
             var root = Obj("FreePlayResults");
             Add<SceneCore>(Obj("SceneCore", root.transform), ("m_gameName", "FreePlayResults"));
