@@ -108,7 +108,7 @@ namespace ActionShooter
 			// Until a path exists and is computed, distance is treated as infinite so arrival is
 			// never reported early.
 			var remainingDistance = m_navMeshAgent.hasPath && !m_navMeshAgent.pathPending ? m_navMeshAgent.remainingDistance : float.PositiveInfinity;
-			return remainingDistance < m_navMeshAgent.stoppingDistance;
+			return remainingDistance <= m_navMeshAgent.stoppingDistance;
 		}
 
         public override void OnEnd()
@@ -129,12 +129,13 @@ namespace ActionShooter
 			base.OnPause( paused );
 			// While paused the agent is swapped for an obstacle so other agents path around this
 			// one.
-			m_navMeshAgent.enabled = !paused;
+			if( m_navMeshAgent )
+				m_navMeshAgent.enabled = !paused;
 			if( m_navMeshObstacle )
 				m_navMeshObstacle.enabled = paused;
 			// Re-enabling an agent drops its path, so the stored destination is set again when
 			// resuming mid-move.
-			if( !paused && m_moving && m_navMeshAgent.isOnNavMesh )
+			if( !paused && m_moving && m_navMeshAgent && m_navMeshAgent.isOnNavMesh )
 				m_navMeshAgent.SetDestination( m_targetPos );
 		}
 	}
