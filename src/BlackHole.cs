@@ -125,10 +125,11 @@ public class BlackHole : MonoBehaviour
 	/// </summary>
 	private IEnumerator OnTriggerEnter(Collider other)
 	{
-		// BallIn is set true only after the 5 second wait, so a second ball entering during that
-		// wait passes this check and starts an overlapping sequence.
+		// BallIn is set true as soon as a ball enters, so a second ball entering during the wait
+		// is ignored until the sequence ends.
 		if (other.tag == "Ball" && !BallIn)
 		{
+			BallIn = true;
 			Uno.AudioManager.Instance.PlaySoundChannel(SoundGroup, Uno.AudioManager.eChannel.VO, SoundPriority, Importance, WaitTimeVO);
 			BallInSound.Play();
 			// The HoleBall chosen here must match the branch taken after the wait; both read

@@ -101,6 +101,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASecondBallIntoTheBusyBlackHoleFiresNoSecondPair()
+        {
+            Load();
+            for (int i = 0; i < 3; i++)
+            {
+                var ball = Ball(new Vector3(0f, 0f, 2f), new Vector3(0f, 0f, 30f));
+                EngineLoop.RunFor(0.3f);
+                Object.Destroy(ball);
+                EngineLoop.RunFor(0.1f);
+            }
+            EngineLoop.RunFor(6.5f);
+            Ball(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 30f));
+            EngineLoop.RunFor(1f);
+            Ball(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 30f));
+            EngineLoop.RunFor(7.5f);
+            Assert.Single(Output.ToString().Split('\n'), l => l.Contains("log: Spawning Level 1"));
+        }
+
+        [Fact]
         public void ABallThatHasScoredTurnsTheMinusBumperWhoseBurstTakesTheBallsColour()
         {
             Load();
