@@ -116,10 +116,10 @@ namespace CopterCapture
 
             if (m_DelayTimer >= 10)
             {
-                // Every 10 seconds the spawn interval drops by 0.5 with no lower limit. Starting
-                // at 5, it reaches 0 after 100 seconds, and from then on a bomb spawns every
-                // frame.
-                m_SpawnDelay -= 0.5f;
+                // Every 10 seconds the spawn interval drops by 0.5 while it is above 0.5, so it
+                // never reaches 0. Starting at 5, it settles at 0.5 after 90 seconds.
+                if (m_SpawnDelay > 0.5f)
+                    m_SpawnDelay -= 0.5f;
                 m_DelayTimer = 0;
 
                 // After 30 seconds of play, each 10-second tick also has an even chance of
