@@ -195,6 +195,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AZombieSentToEatWandersAgainAfterwards()
+        {
+            Load("CopterCapture", PlayerIndex.One);
+            At(9f);
+            var pop = Pops()[0];
+            pop.MoveToPoint(pop.transform.position + new Vector3(3, 0, 0));
+            EngineLoop.RunFor(5f);
+            var eaten = pop.transform.position;
+            EngineLoop.RunFor(40f);
+            Assert.True(Vector3.Distance(eaten, pop.transform.position) > 1f);
+        }
+
+        [Fact]
         public void InTheBombModeTheEndBonusPaysOnlyForZombiesStillThere()
         {
             Load("CopterCaptureBombs", PlayerIndex.One);

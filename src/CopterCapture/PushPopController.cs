@@ -69,7 +69,7 @@ public class PushPopController : MonoBehaviour
             m_Timer += Time.deltaTime;
             // Captured characters and those with the agent disabled keep counting but never pick a
             // new point until released.
-            if (m_Timer >= m_DelayTime && !m_Captured && m_Nav.enabled)
+            if (m_Timer >= m_DelayTime && !m_Captured && !m_Exploded && m_Nav.enabled)
             {
                 Move();
                 AudioManager.Instance.PlaySound3DOneShot("Derp", gameObject.transform);
@@ -150,7 +150,7 @@ public class PushPopController : MonoBehaviour
         m_Destination = new Vector3(dest.x, m_CurrentPoint.position.y, dest.z);
         m_Nav.SetDestination(m_Destination);
         m_Nav.autoRepath = true;
-        m_Nav.stoppingDistance = 1f;
+        m_Nav.stoppingDistance = 0.5f;
         Random.InitState(Random.Range(200, 4000));
         StartCoroutine(cEatBrains());
         // Resetting the timer gives the eating animation time before the next wander.
