@@ -26,8 +26,7 @@ public class ScoreTrig : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Particles are optional here, but the matching-hat branch plays them without a null
-        // check.
+        // Particles are optional here; every branch checks for null before playing them.
         if (GetComponentInChildren<ParticleSystem>() != null)
         {
             m_Particles = GetComponentInChildren<ParticleSystem>();
@@ -43,7 +42,8 @@ public class ScoreTrig : MonoBehaviour
             if (col.GetComponent<HatController>().m_Color == m_Color && m_SpecialTrigger == false)
             {
                 Destroy(col.gameObject, 1f);
-                m_Particles.Play();
+                if (m_Particles != null)
+                    m_Particles.Play();
                 if (m_Audio != null)
                 {
                     m_Audio.clip = m_GoodSound;
