@@ -47,7 +47,7 @@ public class CubeMapRenderer : MonoBehaviour
         }
         // The view matrix uses this position with no rotation, so the cubemap faces stay
         // world-aligned however the object turns.
-        GetComponent<Camera>().worldToCameraMatrix = Matrix4x4.TRS(transform.position, Quaternion.identity, Vector3.one);
+        GetComponent<Camera>().worldToCameraMatrix = Matrix4x4.TRS(-transform.position, Quaternion.identity, Vector3.one);
 
         // The mask 63 has all six face bits set, so every face is rendered each frame.
         GetComponent<Camera>().RenderToCubemap(rtex, 63);
