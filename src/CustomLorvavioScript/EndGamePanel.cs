@@ -46,8 +46,8 @@ public class EndGamePanel : MonoBehaviour
         yield return www.SendWebRequest();
 
           
-        // On a network error the regular panel is shown so the game can still be exited.
-        if(www.isNetworkError == false) {
+        // On a network or HTTP error the regular panel is shown so the game can still be exited.
+        if(www.isNetworkError == false && www.isHttpError == false) {
             // The body must be a plain integer; any other text makes int.Parse throw and neither
             // panel appears.
             if(int.Parse(System.Text.Encoding.ASCII.GetString(www.downloadHandler.data)) < scoreSubmission.GetComponent<ScoreSubmission>().sm.score){
