@@ -58,7 +58,7 @@ namespace CustomLorvavioScript
             {
                 if (animators[i] != null)
                 {
-                    animators[i].SetTrigger(selectedAnimName);
+                    animators[i].SetTrigger(i == currentItem ? selectedAnimName : idleAnimName);
                 }
             }
 
@@ -99,10 +99,9 @@ namespace CustomLorvavioScript
             {
                 currentItem += rotations.Length;
             }
-            // The item that has just become current is also given the deselect animation and idle
-            // trigger. SelectedItem runs at the end of this method.
-            animators[currentItem].GetComponent<SelectableElement>().DeSelectedItem(timeAnimationMovement);
-            animators[currentItem].SetTrigger(idleAnimName);
+            // The item that has just become current is given the selected trigger. SelectedItem runs
+            // at the end of this method.
+            animators[currentItem].SetTrigger(selectedAnimName);
             tempVector.y = rotations[currentItem];
             itemToRotate.DOLocalRotate(tempVector, timeAnimationMovement, rotateMode);
 
