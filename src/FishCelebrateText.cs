@@ -7,6 +7,8 @@ public class FishCelebrateText : MonoBehaviour
     [SerializeField] private Transform m_mover;
     [SerializeField] private TextMesh m_textMesh;
     [SerializeField] private Vector3 CelebrateOffset = new Vector3(0, 0, 1);
+    private Sequence m_celeb;
+    private Tween m_hide;
 
     /// <summary>
     /// Hidden until Celebrate1 is called.
@@ -21,6 +23,8 @@ public class FishCelebrateText : MonoBehaviour
     /// </summary>
     public void Celebrate1(string _text)
     {
+        if (m_celeb != null && m_celeb.IsActive()) m_celeb.Kill();
+        if (m_hide != null && m_hide.IsActive()) m_hide.Kill();
         m_textMesh.text = _text;
         gameObject.SetActive(true);
         m_mover.localPosition = Vector3.zero;
@@ -33,11 +37,12 @@ public class FishCelebrateText : MonoBehaviour
         celeb.Insert(0f, m_mover.DOLocalMove(CelebrateOffset, 0.35f));
         celeb.InsertCallback(1.25f, this.Cleanup);
         celeb.Play();
+        m_celeb = celeb;
     }
 
     private void Cleanup()
     {
-        m_mover.DOScale(Vector3.zero, 0.2f).OnComplete(() =>
+        m_hide = m_mover.DOScale(Vector3.zero, 0.2f).OnComplete(() =>
         {
             gameObject.SetActive(false);
         });

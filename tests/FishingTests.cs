@@ -200,6 +200,18 @@ namespace Program.Tests
             Assert.False(text.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void KarlsCelebrationTextCalledAgainStaysUpItsFullTime()
+        {
+            Start();
+            var text = Object.FindObjectOfType<FishCelebrateText>(true);
+            text.Celebrate1("Whopper!");
+            EngineLoop.RunFor(1f);
+            text.Celebrate1("Monster!");
+            EngineLoop.RunFor(1f);
+            Assert.True(text.gameObject.activeSelf);
+        }
+
         [Theory]
         [InlineData(4, 0)]
         [InlineData(5, 1)]

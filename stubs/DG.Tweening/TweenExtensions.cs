@@ -1,4 +1,4 @@
-// Stand-in for DOTween's tween control and queries (DG.Tweening, a tween library): Kill/Pause/Play, IsPlaying/Duration,
+// Stand-in for DOTween's tween control and queries (DG.Tweening, a tween library): Kill/Pause/Play, IsActive/IsPlaying/Duration,
 // plus WaitForCompletion that a coroutine can yield (CustomYieldInstruction). Safe on null.
 using System;
 using UnityEngine;
@@ -20,6 +20,7 @@ namespace DG.Tweening
         public static T Pause<T>(this T t) where T : Tween { if (Usable(t)) t.DoPause(); return t; }
         public static T Play<T>(this T t) where T : Tween { if (Usable(t)) t.DoPlay(null); return t; }
 
+        public static bool IsActive(this Tween t) { return Usable(t); }
         public static bool IsPlaying(this Tween t) { return Usable(t) && t.isPlaying; }
         public static float Duration(this Tween t, bool includeLoops = true)
         { return !Usable(t) ? 0f : includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops) : t.duration; }
