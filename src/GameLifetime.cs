@@ -9,6 +9,7 @@ public class GameLifetime : MonoBehaviour
 	public float m_TotalGameTime = 300;
 	private float m_StartTime;
 	bool m_Ended = false;
+	bool m_TimeUp = false;
 
 	NetworkingShim.NetworkView m_NetView;
 
@@ -74,7 +75,11 @@ public class GameLifetime : MonoBehaviour
 		// A total of zero or less turns off the time limit.
 		if ( m_TotalGameTime > 0.0f )
 		{
-			if ( currentGameTime > m_TotalGameTime ) m_Ended = true;
+			if ( !m_TimeUp && currentGameTime > m_TotalGameTime )
+			{
+				m_Ended = true;
+				m_TimeUp = true;
+			}
 		}
 
 		if ( m_Ended )
@@ -85,8 +90,7 @@ public class GameLifetime : MonoBehaviour
 				pc.gameObject.SendMessage( "EndGame" );
 			}
 
-			// EndGame is sent on one frame only; the end time is not reset, so it fires again
-			// later if time keeps running.
+			// EndGame is sent on one frame only; the time limit fires once until the game is reset.
 			m_Ended = false;
 		}
 	}
@@ -104,6 +108,7 @@ public class GameLifetime : MonoBehaviour
 	void ResetGame()
 	{
 		m_Ended = false;
+		m_TimeUp = false;
 		m_StartTime = Game_Marbles.time;
 	}
 
