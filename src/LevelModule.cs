@@ -208,7 +208,7 @@ public class LevelModule : MonoBehaviour
                 float x_clampValue = xSign * ((xPos > x) ? x : xPos);
                 vertices[triIndex] = rotation * new Vector3(x_clampValue, 0.0f, z_clampValue);
                 uvs[triIndex] = new Vector2(x_clampValue, z_clampValue);
-                normals[triIndex] = Vector3.up;
+                normals[triIndex] = rotation * Vector3.up;
                 ++triIndex;
             }
         }
@@ -243,9 +243,9 @@ public class LevelModule : MonoBehaviour
         Vector3[] tan1 = new Vector3[nVertices];
         Vector3[] tan2 = new Vector3[nVertices];
 
-        // This steps over the triangle count rather than the index count, so only the first part
-        // of the index array adds to the tangents.
-        for (int i = 0; i < nAtomicFaces; i += 3)
+        // This steps over every index written for the grid cells, so each triangle adds to the
+        // tangents.
+        for (int i = 0; i < nAtomicFaces * 3; i += 3)
         {
             int i1 = triangles[i + 0];
             int i2 = triangles[i + 1];
