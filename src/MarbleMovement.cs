@@ -254,13 +254,13 @@ public class MarbleMovement : MonoBehaviour
             return;
         }
 
-        if(avatarRigidbody.IsSleeping())
+        if(avatarRigidbody.IsSleeping() && m_StickVector == Vector3.zero)
         {
             return;
         }
 
         // Putting the body to sleep makes the IsSleeping check above return early on the next
-        // steps, until something wakes it.
+        // steps while the stick is at rest, until something wakes it.
         if(!enabledInput || !allPlayersConnected || paused)
         {
             avatarRigidbody.Sleep();
