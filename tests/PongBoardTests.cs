@@ -96,6 +96,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void OnePinHitThreeTimesLeavesThePipeShieldUp()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Ball(new Vector3(-5, 0, 29), new Vector3(0, 0, 30), trail: true);
+                EngineLoop.RunFor(0.8f);
+            }
+            Assert.Equal(1, GameObject.Find("GrandPrize").GetComponent<Pong_PushPop_GrandPrize>().PushPopsHit);
+            Assert.True(GameObject.Find("Table").transform.Find("PipeShield").gameObject.activeSelf);
+        }
+
+        [Fact]
         public void LightsAndEffectsAnswerABallAndGoBack()
         {
             var loose = Ball(new Vector3(-5, 0, -4), new Vector3(0, 0, -30), trail: true);
