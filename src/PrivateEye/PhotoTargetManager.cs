@@ -277,9 +277,15 @@ namespace PrivateEye {
                 return;
             }
 
-            // A level whose spawners are exhausted returns null; the previews and timers then keep
-            // their old values.
+            // A level whose spawners are exhausted returns null; the round then moves on to the
+            // following level.
             m_currentTarget = m_levels[m_levelIndex].GetNextTarget();
+            if (!m_currentTarget)
+            {
+                m_levelIndex++;
+                SetNextTarget();
+                return;
+            }
 
             if (m_currentTarget)
             {
