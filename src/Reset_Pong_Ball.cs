@@ -42,11 +42,16 @@ public class Reset_Pong_Ball : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Checked every frame with no latch, so while no "Ball"-tagged object exists this repeats
-        // each frame: another -1, another sound and another NewBall coroutine, until a ball
-        // appears.
-        if (GameObject.FindGameObjectsWithTag("Ball").Length == 0 && Pong_Player_Controls.BallPalooza == false)
+        // Latched by AllBallsOut, so a life is taken once each time the last ball is gone; the
+        // latch clears when a "Ball"-tagged object exists again.
+        bool noBalls = GameObject.FindGameObjectsWithTag("Ball").Length == 0;
+        if (!noBalls)
         {
+            AllBallsOut = false;
+        }
+        if (noBalls && Pong_Player_Controls.BallPalooza == false && !AllBallsOut)
+        {
+            AllBallsOut = true;
             Debug.Log("Lost a life");
             SignalManager.Instance.EmitSignal<float>("AddCounter", -1.0f);
             //Spawn Stuffs
