@@ -30,7 +30,7 @@ public class Score_Multiplier : MonoBehaviour
     GameObject X5lit;
 
     /// <summary>
-    /// Static, so the count is shared by every instance and survives between them; the
+    /// Static, so the count is shared by every instance; it is cleared when an instance wakes. The
     /// SerializeField attribute has no effect on a static field.
     /// </summary>
     [SerializeField]
@@ -92,6 +92,11 @@ public class Score_Multiplier : MonoBehaviour
 
     }
 
+
+    private void Awake()
+    {
+        AllLettersHit = 0;
+    }
 
     void Update()
     {

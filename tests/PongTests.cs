@@ -59,6 +59,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheTableLoadedAgainAfterALetterSetStartsWithoutAMultiplier()
+        {
+            Load();
+            Ball(new Vector3(-15f, 0f, 26f), new Vector3(30f, 0f, 0f));
+            EngineLoop.RunFor(1.3f);
+            Load();
+            Assert.Equal(1, ScoreTarget.multiplier);
+            Assert.False(Active("X2lit"));
+        }
+
+        [Fact]
         public void ClawCatchesABallShowsThePromptsAndRelaunchesItWhereTheStickAims()
         {
             Load();
