@@ -213,9 +213,12 @@ namespace SpaceFling
         // quickly toward zero once the stick is released.
         m_Velocity = Vector2.SmoothDamp(m_Velocity, Vector2.zero, ref zeroVel, m_SmoothTime, 100, Time.deltaTime);
 
-        // This toggles on every frame the Y button still reads PRESSED, not once per press.
+        // This toggles once per Y press; the press is consumed here.
         if (m_ButtonYPressed)
+        {
           m_InvertedControls = !m_InvertedControls;
+          m_ButtonYPressed = false;
+        }
 
         if (m_InvertedControls)
           targetPos = m_PushpopGuy.transform.localPosition + new Vector3(m_Velocity.x, -m_Velocity.y, 0) * Time.deltaTime;
