@@ -18,7 +18,7 @@ public class SphericController : MonoBehaviour
     Vector3 direction = Vector3.one;
 
     [SerializeField]
-    Quaternion rotation;
+    Quaternion rotation = Quaternion.identity;
 
     void Start()
     {
