@@ -157,9 +157,9 @@ namespace TargetShooting
 			int randGroupIndex = currentWave.Indices[Random.Range(0, currentWave.Indices.Length)];
 			Transform spawnParent = spawnPool.GetChild(randGroupIndex);
 
-			// The exclusive upper bound of childCount - 1 means the last child of a tier is never
-			// picked. A tier with one child always gives child 0.
-			int randWedgeIndex = Random.Range(0, spawnParent.childCount - 1);
+			// The exclusive upper bound of childCount means any child of a tier can be picked. A
+			// tier with one child always gives child 0.
+			int randWedgeIndex = Random.Range(0, spawnParent.childCount);
 
 			Transform newGroup = spawnParent.GetChild(randWedgeIndex);
 
