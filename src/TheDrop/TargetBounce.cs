@@ -50,6 +50,7 @@ namespace TheDrop
             {
                 // Two yoyo loops of 0.15 s take each block up by the magnitude and back, about 0.3
                 // s in all.
+                m_Blocks[i].transform.DOKill(true);
                 m_Blocks[i].transform.DOMoveY(m_Blocks[i].position.y + tempMag, 0.15f).SetDelay(m_Delay).SetLoops(2, LoopType.Yoyo).SetEase(Ease.Flash);
                 m_Delay += Random.Range(0.001f, 0.004f);
             }
