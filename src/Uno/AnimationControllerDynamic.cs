@@ -53,9 +53,9 @@ namespace Uno
                 m_animator.runtimeAnimatorController = Resources.Load(m_data.animator) as RuntimeAnimatorController;
             }
 
-            if (m_data.animator != null && m_data.animator != "")
+            if (m_animator.runtimeAnimatorController != null)
             {
-                // The loaded controller must be an AnimatorOverrideController; any other type
+                // The animator's controller must be an AnimatorOverrideController; any other type
                 // gives null here.
                 m_animatorOverrideController = m_animator.runtimeAnimatorController as AnimatorOverrideController;
             }
