@@ -147,6 +147,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ACrateGrabbedAsItFallsStaysInTheClaw()
+        {
+            Load();
+            Chopper.transform.position = new Vector3(-24f, 15f, -5f);
+            EngineLoop.RunFor(6f);
+            var crate = GameObject.Find("Crate(Clone)");
+            Assert.Equal(Crate.eState.AIR, crate.GetComponent<Crate>().state);
+            Chopper.transform.position = crate.transform.position + new Vector3(0, 6f, 0);
+            ButtonB();
+            EngineLoop.RunFor(3f);
+            Assert.Equal("Claw", crate.transform.parent.name);
+            Assert.True(Vector3.Distance(GameObject.Find("HookedA").transform.position, crate.transform.position) < 0.1f);
+        }
+
+        [Fact]
         public void TheBarrelsStartOnDifferentInnerMarkers()
         {
             Load();

@@ -112,6 +112,7 @@ namespace Uno.Chopper
 						if (m_DropButtonPressed)
 						{
 							DropTarget();
+							m_ClawState = eState.NotReady;
 						}
 						break;
 				}
@@ -185,6 +186,7 @@ namespace Uno.Chopper
 				// The collider is turned off so the held item does not collide with the chopper;
 				// cDropTarget turns it back on.
 				target.gameObject.GetComponent<Collider>().enabled = false;
+				target.gameObject.GetComponent<Rigidbody>().isKinematic = true;
 				target.position = hookedPosition.position;
 				target.rotation = hookedPosition.rotation;
 				target.SetParent(transform);
