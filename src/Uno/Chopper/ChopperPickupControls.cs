@@ -57,8 +57,11 @@ namespace Uno.Chopper
 			if (m_PickupEvent)
 			{
 				RaycastHit hit;
-				// On a miss, hit.point is zero, so pops near the origin would be searched.
-				Physics.Raycast(transform.position, -Vector3.up, out hit, 20f, m_GroundMask);
+				// On a miss, no ground lies below, so no pops are searched.
+				if (!Physics.Raycast(transform.position, -Vector3.up, out hit, 20f, m_GroundMask))
+				{
+					return;
+				}
 				m_TriggerPosition = hit.point;
 			
 				Collider[] popsFound = Physics.OverlapSphere(hit.point, 10f, m_PopMask);
@@ -100,13 +103,13 @@ namespace Uno.Chopper
 			yield return new WaitForSeconds(.2f);
 			FindPops();
 			yield return new WaitForSeconds(3f);
-			m_PickupEvent = false;
 			// Rises by the same downDist, back to the height it started at.
 			transform.DOLocalMoveY(transform.position.y + downDist,1.25f).SetEase(Ease.OutSine);
 			yield return new WaitForSeconds(1f);
 			m_Rigidbody.isKinematic = false;
 			
 			m_ChopperControls.m_ChopperState = StickRelativeControls.eState.Flying;
+			m_PickupEvent = false;
 		}
 		private void OnInputEvent(InputEvent inputEvent) {
 			if(inputEvent.id == InputEvent.eID.BUTTON_1) {
