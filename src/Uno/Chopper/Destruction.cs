@@ -51,7 +51,9 @@ namespace Uno.Chopper
             // stays hidden. When not set, the existing broken model is revealed in place.
             if (m_createDestruction)
             {
-                Instantiate(m_destruction, transform);
+                GameObject debris = Instantiate(m_destruction, transform);
+                debris.GetComponent<Renderer>().enabled = true;
+                debris.GetComponent<Collider>().enabled = m_enableCollision;
             }
             else
             {
