@@ -43,9 +43,9 @@ namespace Uno.Chopper
             //projectile ignores dir of when created.
             GameObject child = Instantiate(m_projectile, origin, orientation);
             // Speed comes from the projectile prefab, and results[0] is used as the launch
-            // impulse. ForceMode.Impulse adds it as a velocity change scaled by mass.
+            // velocity. ForceMode.VelocityChange adds it directly, regardless of mass.
             Vector3[] results = Uno.Projectile.HitTargetBySpeed(origin, target, Physics.gravity, child.GetComponent<Projectile>().velocity);
-            child.GetComponent<Rigidbody>().AddForce(results[0], ForceMode.Impulse);
+            child.GetComponent<Rigidbody>().AddForce(results[0], ForceMode.VelocityChange);
         }
     }
 }
