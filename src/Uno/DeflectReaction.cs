@@ -24,8 +24,8 @@ namespace Uno {
             Vector3 direction = m_munition.attacker.transform.position - transform.position;
             // Converts the pitch needed to reach the attacker into degrees.
             float yaw = -Mathf.Asin(direction.y / direction.magnitude) * 57.29578f;
-            // The y value here is a quaternion component, not an angle in degrees.
-            float pitch = demunition.transform.rotation.y;
+            // The y value here is the heading angle in degrees.
+            float pitch = demunition.transform.rotation.eulerAngles.y;
 
             ChargeLauncher lancho;
 
