@@ -86,9 +86,11 @@ namespace Uno
 		{
 			SignalManager.Instance.UnsubscribeToSignal("InitializeRewardObjects", OnInitializeRewardObjects);
 
-			// GameOver is also unsubscribed here, in case the object is destroyed while a game is
-			// still being tracked.
+			// The per-game signals are also unsubscribed here, in case the object is destroyed while a
+			// game is still being tracked.
 			SignalManager.Instance.UnsubscribeToSignal("GameOver", OnGameOver);
+			SignalManager.Instance.UnsubscribeToSignal("StopTrackingGame", OnStopTrackingGame);
+			SignalManager.Instance.UnsubscribeToSignal<GamePlayer>("GiveGameRewards", OnGiveGameRewards);
 
 			SignalManager.Instance.UnsubscribeToSignal<GameDefinition>("StartTrackingGame", OnStartTrackingGame);
 		}
