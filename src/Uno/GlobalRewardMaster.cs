@@ -27,7 +27,8 @@ namespace Uno
 
 		void OnDestroy()
 		{
-			Current = null;
+			if (Current == this)
+				Current = null;
 
 			SignalManager.Instance.UnsubscribeToSignal("InitializeRewardObjects", OnInitializeRewardObjects);
 		}
