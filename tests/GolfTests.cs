@@ -145,6 +145,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheBlimpDriftsAroundItsPlaceFromTheFirstFrames()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("Golf");
+            EngineLoop.RunFor(0.1f);
+            Assert.True(Vector3.Distance(GameObject.Find("Blimp").transform.localPosition, new Vector3(-4, 6, 16)) < 0.5f);
+        }
+
+        [Fact]
         public void ABonusLedgesCupThatStopsTheBallIsScoredNotTheGreenItCrossed()
         {
             Start();

@@ -32,6 +32,8 @@ namespace Uno.Golf
             m_curveDriver = new CurveDriver();
             m_lerpTime = 0.0f;
             m_initialPosition = transform.localPosition;
+            m_startMoveTarget = m_nextMoveTarget = transform.localPosition;
+            m_startRotTarget = m_nextRotTarget = transform.localRotation;
             // Per-frame step, so each lerp takes 10 to 100 frames, tied to frame rate.
             m_delta = Random.Range(0.01f, 0.1f);
         }
