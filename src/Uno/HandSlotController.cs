@@ -44,7 +44,7 @@ namespace Uno
         {
             // Before any fish is attached m_fish is null, so this runs only once AttachFish has
             // set the timer under 1.
-            if (m_timer < 1.0f)
+            if (m_fish != null && m_timer < 1.0f)
             {
 
                 // The lerp fraction grows with time from a start that also moves, so the fish
