@@ -139,11 +139,11 @@ namespace Uno {
             // animation and inset stay in step. insInset is null when no prefab was set.
             if (m_animator.GetCurrentAnimatorStateInfo(0).IsName("DirectionsIdle")) {
                 m_animator.SetTrigger("DirectionsToControls");
-                insInset.TogglePage(dir);
+                if (insInset != null) insInset.TogglePage(dir);
             }
             else if (m_animator.GetCurrentAnimatorStateInfo(0).IsName("ControlsIdle")) {
                 m_animator.SetTrigger("ControlsToDirections");
-                insInset.TogglePage(dir);
+                if (insInset != null) insInset.TogglePage(dir);
             }
         }
 
