@@ -277,6 +277,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AShooterHitAgainMidShakeSettlesBackFacingAhead()
+        {
+            StartRound();
+            RunUntil(13.9f);
+            var shooter = GameObject.Find("CyborgShooter(Clone)").transform;
+            Aim(0f, 14f);
+            Pull(0.1f);
+            EngineLoop.RunFor(0.12f);
+            Pull(0.1f);
+            EngineLoop.RunFor(1f);
+            Assert.Equal(2, shooter.GetComponent<Health>().HP);
+            Assert.True(Quaternion.Angle(Quaternion.identity, shooter.rotation) < 0.1f);
+        }
+
+        [Fact]
         public void TheMetersFollowShotsAndChargeTheLaserReticleTurnsRedAndTheChargedShotSweepsItsWay()
         {
             StartRound();

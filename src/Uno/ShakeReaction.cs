@@ -19,18 +19,19 @@ namespace Uno
 
         public override void React(GameObject caller)
         {
+            DOTween.Complete(this);
             // A zero strength vector skips that channel, so only the configured shakes run.
             if (m_shakePosStrength.sqrMagnitude != 0)
             {
-                transform.DOShakePosition(m_duration, m_shakePosStrength);
+                transform.DOShakePosition(m_duration, m_shakePosStrength).SetId(this);
             }
             if (m_shakeRotStrength.sqrMagnitude != 0)
             {
-                transform.DOShakeRotation(m_duration, m_shakeRotStrength);
+                transform.DOShakeRotation(m_duration, m_shakeRotStrength).SetId(this);
             }
             if (m_shakeScaleStrength.sqrMagnitude != 0)
             {
-                transform.DOShakeScale(m_duration, m_shakeScaleStrength);
+                transform.DOShakeScale(m_duration, m_shakeScaleStrength).SetId(this);
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's chained settings (DG.Tweening, a tween library): SetEase/SetLoops/SetDelay/SetRelative/
+// Stand-in for DOTween's chained settings (DG.Tweening, a tween library): SetId/SetEase/SetLoops/SetDelay/SetRelative/
 // SetSpeedBased, the On* callbacks and Sequence building, each returning the tween as the real fluent API does.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -23,6 +23,8 @@ namespace DG.Tweening
         { if (t == null || !t.active) return t; t.easeType = ease; t.easeOvershootOrAmplitude = amplitude; t.easePeriod = period; return t; }
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
         { if (t == null || !t.active) return t; t.easeType = Ease.INTERNAL_Custom; t.easeCurve = animCurve; return t; }
+
+        public static T SetId<T>(this T t, object id) where T : Tween { if (t != null && t.active) t.id = id; return t; }
 
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
