@@ -28,6 +28,7 @@ namespace Uno.Snow
             m_rotationStart = owner.physics.rigidBody.rotation.eulerAngles;
             // Clearing the axis means the first firm stick push of each jump picks the trick axis.
             m_rotationAxis = Vector3.zero;
+            boost = false;
 
             // Subscribed only while airborne and removed in Exit, so input outside the air is
             // ignored.
