@@ -199,9 +199,9 @@ namespace Uno.StackAttack
             m_rigidbody.isKinematic = false;
             m_collider.isTrigger    = false;
             m_colliders.Clear();
-            // Needs a parent found from m_parentTag. An empty tag leaves m_parent null, and this
-            // line then throws.
-            transform.parent        = m_parent.transform;
+            // Needs a parent found from m_parentTag. An empty tag leaves m_parent null, and the
+            // piece then stays at the scene root.
+            transform.parent        = m_parent != null ? m_parent.transform : null;
         }
 
         public void Remove()
