@@ -66,9 +66,9 @@ namespace Uno.StackAttack
                         {
                             // m_startPosition is this sensor's position, but the check is made
                             // against the owner's position.
-                            if (Mathf.Sign(m_rate.x) ==  1 && m_owner.transform.position.x + dp.x > m_startPosition.x) dp.x = m_startPosition.x - m_owner.transform.position.x;
-                            if (Mathf.Sign(m_rate.y) ==  1 && m_owner.transform.position.y + dp.y > m_startPosition.y) dp.y = m_startPosition.y - m_owner.transform.position.y;
-                            if (Mathf.Sign(m_rate.z) ==  1 && m_owner.transform.position.z + dp.z > m_startPosition.z) dp.z = m_startPosition.z - m_owner.transform.position.z;
+                            if (m_rate.x > 0 && m_owner.transform.position.x + dp.x > m_startPosition.x) dp.x = m_startPosition.x - m_owner.transform.position.x;
+                            if (m_rate.y > 0 && m_owner.transform.position.y + dp.y > m_startPosition.y) dp.y = m_startPosition.y - m_owner.transform.position.y;
+                            if (m_rate.z > 0 && m_owner.transform.position.z + dp.z > m_startPosition.z) dp.z = m_startPosition.z - m_owner.transform.position.z;
                             if (Mathf.Sign(m_rate.x) == -1 && m_owner.transform.position.x + dp.x < m_startPosition.x) dp.x = m_startPosition.x - m_owner.transform.position.x;
                             if (Mathf.Sign(m_rate.y) == -1 && m_owner.transform.position.y + dp.y < m_startPosition.y) dp.y = m_startPosition.y - m_owner.transform.position.y;
                             if (Mathf.Sign(m_rate.z) == -1 && m_owner.transform.position.z + dp.z < m_startPosition.z) dp.z = m_startPosition.z - m_owner.transform.position.z;
