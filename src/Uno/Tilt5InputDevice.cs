@@ -41,9 +41,9 @@ namespace Uno {
             m_controls[InputControl.eID.BUTTON_1]           = new Tilt5Button(InputControl.eID.BUTTON_1,           TiltFive.Input.WandButton.One,    m_playerIndex, m_controllerIndex);
             m_controls[InputControl.eID.BUTTON_2]           = new Tilt5Button(InputControl.eID.BUTTON_2,           TiltFive.Input.WandButton.Two,    m_playerIndex, m_controllerIndex);
             m_controls[InputControl.eID.BUTTON_START]       = new Tilt5Button(InputControl.eID.BUTTON_START,       TiltFive.Input.WandButton.T5,     m_playerIndex, m_controllerIndex);
-            // Stored under BUTTON_LEFT_THUMB but built with id BUTTON_START, so events that read
-            // control.id report it as the start button.
-            m_controls[InputControl.eID.BUTTON_LEFT_THUMB]  = new Tilt5Button(InputControl.eID.BUTTON_START,       TiltFive.Input.WandButton.Stick,  m_playerIndex, m_controllerIndex);
+            // Stored under BUTTON_LEFT_THUMB and built with the same id, so events that read
+            // control.id report it as the thumb button.
+            m_controls[InputControl.eID.BUTTON_LEFT_THUMB]  = new Tilt5Button(InputControl.eID.BUTTON_LEFT_THUMB,  TiltFive.Input.WandButton.Stick,  m_playerIndex, m_controllerIndex);
             // Trigger counts as pressed at 20% pull; the "Trigger" string is only stored, since
             // the SDK call needs no name.
             m_controls[InputControl.eID.BUTTON_TRIGGER]     = new Tilt5TriggerButton(InputControl.eID.BUTTON_TRIGGER, "Trigger",      m_playerIndex, m_controllerIndex, 0.2f);
