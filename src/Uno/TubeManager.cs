@@ -126,10 +126,6 @@ namespace Uno
             {
                 DestroyTuber(_slot);
             });
-
-            // This starts a second spawn loop alongside the one in WaitToSpawnATuber, so every
-            // spawn adds another loop that keeps running until StopAllCoroutines.
-            StartCoroutine(WaitToSpawnATuber());
         }
 
         /// <summary>
