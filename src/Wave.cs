@@ -102,7 +102,7 @@ public class Wave : MonoBehaviour
 			tf.position = ptHalf;
 			// Points each section's Z axis along its segment, combined with the platform's
 			// rotation.
-			tf.rotation = myrot * Quaternion.LookRotation(ptDif,myfw);
+			tf.rotation = myrot * Quaternion.LookRotation(ptDif,Vector3.up);
 		}
 	}
 	/// <summary>
