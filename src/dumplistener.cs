@@ -13,9 +13,17 @@ public class dumplistener : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// The count includes this object's own listener, disabled or not, so two objects using
-		// this script would both switch off.
-		if (FindObjectsOfType<AudioListener>().Length > 1)
+		// Only enabled listeners other than this object's own are counted, so one listener stays on.
+		AudioListener own = GetComponent<AudioListener>();
+		int others = 0;
+		foreach (AudioListener l in FindObjectsOfType<AudioListener>())
+		{
+			if (l != own && l.enabled)
+			{
+				others++;
+			}
+		}
+		if (others > 0)
 		{
 			GetComponent<AudioListener>().enabled = false;
 		}
