@@ -19,19 +19,20 @@ namespace Uno
 
         public override void React(GameObject caller)
         {
+            DOTween.Complete(this);
             // A zero strength vector skips that channel, so any mix of the three can be set up in
             // the inspector.
             if (m_punchPosStrength.sqrMagnitude != 0)
             {
-                transform.DOPunchPosition(m_punchPosStrength, m_duration);
+                transform.DOPunchPosition(m_punchPosStrength, m_duration).SetId(this);
             }
             if (m_punchRotStrength.sqrMagnitude != 0)
             {
-                transform.DOPunchRotation(m_punchRotStrength, m_duration);
+                transform.DOPunchRotation(m_punchRotStrength, m_duration).SetId(this);
             }
             if (m_punchScaleStrength.sqrMagnitude != 0)
             {
-                transform.DOPunchScale(m_punchScaleStrength, m_duration);
+                transform.DOPunchScale(m_punchScaleStrength, m_duration).SetId(this);
             }
         }
     }
