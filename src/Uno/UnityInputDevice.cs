@@ -31,9 +31,8 @@ namespace Uno {
             m_controls[InputControl.eID.BUTTON_1]           = new Tilt5Button(InputControl.eID.BUTTON_1,           TiltFive.Input.WandButton.One,    m_playerIndex, m_controllerIndex);
             m_controls[InputControl.eID.BUTTON_2]           = new Tilt5Button(InputControl.eID.BUTTON_2,           TiltFive.Input.WandButton.Two,    m_playerIndex, m_controllerIndex);
             m_controls[InputControl.eID.BUTTON_START]       = new Tilt5Button(InputControl.eID.BUTTON_START,       TiltFive.Input.WandButton.T5,     m_playerIndex, m_controllerIndex);
-            // Stored under BUTTON_LEFT_THUMB but built with id BUTTON_START, the same as in
-            // Tilt5InputDevice.
-            m_controls[InputControl.eID.BUTTON_LEFT_THUMB]  = new Tilt5Button(InputControl.eID.BUTTON_START,       TiltFive.Input.WandButton.Stick,  m_playerIndex, m_controllerIndex);
+            // Stored under BUTTON_LEFT_THUMB and built with the same id, as in Tilt5InputDevice.
+            m_controls[InputControl.eID.BUTTON_LEFT_THUMB]  = new Tilt5Button(InputControl.eID.BUTTON_LEFT_THUMB,  TiltFive.Input.WandButton.Stick,  m_playerIndex, m_controllerIndex);
             // Needs a 60% pull, compared with 20% on Tilt5InputDevice.
             m_controls[InputControl.eID.BUTTON_TRIGGER]     = new Tilt5TriggerButton(InputControl.eID.BUTTON_TRIGGER, "Trigger",      m_playerIndex, m_controllerIndex, 0.6f);
 
