@@ -208,6 +208,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void InThePopsModeAZombieDroppedOnceIsHeldAgainWhenCarriedAgain()
+        {
+            Load("CopterCapturePops", PlayerIndex.One);
+            At(10f);
+            GameObject.Find("Copter1").transform.position = new Vector3(-8, 6, 0);
+            var pop = Pops()[0];
+            Pin(pop, new Vector3(-8, 0, 0));
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(1f);
+            Host.SetTrigger(PlayerIndex.One, 0f);
+            EngineLoop.RunFor(8f);
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(2f);
+            Assert.Equal("Copter1Claw", pop.transform.parent.name);
+            Assert.True(pop.transform.position.y > 1f);
+        }
+
+        [Fact]
         public void InTheBombModeTheEndBonusPaysOnlyForZombiesStillThere()
         {
             Load("CopterCaptureBombs", PlayerIndex.One);

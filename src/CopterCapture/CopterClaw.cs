@@ -193,9 +193,9 @@ namespace CopterCapture
 
             if (target != null)
             {
+                target.GetComponent<Rigidbody>().isKinematic = true;
                 if (target.gameObject.GetComponent<Bomb>() != null)
                 {
-                    target.GetComponent<Rigidbody>().isKinematic = true;
                     target.gameObject.GetComponent<Bomb>().m_Captured = true;
                     // The holder is credited from pickup, so a held laser bomb's kills are its.
                     target.gameObject.GetComponent<Bomb>().playerNumber = playerIndex;
