@@ -98,6 +98,8 @@ namespace Uno
 		void OnDestroy()
 		{
 			SignalManager.Instance.UnsubscribeToSignal("InitializeRewardObjects", OnInitializeRewardObjects);
+			SignalManager.Instance.UnsubscribeToSignal("StopTrackingEpisode", OnStopTrackingEpisode);
+			SignalManager.Instance.UnsubscribeToSignal<GamePlayer>("GiveEpisodeRewards", OnGiveEpisodeRewards);
 
 			SignalManager.Instance.UnsubscribeToSignal<EpisodeDefinition>("StartTrackingEpisode", OnStartTrackingEpisode);
 		}
