@@ -16,18 +16,19 @@ namespace PrivateEye
         [SerializeField] private Vector3 m_shakeScaleStrength;
         protected override void EndReaction()
         {
+            DOTween.Complete(this);
             //  Must check for zero vector, since setting strength to zero vector is still not 0
             if(m_shakePosStrength.sqrMagnitude != 0)
             {
-                transform.DOShakePosition(m_duration, m_shakePosStrength);
+                transform.DOShakePosition(m_duration, m_shakePosStrength).SetId(this);
             }
             if(m_shakeRotStrength.sqrMagnitude != 0)
             {
-                transform.DOShakeRotation(m_duration, m_shakeRotStrength);
+                transform.DOShakeRotation(m_duration, m_shakeRotStrength).SetId(this);
             }
             if(m_shakeScaleStrength.sqrMagnitude != 0)
             {
-                transform.DOShakeScale(m_duration, m_shakeScaleStrength);
+                transform.DOShakeScale(m_duration, m_shakeScaleStrength).SetId(this);
             }
         }
     }
