@@ -16,9 +16,10 @@ namespace PrivateEye
         [SerializeField] private Vector3 m_scaleOffset;
         protected override void EndReaction()
         {
-            transform.DOPunchPosition(m_positionOffset, m_duration);
-            transform.DOPunchRotation(m_rotationOffset, m_duration);
-            transform.DOPunchScale(m_scaleOffset, m_duration);
+            DOTween.Complete(this);
+            transform.DOPunchPosition(m_positionOffset, m_duration).SetId(this);
+            transform.DOPunchRotation(m_rotationOffset, m_duration).SetId(this);
+            transform.DOPunchScale(m_scaleOffset, m_duration).SetId(this);
         }
 
     }
