@@ -1,124 +1,236 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
-using Uno;
 
 namespace Uno
 {
-	public class KarlController : MonoBehaviour
-	{
-
-		private Vector3 m_offScreenPosition;
-
-		// Mood Control
-		[SerializeField] private Animator KarlAnimatorBody;						// Animtor is used to control the KarlAIBehaviour
-		[SerializeField] private Animator KarlAnimatorExpression;
-		[SerializeField] private GameObject[] HatLayers;
+	/// <summary>
+	/// Plays the host character's animations and shotgun effects in response to KarlAnim signals.
+	/// </summary>
+	public class KarlController : MonoBehaviour {
 
 
-		[SerializeField] private AudioClip greatThrowCue;
-		[SerializeField] private AudioClip wowAmazingCue;
-		[SerializeField] private AudioClip OkayDoneCue;
-		[SerializeField] private AudioClip StopMakingSenseCue;
-		[SerializeField] private AudioClip TooHardCue;
-		[SerializeField] private AudioClip WhatHappenedCue;
-		[SerializeField] private AudioClip WhoCaresCue;
-		[SerializeField] private AudioClip WhyWhyWhyCue;
-		[SerializeField] private AudioClip GotTheFeelForItCue;
-		[SerializeField] private AudioClip ItiPlainLuckCue;
-		[SerializeField] private AudioClip ThatCouldHavePlumeted;
-		[SerializeField] private AudioClip ThatsNoGoodCue;
-		[SerializeField] private AudioClip UghWhyCue;
-		[SerializeField] private AudioClip WhatAreYuDoinCue;
-		[SerializeField] private AudioClip WhatWasThatCue;
-		[SerializeField] private AudioClip WhatWasThatCue01;
 
-		[SerializeField] private AudioClip BoringCue;
-		[SerializeField] private AudioClip fingerScratchCue;
-		[SerializeField] private AudioClip GotBiteMomentCue;
+		//==============================================================================
+		#region Members & Initialization
+		//==============================================================================
 
-		[SerializeField] private AudioClip LetMeSeeYourTalent;
-		[SerializeField] private AudioClip LookAtMe;
-
-		[SerializeField] private AudioClip ThatsTheReason01;
-
-		// index should map to a karl state defined in default_map.txt 
 		public enum eKarlAnim
 		{
-			kThrowFish,
-			kWatchThrow,
-			kGotBullsEye,
-			kStruggle,
-			kAngry,
-			kRockDismiss,
+			kCaughtFish=0,
 			kGotBite,
-			kCarpFrenzy,
-			kGoHook,
-			kCarpFail,
-			kCarpCheer,
-			KCarpDance,
-			kLastAnim
+			kIdleA,
+			kIdleB,
+			kIdleC,
+			kReloadGun,
+			kStartGame,
+			kJumpUp,
+			kNoFish,
+			kShoot,
+			kFinishCatch,
+			kCelebrateBasic,
+			kCelebrateSorta,
+			kCelebrateHappy,
+			kCelebrateWow
+		}
+		/// <summary>
+		/// Only one state exists, so PickNewIdle's check always passes.
+		/// </summary>
+		public enum kKarlState
+		{
+			kIdle
+		}
+		// fsm
+		kKarlState m_state;
+
+		// animations
+		Animator m_animator;
+		/// <summary>
+		/// Inspector hooks for firing any animation by hand: set TestState, then tick DoTest.
+		/// </summary>
+		[SerializeField]
+		eKarlAnim TestState;
+		[SerializeField]
+		bool DoTest = false;
+
+		[SerializeField] GameObject m_shotGunFxBlueprint;
+		[SerializeField] Transform m_shotGunBlastAP;
+		void Awake() {
+
+			// animator
+			m_animator = gameObject.GetComponent<Animator>();
+
+			// signal
+			FishSignal.Instance.SubscribeToSignal<KarlController.eKarlAnim>("KarlAnim", OnKarlAnim);
+
+			// init our state
+			m_state = kKarlState.kIdle;
 		}
 
-		void Awake()
+		void OnDestroy()
 		{
-			FishSignal.Instance.SubscribeToSignal< KarlController.eKarlAnim >("KarlAnim", OnKarlAnim);
-			FishSignal.Instance.SubscribeToSignal<int>("TriggerKarl", OnStateTrigger);
-			FishSignal.Instance.SubscribeToSignal<float, float>("KarlVolChange", OnKarlVolChange);
-
-			// Parked far below and behind the scene.
-			Vector3 aLongWayDown = new Vector3(0, -55, -200);
-			m_offScreenPosition = aLongWayDown;
+			// signal cleanup
+			FishSignal.Instance.UnsubscribeToSignal<KarlController.eKarlAnim>("KarlAnim", OnKarlAnim);
 		}
 
-		void LateUpdate()
+
+		//==============================================================================
+		#endregion Initialization
+		#region Event Callbacks
+		//==============================================================================
+
+		//------------------------------------
+		// Speaks first (plays audio then signal animation)
+
+		// callback for KARL animations via FishSignal
+		void OnKarlAnim(eKarlAnim _a)
 		{
-		}
-
-		private void OnDestroy()
-		{
-			FishSignal.Instance.UnsubscribeToSignal< KarlController.eKarlAnim >("KarlAnim", OnKarlAnim);
-			FishSignal.Instance.UnsubscribeToSignal<int>("TriggerKarl", OnStateTrigger);
-			FishSignal.Instance.UnsubscribeToSignal<float, float>("KarlVolChange", OnKarlVolChange);
-		}
-
-		public void OnStateTrigger(int _stateValue)
-		{
-			// Raw integer from the signal goes straight to the animator, with no range check.
-			KarlAnimatorExpression.SetInteger("state", _stateValue);
-		}
-
-		private void OnKarlAnim( KarlController.eKarlAnim _anim)
-		{
-			// Enum order matches the animator state numbers, so reordering eKarlAnim changes which
-			// animation plays.
-			KarlAnimatorExpression.SetInteger("state", (int) _anim);
-		}
-
-		private void OnKarlVolChange(float _distance, float _radius)
-		{
-			const float minVol = 0.25f;		// me + static
-			const float maxVol = 0.6f;		// me + feedback tape
-
-			float keepDistance = _radius;
-			// Negative distances clamp to 0 here, so the else branch always yields 0.
-			float currentDistance = Mathf.Clamp(_distance, 0, keepDistance);
-
-			// they are UNDER us
-			//keep the ones that are 0 to -keepDistance. Make them 0 to 1.
-			if (_distance >= 0)
+			// Values with no case, such as kNoFish's neighbours left out of the list, set no
+			// trigger. Trigger names must match the Animator exactly, including case and the "!"
+			// in celebrateWow!.
+			switch (_a)
 			{
-				// Inverted so volume peaks at distance 0: with radius 10 and distance 2, (10 - 2)
-				// / 10 * 0.6 = 0.48.
-				currentDistance = keepDistance - currentDistance;
-				currentDistance /= keepDistance;
-				currentDistance *= maxVol;
-			}
-			else
-			{
-				// The computed volume is never applied or returned.
-				currentDistance /= keepDistance;
-				currentDistance *= minVol;
+				case eKarlAnim.kStartGame:
+					m_animator.SetTrigger("startGame");
+					break;
+
+				case eKarlAnim.kCaughtFish:
+					m_animator.SetTrigger("CaughtFish");
+					break;
+
+				case eKarlAnim.kGotBite:
+					m_animator.SetTrigger("Bite");
+					break;
+
+				case eKarlAnim.kIdleA:
+					m_animator.SetTrigger("idleA"); 
+					break;
+
+				case eKarlAnim.kIdleB:
+					m_animator.SetTrigger("idleB"); 
+					break;
+
+				case eKarlAnim.kIdleC:
+					m_animator.SetTrigger("idleC"); 
+					break;
+
+				case eKarlAnim.kReloadGun:
+					m_animator.SetTrigger("reloadGun");
+					break;
+
+				case eKarlAnim.kJumpUp:
+					m_animator.SetTrigger("JumpUp");
+					break;
+
+				case eKarlAnim.kNoFish:
+					m_animator.SetTrigger("NoFish");
+					break;
+
+				case eKarlAnim.kShoot:
+					m_animator.SetTrigger("Shoot");
+					// Sound runs in a coroutine so its timing is apart from the animation; zero
+					// delay still waits a frame.
+					StartCoroutine(PlayShotSounds(0.0f));
+					// Parented to the blast point, then zeroed so the effect sits right on it.
+					GameObject shot = Instantiate(m_shotGunFxBlueprint, m_shotGunBlastAP);
+					shot.transform.localPosition = Vector3.zero;
+					shot.transform.localRotation = Quaternion.identity;
+					break;
+
+				case eKarlAnim.kFinishCatch:
+					m_animator.SetTrigger("FinishCatch");
+					break;
+				case eKarlAnim.kCelebrateBasic:
+					m_animator.SetTrigger("celebrateBasic");
+					break;
+				case eKarlAnim.kCelebrateSorta:
+					m_animator.SetTrigger("celebrateSorta");
+					break;
+				case eKarlAnim.kCelebrateHappy:
+					m_animator.SetTrigger("celebrateHappy");
+					break;
+				case eKarlAnim.kCelebrateWow:
+					m_animator.SetTrigger("celebrateWow!");
+					break;
 			}
 		}
+
+		// has to be on a different time-line than the animation
+		IEnumerator PlayShotSounds(float _delay)
+		{
+			yield return new WaitForSeconds(_delay);
+
+			print("Shooting shotgun!");
+			// The reload sound plays only when the shot sound has finished.
+			AudioManager.Instance.PlaySound3DWait("SE_singleShotgunShot2", transform, ReloadShotgunSound);
+			AudioManager.Instance.PlaySound3DOneShot("SE_fishSplat", transform);
+		}
+
+		void ReloadShotgunSound()
+		{
+			AudioManager.Instance.PlaySound3D("SE_shotgunReload", transform);
+		}
+
+		//==============================================================================
+		#endregion Event Callbacks
+		#region Game Loop
+		//==============================================================================
+
+		void Update() {
+
+			// this is so we can test the animator with arbitrary triggers on the state machine, so we don't to have funnel
+			// goofy events that are dependent on other things happening
+			if (DoTest)
+			{
+				// Cleared first so each tick of the box fires once.
+				DoTest = false;
+				OnKarlAnim(TestState);
+			}
+		}
+
+		//==============================================================================
+		#endregion Game Loop
+		#region Helper Functions
+		//==============================================================================
+
+		// pick a random idle animation
+		public void PickNewIdle()
+		{
+			if (m_state == kKarlState.kIdle)
+			{
+				// Integer Range excludes the upper bound, so this picks 0, 1 or 2 with equal odds.
+				int state = UnityEngine.Random.Range(0, 3);
+				switch (state)
+	            {
+					case 0:
+						OnKarlAnim(eKarlAnim.kIdleA);
+						break;
+					case 1:
+						OnKarlAnim(eKarlAnim.kIdleB);
+						break;
+					case 2:
+						OnKarlAnim(eKarlAnim.kIdleC);
+						break;
+
+				}
+			}
+		}
+
+	    #endregion
+
+	    /// <summary>
+	    /// Called from outside this class; HookController decides whether to show the no-fish
+	    /// reaction.
+	    /// </summary>
+	    public void DecideReaction()
+	    {
+			FishSignal.Instance.EmitSignal("reactToCatch");
+	    }
+
+	    public void DecideWhatToDoAfterShot()
+	    {
+			print("Off to decide what to do now that you shot!");
+	    }
 	}
 }
