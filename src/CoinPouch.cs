@@ -29,10 +29,10 @@ public class CoinPouch : MonoBehaviour
 		PlayerController pcHolder = PlayerController.Fetch( gameObject );
 		if ( pcHolder == null ) return;
 		
-		float relodo = c.relativeVelocity.magnitude;
+		float relativeSpeed = c.relativeVelocity.magnitude;
 		// Example: with min 10 and max 100, a hit at 55 gives lerp 0.5, so 10% ejection becomes 5%
 		// of the coins.
-		if ( relodo < m_EjectVelocityMin ) return;
+		if ( relativeSpeed < m_EjectVelocityMin ) return;
 
 		//If the holder vs hitting is slower
 		bool isSlower = false;
@@ -46,7 +46,7 @@ public class CoinPouch : MonoBehaviour
 		}
 
 		//Get lerp value based on velocitys
-		float lerp = Mathf.InverseLerp( m_EjectVelocityMin, m_EjectVelocityMax, relodo );
+		float lerp = Mathf.InverseLerp( m_EjectVelocityMin, m_EjectVelocityMax, relativeSpeed );
 
 		// Get the count
 		float percentage = 0.01f * m_EjectPercentage * lerp;
