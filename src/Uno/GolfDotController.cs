@@ -16,10 +16,10 @@ namespace Uno
 
         private void Awake()
         {
-            Renderer kataRenderer = GetComponent<Renderer>();
+            Renderer dotRenderer = GetComponent<Renderer>();
             // Renderer.material makes a per-object copy, so colour and fade changes here affect
             // only this dot.
-            m_material = kataRenderer.material;
+            m_material = dotRenderer.material;
         }
         /// <summary>
         /// Sets up and activates the visualizer
