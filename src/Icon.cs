@@ -26,7 +26,7 @@ public class Icon : MonoBehaviour
         /// A duration of -1 marks an icon that stays until another one replaces it or it is
         /// stopped.
         /// </summary>
-        public IconInfo(Icon ownerIn, string nameIn, float waitIn, float durationIn = -1.0f)
+        public IconInfo(Icon ownerIn, string nameIn, float waitIn, float durationIn = INFINITE)
         {
             owner = ownerIn;
             name = nameIn;
@@ -91,7 +91,7 @@ public class Icon : MonoBehaviour
 
         public bool infinite
         {
-            get { return (duration == -1.0f); }
+            get { return (duration == INFINITE); }
         }
 
         public enum State
