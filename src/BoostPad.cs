@@ -9,7 +9,7 @@ public class BoostPad : MonoBehaviour
     {
         if (m_FxBoostPrefab != null)
         {
-            GameObject fx = (GameObject)Instantiate(m_FxBoostPrefab, transform.position, transform.rotation);
+            GameObject fx = Instantiate(m_FxBoostPrefab, transform.position, transform.rotation);
         }
     }
 

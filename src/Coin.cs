@@ -40,7 +40,7 @@ public class Coin : MonoBehaviour
         GameObject fxCapturePrefab = CoinManager.GetFxCoinCapturePrefab();
         if (fxCapturePrefab != null)
         {
-            GameObject instance = (GameObject)Instantiate(fxCapturePrefab);
+            GameObject instance = Instantiate(fxCapturePrefab);
             instance.transform.position = transform.position;
         }
 

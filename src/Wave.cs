@@ -239,7 +239,7 @@ public class Wave : MonoBehaviour
 	}
 	GameObject NewSection()
 	{
-		var newSection = (GameObject)GameObject.Instantiate (SectionPrefab);
+		var newSection = GameObject.Instantiate (SectionPrefab);
 		// Parented so sections move with the platform and render on its layer.
 		newSection.transform.parent = transform;
 		newSection.transform.localPosition = Vector3.zero;

@@ -216,7 +216,7 @@ namespace CustomLorvavioScript
             int offset = -1;
             // Half of the options sit on each side of the selected slot. With 7 options the value
             // is 3.
-            nextOffset = (int)(currentSegments / 2);
+            nextOffset = currentSegments / 2;
 
             int firstToFetch = _currectSelected - nextOffset;
             int trueIndex = 0;

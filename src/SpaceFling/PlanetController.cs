@@ -29,7 +29,7 @@ namespace SpaceFling
         // Example: a distance of 3.2 gives 6, so 100 - 30 = 70; a distance of 10 gives 20 and a
         // score of 0. Larger offsets go negative.
         int distanceFromCenter = (int)(2 * col.transform.parent.gameObject.GetComponent<PopController>().GetDistanceFromCenter());
-        int score = (int)(m_MaxScoreBasedOnDistance - 5 * distanceFromCenter);
+        int score = m_MaxScoreBasedOnDistance - 5 * distanceFromCenter;
         AudioManager.Instance.PlaySound("SE_Landing", 2);
         col.transform.gameObject.GetComponent<PointsManager>().Points(score);
       }

@@ -306,7 +306,7 @@ namespace TheDrop
 
             // Rotation pitches up by the launch angle in world space and ignores the wand's
             // heading.
-            launchObject = GameObject.Instantiate(m_Objects[value], pos, launchAngle) as GameObject;
+            launchObject = GameObject.Instantiate(m_Objects[value], pos, launchAngle);
             launchObject.GetComponent<Rigidbody>().velocity = tossVelocity * launchObject.transform.forward;
             
             //Set the player ID

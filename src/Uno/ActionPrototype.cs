@@ -107,13 +107,13 @@ namespace Uno
 			if (inputEvent.id == InputEvent.eID.BUTTON_A && InputControl.cast<Button>(inputEvent.control).state == Button.eState.PRESSED)
 			{
 				// Spawns with no rotation at the tester, so m_tester must be assigned.
-				PointsTextNew pointObject = Instantiate(m_pointsText, m_tester.transform.position, Quaternion.Euler(0, 0, 0)) as PointsTextNew;
+				PointsTextNew pointObject = Instantiate(m_pointsText, m_tester.transform.position, Quaternion.Euler(0, 0, 0));
 				pointObject.points = 200;
 			}
 
 			else if (inputEvent.id == InputEvent.eID.BUTTON_B && InputControl.cast<Button>(inputEvent.control).state == Button.eState.PRESSED)
 			{
-				PointsTextNew pointObject = Instantiate(m_pointsText, m_tester.transform.position, Quaternion.Euler(0, 0, 0)) as PointsTextNew;
+				PointsTextNew pointObject = Instantiate(m_pointsText, m_tester.transform.position, Quaternion.Euler(0, 0, 0));
 				// A negative amount shows a points loss, e.g. -200.
 				pointObject.points = -200;
 			}

@@ -395,7 +395,7 @@ namespace Uno
 		/// </summary>
 		private void AddAccessory(GameObject blueprintPrefab, int attachPointIndex)
 		{
-			GameObject accessoryItem = (GameObject)Instantiate(blueprintPrefab, m_accessoryAP[attachPointIndex]);
+			GameObject accessoryItem = Instantiate(blueprintPrefab, m_accessoryAP[attachPointIndex]);
 			AccessoriesCustomizeController accessoriesControl = accessoryItem.GetComponent < AccessoriesCustomizeController>();
 			
 			accessoryItem.transform.localPosition = blueprintPrefab.transform.localPosition;

@@ -48,7 +48,7 @@ namespace Uno
 
             //figure out this nonsense
 
-            float numSegmentsPerLineSegment = (float)(m_fishLine.Count - 1) / (float)c_posIdxMax;
+            float numSegmentsPerLineSegment = (float)(m_fishLine.Count - 1) / c_posIdxMax;
 
             // Spreads the 15 points evenly over the line in segment units. With 6 transforms the
             // step is 5/15 = 0.333, so point 4 sits at 1.333: segment 1, a third of the way to 2.

@@ -151,13 +151,13 @@ namespace Uno
 			int sMaxSlots = m_fishCaught.Count;
 			// Crowding reaches its limit at 15 fish. With 3 fish, sPercent is 0.2, the spacing is
 			// 0.68 and the scale is 0.9. Beyond 15 fish the Lerp clamps.
-			float sPercent = ((float)m_fishCaught.Count / 15f);
+			float sPercent = (m_fishCaught.Count / 15f);
 
 			float sFishDist = Mathf.Lerp(0.75f, 0.4f, sPercent);
 			float sFishShrink = Mathf.Lerp(1f, 0.5f, sPercent);
 			// This centres the row on x = 0. For example, 3 fish at a spacing of 0.68 sit at
 			// -0.68, 0 and 0.68. Only x is replaced, so the origin's x is ignored.
-			float sStartFishX = -((sFishDist * (float) sMaxSlots * 0.5f) - (sFishDist * 0.5f));
+			float sStartFishX = -((sFishDist * sMaxSlots * 0.5f) - (sFishDist * 0.5f));
 
 			Vector3 sFishSlotPos = m_slotOrigin.position;
 			sFishSlotPos.x = sStartFishX;
@@ -318,7 +318,7 @@ namespace Uno
 					sSmsg = string.Format ("+{0} Points", sScore.ToString ());
 				FishSignal.Instance.EmitSignal<string, float>("AddScoreLine", sSmsg, 0.75f);
 
-				float iPitch = 1f + ((float)iMult * 0.1f);
+				float iPitch = 1f + (iMult * 0.1f);
 				StartCoroutine(PlayScoreSound(iPitch, 0.85f, "SE_basicScore"));
 				print ("multiplier: " + iMult);
 

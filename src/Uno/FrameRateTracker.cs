@@ -71,7 +71,7 @@ namespace Uno
             // Bucket 0 is left out of the percentage list, though it still counts in the average.
             for (int i = 1; i < 61; i++)
             {
-              float percentage = ((float)m_curBlock.FrameData[i]) / ((float)m_curBlock.NumFrames);
+              float percentage = ((float)m_curBlock.FrameData[i]) / m_curBlock.NumFrames;
               if(percentage > 0.0f)
               {
                 Debug.Log("FrameRateTracker: " + i + " hz " + m_curBlock.FrameData[i] + " frames " + ((int)(percentage * 100)) + " %");

@@ -49,7 +49,7 @@ namespace Uno
         {
             // The eHelp value indexes m_helpGameObjects, so the array order has to match the enum
             // order.
-            m_helpGameObject = (GameObject)Instantiate(m_helpGameObjects[(int)help]);
+            m_helpGameObject = Instantiate(m_helpGameObjects[(int)help]);
             m_helpGameObject.transform.SetParent(gameObject.transform);
         }
 

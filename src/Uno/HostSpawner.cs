@@ -23,14 +23,14 @@ namespace Uno
                 animctrlGO.transform.localPosition = Vector3.zero;
 				animctrlGO.transform.localScale = Vector3.one;
 				// The prefab must carry AnimationController, CharacterController and
-				// CharacterControllerGaze on its root and an Animator below it, or the casts and
-				// enable calls throw.
+				// CharacterControllerGaze on its root and an Animator below it, or the enable
+				// calls throw.
 				HostInstance = animctrlGO.GetComponent<AnimationController>();
 
 				//--- these components are disabled in prefab so user cannot see them in editor
-				((Behaviour)HostInstance.GetComponent<CharacterController>()).enabled = true;
-				((Behaviour)HostInstance.GetComponent<CharacterControllerGaze>()).enabled = true;
-				((Behaviour)HostInstance.GetComponentInChildren<Animator>()).enabled = true;
+				HostInstance.GetComponent<CharacterController>().enabled = true;
+				HostInstance.GetComponent<CharacterControllerGaze>().enabled = true;
+				HostInstance.GetComponentInChildren<Animator>().enabled = true;
 			}
 		
 			// Null checks mean a second Awake on the same object never spawns a duplicate.
@@ -42,9 +42,9 @@ namespace Uno
 				CoHostInstance = animctrlGO.GetComponent<AnimationController>();
 
 				//--- these components are disabled in prefab so user cannot see them in editor
-				((Behaviour)CoHostInstance.GetComponent<CharacterController>()).enabled = true;
-				((Behaviour)CoHostInstance.GetComponent<CharacterControllerGaze>()).enabled = true;
-				((Behaviour)CoHostInstance.GetComponentInChildren<Animator>()).enabled = true;
+				CoHostInstance.GetComponent<CharacterController>().enabled = true;
+				CoHostInstance.GetComponent<CharacterControllerGaze>().enabled = true;
+				CoHostInstance.GetComponentInChildren<Animator>().enabled = true;
 			}
 		}
 	}

@@ -40,7 +40,7 @@ namespace Uno
 		/// </summary>
 		public void ApplyDiscount(float i_DiscountPercentage)
 		{
-			int salePrice = (int) ((float) _Price * i_DiscountPercentage);
+			int salePrice = (int) (_Price * i_DiscountPercentage);
 			SetSalePrice(salePrice);
 		}
 

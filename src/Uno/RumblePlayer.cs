@@ -64,7 +64,7 @@ namespace Uno
             while (m_rumblePlaying)
             {
                 //make sure it is a rumble and not a delay
-                float duration = ((float)m_patternList[rumbleIdx]) * 0.001f;       //milliseconds to seconds
+                float duration = m_patternList[rumbleIdx] * 0.001f;       //milliseconds to seconds
                 if (duration > 0.0f)
                 {
                     while (duration > 0.0f)

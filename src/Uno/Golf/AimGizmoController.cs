@@ -252,7 +252,7 @@ namespace Uno.Golf
 
 			//	aim line - lerp from golfer to post-hit collision
 			int _hitIndex = GetTrajectoryPoints( _origin, _shotVector);
-			float _pointsFloat = (float)_hitIndex;
+			float _pointsFloat = _hitIndex;
 
 			float _deviationPercent = 0f;
 

@@ -39,7 +39,7 @@ namespace Uno.Golf
             GolfSignal.Instance.EmitSignal<GameObject, PopperInfo>("kFireGolfPopperGO", blueprint, pinfo);
             // The same whole seconds are displayed and added, e.g. 10 shows "10 Seconds" and adds
             // 10.0.
-            float _f = (float)pinfo.dataInt;
+            float _f = pinfo.dataInt;
             SignalManager.Instance.EmitSignal<float>("AddTime", _f);
         }
     }
