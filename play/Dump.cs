@@ -30,12 +30,12 @@ namespace Play
             var go = t.gameObject;
             var comps = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled || c is Renderer r && !r.enabled ? "(off)" : "") + Picture(c) + Values(c)));
             var p = t.position;
-            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " (" + N(p.x) + ", " + N(p.y) + ", " + N(p.z) + ") " + t.eulerAngles
+            EngineLoop.Print(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " [inactive]") + " (" + Coordinate(p.x) + ", " + Coordinate(p.y) + ", " + Coordinate(p.z) + ") " + t.eulerAngles
                 + (t.localScale != Vector3.one ? " x" + t.localScale : "") + (comps.Length > 0 ? " {" + comps + "}" : ""));
             foreach (Transform child in t) Write(child, depth + 1);
         }
 
-        private static string N(float v) { return v.ToString("0.0##", CultureInfo.InvariantCulture); }
+        private static string Coordinate(float v) { return v.ToString("0.0##", CultureInfo.InvariantCulture); }
 
         /// <summary>The named picture a renderer shows, as "(name)", or a particle system's start colour when not white;
         /// empty otherwise.</summary>

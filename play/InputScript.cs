@@ -105,8 +105,8 @@ namespace Play
                     case "pose":
                     case "wandpose":
                         Player(Args[0], out var pp);
-                        var pos = new Vector3(F(1), F(2), F(3));
-                        var rot = Args.Length == 7 ? Quaternion.Euler(F(4), F(5), F(6)) : Quaternion.identity;
+                        var pos = new Vector3(FloatArg(1), FloatArg(2), FloatArg(3));
+                        var rot = Args.Length == 7 ? Quaternion.Euler(FloatArg(4), FloatArg(5), FloatArg(6)) : Quaternion.identity;
                         if (Name == "pose") Host.SetGlassesPose(pp, pos, rot); else Host.SetWandPose(pp, ControllerIndex.Right, pos, rot);
                         break;
                     case "call": CallOn(Args[0], Args[1], string.Join(" ", Args.Skip(2))); break;
@@ -115,7 +115,7 @@ namespace Play
                 }
             }
 
-            private float F(int i) { Num(Args[i], out var v); return v; }
+            private float FloatArg(int i) { Num(Args[i], out var v); return v; }
 
             private static GameObject Named(string name)
             {

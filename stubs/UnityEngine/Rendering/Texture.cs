@@ -195,7 +195,7 @@ namespace UnityEngine
             s.Write(new byte[] { (byte)(c >> 24), (byte)(c >> 16), (byte)(c >> 8), (byte)c }, 0, 4);
         }
 
-        static byte B(float f) { return (byte)Mathf.Clamp(Mathf.RoundToInt(f * 255f), 0, 255); }
+        static byte ToByte(float f) { return (byte)Mathf.Clamp(Mathf.RoundToInt(f * 255f), 0, 255); }
 
         // Unity's pixel rows run bottom-up; PNG rows run top-down.
         public static byte[] Encode(int w, int h, Color[] px)
@@ -212,7 +212,7 @@ namespace UnityEngine
                     for (int x = 0; x < w; x++)
                     {
                         var c = px[y * w + x];
-                        row[1 + x * 4] = B(c.r); row[2 + x * 4] = B(c.g); row[3 + x * 4] = B(c.b); row[4 + x * 4] = B(c.a);
+                        row[1 + x * 4] = ToByte(c.r); row[2 + x * 4] = ToByte(c.g); row[3 + x * 4] = ToByte(c.b); row[4 + x * 4] = ToByte(c.a);
                     }
                     z.Write(row, 0, row.Length);
                 }
