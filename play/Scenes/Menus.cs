@@ -135,19 +135,18 @@ namespace Play
             foreach (var trophy in Resources.LoadAll<TrophyDefinition>("Uno/Data/Trophies"))
                 Set(trophy, "_TrophyPrefab", Prefab(trophy.CodeName + "Model"));
 
-            var screens = Obj("Screens", root.transform);
-            var t = screens.transform;
-            MainMenu(t);
-            Notifications(t);
-            GameEvent(t);
-            DailyReward(t);
-            RewardPopUps(t);
-            FreePlay(t);
-            Episodes(t);
-            TrophyRoom(t);
-            ProfileSelect(t);
-            Pause(t);
-            Simple(t);
+            var screens = Obj("Screens", root.transform).transform;
+            MainMenu(screens);
+            Notifications(screens);
+            GameEvent(screens);
+            DailyReward(screens);
+            RewardPopUps(screens);
+            FreePlay(screens);
+            Episodes(screens);
+            TrophyRoom(screens);
+            ProfileSelect(screens);
+            Pause(screens);
+            Simple(screens);
             Add<MenuHost>(Obj("Menu", root.transform));
         }
 
@@ -540,8 +539,7 @@ namespace Play
                 case "InstructionsUI": parameter = "Aim with the wand, pull the trigger"; break;
                 case "HelpText": parameter = "Press button 2 to flip a card"; break;
             }
-            var found = UIManager.Show(screen, parameter);
-            if (!found) print("No screen " + screen);
+            if (!UIManager.Show(screen, parameter)) print("No screen " + screen);
         }
 
         /// <summary>A notification queued for the profile, as the game's backend queues them ('_' for a space).</summary>
