@@ -137,7 +137,7 @@ namespace Play
                 if (!any) EngineLoop.Print("call: '" + objectName + "' has no method " + method + (args.Length > 0 ? " taking " + string.Join(" ", args) : ""));
             }
 
-            private static object Loose(string arg) { return int.TryParse(arg, out var i) ? i : Num(arg, out var f) ? f : bool.TryParse(arg, out var b) ? (object)b : arg; }
+            private static object Loose(string arg) { return int.TryParse(arg, out var i) ? i : Num(arg, out var f) ? f : bool.TryParse(arg, out var b) ? b : arg; }
 
             /// <summary>Calls the first method of that name whose parameters the arguments convert to, as a message is
             /// called (a coroutine is started, an exception logged), and prints what it returns.</summary>
@@ -184,7 +184,7 @@ namespace Play
                 else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
                     var go = Named(arg);
-                    value = go == null ? null : type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+                    value = go == null ? null : type == typeof(GameObject) ? go : go.GetComponent(type);
                 }
                 return value != null;
             }

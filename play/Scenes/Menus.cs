@@ -571,7 +571,7 @@ namespace Play
         public void Press(string button)
         {
             var parts = button.Split(':');
-            object parameter = parts.Length > 1 ? (object)int.Parse(parts[1]) : null;
+            object parameter = parts.Length > 1 ? int.Parse(parts[1]) : null;
             if (!UIManager.PressButton(parts[0], parameter)) print("No screen takes " + parts[0]);
         }
 
