@@ -25,7 +25,7 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        const float kDefaultWeight = 1f / 3f;
+        internal const float kDefaultWeight = 1f / 3f;
 
         float m_Time;
         float m_Value;
@@ -186,8 +186,8 @@ namespace UnityEngine
             bool weightedIn = (k1.weightedMode & WeightedMode.In) != 0;
             if (weightedOut || weightedIn)
             {
-                float w0 = weightedOut ? Mathf.Clamp01(k0.outWeight) : 1f / 3f;
-                float w1 = weightedIn ? Mathf.Clamp01(k1.inWeight) : 1f / 3f;
+                float w0 = weightedOut ? Mathf.Clamp01(k0.outWeight) : Keyframe.kDefaultWeight;
+                float w1 = weightedIn ? Mathf.Clamp01(k1.inWeight) : Keyframe.kDefaultWeight;
                 float y1 = k0.value + w0 * dt * m0, y2 = k1.value - w1 * dt * m1;
                 float u = SolveBezierX(w0, 1f - w1, t);
                 return Bezier(k0.value, y1, y2, k1.value, u);

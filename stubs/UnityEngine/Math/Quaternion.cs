@@ -172,8 +172,8 @@ namespace UnityEngine
             Vector3 a = fromDirection.normalized, b = toDirection.normalized;
             if (a == Vector3.zero || b == Vector3.zero) return identity;
             float dot = Vector3.Dot(a, b);
-            if (dot >= 1f - 1e-6f) return identity;
-            if (dot <= -1f + 1e-6f) return AngleAxis(180f, Vector3.AnyPerpendicular(a));
+            if (dot >= 1f - kEpsilon) return identity;
+            if (dot <= -1f + kEpsilon) return AngleAxis(180f, Vector3.AnyPerpendicular(a));
             Vector3 c = Vector3.Cross(a, b);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
         }
