@@ -51,7 +51,7 @@ namespace Program.Tests
         }
 
         /// <summary>Starts (or restarts) the program on the Sessions screen (or another), as a fresh run over the same data.</summary>
-        protected static void Boot(string scene = "Sessions")
+        protected static void Boot(string scene = Scenes.FrontEndScene)
         {
             EngineLoop.Reset();
             ResetSignals();

@@ -173,7 +173,7 @@ namespace Play
         }
 
         /// <summary>The front-end screen that starts sessions: its menu stands in for the free-play and shop cards.</summary>
-        [Scene("Sessions")]
+        [Scene(FrontEndScene)]
         public static void Sessions()
         {
             var root = Obj("Sessions");
