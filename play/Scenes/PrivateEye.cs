@@ -23,7 +23,7 @@ namespace Play
 
     internal static class PrivateEyeScene
     {
-        public static readonly string[] Sounds =
+        public static readonly string[] PrivateEyeSounds =
         {
             "Instructions", "PrivateEye_Commentary_General", "PE_SpecialTarget", "PE_NewTarget", "PE_Miss01", "PE_CameraInOut",
             "PE_Zoom01", "PE_Shot01", "PE_Hit01", "VO_Miss", "VO_SizePenalty", "VO_FramingPenalty", "VO_PerfectPhoto",
@@ -32,7 +32,7 @@ namespace Play
 
         public static void Build()
         {
-            var round = Round.Add("PrivateEye", 60f, 2, Sounds);
+            var round = Round.Add("PrivateEye", 60f, 2, PrivateEyeSounds);
             // Built inactive and switched on at the end, so every Awake sees its serialized fields, as on a scene load.
             var root = Obj("PrivateEye", active: false);
 
