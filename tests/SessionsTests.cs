@@ -89,7 +89,7 @@ namespace Program.Tests
             }
 
             string output = Output.ToString();
-            Assert.Equal(2, Regex(output, "scene: GameResults"));
+            Assert.Equal(2, Occurrences(output, "scene: GameResults"));
             Assert.Contains("text PreviousScore: Previous:", output);
             Assert.Contains("scene: FreePlayResults", output);
             Assert.Equal(new[] { 2 }, completed);
@@ -106,7 +106,7 @@ namespace Program.Tests
             Assert.True(Output.ToString().LastIndexOf("scene: Sessions") > Output.ToString().IndexOf("scene: FreePlayResults"));
         }
 
-        private static int Regex(string text, string what) { return System.Text.RegularExpressions.Regex.Matches(text, System.Text.RegularExpressions.Regex.Escape(what)).Count; }
+        private static int Occurrences(string text, string what) { return System.Text.RegularExpressions.Regex.Matches(text, System.Text.RegularExpressions.Regex.Escape(what)).Count; }
 
         [Fact]
         public void BuyingAnItemSpendsTheProfilesCoinsOnceAndOwnsItAfterARestart()
