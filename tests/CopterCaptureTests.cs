@@ -24,13 +24,11 @@ namespace Program.Tests
             SceneManager.LoadNow(scene);
             SignalManager.Instance.SubscribeToSignal("StartGame", () => m_Started = true);
             foreach (var p in players) Host.Connect(p);
-            At(1.5f);
+            RunUntil(1.5f);
             Host.SetTrigger(PlayerIndex.One, 1f);
-            At(1.7f);
+            RunUntil(1.7f);
             Host.SetTrigger(PlayerIndex.One, 0f);
         }
-
-        private static void At(float time) { EngineLoop.RunFor(time - Time.time); }
 
         private static CopterController Copter(int n) { return GameObject.Find("Copter" + n).GetComponent<CopterController>(); }
 
@@ -46,9 +44,9 @@ namespace Program.Tests
 
         private static void Grab(params PlayerIndex[] players)
         {
-            At(11.5f);
+            RunUntil(11.5f);
             foreach (var p in players) Host.SetTrigger(p, 1f);
-            At(12.6f);
+            RunUntil(12.6f);
         }
 
         [Fact]
@@ -99,12 +97,12 @@ namespace Program.Tests
             Pin(pops[3], new Vector3(-8.5f, 0, 8.5f));
             Pin(pops[4], new Vector3(8.5f, 0, -6.5f));
             Pin(pops[5], new Vector3(-8.5f, 0, -6.5f));
-            At(17f);
+            RunUntil(17f);
             Host.SetTrigger(PlayerIndex.Two, 0f);
-            At(18.5f);
+            RunUntil(18.5f);
             Assert.Contains("sound: SE_TargetShellClose", Output.ToString());
             Assert.Contains("text TimerUpText(Clone): +15", Output.ToString());
-            At(21f);
+            RunUntil(21f);
             Assert.InRange(ScoreMeter.Instance.playerTwoScoreTarget, 200f, 215f);
             Assert.Equal(0f, ScoreMeter.Instance.playerOneScoreTarget);
             Assert.Null(GameObject.Find("BombTarget(Clone)"));
@@ -114,7 +112,7 @@ namespace Program.Tests
         public void TheRefillWaitsTheWaveTimeAndFiveZombiesDownRefreshTheWave()
         {
             Load("CopterCapture", PlayerIndex.One);
-            At(9f);
+            RunUntil(9f);
             var pops = Pops();
             Assert.Equal(6, pops.Length);
             for (int i = 0; i < 3; i++) pops[i].Explodered(false, PlayerIndex.One);
@@ -135,11 +133,11 @@ namespace Program.Tests
         public void ANozzleBlastPaysTheBonusBlockToTheBombersPlayerAndTheWavesWrapAfterTheLast()
         {
             Load("CopterCapture", PlayerIndex.One, PlayerIndex.Two);
-            At(9f);
+            RunUntil(9f);
             foreach (var pop in Pops().Take(5)) pop.Explodered(false, PlayerIndex.Two);
-            At(13f);
+            RunUntil(13f);
             GameObject.Find("Tile 6").GetComponentInChildren<BombTarget>().ChainNozzleFire(0, PlayerIndex.Two);
-            At(16f);
+            RunUntil(16f);
             Assert.Contains("text PointsText(Clone): 1000", Output.ToString());
             Assert.True(ScoreMeter.Instance.playerTwoScoreTarget >= 1500f);
             Assert.Equal(0f, ScoreMeter.Instance.playerOneScoreTarget);
@@ -181,7 +179,7 @@ namespace Program.Tests
         public void InThePopsModeHatsGetColoursAndTheClawCarriesAZombie()
         {
             Load("CopterCapturePops", PlayerIndex.One);
-            At(10f);
+            RunUntil(10f);
             Assert.True(global::Timer.Instance.isActive);
             // the thud, the doors and the grinder sound only when the game plays them
             Assert.DoesNotContain("sound: Grinder", Output.ToString());
@@ -198,10 +196,10 @@ namespace Program.Tests
         public void InTheBombModeTheEndBonusPaysOnlyForZombiesStillThere()
         {
             Load("CopterCaptureBombs", PlayerIndex.One);
-            At(8f);
+            RunUntil(8f);
             Pops()[0].Explodered(false, PlayerIndex.One);
             // the mode's own start runs the 60 s clock, whose time's up ends the game
-            At(68f);
+            RunUntil(68f);
             Assert.Contains("text Time: TIME'S", Output.ToString());
             Assert.Equal(5, Output.ToString().Split('\n').Count(l => l.EndsWith("text PointsText(Clone): 50")));
         }
