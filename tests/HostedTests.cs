@@ -24,23 +24,15 @@ namespace Program.Tests
             EngineLoop.RunFor(0.1f);
         }
 
-        private static void PressWand(TiltFive.Input.WandButton button)
-        {
-            Host.SetButton(TiltFive.PlayerIndex.One, button, true);
-            EngineLoop.RunFor(0.1f);
-            Host.SetButton(TiltFive.PlayerIndex.One, button, false);
-            EngineLoop.RunFor(0.1f);
-        }
-
         private static Fsm Director { get { return GameObject.Find("Director").GetComponent<PlayMakerFSM>().Fsm; } }
 
         [Fact]
         public void FsmInputListenerGreetsAndTheFadeSignalsQuietTheMixLoadASoundGroupAndTheGameMode()
         {
             Load("HostedFsm");
-            PressWand(TiltFive.Input.WandButton.B);
+            Press(TiltFive.Input.WandButton.B);
             Assert.Equal("Idle", Director.ActiveStateName);
-            PressWand(TiltFive.Input.WandButton.A);
+            Press(TiltFive.Input.WandButton.A);
             Assert.Equal("Greet", Director.ActiveStateName);
             Assert.Contains("sound: VO_Hosted_Hello", Output.ToString());
             EngineLoop.RunFor(1.5f);
@@ -155,9 +147,9 @@ namespace Program.Tests
             Assert.Null(camera.GetComponent<CameraFilterPack_Blur_GaussianBlur>());
             Assert.True(filterer.ApplyFilter(0f));
 
-            PressWand(TiltFive.Input.WandButton.B);
+            Press(TiltFive.Input.WandButton.B);
             Assert.NotNull(camera.GetComponent<CameraFilterPack_3D_Computer>());
-            PressWand(TiltFive.Input.WandButton.A);
+            Press(TiltFive.Input.WandButton.A);
             Assert.Null(camera.GetComponent<CameraFilterPack_3D_Computer>());
         }
 
