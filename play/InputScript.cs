@@ -33,21 +33,21 @@ namespace Play
         public static InputScript Parse(IEnumerable<string> lines)
         {
             var script = new InputScript();
-            int n = 0;
+            int lineNumber = 0;
             foreach (var raw in lines)
             {
-                n++;
+                lineNumber++;
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 2 || !float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var time) || time < 0)
                 {
-                    script.Problems.Add("line " + n + ": malformed: " + line);
+                    script.Problems.Add("line " + lineNumber + ": malformed: " + line);
                     continue;
                 }
-                var cmd = new Command { Time = time, Name = parts[1], Args = parts.Skip(2).ToArray(), Line = n };
+                var cmd = new Command { Time = time, Name = parts[1], Args = parts.Skip(2).ToArray(), Line = lineNumber };
                 var error = cmd.Check();
-                if (error != null) script.Problems.Add("line " + n + ": " + error + ": " + line);
+                if (error != null) script.Problems.Add("line " + lineNumber + ": " + error + ": " + line);
                 else script.Commands.Add(cmd);
             }
             script.Commands.Sort((a, b) => a.Time != b.Time ? a.Time.CompareTo(b.Time) : a.Line.CompareTo(b.Line));

@@ -265,8 +265,8 @@ namespace Play
             var prefab = Prefab(name);
             PointsTextDisplay Display(string n)
             {
-                var d = Obj(n, prefab.transform);
-                Obj(n + " Points", d.transform).AddComponent<TextMeshPro>();
+                var display = Obj(n, prefab.transform);
+                Obj(n + " Points", display.transform).AddComponent<TextMeshPro>();
                 var c = new AnimatorControllerAsset("PointsText");
                 c.AddState("Enter", 0.2f);
                 c.AddState("Shown", 1f, true).AddBehaviour(new SetAnimatorBool { parameter = "Ready" });
@@ -279,8 +279,8 @@ namespace Play
                 c.AddTransition("Exit", "Done", exitTime: 1f);
                 c.AddParameter("Ready", AnimatorControllerParameterType.Bool);
                 c.AddParameter("Done", AnimatorControllerParameterType.Bool);
-                Animator(d, c);
-                return d.AddComponent<PointsTextDisplay>();
+                Animator(display, c);
+                return display.AddComponent<PointsTextDisplay>();
             }
             return Add<PointsTextNew>(prefab, ("m_positivePointsDisplay", Display("Positive")), ("m_negativePointsDisplay", Display("Negative")),
                 ("m_bonusPointsDisplay", Display("Bonus")), ("m_positiveSFX", "SFX_Points"), ("m_negativeSFX", "SFX_PointsNegative"),

@@ -230,38 +230,38 @@ namespace Play
         /// its HUD layers and follow camera, and the object that mirrors the avatar.</summary>
         private static GameObject MarbleRig(int index, GameObject marble)
         {
-            string n = "P" + (index + 1);
+            string prefix = "P" + (index + 1);
             var go = Obj("Player " + (index + 1));
             go.tag = "Player" + (index + 1);
             go.AddComponent<PlayerIndexer>();
             go.AddComponent<NetworkView>().enabled = false;
-            var camGo = Obj(n + " Camera", go.transform);
+            var camGo = Obj(prefix + " Camera", go.transform);
             var cam = camGo.AddComponent<Camera>();
             Add<PlayerCamera>(camGo, ("m_DefaultCamera", cam), ("m_Offset", new Vector3(0, 3, -4)));
 
-            var hudGo = Obj(n + " HUD", go.transform);
+            var hudGo = Obj(prefix + " HUD", go.transform);
             var start = Obj("StartScreen", hudGo.transform, active: false);
-            MarbleText(n + " Start", start.transform).text = "Roll to the finish! Any key to start";
+            MarbleText(prefix + " Start", start.transform).text = "Roll to the finish! Any key to start";
             var score = Obj("ScoreScreen", hudGo.transform, active: false);
-            var coins = MarbleText(n + " Coins", score.transform);
+            var coins = MarbleText(prefix + " Coins", score.transform);
             // The race HUD's coin counter: it fades in a few seconds after the layer shows, then follows the count.
-            var counter = Obj(n + " CoinCounter", score.transform).AddComponent<TMPro.TextMeshProUGUI>();
-            Add<MarblesCoinhandler>(counter.gameObject, ("textContainer", counter), ("imageCoin", Obj(n + " CoinIcon", counter.transform).AddComponent<UnityEngine.UI.Image>()),
+            var counter = Obj(prefix + " CoinCounter", score.transform).AddComponent<TMPro.TextMeshProUGUI>();
+            Add<MarblesCoinhandler>(counter.gameObject, ("textContainer", counter), ("imageCoin", Obj(prefix + " CoinIcon", counter.transform).AddComponent<UnityEngine.UI.Image>()),
                 ("waitingTime", 3f), ("timeShowUI", 1f));
             var end = Obj("EndScreen", hudGo.transform, active: false);
-            var title = MarbleText(n + " Results", end.transform);
+            var title = MarbleText(prefix + " Results", end.transform);
             title.text = "Results";
             var hud = Add<HUDLayers>(hudGo, ("m_HUDLayers", new[] { start, score, end }), ("m_DefaultEnable", "StartScreen"),
-                ("m_HudCamera", Obj(n + " HUD Camera", hudGo.transform).AddComponent<Camera>()));
+                ("m_HudCamera", Obj(prefix + " HUD Camera", hudGo.transform).AddComponent<Camera>()));
 
-            var mirror = Obj(n + " Marker").AddComponent<MirrorTransformPos>();
+            var mirror = Obj(prefix + " Marker").AddComponent<MirrorTransformPos>();
             Add<PlayerController>(go, ("m_AvatarPrefab", marble), ("m_FxAvatarDeathPrefab", MarbleFx("MarbleBurst", "MarbleBurst")), ("mirrorTransformPos", mirror));
             Add<MarbleMovement>(go, ("playerIndex", (PlayerIndex)(index + 1)), ("m_TopSpeed", 6f), ("m_ForceMagnitude", 20f),
                 ("m_ForceCurve", AnimationCurve.Linear(0, 1, 1, 0)));
             go.AddComponent<CameraBasis>();
             Add<StartGame_TIFSM>(go, ("m_HudLayers", hud), ("m_StartScreen", start), ("m_ScoreScreen", score));
-            Add<EndGame_TIFSM>(go, ("m_HudLayers", hud), ("m_EndScreen", end), ("m_Text", title), ("m_NameColumnText", MarbleText(n + " Name", end.transform)),
-                ("m_PointsColumnText", MarbleText(n + " Coins Total", end.transform)), ("m_TimeColumnText", MarbleText(n + " Time", end.transform)));
+            Add<EndGame_TIFSM>(go, ("m_HudLayers", hud), ("m_EndScreen", end), ("m_Text", title), ("m_NameColumnText", MarbleText(prefix + " Name", end.transform)),
+                ("m_PointsColumnText", MarbleText(prefix + " Coins Total", end.transform)), ("m_TimeColumnText", MarbleText(prefix + " Time", end.transform)));
             Add<HUDScoreUpdate>(go, ("text3d", coins));
             return go;
         }

@@ -243,22 +243,22 @@ namespace Play
             var balls = new PongBalls();
             for (int i = 0; i < 5; i++)
             {
-                var p = Prefab(name + "_L" + (i + 1));
-                p.tag = "Ball";
-                var sphere = p.AddComponent<SphereCollider>();
+                var ball = Prefab(name + "_L" + (i + 1));
+                ball.tag = "Ball";
+                var sphere = ball.AddComponent<SphereCollider>();
                 sphere.radius = 0.5f;
                 sphere.sharedMaterial = bounce;
-                var rb = p.AddComponent<Rigidbody>();
+                var rb = ball.AddComponent<Rigidbody>();
                 rb.useGravity = false;
                 rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
-                p.AddComponent<MeshRenderer>().material = s_PongLevelMaterials[i];
-                p.AddComponent<TrailRenderer>();
+                ball.AddComponent<MeshRenderer>().material = s_PongLevelMaterials[i];
+                ball.AddComponent<TrailRenderer>();
                 // A ball that has hit a scoring target takes the switched look and turns the minus bumper.
-                Add<SwitchBall>(p, ("m_ballMaterial", s_PongSwitchedMaterial), ("m_trailGradient", new Gradient()), ("m_particleColor", Color.green));
-                Add<Ball>(p, ("thrust", 30f), ("initialImpulse", impulse));
-                Add<Ball_Multiplier_Check>(p, ("Level2Ball", s_PongLevelMaterials[1]), ("Level3Ball", s_PongLevelMaterials[2]),
+                Add<SwitchBall>(ball, ("m_ballMaterial", s_PongSwitchedMaterial), ("m_trailGradient", new Gradient()), ("m_particleColor", Color.green));
+                Add<Ball>(ball, ("thrust", 30f), ("initialImpulse", impulse));
+                Add<Ball_Multiplier_Check>(ball, ("Level2Ball", s_PongLevelMaterials[1]), ("Level3Ball", s_PongLevelMaterials[2]),
                     ("Level4Ball", s_PongLevelMaterials[3]), ("Level5Ball", s_PongLevelMaterials[4]));
-                balls.Levels[i] = p;
+                balls.Levels[i] = ball;
             }
             return balls;
         }
