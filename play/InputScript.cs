@@ -33,21 +33,21 @@ namespace Play
         public static InputScript Parse(IEnumerable<string> lines)
         {
             var script = new InputScript();
-            int n = 0;
+            int lineNumber = 0;
             foreach (var raw in lines)
             {
-                n++;
+                lineNumber++;
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 2 || !float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var time) || time < 0)
                 {
-                    script.Problems.Add("line " + n + ": malformed: " + line);
+                    script.Problems.Add("line " + lineNumber + ": malformed: " + line);
                     continue;
                 }
-                var cmd = new Command { Time = time, Name = parts[1], Args = parts.Skip(2).ToArray(), Line = n };
+                var cmd = new Command { Time = time, Name = parts[1], Args = parts.Skip(2).ToArray(), Line = lineNumber };
                 var error = cmd.Check();
-                if (error != null) script.Problems.Add("line " + n + ": " + error + ": " + line);
+                if (error != null) script.Problems.Add("line " + lineNumber + ": " + error + ": " + line);
                 else script.Commands.Add(cmd);
             }
             script.Commands.Sort((a, b) => a.Time != b.Time ? a.Time.CompareTo(b.Time) : a.Line.CompareTo(b.Line));
@@ -105,8 +105,8 @@ namespace Play
                     case "pose":
                     case "wandpose":
                         Player(Args[0], out var pp);
-                        var pos = new Vector3(F(1), F(2), F(3));
-                        var rot = Args.Length == 7 ? Quaternion.Euler(F(4), F(5), F(6)) : Quaternion.identity;
+                        var pos = new Vector3(FloatArg(1), FloatArg(2), FloatArg(3));
+                        var rot = Args.Length == 7 ? Quaternion.Euler(FloatArg(4), FloatArg(5), FloatArg(6)) : Quaternion.identity;
                         if (Name == "pose") Host.SetGlassesPose(pp, pos, rot); else Host.SetWandPose(pp, ControllerIndex.Right, pos, rot);
                         break;
                     case "call": CallOn(Args[0], Args[1], string.Join(" ", Args.Skip(2))); break;
@@ -115,7 +115,7 @@ namespace Play
                 }
             }
 
-            private float F(int i) { Num(Args[i], out var v); return v; }
+            private float FloatArg(int i) { Num(Args[i], out var v); return v; }
 
             private static GameObject Named(string name)
             {
@@ -137,7 +137,7 @@ namespace Play
                 if (!any) EngineLoop.Print("call: '" + objectName + "' has no method " + method + (args.Length > 0 ? " taking " + string.Join(" ", args) : ""));
             }
 
-            private static object Loose(string arg) { return int.TryParse(arg, out var i) ? i : Num(arg, out var f) ? f : bool.TryParse(arg, out var b) ? (object)b : arg; }
+            private static object Loose(string arg) { return int.TryParse(arg, out var i) ? i : Num(arg, out var f) ? f : bool.TryParse(arg, out var b) ? b : arg; }
 
             /// <summary>Calls the first method of that name whose parameters the arguments convert to, as a message is
             /// called (a coroutine is started, an exception logged), and prints what it returns.</summary>
@@ -184,7 +184,7 @@ namespace Play
                 else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 {
                     var go = Named(arg);
-                    value = go == null ? null : type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+                    value = go == null ? null : type == typeof(GameObject) ? go : go.GetComponent(type);
                 }
                 return value != null;
             }
