@@ -15,26 +15,26 @@ namespace Uno {
         }
 
         public override void React(GameObject caller) {
-            Munition demunition = caller.GetComponent<Munition>();
+            Munition hitMunition = caller.GetComponent<Munition>();
 
-            if (!demunition) {
+            if (!hitMunition) {
                 return;
             }
 
             Vector3 direction = m_munition.attacker.transform.position - transform.position;
             // Converts the pitch needed to reach the attacker into degrees.
-            float yaw = -Mathf.Asin(direction.y / direction.magnitude) * 57.29578f;
+            float pitch = -Mathf.Asin(direction.y / direction.magnitude) * Mathf.Rad2Deg;
             // The y value here is the heading angle in degrees.
-            float pitch = demunition.transform.rotation.eulerAngles.y;
+            float yaw = hitMunition.transform.rotation.eulerAngles.y;
 
-            ChargeLauncher lancho;
+            ChargeLauncher chargeLauncher;
 
             // The munition changes owner only when hit by a charge launcher's shot.
-            if (demunition.attacker.TryGetComponent(out lancho)) {
-                m_munition.attacker = demunition.attacker;
+            if (hitMunition.attacker.TryGetComponent(out chargeLauncher)) {
+                m_munition.attacker = hitMunition.attacker;
             }
 
-            transform.rotation = Quaternion.Euler(yaw, pitch, 0);
+            transform.rotation = Quaternion.Euler(pitch, yaw, 0);
             // The velocity is cleared first so the new speed is exact, whatever its speed was
             // before.
             m_rigidbody.velocity = Vector3.zero;
