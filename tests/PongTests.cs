@@ -89,10 +89,8 @@ namespace Program.Tests
             Assert.True(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
         }
 
-        [Fact]
-        public void ThirdShieldHitDropsTheBlackHoleWhichSwallowsABallAndFiresTwo()
+        private static void HitTheShieldThreeTimes()
         {
-            Load();
             for (int i = 0; i < 3; i++)
             {
                 var ball = Ball(new Vector3(0f, 0f, 2f), new Vector3(0f, 0f, 30f));
@@ -100,6 +98,13 @@ namespace Program.Tests
                 Object.Destroy(ball);
                 EngineLoop.RunFor(0.1f);
             }
+        }
+
+        [Fact]
+        public void ThirdShieldHitDropsTheBlackHoleWhichSwallowsABallAndFiresTwo()
+        {
+            Load();
+            HitTheShieldThreeTimes();
             Assert.True(Active("ThreeLit"));
             EngineLoop.RunFor(6.5f);
             Assert.Contains("sound: SmorgasBall_Commentary_ExtraBoardElementDropped", Output.ToString());
@@ -115,13 +120,7 @@ namespace Program.Tests
         public void ASecondBallIntoTheBusyBlackHoleFiresNoSecondPair()
         {
             Load();
-            for (int i = 0; i < 3; i++)
-            {
-                var ball = Ball(new Vector3(0f, 0f, 2f), new Vector3(0f, 0f, 30f));
-                EngineLoop.RunFor(0.3f);
-                Object.Destroy(ball);
-                EngineLoop.RunFor(0.1f);
-            }
+            HitTheShieldThreeTimes();
             EngineLoop.RunFor(6.5f);
             Ball(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 30f));
             EngineLoop.RunFor(1f);
