@@ -125,7 +125,7 @@ public class LogOverlay : MonoBehaviour
             return;
 
         // Labels use the full screen width, and heights come from wrapping text at that width.
-        int halfScreenWidth = Screen.width;
+        int screenWidth = Screen.width;
         float bottom = Screen.height;
 
         // Iterate backwards so the newest entries are drawn at the bottom of the screen.
@@ -133,7 +133,7 @@ public class LogOverlay : MonoBehaviour
         {
             // This is the wrapped height of the entry. Moving bottom up by it stacks entries
             // upward from the screen bottom.
-            float h = GUI.skin.label.CalcHeight(m_GUILog[i], halfScreenWidth);
+            float h = GUI.skin.label.CalcHeight(m_GUILog[i], screenWidth);
             bottom -= h;
             // GUI.color is shared IMGUI state, so it is saved and restored around each label. Log
             // types not listed here, such as Assert, keep the previous colour.
@@ -165,7 +165,7 @@ public class LogOverlay : MonoBehaviour
             // The entry that crosses the window top is still drawn before the loop stops. For
             // example, with m_WindowSize 0.25 on a 1080-pixel screen, drawing stops once bottom is
             // above 810.
-            GUI.Label(new Rect(0, bottom, halfScreenWidth, h), m_GUILog[i]);
+            GUI.Label(new Rect(0, bottom, screenWidth, h), m_GUILog[i]);
             GUI.color = prev;
 
             // Stop drawing if we reach the end of the allotted screen space.
