@@ -80,10 +80,10 @@ public class Score_Multiplier : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Despite the name, this only plays the sound and bumps the count after half a second; the
-    /// lights were already switched off in Update.
+    /// After half a second, plays the sound and bumps the count; the lights were already switched
+    /// off in Update.
     /// </summary>
-    IEnumerator TurnOffLights()
+    IEnumerator EarnMultiplier()
     {
         yield return new WaitForSeconds(.5f);
         MultiplierEarned.Play();
@@ -108,7 +108,7 @@ public class Score_Multiplier : MonoBehaviour
             GLit.SetActive(false);
             SLit.SetActive(false);
 
-            StartCoroutine(TurnOffLights());
+            StartCoroutine(EarnMultiplier());
 
 
         }
