@@ -230,67 +230,67 @@ public class Pong_Player_Controls : MonoBehaviour
 
         if (Score_Multiplier.AllLettersHit == 0)
         {
-            GameObject PipeBallLeftClone = Instantiate(PipeBall, LaunchBall.transform.position, LaunchBall.transform.rotation);
-            PipeBallLeftClone.GetComponent<Animation>().Play("Ball Right Pipe");
+            GameObject PipeBallRightClone = Instantiate(PipeBall, LaunchBall.transform.position, LaunchBall.transform.rotation);
+            PipeBallRightClone.GetComponent<Animation>().Play("Ball Right Pipe");
             // The launcher ball is hidden once the pipe clone exists, and stays hidden until
             // NewBall reactivates it.
             LaunchBall.SetActive(false);
             // 1.3 seconds lets the pipe animation finish. The play ball then spawns where the
             // clone ended up, and the clone is destroyed.
             yield return new WaitForSeconds(1.3f);
-            Instantiate(GPBall, PipeBallLeftClone.transform.position, PipeBallLeftClone.transform.rotation);
-            Destroy(PipeBallLeftClone.gameObject);
+            Instantiate(GPBall, PipeBallRightClone.transform.position, PipeBallRightClone.transform.rotation);
+            Destroy(PipeBallRightClone.gameObject);
 
         }
 
         if (Score_Multiplier.AllLettersHit == 1)
         {
-            GameObject PipeBallLeftClone = Instantiate(PipeBall2, LaunchBall.transform.position, LaunchBall.transform.rotation);
+            GameObject PipeBallRightClone = Instantiate(PipeBall2, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
-            PipeBallLeftClone.GetComponent<Animation>().Play("Ball Right Pipe");
+            PipeBallRightClone.GetComponent<Animation>().Play("Ball Right Pipe");
             LaunchBall.SetActive(false);
             yield return new WaitForSeconds(1.3f);
 
-            Instantiate(GPBall2, PipeBallLeftClone.transform.position, PipeBallLeftClone.transform.rotation);
+            Instantiate(GPBall2, PipeBallRightClone.transform.position, PipeBallRightClone.transform.rotation);
 
-            Destroy(PipeBallLeftClone.gameObject);
+            Destroy(PipeBallRightClone.gameObject);
         }
 
         if (Score_Multiplier.AllLettersHit == 2)
         {
-            GameObject PipeBallLeftClone = Instantiate(PipeBall3, LaunchBall.transform.position, LaunchBall.transform.rotation);
+            GameObject PipeBallRightClone = Instantiate(PipeBall3, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
-            PipeBallLeftClone.GetComponent<Animation>().Play("Ball Right Pipe");
+            PipeBallRightClone.GetComponent<Animation>().Play("Ball Right Pipe");
             LaunchBall.SetActive(false);
             yield return new WaitForSeconds(1.3f);
 
-            Instantiate(GPBall3, PipeBallLeftClone.transform.position, PipeBallLeftClone.transform.rotation);
+            Instantiate(GPBall3, PipeBallRightClone.transform.position, PipeBallRightClone.transform.rotation);
 
-            Destroy(PipeBallLeftClone.gameObject);
+            Destroy(PipeBallRightClone.gameObject);
         }
 
         if (Score_Multiplier.AllLettersHit == 3)
         {
-            GameObject PipeBallLeftClone = Instantiate(PipeBall4, LaunchBall.transform.position, LaunchBall.transform.rotation);
+            GameObject PipeBallRightClone = Instantiate(PipeBall4, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
-            PipeBallLeftClone.GetComponent<Animation>().Play("Ball Right Pipe");
+            PipeBallRightClone.GetComponent<Animation>().Play("Ball Right Pipe");
             LaunchBall.SetActive(false);
             yield return new WaitForSeconds(1.3f);
 
-            Instantiate(GPBall4, PipeBallLeftClone.transform.position, PipeBallLeftClone.transform.rotation);
+            Instantiate(GPBall4, PipeBallRightClone.transform.position, PipeBallRightClone.transform.rotation);
 
-            Destroy(PipeBallLeftClone.gameObject);
+            Destroy(PipeBallRightClone.gameObject);
         }
         if (Score_Multiplier.AllLettersHit >= 4)
         {
-            GameObject PipeBallLeftClone = Instantiate(PipeBall5, LaunchBall.transform.position, LaunchBall.transform.rotation);
-            PipeBallLeftClone.GetComponent<Animation>().Play("Ball Right Pipe");
+            GameObject PipeBallRightClone = Instantiate(PipeBall5, LaunchBall.transform.position, LaunchBall.transform.rotation);
+            PipeBallRightClone.GetComponent<Animation>().Play("Ball Right Pipe");
             LaunchBall.SetActive(false);
             yield return new WaitForSeconds(1.3f);
 
-            Instantiate(GPBall5, PipeBallLeftClone.transform.position, PipeBallLeftClone.transform.rotation);
+            Instantiate(GPBall5, PipeBallRightClone.transform.position, PipeBallRightClone.transform.rotation);
 
-            Destroy(PipeBallLeftClone.gameObject);
+            Destroy(PipeBallRightClone.gameObject);
         }
 
     }
