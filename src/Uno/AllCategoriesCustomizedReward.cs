@@ -26,9 +26,7 @@ namespace Uno
 			if (player == null)
 				return;
 
-			var localPlayer = player;
-			var giveRewards = m_Rewards;
-			Reward.GiveRewardsToPlayer(localPlayer, giveRewards);
+			Reward.GiveRewardsToPlayer(player, m_Rewards);
 		}
 	}
 }
