@@ -52,13 +52,13 @@ namespace Uno
 		[SerializeField]
 		private CustomizeUtils.eAccessoryType m_typeList;
 		[SerializeField]
-		private Transform[] m_accessoryAP = new Transform[5];
+		private Transform[] m_accessoryAP = new Transform[(int)CustomizeUtils.eAccessoryType.kLast];
 		/// <summary>
 		/// Slot i of these two arrays and m_accessoryAP describe the same accessory type; both
 		/// arrays are cleared together in DestroyAccessory.
 		/// </summary>
-		private GameObject[] m_accessoryCopies = new GameObject[5];
-		private AccessoriesCustomizeController[] m_accessoryControllers = new AccessoriesCustomizeController[5];
+		private GameObject[] m_accessoryCopies = new GameObject[(int)CustomizeUtils.eAccessoryType.kLast];
+		private AccessoriesCustomizeController[] m_accessoryControllers = new AccessoriesCustomizeController[(int)CustomizeUtils.eAccessoryType.kLast];
 
 		[SerializeField]
 		private AvatarShaderController m_shaderCtrl = new AvatarShaderController();
@@ -323,7 +323,7 @@ namespace Uno
 
 			// Check all other accessories already equipped to see if one of them
 			// should be swapped into the alternate form in order to show more visual interest
-			for (int index = 0; index < 5; ++index)
+			for (int index = 0; index < (int)CustomizeUtils.eAccessoryType.kLast; ++index)
 			{
 				if (m_accessoryCopies[index] != null)
 				{
@@ -453,7 +453,7 @@ namespace Uno
 
 		public void RemoveAllAccesories()
 		{
-			for (int i = 0 ; i < 5 ; ++i)
+			for (int i = 0 ; i < (int)CustomizeUtils.eAccessoryType.kLast ; ++i)
 			{
 				DestroyAccessory(i);
 			}
