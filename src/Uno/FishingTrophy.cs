@@ -11,7 +11,7 @@ namespace Uno
 		/// Each entry counts hooked fish of one colour, indexed by the FishColor value, so that
 		/// value must be between 0 and 4.
 		/// </summary>
-		private int[] m_fishCaught = new int[5];
+		private int[] m_fishCaught = new int[(int)FishController.eFishColor.kLast];
 
 		public override void StartTracking()
 		{
