@@ -99,9 +99,8 @@ namespace Uno {
 
         IEnumerator CloseSequence() {
             m_animator.SetTrigger("shut");
-            // Despite the variable name, this hash is the closed state.
-            int opening = Animator.StringToHash("treasure chest closed");
-            while(m_animator.GetCurrentAnimatorStateInfo(0).shortNameHash == opening) yield return null;
+            int closed = Animator.StringToHash("treasure chest closed");
+            while(m_animator.GetCurrentAnimatorStateInfo(0).shortNameHash == closed) yield return null;
             state = eState.CLOSE;
         }
 
