@@ -239,7 +239,7 @@ namespace Uno
                     if (trophyDef.IsNewForPlayer(Player))
                     {
                         // Clear New after a time.
-                        i_TrophyButton.ClearNew(3);
+                        i_TrophyButton.ClearNew(OwnableItem.kClearNewOnSelectDelay);
                         trophyDef.SetNewForPlayer(Player, false);
                     }
                     // A locked trophy shows a shared placeholder model and a preview text. Owned
