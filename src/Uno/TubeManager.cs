@@ -174,7 +174,7 @@ namespace Uno
         }
 
         /// <summary>
-        /// Adds time when the player hits a Tuber kata
+        /// Adds time when the player hits a Tuber
         /// </summary>
         public void AddTuberTime()
         {
