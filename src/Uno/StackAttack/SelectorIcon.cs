@@ -23,12 +23,11 @@ namespace Uno.StackAttack
         {
             m_renderer = GetComponentsInChildren<Renderer>();
             
-            // The value is in degrees: 360 divided by the count, e.g. 4 renderers are 90 degrees
-            // apart.
-            float radians = 360.0f / m_renderer.Length;
+            // 360 divided by the count, e.g. 4 renderers are 90 degrees apart.
+            float degrees = 360.0f / m_renderer.Length;
             for (int i = 0; i < m_renderer.Length; i++)
             {
-                m_renderer[i].gameObject.transform.localRotation = Quaternion.Euler(0, 0, i * radians);
+                m_renderer[i].gameObject.transform.localRotation = Quaternion.Euler(0, 0, i * degrees);
             }
         }
 
