@@ -43,10 +43,10 @@ namespace CustomLorvavioScript
             {
                 // Each step has length m_SegmentScale * fixedDeltaTime, so with a scale of 5 and a
                 // 0.02 s fixed step a segment is 0.1 units.
-                var position = m_SegmentScale * Time.fixedDeltaTime;
-                var direction = segment + transform.forward * position;
+                var stepLength = m_SegmentScale * Time.fixedDeltaTime;
+                var next = segment + transform.forward * stepLength;
 
-                if (Physics.Linecast(segment, direction, out var hit, m_HitMask))
+                if (Physics.Linecast(segment, next, out var hit, m_HitMask))
                 {
                     // Every point from here to the end is pinned to the hit so the line stops at
                     // the surface and no stale positions from an earlier frame are left.
@@ -57,8 +57,8 @@ namespace CustomLorvavioScript
                     break;
                 }
 
-                m_LineRenderer.SetPosition(i, direction);
-                segment = direction;
+                m_LineRenderer.SetPosition(i, next);
+                segment = next;
             }
         }
     }
