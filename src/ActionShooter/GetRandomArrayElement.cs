@@ -25,10 +25,10 @@ namespace ActionShooter
             int len = array.Value.Length;
 
             // Unity's int Random.Range excludes the upper bound, so the step is 0 to length - 1.
-            int newIndex = Random.Range(0, array.Value.Length);
+            int step = Random.Range(0, array.Value.Length);
 
             // E.g. index 2, step 3, length 4 gives 1.
-            currentIndex.Value = (currentIndex.Value + newIndex) % len;
+            currentIndex.Value = (currentIndex.Value + step) % len;
 
             Transform tr = array.Value[currentIndex.Value];
 
