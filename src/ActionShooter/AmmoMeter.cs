@@ -52,18 +52,18 @@ namespace ActionShooter
 
         private void Update()
         {
-            float num = m_weapon.ammoLevel / m_weapon.ammoCapacity;
+            float ammoRatio = m_weapon.ammoLevel / m_weapon.ammoCapacity;
             // A tween starts only when the ratio changes, not every frame.
-            if (num != m_ammoRatio)
+            if (ammoRatio != m_ammoRatio)
             {
                 // Maps the ratio onto the meter range, e.g. min 0, max 1, ratio 0.25 gives an
                 // offset of 0.25.
-                float num2 = Mathf.Lerp(m_meterMin, m_meterMax, num);
+                float offset = Mathf.Lerp(m_meterMin, m_meterMax, ammoRatio);
                 // While reloading, the reload time and ease apply instead of the fire ones.
                 float duration = (!m_weapon.reloading) ? m_fireTweenTime : m_reloadTweenTime;
                 Ease ease = (!m_weapon.reloading) ? m_fireTweenEase : m_reloadTweenEase;
-                m_displayMaterial.DOOffset(new Vector2(0f, num2), duration).SetEase(ease);
-                m_ammoRatio = num;
+                m_displayMaterial.DOOffset(new Vector2(0f, offset), duration).SetEase(ease);
+                m_ammoRatio = ammoRatio;
             }
         }
     }
