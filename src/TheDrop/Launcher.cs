@@ -286,12 +286,12 @@ namespace TheDrop
             }
             
             //Instantiating prefab
-            Vector3 target = m_LaunchPos.position;
+            Vector3 launchPos = m_LaunchPos.position;
             
-            Vector3 launchTarget = target + transform.forward * m_LaunchDistance;
+            Vector3 launchTarget = launchPos + transform.forward * m_LaunchDistance;
             // Flat-ground range formula v = sqrt(d g / sin 2θ); at 45 degrees and d 2 with g 9.81
             // that is about 4.43, then 44.3 after dividing by 0.1.
-            float tossVelocity = Mathf.Sqrt(Vector3.Distance(target, launchTarget) * -Physics.gravity.y /
+            float tossVelocity = Mathf.Sqrt(Vector3.Distance(launchPos, launchTarget) * -Physics.gravity.y /
                                              Mathf.Sin(2 * m_LaunchAngle * Mathf.Deg2Rad));
 
             tossVelocity = tossVelocity / velocityDivider;
