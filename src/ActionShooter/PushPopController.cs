@@ -117,8 +117,8 @@ namespace ActionShooter
             SetState( eState.GettingUp );
 
             // Rotates back to a world-aligned upright orientation at 180 degrees per second.
-            var targetForward = Vector3.zero;
-            yield return transform.DORotate( targetForward, 180.0f ).SetSpeedBased().WaitForCompletion();
+            var uprightAngles = Vector3.zero;
+            yield return transform.DORotate( uprightAngles, 180.0f ).SetSpeedBased().WaitForCompletion();
             SetState( eState.Active );
             // Restarting the tree drops whatever task was running before the stagger.
             m_behaviorTree.DisableBehavior();
