@@ -23,7 +23,7 @@ namespace PrivateEye
         /// The gizmo box measures 0.12 by 0.23 by 0.12 and is raised by half its height so it rests
         /// on the spawn point.
         /// </summary>
-        private Vector3 m_scale = new Vector3(.12f, .23f, .12f);
+        private Vector3 m_scale = new Vector3(kDepth, kHeight, kDepth);
         private const float kHeight = .23f;
         private const float kDepth = .12f;
 
