@@ -72,7 +72,7 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int Complete(object targetOrId) { return Each(targetOrId, t => { bool a = t.active && t.loops >= 0; t.DoComplete(); return a; }); }
+        public static void Complete(object targetOrId) { Each(targetOrId, t => { t.DoComplete(); return true; }); }
         public static int Kill(object targetOrId, bool complete = false) { return targetOrId == null ? 0 : Each(targetOrId, t => { t.DoKill(complete); return true; }); }
         public static int Pause(object targetOrId) { return Each(targetOrId, t => { bool p = t.isPlaying; t.DoPause(); return p; }); }
         public static int Play(object targetOrId) { return Each(targetOrId, t => { bool p = t.isPlaying; t.DoPlay(null); return !p && t.isPlaying; }); }
