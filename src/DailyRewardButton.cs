@@ -36,13 +36,13 @@ public class DailyRewardButton : MonoBehaviour
         OwnableItemManager.Instance.m_CustomizeCategories.GetCategoryImageFromItemName(i_Item.CodeName, out categoryImageName, out categoryBundleName);
 		if (i_IsEarned)
 		{
-			m_Earned.SetItemReward(i_Item.DisplayName, categoryImageName, categoryBundleName, i_CellLoaderIndex);
 			m_Earned.gameObject.SetActive(true);
+			m_Earned.SetItemReward(i_Item.DisplayName, categoryImageName, categoryBundleName, i_CellLoaderIndex);
 			m_Locked.gameObject.SetActive(false);
 		}else
 		{
-			m_Locked.SetItemReward("?", categoryImageName, categoryBundleName, i_CellLoaderIndex);
 			m_Locked.gameObject.SetActive(true);
+			m_Locked.SetItemReward("?", categoryImageName, categoryBundleName, i_CellLoaderIndex);
 			m_Earned.gameObject.SetActive(false);
 		}
 	}

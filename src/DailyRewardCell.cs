@@ -24,9 +24,9 @@ public class DailyRewardCell : MonoBehaviour
 	public void SetItemReward(string i_Name, string i_ImageName, string i_ImageBundle, int i_CellLoaderIndex)
 	{
 		m_ItemCell.DisplayName = i_Name;
+		m_ItemCell.gameObject.SetActive(true);
 		m_ItemCell.SetIcon(i_ImageName, i_ImageBundle, i_CellLoaderIndex);
 
-		m_ItemCell.gameObject.SetActive(true);
 		m_GoldCell.gameObject.SetActive(false);
 		m_SaleCell.gameObject.SetActive(false);
 	}

@@ -108,6 +108,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnItemRewardShowsOnACellHiddenOrShowingCoinsUntilThenWithoutAnInactiveCoroutine()
+        {
+            var pools = (System.Array)Build.Get(GlobalRewardMaster.Current.GetComponent<DailyRewards>(), "m_DailyRewardPools");
+            var item = new[] { new ItemReward { Item = Resources.LoadAll<EconomyItemDefinition>("Uno/Data/EconomyItems")[0] } };
+            Build.Set(pools.GetValue(1), "m_ItemRewardPool", item);
+            Menu.Prizes();
+            EngineLoop.RunFor(3f);
+            Build.Set(pools.GetValue(2), "m_ItemRewardPool", item);
+            Menu.Prizes();
+            EngineLoop.RunFor(0.5f);
+            Assert.DoesNotContain("Coroutine couldn't be started", Output.ToString());
+            Assert.True(Go("DailyRewardUI/Day 2/Locked/Item").activeInHierarchy);
+            Assert.Equal("?", Text("DailyRewardUI/Day 3/Locked/Item/Name"));
+            Assert.False(Go("DailyRewardUI/Day 3/Locked/Gold").activeSelf);
+        }
+
+        [Fact]
         public void FreePlayPagesThroughTheShippedGamesStoppingAtTheEndsAndStartsOne()
         {
             Menu.Open("FreePlayUI");

@@ -287,8 +287,9 @@ namespace Play
         {
             var go = Obj(name, parent, active: false);
             var gold = Obj("Gold", go.transform);
+            var item = Obj("Item", go.transform);
             return Add<DailyRewardCell>(go, ("m_GoldCell", Add<DailyRewardGoldCell>(gold, ("m_Value", Label("Value", gold.transform)))),
-                ("m_ItemCell", Obj("Item", go.transform).AddComponent<DailyRewardItemCell>()), ("m_SaleCell", Obj("Sale", go.transform).AddComponent<DailyRewardSaleCell>()));
+                ("m_ItemCell", Add<DailyRewardItemCell>(item, ("_DisplayName", Label("Name", item.transform)))), ("m_SaleCell", Obj("Sale", go.transform).AddComponent<DailyRewardSaleCell>()));
         }
 
         private static void DailyReward(Transform parent)
