@@ -74,7 +74,7 @@ namespace Uno
                 m_TrophyButtons[i].CellImageLoaderIndex = i;
             }
 
-            // CellImageLoader is optional here. OnClose, however, expects it to be present.
+            // CellImageLoader is optional, here and in OnClose.
             CellImageLoader = this.GetComponent<UICellImageLoader>();
             if (CellImageLoader != null)
             {
@@ -96,7 +96,10 @@ namespace Uno
 
         public void OnClose()
         {
-            CellImageLoader.OnClose();
+            if (CellImageLoader != null)
+            {
+                CellImageLoader.OnClose();
+            }
             CellImageLoader = null;
             Player = null;
         }
