@@ -167,14 +167,13 @@ namespace Uno
 		}
 
         /// <summary>
-        /// The instance is set and the channels are built before the signal, so listeners see a
-        /// usable manager.
+        /// The instance, the channels, the mixer parameters and the saved volumes are set before the
+        /// signal, so listeners see a usable manager.
         /// </summary>
         public virtual void Start()
         {
             instance = this;
             StartCoroutine(Initialize());
-            SignalManager.Instance.EmitSignal("ManagerInitialized", this);
 
             SignalManager.Instance.SubscribeToSignal("PauseGame", Pause);
             SignalManager.Instance.SubscribeToSignal("UnpauseGame", Unpause);
@@ -195,6 +194,8 @@ namespace Uno
 
             // Saved volumes replace the defaults once the parameters exist.
             LoadData();
+
+            SignalManager.Instance.EmitSignal("ManagerInitialized", this);
         }
 
         public void OnDestroy()
