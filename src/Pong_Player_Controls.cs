@@ -112,9 +112,9 @@ public class Pong_Player_Controls : MonoBehaviour
             Debug.Log("goingright");
         }
 
-        // Only an exact zero stops the paddle. A reading between -0.01 and 0.01 that is not zero
-        // leaves moveDirection.x at its previous value, so the paddle keeps sliding.
-        if (m_Joystick.x == 0)
+        // A reading inside the 0.01 dead zone stops the paddle, so a stick resting slightly off
+        // zero does not leave it sliding at its previous speed.
+        if (Mathf.Abs(m_Joystick.x) <= 0.01f)
         {
             Debug.Log("Player is still.");
             // idleSpeed is 0, so this always sets x to zero.

@@ -89,6 +89,19 @@ namespace Program.Tests
             Assert.True(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
         }
 
+        [Fact]
+        public void AStickComingToRestAtATinyReadingStopsThePaddle()
+        {
+            Load();
+            Host.SetStick(PlayerIndex.One, new Vector2(-1f, 0f));
+            EngineLoop.RunFor(0.2f);
+            Host.SetStick(PlayerIndex.One, new Vector2(0.005f, 0f));
+            EngineLoop.RunFor(0.1f);
+            var x = GameObject.Find("Player").transform.position.x;
+            EngineLoop.RunFor(0.3f);
+            Assert.Equal(x, GameObject.Find("Player").transform.position.x);
+        }
+
         private static void HitTheShieldThreeTimes()
         {
             for (int i = 0; i < 3; i++)
