@@ -112,9 +112,9 @@ public class Pong_Player_Controls : MonoBehaviour
             Debug.Log("goingright");
         }
 
-        // A reading inside the 0.01 dead zone stops the paddle, so a stick resting slightly off
-        // zero does not leave it sliding at its previous speed.
-        if (Mathf.Abs(m_Joystick.x) <= 0.01f)
+        // A reading inside the 0.01 dead zone, or movement disabled (the claw open), stops the
+        // paddle, so it does not keep sliding at its previous speed.
+        if (Mathf.Abs(m_Joystick.x) <= 0.01f || CanMove == false)
         {
             Debug.Log("Player is still.");
             // idleSpeed is 0, so this always sets x to zero.

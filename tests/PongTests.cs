@@ -102,6 +102,20 @@ namespace Program.Tests
             Assert.Equal(x, GameObject.Find("Player").transform.position.x);
         }
 
+        [Fact]
+        public void ThePaddleStopsWhenTheClawOpensWhileTheStickIsHeldSideways()
+        {
+            Load();
+            Host.SetStick(PlayerIndex.One, new Vector2(-1f, 0f));
+            EngineLoop.RunFor(0.2f);
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(0.1f);
+            var x = GameObject.Find("Player").transform.position.x;
+            EngineLoop.RunFor(0.3f);
+            Assert.False(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
+            Assert.Equal(x, GameObject.Find("Player").transform.position.x);
+        }
+
         private static void HitTheShieldThreeTimes()
         {
             for (int i = 0; i < 3; i++)
