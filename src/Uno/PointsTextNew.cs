@@ -177,15 +177,15 @@ namespace Uno
                 case eBonusType.MULTIPLY:
                     {
                         // With a bonus of 1, the extra 1 makes the second popup x2 rather than x1.
-                        // Combo number 2 gives x3. With a bonus of 5 it gives x10.
+                        // Combo number 2 gives x3. With a bonus of 5 it gives x10. Combo number 0
+                        // (the first popup of a combo, or a negative one) keeps its points.
                         var extraMultiplier = m_comboBonus == 1 ? 1 : 0;
 
                         if (m_comboNumber > 0)
                         {
                             pointsText += "x" + ((m_comboNumber * m_comboBonus) + extraMultiplier).ToString();
+                            points *= (m_comboNumber * m_comboBonus) + extraMultiplier;
                         }
-
-                        points *= (m_comboNumber * m_comboBonus) + extraMultiplier;
                         break;
                     }
             }
