@@ -159,8 +159,8 @@ public class Pong_Player_Controls : MonoBehaviour
             }
         }
         
-        // Launch happens when the stick returns to exactly zero, not when it is pushed.
-        if (m_Joystick.y == 0)
+        // Launch happens when the stick returns inside the dead zone, not when it is pushed.
+        if (Mathf.Abs(m_Joystick.y) <= 0.01f)
         {
             // A release during Compress (held under 2 seconds) uses the right-pipe launch.
             if ((BallLaunchPlatform.GetComponent<Animation>().IsPlaying("Launcher_Compress") == true) && BallPalooza == false)

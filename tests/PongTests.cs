@@ -103,6 +103,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ALauncherPulledAndLetGoToATinyReadingLaunches()
+        {
+            Load();
+            Host.SetStick(PlayerIndex.One, new Vector2(0f, -1f));
+            EngineLoop.RunFor(0.6f);
+            Host.SetStick(PlayerIndex.One, new Vector2(0f, -0.005f));
+            EngineLoop.RunFor(0.1f);
+            Assert.Contains("log: Launching 1", Output.ToString());
+        }
+
+        [Fact]
         public void ThePaddleStopsWhenTheClawOpensWhileTheStickIsHeldSideways()
         {
             Load();
