@@ -112,9 +112,9 @@ public class Pong_Player_Controls : MonoBehaviour
             Debug.Log("goingright");
         }
 
-        // Only an exact zero stops the paddle. A reading between -0.01 and 0.01 that is not zero
-        // leaves moveDirection.x at its previous value, so the paddle keeps sliding.
-        if (m_Joystick.x == 0)
+        // A reading inside the 0.01 dead zone, or movement disabled (the claw open), stops the
+        // paddle, so it does not keep sliding at its previous speed.
+        if (Mathf.Abs(m_Joystick.x) <= 0.01f || CanMove == false)
         {
             Debug.Log("Player is still.");
             // idleSpeed is 0, so this always sets x to zero.
@@ -159,8 +159,8 @@ public class Pong_Player_Controls : MonoBehaviour
             }
         }
         
-        // Launch happens when the stick returns to exactly zero, not when it is pushed.
-        if (m_Joystick.y == 0)
+        // Launch happens when the stick returns inside the dead zone, not when it is pushed.
+        if (Mathf.Abs(m_Joystick.y) <= 0.01f)
         {
             // A release during Compress (held under 2 seconds) uses the right-pipe launch.
             if ((BallLaunchPlatform.GetComponent<Animation>().IsPlaying("Launcher_Compress") == true) && BallPalooza == false)

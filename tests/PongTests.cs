@@ -89,6 +89,44 @@ namespace Program.Tests
             Assert.True(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
         }
 
+        [Fact]
+        public void AStickComingToRestAtATinyReadingStopsThePaddle()
+        {
+            Load();
+            Host.SetStick(PlayerIndex.One, new Vector2(-1f, 0f));
+            EngineLoop.RunFor(0.2f);
+            Host.SetStick(PlayerIndex.One, new Vector2(0.005f, 0f));
+            EngineLoop.RunFor(0.1f);
+            var x = GameObject.Find("Player").transform.position.x;
+            EngineLoop.RunFor(0.3f);
+            Assert.Equal(x, GameObject.Find("Player").transform.position.x);
+        }
+
+        [Fact]
+        public void ALauncherPulledAndLetGoToATinyReadingLaunches()
+        {
+            Load();
+            Host.SetStick(PlayerIndex.One, new Vector2(0f, -1f));
+            EngineLoop.RunFor(0.6f);
+            Host.SetStick(PlayerIndex.One, new Vector2(0f, -0.005f));
+            EngineLoop.RunFor(0.1f);
+            Assert.Contains("log: Launching 1", Output.ToString());
+        }
+
+        [Fact]
+        public void ThePaddleStopsWhenTheClawOpensWhileTheStickIsHeldSideways()
+        {
+            Load();
+            Host.SetStick(PlayerIndex.One, new Vector2(-1f, 0f));
+            EngineLoop.RunFor(0.2f);
+            Host.SetTrigger(PlayerIndex.One, 1f);
+            EngineLoop.RunFor(0.1f);
+            var x = GameObject.Find("Player").transform.position.x;
+            EngineLoop.RunFor(0.3f);
+            Assert.False(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
+            Assert.Equal(x, GameObject.Find("Player").transform.position.x);
+        }
+
         private static void HitTheShieldThreeTimes()
         {
             for (int i = 0; i < 3; i++)
