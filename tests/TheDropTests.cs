@@ -1,5 +1,6 @@
 // TheDrop, built by play/'s scene builder: pops thrown from the wand, parachutes steered onto scrolling ring
-// targets, ground landings, the end of spawning at game over and the bullseye trophy.
+// targets, ground landings, the end of spawning at game over, the bullseye trophy and a launcher's reticle with the
+// wand disabled.
 using Play;
 using TheDrop;
 using TiltFive;
@@ -92,6 +93,17 @@ namespace Program.Tests
             var output = Output.ToString();
             Assert.InRange(output.IndexOf("sound: VO_TimesUp"), 0, output.IndexOf("sound: VO_GameEnd"));
             Assert.Contains("text Prompt: 1: play again   2: main menu", output);
+        }
+
+        [Fact]
+        public void ALauncherWithTheWandDisabledKeepsOneReticleInFrontOfIt()
+        {
+            Scenes.RegisterAll();
+            SceneManager.LoadNow("TheDrop");
+            Build.Set(GameObject.Find("Launcher Player 1").GetComponent<TheDrop.Launcher>(), "WandEnabled", false);
+            EngineLoop.RunFor(1f);
+            Assert.Equal(1, Count("Reticle(Clone)"));
+            Assert.Equal(new Vector3(0f, 0f, 2f), GameObject.Find("Reticle(Clone)").transform.position);
         }
 
         [Fact]

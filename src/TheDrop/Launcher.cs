@@ -60,6 +60,7 @@ namespace TheDrop
         protected GameController m_Controller;
         protected float m_LaunchTimer;
         protected bool m_TriggerPressed;
+        protected GameObject m_ReticleInstance;
 
         public Transform m_Wand;
 
@@ -321,9 +322,13 @@ namespace TheDrop
         void PlaceReticle()
         {
             Vector3 launchTarget = transform.forward * m_LaunchDistance;
-            // Runs every LateUpdate when the wand is disabled, so a new reticle is added each
-            // frame.
-            GameObject.Instantiate(m_Reticle, launchTarget, transform.rotation, transform);
+            // Runs every LateUpdate when the wand is disabled: the reticle is made once, then moved.
+            if (m_ReticleInstance == null)
+            {
+                m_ReticleInstance = GameObject.Instantiate(m_Reticle, launchTarget, transform.rotation, transform);
+            }
+            m_ReticleInstance.transform.position = launchTarget;
+            m_ReticleInstance.transform.rotation = transform.rotation;
         }
 
         void PlaceLauncher()
