@@ -66,9 +66,9 @@ public class CoinPouch : MonoBehaviour
 		//Make sure they've got money else disable
 		if ( pcHolder.m_Coins > 0 )
 		{
-			// When the holder has coins, it loses at least one if the other player was slower, and
-			// none otherwise.
-			count = isSlower ? Mathf.Max( 1, count ) : 0;
+			// When the holder has coins, it loses at least one if the other player was slower; otherwise
+			// a pending penalty keeps its count, and there is none without one.
+			count = isSlower ? Mathf.Max( 1, count ) : m_CoinPenalty ? count : 0;
 		}
 
 		//Eject Coins

@@ -116,6 +116,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void APendingPenaltyTakesATenthOfTheCoinsOnAHardHitOnTheTrack()
+        {
+            StartRace();
+            var holder = PlayerController.Fetch(0);
+            holder.m_Coins = 25;
+            Avatar(1).GetComponent<CoinPouch>().m_CoinPenalty = true;
+            // Dropped onto the track: no other player is hit, so only the pending penalty counts.
+            Avatar(1).transform.position = new Vector3(-1, 3, 0);
+            Avatar(1).GetComponent<Rigidbody>().velocity = new Vector3(0, -10, 0);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(23, holder.m_Coins);
+            Assert.False(Avatar(1).GetComponent<CoinPouch>().m_CoinPenalty);
+        }
+
+        [Fact]
         public void TheTimeLimitEndsTheGame()
         {
             StartRace();
