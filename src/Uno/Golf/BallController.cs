@@ -14,7 +14,7 @@ namespace Uno.Golf
 
         /// <summary>
         /// States only move eGameStarting to eAiming (via CleanupForNextShot) and eAiming to eInAir
-        /// (via OnStrikeBall); eInAir returns to eAiming when the ball stops on a target.
+        /// (via OnStrikeBall); eInAir returns to eAiming when the ball stops.
         /// </summary>
         enum eBallState
         {
@@ -157,8 +157,7 @@ namespace Uno.Golf
                 // tee at the first tee); if the ball touched nothing this shot, as in water, it
                 // holds the previous surface.
                 GolfTargetValue val = m_currentCollider.GetComponent<GolfTargetValue>();
-                // Stopping on a surface with no GolfTargetValue ends the polling without resetting
-                // the state, leaving the ball in eInAir.
+                // Stopping on a surface with no GolfTargetValue is a bad shot back to the tee.
                 if (val)
                 {
                     GameObject mcobj = Instantiate(MarkerCubeBlueprint);
@@ -201,6 +200,10 @@ namespace Uno.Golf
                         CleanupForNextShot();
                     }
 
+                }
+                else
+                {
+                    BadShot();
                 }
             }
             else
