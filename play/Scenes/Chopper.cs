@@ -68,7 +68,7 @@ namespace Play
             rubble.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 4f);
             var gunner = Gunner(new Vector3(0f, 5.5f, 45f));
             Add<Uno.Chopper.Health>(tower, ("m_health", 50f));
-            Add<Structure>(tower, ("m_owners", new System.Collections.Generic.List<GameObject> { gunner.gameObject }), ("m_components", new Entity.eComponent[0]));
+            Add<Structure>(tower, ("m_owners", new System.Collections.Generic.List<GameObject> { gunner.gameObject }), ("m_deathToOwners", true), ("m_components", new Entity.eComponent[0]));
             Add<Destruction>(tower, ("m_source", tower), ("m_destruction", rubble));
             Add<Points>(tower, ("m_points", 250));
             Add<EntityInstaniateAction>(tower, ("m_prefab", ExplosionPrefab("TowerExplosion")), ("m_transformType", EntityInstaniateAction.eTransformType.OWNER), ("m_activateTime", 0.2f));

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Uno.Chopper
 {
     /// <summary>
-    /// When it dies, it also kills every owner that carries an Entity.
+    /// When it dies with m_deathToOwners set, it also kills every owner that carries an Entity.
     /// </summary>
     public class Structure : Entity
     {
@@ -23,7 +23,7 @@ namespace Uno.Chopper
             base.DeathEvent();
 
             // Owners without an Entity are skipped.
-            for (int i = 0; i < m_owners.Count; ++i)
+            for (int i = 0; m_deathToOwners && i < m_owners.Count; ++i)
             {
                 Entity entity = m_owners[i].GetComponent<Entity>();
                 if (entity != null)
