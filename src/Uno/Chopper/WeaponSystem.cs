@@ -14,8 +14,8 @@ namespace Uno.Chopper
 
         void Start()
         {
-            // Starts on index 1, so m_weapons needs at least two entries.
-            weaponIndex = 1;
+            // Starts on index 1, or on the only weapon when m_weapons has one entry.
+            weaponIndex = Mathf.Min(1, m_weapons.Length - 1);
         }
 
         void OnDestroy()
