@@ -165,6 +165,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void InTheBonusRoundAShotIntoThePondCostsABallNotTheLedgeScoredBefore()
+        {
+            Start();
+            Cup("golf_finalHole").ShowScore(Vector3.zero);
+            EngineLoop.RunFor(2f);
+            Strike(new Vector3(-0.03f, 1f, 1f), 24.5f);
+            float score = ScoreMeter.Instance.score;
+            int balls = Balls;
+            // the ball last rested on the ledge's cup, and the pond gives it nothing to rest on
+            Strike(new Vector3(-0.22f, 1.5f, 0.58f), 15.5f);
+            Assert.NotNull(GameObject.Find("SplashFx(Clone)"));
+            Assert.Equal(score, ScoreMeter.Instance.score);
+            Assert.Equal(balls - 1, Balls);
+        }
+
+        [Fact]
         public void ALandingOnTheLastSlotClearsTheStripRefillsItAndTheTeeTakesTheLandedTarget()
         {
             Start();

@@ -153,9 +153,8 @@ namespace Uno.Golf
                 DisableRigidBody();
                 print("Autohole in one: " + m_autoHoleInOne);
                 m_autoHoleInOne = false;
-                // m_currentCollider is only set by OnCollisionStay, by a cup's contact (and to the
-                // tee at the first tee); if the ball touched nothing this shot, as in water, it
-                // holds the previous surface.
+                // m_currentCollider is only set by OnCollisionStay, by a cup's contact and to the
+                // tee (at the first tee, and in water, so water lands as a bad tee shot).
                 GolfTargetValue val = m_currentCollider.GetComponent<GolfTargetValue>();
                 // Stopping on a surface with no GolfTargetValue is a bad shot back to the tee.
                 if (val)
@@ -281,6 +280,7 @@ namespace Uno.Golf
             {
                 Instantiate(m_waterSplashFxBlueprint).transform.position = transform.position;
                 DisableRigidBody();
+                m_currentCollider = m_tee.gameObject;
                 // Shrinks away over 1 s, then restores a fixed 0.2 scale rather than the scale it
                 // had before.
                 transform.DOScale(Vector3.zero, 1.0f).OnComplete(() =>
