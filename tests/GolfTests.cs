@@ -153,13 +153,19 @@ namespace Program.Tests
             Assert.True(Vector3.Distance(GameObject.Find("Blimp").transform.localPosition, new Vector3(-4, 6, 16)) < 0.5f);
         }
 
-        [Fact]
-        public void ABonusLedgesCupThatStopsTheBallIsScoredNotTheGreenItCrossed()
+        /// <summary>The final hole scored, then a shot that stops in the second bonus ledge's cup.</summary>
+        private void StrikeOntoLedgeOne()
         {
             Start();
             Cup("golf_finalHole").ShowScore(Vector3.zero);
             EngineLoop.RunFor(2f);
             Strike(new Vector3(-0.03f, 1f, 1f), 24.5f);
+        }
+
+        [Fact]
+        public void ABonusLedgesCupThatStopsTheBallIsScoredNotTheGreenItCrossed()
+        {
+            StrikeOntoLedgeOne();
             Assert.Contains("text Text: Doing Good!\\n+200 Points", Output.ToString());
             Assert.DoesNotContain("Good Shot!", Output.ToString());
         }
@@ -167,13 +173,10 @@ namespace Program.Tests
         [Fact]
         public void InTheBonusRoundAShotIntoThePondCostsABallNotTheLedgeScoredBefore()
         {
-            Start();
-            Cup("golf_finalHole").ShowScore(Vector3.zero);
-            EngineLoop.RunFor(2f);
-            Strike(new Vector3(-0.03f, 1f, 1f), 24.5f);
+            StrikeOntoLedgeOne();
             float score = ScoreMeter.Instance.score;
             int balls = Balls;
-            // the ball last rested on the ledge's cup, and the pond gives it nothing to rest on
+            // The ball last rested on the ledge's cup, and the pond gives it nothing to rest on.
             Strike(new Vector3(-0.22f, 1.5f, 0.58f), 15.5f);
             Assert.NotNull(GameObject.Find("SplashFx(Clone)"));
             Assert.Equal(score, ScoreMeter.Instance.score);

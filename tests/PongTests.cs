@@ -96,10 +96,7 @@ namespace Program.Tests
             Host.SetStick(PlayerIndex.One, new Vector2(-1f, 0f));
             EngineLoop.RunFor(0.2f);
             Host.SetStick(PlayerIndex.One, new Vector2(0.005f, 0f));
-            EngineLoop.RunFor(0.1f);
-            var x = GameObject.Find("Player").transform.position.x;
-            EngineLoop.RunFor(0.3f);
-            Assert.Equal(x, GameObject.Find("Player").transform.position.x);
+            AssertThePaddleStops();
         }
 
         [Fact]
@@ -120,10 +117,15 @@ namespace Program.Tests
             Host.SetStick(PlayerIndex.One, new Vector2(-1f, 0f));
             EngineLoop.RunFor(0.2f);
             Host.SetTrigger(PlayerIndex.One, 1f);
+            AssertThePaddleStops();
+            Assert.False(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
+        }
+
+        private static void AssertThePaddleStops()
+        {
             EngineLoop.RunFor(0.1f);
             var x = GameObject.Find("Player").transform.position.x;
             EngineLoop.RunFor(0.3f);
-            Assert.False(GameObject.Find("Player").GetComponent<Pong_Player_Controls>().CanMove);
             Assert.Equal(x, GameObject.Find("Player").transform.position.x);
         }
 
