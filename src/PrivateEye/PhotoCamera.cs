@@ -318,9 +318,10 @@ namespace PrivateEye
             m_Camera.targetTexture = snapTexture;
             yield return new WaitForFixedUpdate();
             m_Camera.targetTexture = m_UnusedTexture;
+            Destroy(snapTexture);
             // Scoring reads the live camera frustum, so it must run before the preview size or FOV
             // changes.
-            PhotoResult result = GetPhotoResults(target);
+            PhotoResult result = target != null ? GetPhotoResults(target) : new PhotoResult();
             if(result.Valid)
             {
                 targetFound = true;

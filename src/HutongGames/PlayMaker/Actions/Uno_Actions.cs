@@ -548,7 +548,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnUpdate()
 		{
-			timer += Time.deltaTime;
+			timer += realTime ? Time.unscaledDeltaTime : Time.deltaTime;
 			
 			// A time of zero or less finishes on the first update.
 			if(timer >= time.Value)
