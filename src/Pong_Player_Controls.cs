@@ -206,8 +206,8 @@ public class Pong_Player_Controls : MonoBehaviour
 
     /// <summary>
     /// Right-pipe launch. The AllLettersHit value picks the prefab pair: 0 to 3 map to the first
-    /// four pairs and 4 or more to the fifth. Because each branch awaits before the next check, a
-    /// change in the count during the wait can make a later branch run too.
+    /// four pairs and 4 or more to the fifth. Only the branch picked at the launch runs, even if the
+    /// count changes during the wait.
     /// </summary>
     IEnumerator LaunchBallOne()
     {
@@ -243,7 +243,7 @@ public class Pong_Player_Controls : MonoBehaviour
 
         }
 
-        if (Score_Multiplier.AllLettersHit == 1)
+        else if (Score_Multiplier.AllLettersHit == 1)
         {
             GameObject PipeBallRightClone = Instantiate(PipeBall2, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
@@ -256,7 +256,7 @@ public class Pong_Player_Controls : MonoBehaviour
             Destroy(PipeBallRightClone.gameObject);
         }
 
-        if (Score_Multiplier.AllLettersHit == 2)
+        else if (Score_Multiplier.AllLettersHit == 2)
         {
             GameObject PipeBallRightClone = Instantiate(PipeBall3, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
@@ -269,7 +269,7 @@ public class Pong_Player_Controls : MonoBehaviour
             Destroy(PipeBallRightClone.gameObject);
         }
 
-        if (Score_Multiplier.AllLettersHit == 3)
+        else if (Score_Multiplier.AllLettersHit == 3)
         {
             GameObject PipeBallRightClone = Instantiate(PipeBall4, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
@@ -281,7 +281,7 @@ public class Pong_Player_Controls : MonoBehaviour
 
             Destroy(PipeBallRightClone.gameObject);
         }
-        if (Score_Multiplier.AllLettersHit >= 4)
+        else if (Score_Multiplier.AllLettersHit >= 4)
         {
             GameObject PipeBallRightClone = Instantiate(PipeBall5, LaunchBall.transform.position, LaunchBall.transform.rotation);
             PipeBallRightClone.GetComponent<Animation>().Play("Ball Right Pipe");
@@ -325,7 +325,7 @@ public class Pong_Player_Controls : MonoBehaviour
 
         }
 
-        if (Score_Multiplier.AllLettersHit == 1)
+        else if (Score_Multiplier.AllLettersHit == 1)
         {
             GameObject PipeBallLeftClone = Instantiate(PipeBall2, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
@@ -338,7 +338,7 @@ public class Pong_Player_Controls : MonoBehaviour
             Destroy(PipeBallLeftClone.gameObject);
         }
 
-        if (Score_Multiplier.AllLettersHit == 2)
+        else if (Score_Multiplier.AllLettersHit == 2)
         {
             GameObject PipeBallLeftClone = Instantiate(PipeBall3, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
@@ -351,7 +351,7 @@ public class Pong_Player_Controls : MonoBehaviour
             Destroy(PipeBallLeftClone.gameObject);
         }
 
-        if (Score_Multiplier.AllLettersHit == 3)
+        else if (Score_Multiplier.AllLettersHit == 3)
         {
             GameObject PipeBallLeftClone = Instantiate(PipeBall4, LaunchBall.transform.position, LaunchBall.transform.rotation);
 
@@ -363,7 +363,7 @@ public class Pong_Player_Controls : MonoBehaviour
 
             Destroy(PipeBallLeftClone.gameObject);
         }
-        if (Score_Multiplier.AllLettersHit >= 4)
+        else if (Score_Multiplier.AllLettersHit >= 4)
         {
             GameObject PipeBallLeftClone = Instantiate(PipeBall5, LaunchBall.transform.position, LaunchBall.transform.rotation);
             PipeBallLeftClone.GetComponent<Animation>().Play("Ball Left Pipe");

@@ -90,6 +90,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ALetterSetCompletedWhileTheLaunchedBallIsInThePipeSpawnsOnePlayBall()
+        {
+            Load();
+            Host.SetStick(PlayerIndex.One, new Vector2(0f, -1f));
+            EngineLoop.RunFor(0.3f);
+            // A ball already in play lights the three letters; the count rises while the launched ball is in the pipe.
+            var letterBall = Ball(new Vector3(-15f, 0f, 26f), new Vector3(30f, 0f, 0f));
+            Stick(0f, -1f, 0.3f, 0.1f);
+            Assert.Contains("log: Launching 1", Output.ToString());
+            Assert.Equal(0, Score_Multiplier.AllLettersHit);
+            EngineLoop.RunFor(0.9f);
+            Object.Destroy(letterBall);
+            EngineLoop.RunFor(2f);
+            Assert.Equal(1, Score_Multiplier.AllLettersHit);
+            Assert.Equal(1, Count("GPBall_L1(Clone)") + Count("GPBall_L2(Clone)"));
+        }
+
+        [Fact]
         public void AStickComingToRestAtATinyReadingStopsThePaddle()
         {
             Load();
