@@ -242,7 +242,6 @@ public class Pong_Player_Controls : MonoBehaviour
             Destroy(PipeBallRightClone.gameObject);
 
         }
-
         else if (Score_Multiplier.AllLettersHit == 1)
         {
             GameObject PipeBallRightClone = Instantiate(PipeBall2, LaunchBall.transform.position, LaunchBall.transform.rotation);
@@ -255,7 +254,6 @@ public class Pong_Player_Controls : MonoBehaviour
 
             Destroy(PipeBallRightClone.gameObject);
         }
-
         else if (Score_Multiplier.AllLettersHit == 2)
         {
             GameObject PipeBallRightClone = Instantiate(PipeBall3, LaunchBall.transform.position, LaunchBall.transform.rotation);
@@ -268,7 +266,6 @@ public class Pong_Player_Controls : MonoBehaviour
 
             Destroy(PipeBallRightClone.gameObject);
         }
-
         else if (Score_Multiplier.AllLettersHit == 3)
         {
             GameObject PipeBallRightClone = Instantiate(PipeBall4, LaunchBall.transform.position, LaunchBall.transform.rotation);
@@ -324,7 +321,6 @@ public class Pong_Player_Controls : MonoBehaviour
             Destroy(PipeBallLeftClone.gameObject);
 
         }
-
         else if (Score_Multiplier.AllLettersHit == 1)
         {
             GameObject PipeBallLeftClone = Instantiate(PipeBall2, LaunchBall.transform.position, LaunchBall.transform.rotation);
@@ -337,7 +333,6 @@ public class Pong_Player_Controls : MonoBehaviour
 
             Destroy(PipeBallLeftClone.gameObject);
         }
-
         else if (Score_Multiplier.AllLettersHit == 2)
         {
             GameObject PipeBallLeftClone = Instantiate(PipeBall3, LaunchBall.transform.position, LaunchBall.transform.rotation);
@@ -350,7 +345,6 @@ public class Pong_Player_Controls : MonoBehaviour
 
             Destroy(PipeBallLeftClone.gameObject);
         }
-
         else if (Score_Multiplier.AllLettersHit == 3)
         {
             GameObject PipeBallLeftClone = Instantiate(PipeBall4, LaunchBall.transform.position, LaunchBall.transform.rotation);

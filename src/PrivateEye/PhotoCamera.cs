@@ -320,7 +320,7 @@ namespace PrivateEye
             m_Camera.targetTexture = m_UnusedTexture;
             Destroy(snapTexture);
             // Scoring reads the live camera frustum, so it must run before the preview size or FOV
-            // changes.
+            // changes. A shot with no current target is a miss.
             PhotoResult result = target != null ? GetPhotoResults(target) : new PhotoResult();
             if(result.Valid)
             {
